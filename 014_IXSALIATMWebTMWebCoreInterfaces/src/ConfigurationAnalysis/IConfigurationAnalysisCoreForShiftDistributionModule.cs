@@ -1,0 +1,15 @@
+using IXSALIA.TMWeb.TMWebModel.ConfigurationAnalysis;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace IXSALIA.TMWeb.TMWebCoreInterfaces.ConfigurationAnalysis
+{
+    /// <summary>
+    /// Narrow view of the analysis that returns only the errors relevant to the shift distribution
+    /// module.
+    /// </summary>
+    public interface IConfigurationAnalysisCoreForShiftDistributionModule
+    {
+        Task<ConfigurationErrorsOfShiftDistributionModuleDto> GetConfigurationErrorsAsync(ConfigurationAnalysisSettingsDto settings, CancellationToken cancellationToken = default);
+    }
+}

@@ -1,0 +1,31 @@
+using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
+using System.Collections.Generic;
+
+namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeAccountList
+{
+    /// <summary>
+    /// Time account list for one month. The decimal flag selects how durations are rendered, and
+    /// the ids choose extra custom master data columns.
+    /// </summary>
+    public class TimeAccountListExportParametersDto
+        : BaseEvaluationExportParametersDto
+    {
+        public CalculationMonthDto Month
+        {
+            get;
+            set;
+        }
+
+        public bool IsTimeSpanRenderingDecimal
+        {
+            get;
+            set;
+        }
+
+        public IEnumerable<long> IncludingCustomStaffMasterDataDefinitionIds
+        {
+            get;
+            set;
+        }
+    }
+}

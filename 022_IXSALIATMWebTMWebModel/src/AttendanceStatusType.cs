@@ -1,0 +1,17 @@
+namespace IXSALIA.TMWeb.TMWebModel
+{
+    /// <summary>
+    /// Unknown is 10, leaving room for further states below it.
+    /// </summary>
+    public enum AttendanceStatusType
+    {
+        Attendant = 0,
+        Absent = 1,
+        OfficialAbsent = 2,
+        Break = 3,
+        ShortBreak = 4,
+        LongBreak = 5,
+        EndOfWork = 6,
+        Unknown = 10
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList
+{
+    public enum ValidityDetailType
+    {
+        ValidButNoContractIsAssigned = 1,
+    }
+}

@@ -1,0 +1,9 @@
+namespace IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay
+{
+    public enum AllocatedWorkingDayAppraisalType
+    {
+        None = 1,
+        Half = 2,
+        Full = 3,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXSALIA.TMWeb.TMWebModel.Calculation
+{
+    public enum WorkingTimesPositionRoundingType
+    {
+        RoundStartOfWorkingTimes = 1,
+        RoundEndOfWorkingTimes = 2,
+    }
+}

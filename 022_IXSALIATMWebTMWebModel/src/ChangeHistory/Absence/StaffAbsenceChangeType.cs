@@ -1,0 +1,9 @@
+namespace IXSALIA.TMWeb.TMWebModel.ChangeHistory.Absence
+{
+    public enum StaffAbsenceChangeType
+    {
+        Create = 1,
+        Edit = 2,
+        Delete = 3
+    }
+}

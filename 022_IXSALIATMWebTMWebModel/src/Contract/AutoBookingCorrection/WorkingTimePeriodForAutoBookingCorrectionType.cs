@@ -1,0 +1,8 @@
+namespace IXSALIA.TMWeb.TMWebModel.Contract.AutoBookingCorrection
+{
+    public enum WorkingTimePeriodForAutoBookingCorrectionType
+    {
+        BookingTimePeriod = 1,
+        CoreTimePeriod = 2,
+    }
+}

@@ -1,0 +1,8 @@
+namespace IXSALIA.TMWeb.TMWebModel.Contract.EvaluationMonth
+{
+    public enum FirstDayOfEvaluationMonthTimeRangeType
+    {
+        FirstDayOfMonth = 1,
+        SpecificDayOfMonth = 2,
+    }
+}

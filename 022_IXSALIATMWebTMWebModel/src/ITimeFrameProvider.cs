@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel
+{
+    public interface ITimeFrameProvider
+    {
+        Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.ITimeFrame ToTimeFrame();
+    }
+}

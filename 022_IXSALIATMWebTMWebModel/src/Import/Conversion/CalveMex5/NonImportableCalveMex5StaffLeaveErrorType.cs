@@ -1,0 +1,13 @@
+namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
+{
+    public enum NonImportableCalveMex5StaffLeaveErrorType
+    {
+        Unknown = 1,
+
+        InternalException = 2,
+
+        InvalidFile = 3,
+
+        StaffNotFound = 4,
+    }
+}

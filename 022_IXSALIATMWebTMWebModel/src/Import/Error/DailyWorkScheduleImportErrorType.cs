@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel.Import.Error
+{
+    public enum DailyWorkScheduleImportErrorType
+    {
+        Unknown = 1,
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel.Import.Error
+{
+    public enum NonImportableStaffErrorType
+    {
+        Unknown = 1
+    }
+}

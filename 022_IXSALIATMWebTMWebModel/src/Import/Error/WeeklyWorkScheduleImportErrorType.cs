@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel.Import.Error
+{
+    public enum WeeklyWorkScheduleImportErrorType
+    {
+        Unknown = 1,
+    }
+}

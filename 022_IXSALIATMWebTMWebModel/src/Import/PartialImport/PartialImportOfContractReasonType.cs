@@ -1,0 +1,9 @@
+namespace IXSALIA.TMWeb.TMWebModel.Import.PartialImport
+{
+    public enum PartialImportOfContractReasonType
+    {
+        AssignedWeeklyWorkScheduleIsNotExisting = 1,
+
+        WeeklyWorkScheduleCannotBeAssigned = 2
+    }
+}

@@ -1,0 +1,13 @@
+namespace IXSALIA.TMWeb.TMWebModel.ObjectManipulability
+{
+    public enum ManipulabilityReasonType
+    {
+        TimeAccountOfStaffIsClosed = 1,
+
+        UsedInCalculationTemplateOfWageType = 2,
+
+        AssignedStaff = 3,
+
+        CustomWorkflowTypeIsAlreadyUsed = 4
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebModel.ObjectManipulability
+{
+    public enum ManipulabilityWarningType
+    {
+        AssignedToStaff = 1
+    }
+}

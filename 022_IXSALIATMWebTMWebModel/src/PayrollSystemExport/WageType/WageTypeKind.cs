@@ -1,0 +1,8 @@
+namespace IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType
+{
+    public enum WageTypeKind
+    {
+        Day = 1,
+        TimeSpan = 2,
+    }
+}

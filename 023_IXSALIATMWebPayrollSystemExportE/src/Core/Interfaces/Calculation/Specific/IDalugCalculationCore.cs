@@ -1,0 +1,17 @@
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Calculation.Specific.Dalug;
+
+namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Calculation.Specific
+{
+    /// <summary>
+    /// Core for wage calculations in context of <see cref="DalugExportCore"/>.
+    /// </summary>
+    public interface IDalugCalculationCore
+    {
+        /// <summary>
+        /// Calculates export data in context of <see cref="DalugExportCore"/> from <paramref name="calculationBase"/>.
+        /// </summary>
+        /// <param name="calculationBase">The base calculation data to use and effect the output.</param>
+        /// <returns>Calculation input from <paramref name="calculationBase"/>.</returns>
+        CalculatedDalugExportDto CalculateExportData(DalugExportCalculationBaseDto calculationBase);
+    }
+}

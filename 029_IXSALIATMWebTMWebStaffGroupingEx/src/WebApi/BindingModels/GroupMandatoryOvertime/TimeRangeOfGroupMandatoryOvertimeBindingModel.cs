@@ -1,0 +1,27 @@
+namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.GroupMandatoryOvertime
+{
+    using System.ComponentModel.DataAnnotations;
+    using Itenso.TimePeriod;
+
+    using IXSALIA.TMWeb.TMWebApi.BindingModels;
+    using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
+
+    /// <summary>
+    /// Binding model for one time range of mandatory group overtime; both ends are required, so a
+    /// request missing either fails model validation.
+    /// </summary>
+    public class TimeRangeOfGroupMandatoryOvertimeBindingModel
+    {
+        public TimeRangeOfGroupMandatoryOvertimeBindingModel()
+        {
+        }
+
+        [Required]
+        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeTimeRange_StartOfTimeRange)]
+        public Time Start { get; set; }
+
+        [Required]
+        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeTimeRange_EndOfTimeRange)]
+        public Time End { get; set; }
+    }
+}

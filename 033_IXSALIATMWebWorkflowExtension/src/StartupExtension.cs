@@ -1,0 +1,63 @@
+using IXSALIA.Library.Utils.Common;
+using IXSALIA.Library.Utils.Logging;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Restriction;
+using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebModel.License;
+using IXSALIA.TMWeb.TMWebUnityConfig;
+using IXSALIA.TMWeb.TMWebUtils;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace IXSALIA.TMWeb.Workflow.Extension {
+	public static partial class StartupExtension {
+		public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebWorkflow;
+
+		private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
+
+		/// <summary>
+		/// Runs the add-on's startup: it returns early, registering nothing, when the licence is
+		/// not activated. Otherwise it registers the module, applies the licensed user limit and
+		/// loads the module's Unity configuration.
+		/// </summary>
+		public static async Task ConfigureAsync(CancellationToken cancellationToken = default) {
+			using IDependencyResolver resolver = DependencyResolving.GetResolver();
+			ILoadedDistributionModuleLicenseCache loadedActivations = resolver.Resolve<ILoadedDistributionModuleLicenseCache>();
+			if (!await loadedActivations.IsActivatedAsync(DistributionModuleLicenseType, cancellationToken)) {
+				logger.Info(string.Format("license for {0} distribution module is missing or invalid", DistributionModuleLicenseType));
+				return;
+			}
+
+			// Registration comes before the Unity configuration is loaded, so the module counts as
+			// activated by the time its configuration is applied.
+			Activation.AddActivatedDistributionModule(DistributionModuleLicenseType);
+			UpdateUsableEntities();
+
+			// The user limit is set before the module's Unity configuration is loaded, because the
+			// load is the last step in UpdateUnityConfiguration.
+			await UpdateUnityConfiguration(resolver, cancellationToken);
+			UpdateDatabase();
+			logger.Info(string.Format("license for {0} distribution module is valid and loaded", DistributionModuleLicenseType));
+		}
+
+		private static async Task UpdateUnityConfiguration(IDependencyResolver resolver, CancellationToken cancellationToken = default) {
+			CheckUtils.EnsureNotNull(resolver);
+			await SetWorkflowUserLimitAsync(resolver, cancellationToken);
+			UnityConfig.LoadDistributionModuleUnityConfig(DistributionModuleLicenseType);
+		}
+
+		private static async Task SetWorkflowUserLimitAsync(IDependencyResolver resolver, CancellationToken cancellationToken = default) {
+			CheckUtils.EnsureNotNull(resolver);
+			ILicenseCore licenseCore = resolver.Resolve<ILicenseCore>();
+			IRestrictionCore restrictionCore = resolver.Resolve<IRestrictionCore>();
+			// Feature1 of the valid licence carries the user limit as text, for example "25" gives
+			// a limit of 25. int.Parse throws on text that is not a whole number, which makes
+			// startup fail.
+			int userLimit = int.Parse((await licenseCore.GetValidLicenseAsync(DistributionModuleLicenseType, cancellationToken)).Feature1);
+			restrictionCore.WorkflowRestrictionHolder.SetLimit(userLimit);
+		}
+
+		private static void UpdateDatabase() {
+		}
+	}
+}
