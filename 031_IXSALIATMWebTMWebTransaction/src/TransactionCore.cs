@@ -32,7 +32,7 @@ namespace IXSALIA.TMWeb.TMWebTransaction
         /// </summary>
         public TransactionHandlerWrapper GenerateTransactionHandlerWrapper(IsolationLevel isolationLevel = IsolationLevel.ReadCommitted)
         {
-            return new TransactionHandlerWrapper(TransactionHandler, isolationLevel);
+            return new TransactionHandlerWrapper(this, isolationLevel);
         }
     }
 }
