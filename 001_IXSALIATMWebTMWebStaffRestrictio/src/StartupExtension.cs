@@ -16,7 +16,7 @@ namespace IXSALIA.TMWeb.TMWebStaffRestriction.Extension
         /// <summary>
         /// Distribution module for this extension.
         /// </summary>
-        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.StaffRestriction;
+        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebStaffRestriction;
 
         private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

@@ -12,10 +12,10 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils {
 			get { return DateTime.Now.ToItensoDate(); }
 		}
 
-		public static Date Max(Date first, Date second) {
+		public static Date Max(this Date first, Date second) {
 			return new Date(new DateTime(Math.Max(first.DateTime.Ticks, second.DateTime.Ticks)));
 		}
-		public static Date Min(Date first, Date second) {
+		public static Date Min(this Date first, Date second) {
 			return new Date(new DateTime(Math.Min(first.DateTime.Ticks, second.DateTime.Ticks)));
 		}
 

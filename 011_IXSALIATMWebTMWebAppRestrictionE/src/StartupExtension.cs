@@ -13,7 +13,7 @@ namespace IXSALIA.TMWeb.TMWebAppRestriction.Extension
     public static class StartupExtension
     {
         public static readonly DistributionModuleLicenseType DistributionModuleLicenseType =
-            DistributionModuleLicenseType.TM_WEB_APP_RESTRICTION_DISTRIBUTION_MODULE;
+            DistributionModuleLicenseType.TMWebAppRestriction;
 
         private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

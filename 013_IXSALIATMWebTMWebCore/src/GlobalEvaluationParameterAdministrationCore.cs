@@ -184,7 +184,7 @@ namespace IXSALIA.TMWeb.TMWebCore
         /// <exception cref="PremiumDistributionModuleIsNotActivatedException">If the premium distribution module is not activated</exception>
         private async Task CheckIsPremiumRegulationAssignableAsync(CancellationToken cancellationToken = default)
         {
-            if (!await loadedDistributionModuleLicenseCache.IsActivatedAsync(DistributionModuleLicenseType.Premium, cancellationToken))
+            if (!await loadedDistributionModuleLicenseCache.IsActivatedAsync(DistributionModuleLicenseType.TMWebPremium, cancellationToken))
             {
                 throw new PremiumDistributionModuleIsNotActivatedException();
             }

@@ -17,7 +17,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension
         /// <summary>
         /// distribution module license type assigned to the distribution modules the configuration is about
         /// </summary>
-        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TmwebEvaluation;
+        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebEvaluation;
         
         private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

@@ -16,7 +16,7 @@ public static partial class StartupExtension
     /// The license cache is queried with this value, so it ties this extension to its own
     /// distribution module license.
     /// </summary>
-    public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.PayrollSystemExport;
+    public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebPayrollSystemExport;
 
     private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

@@ -17,7 +17,7 @@ namespace IXSALIA.TMWeb.TMWebPlus7Premium.Extension;
 public static class StartupExtension
 {
 	public static readonly DistributionModuleLicenseType DistributionModuleLicenseType =
-		DistributionModuleLicenseType.Plus7PremiumModule;
+		DistributionModuleLicenseType.TMWebPlus7Premium;
 
 	private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

@@ -13,7 +13,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension
 {
     public static class StartupExtension
     {
-        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.Premium;
+        public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebPremium;
 
         private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

@@ -19,7 +19,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension
         /// every step of startup keys off this one value.
         /// </summary>
         public static readonly DistributionModuleLicenseType DistributionModuleLicenseType =
-            DistributionModuleLicenseType.MODTIMESHIFT;
+            DistributionModuleLicenseType.TMWebShift;
 
         private static readonly ILogger logger = LoggingFactory.CreateLogger(typeof(StartupExtension));
 

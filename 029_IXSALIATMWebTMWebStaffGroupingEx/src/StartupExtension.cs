@@ -14,7 +14,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension
 
 	public static partial class StartupExtension
 	{
-		public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.StaffGrouping;
+		public static readonly DistributionModuleLicenseType DistributionModuleLicenseType = DistributionModuleLicenseType.TMWebStaffGrouping;
 		
 		private static readonly ILogger logger = LoggingFactory.CreateLogger(type: typeof(StartupExtension));
 
@@ -54,7 +54,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension
 
 			// The combined configuration loads only if UserRight is already registered as
 			// activated when this runs.
-			if (TMWebUtils.Activation.AreDistributionModulesActivated(DistributionModuleLicenseType, DistributionModuleLicenseType.UserRight) == true)
+			if (TMWebUtils.Activation.AreDistributionModulesActivated(DistributionModuleLicenseType, DistributionModuleLicenseType.TMWebUserRole) == true)
 			{
 				UnityConfig.LoadUnityConfig(unityConfigurationName: UnityConfigurationNames.StaffGroupingAndUserRoleDistributionModuleConfiguration);
 			}

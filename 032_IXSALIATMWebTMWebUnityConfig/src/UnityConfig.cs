@@ -36,50 +36,46 @@ namespace IXSALIA.TMWeb.TMWebUnityConfig
 
             switch (distributionModuleLicenseType)
             {
-                case DistributionModuleLicenseType.StaffGrouping:
+                case DistributionModuleLicenseType.TMWebStaffGrouping:
                     container.LoadConfiguration(UnityConfigurationNames.StaffGroupingDistributionModuleConfiguration);
                     break;
 
-                case DistributionModuleLicenseType.Evaluation:
+                case DistributionModuleLicenseType.TMWebEvaluation:
                     container.LoadConfiguration(UnityConfigurationNames.EvaluationDistributionModuleConfiguration);
                     break;
 
-                case DistributionModuleLicenseType.Boss:
+                case DistributionModuleLicenseType.TMWebBoss:
                     container.LoadConfiguration(UnityConfigurationNames.BossDistributionModuleConfiguration);
                     break;
 
-                case DistributionModuleLicenseType.UserRole:
+                case DistributionModuleLicenseType.TMWebUserRole:
                     container.LoadConfiguration(UnityConfigurationNames.UserRoleDistributionModuleConfiguration);
                     break;
 
-                case DistributionModuleLicenseType.StaffRole:
+                case DistributionModuleLicenseType.TMWebStaffRole:
                     container.LoadConfiguration(UnityConfigurationNames.StaffRoleDistributionModuleConfiguration);
                     break;
-                case DistributionModuleLicenseType.Preimum:
+                case DistributionModuleLicenseType.TMWebPremium:
                     container.LoadConfiguration(UnityConfigurationNames.PremiumDistributionModuleConfiguration);
                     break;
-                case DistributionModuleLicenseType.AppRestriction:
+                case DistributionModuleLicenseType.TMWebAppRestriction:
                     container.LoadConfiguration(UnityConfigurationNames.AppRestrictionDistributionModuleConfiguration);
                     break;
-                case DistributionModuleLicenseType.PayollSystemExport:
+                case DistributionModuleLicenseType.TMWebPayrollSystemExport:
                     container.LoadConfiguration(UnityConfigurationNames.PayrollSystemExportDistributionModuleConfiguration);
                     break;
-                case DistributionModuleLicenseType.SoftwareUpdate:
+                case DistributionModuleLicenseType.TMWebSoftwareUpdate:
                     container.LoadConfiguration(UnityConfigurationNames.SoftwareUpdateDistributionModuleConfiguration);
                     break;
-                // Core adds no section because its registrations come from the default
-                // configuration.
-                case DistributionModuleLicenseType.Core:
-                    break;
-                case DistributionModuleLicenseType.Plus7Premium:
+                case DistributionModuleLicenseType.TMWebPlus7Premium:
                     container.LoadConfiguration(UnityConfigurationNames.Plus7PremiumDistributionModuleConfiguration);
                     break;
-                case DistributionModuleLicenseType.Workflow:
+                case DistributionModuleLicenseType.TMWebWorkflow:
                     container.LoadConfiguration(UnityConfigurationNames.WorkflowDistributionModuleConfiguration);
                     break;
                 // The section name here ends in DistributionModuleConfiguration like the others,
                 // even though the constant name does not.
-                case DistributionModuleLicenseType.Shift:
+                case DistributionModuleLicenseType.TMWebShift:
                     container.LoadConfiguration(UnityConfigurationNames.ShiftModuleConfiguration);
                     break;
                 // Any enum value without a case, including one added later, is rejected instead of

@@ -57,7 +57,7 @@ namespace IXSALIA.Utils.SqlServer.Version
             List<(double, SqlServerInstanceVersionType)> possibleTypes = versionMapping.Where(tuple => tuple.Item1 >= version).OrderBy(tuple => tuple.Item1).ToList();
             if (possibleTypes.Empty())
             {
-                return SqlServerInstanceVersionType.Older;
+                return versionMapping.First(tuple => tuple.Item1 == newestKnownVersion).Item2;
             }
             return possibleTypes.First().Item2;
         }

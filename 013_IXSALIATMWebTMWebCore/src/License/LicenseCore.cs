@@ -171,10 +171,10 @@ namespace IXSALIA.TMWeb.TMWebCore.License
                 case DistributionModuleLicenseType.TMWebStaffGrouping:
                     moduleName = "TMWebStaffGrouping.Extension";
                     break;
-                case DistributionModuleLicenseType.TMWebAdvancedRestriction:
+                case DistributionModuleLicenseType.TMWebStaffRestriction:
                     moduleName = "TMWebStaffRestriction.Extension";
                     break;
-                case DistributionModuleLicenseType.TMWebCSV:
+                case DistributionModuleLicenseType.TMWebEvaluation:
                     moduleName = "TMWebEvaluation.Extension";
                     break;
                 case DistributionModuleLicenseType.TMWebBoss:

@@ -5,8 +5,8 @@ namespace IXSALIA.TMWeb.TMWebException.EvaluationParameter {
 	public class CouldNotGetGlobalEvaluationParametersSettingsException : TMWebBaseException {
 		const string defaultMessage = "could not get global evaluation parameters settings";
 
-		public CouldNotGetGlobalEvaluationParametersSettingsException() : base( ExceptionType.CouldNotGetContractException, "could not get global evaluation parameters settings" ) { }
+		public CouldNotGetGlobalEvaluationParametersSettingsException() : base( ExceptionType.CouldNotGetGlobalEvaluationParametersSettingsException, "could not get global evaluation parameters settings" ) { }
 
-		public CouldNotGetGlobalEvaluationParametersSettingsException( Exception innerException ) : base( ExceptionType.CouldNotGetContractException, defaultMessage, innerException ) { }
+		public CouldNotGetGlobalEvaluationParametersSettingsException( Exception innerException ) : base( ExceptionType.CouldNotGetGlobalEvaluationParametersSettingsException, defaultMessage, innerException ) { }
 	}
 }

@@ -1,5 +1,5 @@
 namespace IXSALIA.TMWeb.TMWebException.Ldap {
 	public class LdapOrganizationalUnitNotValidException : TMWebBaseException {
-		public LdapOrganizationalUnitNotValidException() : base( ExceptionType.LdapUserSearchStringToShortException ) { }
+		public LdapOrganizationalUnitNotValidException() : base( ExceptionType.LdapOrganizationalUnitNotValidException ) { }
 	}
 }

@@ -78,7 +78,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
             bool isStaffRoleDistributionModuleNecessary = this.IsStaffRoleDistributionModuleNecessary(settingsToSet);
             if (isStaffRoleDistributionModuleNecessary)
             {
-                var distributionModuleLicense = await this.licenseCore.GetValidLicenseAsync(DistributionModuleLicenseType.Role, cancellationToken);
+                var distributionModuleLicense = await this.licenseCore.GetValidLicenseAsync(DistributionModuleLicenseType.TMWebStaffRole, cancellationToken);
                 if (distributionModuleLicense == null)
                 {
                     // The check runs before the data accessor is called, so nothing is stored when

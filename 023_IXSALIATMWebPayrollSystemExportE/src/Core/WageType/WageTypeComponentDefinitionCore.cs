@@ -51,7 +51,7 @@ public class WageTypeComponentDefinitionCore : IWageTypeComponentDefinitionCore
     {
         // The premium module licence is read once per call and passed down, so the time-span list
         // only offers PremiumDay and PremiumNight when that module is activated.
-        var isPremiumDistributionModuleValid = await this.loadedDistributionModuleLicenseCache.IsActivatedAsync(DistributionModuleLicenseType.Premium, cancellationToken);
+        var isPremiumDistributionModuleValid = await this.loadedDistributionModuleLicenseCache.IsActivatedAsync(DistributionModuleLicenseType.TMWebPremium, cancellationToken);
 
         // Time-span and day results come from enum values alone and need no lookup, so they are
         // built directly in the initializer.

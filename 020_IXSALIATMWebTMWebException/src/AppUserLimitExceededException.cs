@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException {
+	public class AppUserLimitExceededException : TMWebBaseException {
+		public AppUserLimitExceededException() : base( ExceptionType.AppUserLimitExceededException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Contract {
+	public class ContractMustNotBeFollowedByOtherContractWithDifferentEvaluationMonthTimeRangeDefinitionException : TMWebBaseException {
+		public ContractMustNotBeFollowedByOtherContractWithDifferentEvaluationMonthTimeRangeDefinitionException() : base( ExceptionType.ContractMustNotBeFollowedByOtherContractWithDifferentEvaluationMonthTimeRangeDefinitionException ) { }
+	}
+}

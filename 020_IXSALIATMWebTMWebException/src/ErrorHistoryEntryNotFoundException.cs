@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException {
+	public class ErrorHistoryEntryNotFoundException : TMWebBaseException {
+		public ErrorHistoryEntryNotFoundException() : base( ExceptionType.ErrorHistoryEntryNotFoundException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.StaffManagement {
+	public class IdentificationTokenAlreadyTakenException : TMWebBaseException {
+		public IdentificationTokenAlreadyTakenException() : base( ExceptionType.IdentificationTokenAlreadyTakenException ) { }
+	}
+}

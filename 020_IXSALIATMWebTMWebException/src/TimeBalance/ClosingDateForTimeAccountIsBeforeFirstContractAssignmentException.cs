@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.TimeBalance {
+	public class ClosingDateForTimeAccountIsBeforeFirstContractAssignmentException : TMWebBaseException {
+		public ClosingDateForTimeAccountIsBeforeFirstContractAssignmentException() : base( ExceptionType.ClosingDateForTimeAccountIsBeforeFirstContractAssignmentException ) { }
+	}
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+
+using Itenso.TimePeriod;
+
+using IXSALIA.TMWeb.TMWebException.Parameter;
+
+namespace IXSALIA.TMWeb.TMWebException.TimeBalance {
+	/// <summary>
+	/// Reports the closing date as a day parameter.
+	/// </summary>
+	public class ClosingDateForTimeAccountIsTooLateException : TMWebBaseException {
+		readonly Date closingDate;
+
+		public ClosingDateForTimeAccountIsTooLateException( Date closingDate ) : base( ExceptionType.ClosingDateForTimeAccountIsTooLateException ) {
+			this.closingDate = closingDate;
+		}
+
+		public override IEnumerable<BaseErrorParameter> Parameters => new BaseErrorParameter[] { new DayErrorParameter( closingDate ) };
+	}
+}

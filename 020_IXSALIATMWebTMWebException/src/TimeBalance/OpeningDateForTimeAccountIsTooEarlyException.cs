@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.TimeBalance {
+	public class OpeningDateForTimeAccountIsTooEarlyException : TMWebBaseException {
+		public OpeningDateForTimeAccountIsTooEarlyException() : base( ExceptionType.OpeningDateForTimeAccountIsTooEarlyException ) { }
+	}
+}

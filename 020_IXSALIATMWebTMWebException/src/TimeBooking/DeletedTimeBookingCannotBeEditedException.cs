@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.TimeBooking {
+	public class DeletedTimeBookingCannotBeEditedException : TMWebBaseException {
+		public DeletedTimeBookingCannotBeEditedException() : base( ExceptionType.DeletedTimeBookingCannotBeEditedException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.TimeBookingConfiguration {
+	public class TimeBookingConfigurationIsInvalidException : TMWebBaseException {
+		public TimeBookingConfigurationIsInvalidException() : base( ExceptionType.TimeBookingConfigurationIsInvalidException ) { }
+	}
+}

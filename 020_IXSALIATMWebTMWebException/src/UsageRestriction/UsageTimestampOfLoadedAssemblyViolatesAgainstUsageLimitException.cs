@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.UsageRestriction {
+	public class UsageTimestampOfLoadedAssemblyViolatesAgainstUsageLimitException : TMWebBaseException {
+		public UsageTimestampOfLoadedAssemblyViolatesAgainstUsageLimitException() : base( ExceptionType.UsageTimestampOfLoadedAssemblyViolatesAgainstUsageLimitException ) { }
+	}
+}

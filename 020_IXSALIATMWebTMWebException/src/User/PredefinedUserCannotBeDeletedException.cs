@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.User {
+	public class PredefinedUserCannotBeDeletedException : TMWebBaseException {
+		public PredefinedUserCannotBeDeletedException() : base( ExceptionType.PredefinedUserCannotBeDeletedException ) { }
+	}
+}

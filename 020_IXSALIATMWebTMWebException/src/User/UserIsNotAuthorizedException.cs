@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.User {
+	public class UserIsNotAuthorizedException : TMWebBaseException {
+		public UserIsNotAuthorizedException() : base( ExceptionType.UserIsNotAuthorized ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.User {
+	public class UserNameAlreadyTakenException : TMWebBaseException {
+		public UserNameAlreadyTakenException() : base( ExceptionType.UserNameAlreadyTakenException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.User {
+	public class UserNameIsInvalidException : TMWebBaseException {
+		public UserNameIsInvalidException() : base( ExceptionType.UserUserNameIsInvalidException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.UserConfig {
+	public class MaxUserConfigEntriesPerUserExceededException : TMWebBaseException {
+		public MaxUserConfigEntriesPerUserExceededException() : base( ExceptionType.MaxUserConfigEntriesPerUserExceededException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.UserDocument {
+	public class UserDocumentFileIsNotExistingException : TMWebBaseException {
+		public UserDocumentFileIsNotExistingException() : base( ExceptionType.UserDocumentFileIsNotExistingException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.UserTableConfig {
+	public class UserTableConfigNotFoundException : TMWebBaseException {
+		public UserTableConfigNotFoundException() : base( ExceptionType.UserTableConfigNotFoundException ) { }
+	}
+}

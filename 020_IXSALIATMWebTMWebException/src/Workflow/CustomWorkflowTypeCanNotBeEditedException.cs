@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Workflow {
+	public class CustomWorkflowTypeCanNotBeEditedException : TMWebBaseException {
+		public CustomWorkflowTypeCanNotBeEditedException() : base( ExceptionType.CustomWorkflowTypeCanNotBeEditedException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Workflow {
+	public class DeleteTimeBookingsWorkflowInvalidException : TMWebBaseException {
+		public DeleteTimeBookingsWorkflowInvalidException( string message ) : base( ExceptionType.DeleteTimeBookingsWorkflowInvalidException, message ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Workflow {
+	public class GlobalWorkflowSettingsInvalidBecauseOfMissingDistributionModuleException : TMWebBaseException {
+		public GlobalWorkflowSettingsInvalidBecauseOfMissingDistributionModuleException() : base( ExceptionType.GlobalWorkflowSettingsInvalidBecauseOfMissingDistributionModuleException ) { }
+	}
+}

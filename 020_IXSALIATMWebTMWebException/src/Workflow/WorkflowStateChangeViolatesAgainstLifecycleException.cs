@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Workflow {
+	public class WorkflowStateChangeViolatesAgainstLifecycleException : TMWebBaseException {
+		public WorkflowStateChangeViolatesAgainstLifecycleException( string message ) : base( ExceptionType.WorkflowStateChangeViolatesAgainstLifecycleException, message ) { }
+	}
+}

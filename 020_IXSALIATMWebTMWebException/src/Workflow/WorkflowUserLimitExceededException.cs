@@ -1,0 +1,5 @@
+namespace IXSALIA.TMWeb.TMWebException.Workflow {
+	public class WorkflowUserLimitExceededException : TMWebBaseException {
+		public WorkflowUserLimitExceededException() : base( ExceptionType.WorkflowUserLimitExceededException ) { }
+	}
+}

@@ -1,0 +1,5 @@
+namespace IXSALIA.Library.Utils.Common {
+	public enum TimeSpanRoundingUnitType {
+		Minute
+	}
+}
