@@ -3,6 +3,7 @@ using System.IO;
 using System.Web;
 using System.Web.Http;
 using IXSALIA.Library.Utils.Logging;
+using IXSALIA.TMWeb.TMWebUnityConfig;
 
 namespace IXSALIA.TMWeb.TMWebApi
 {
@@ -15,6 +16,8 @@ namespace IXSALIA.TMWeb.TMWebApi
 		{
 			log4net.Config.XmlConfigurator.ConfigureAndWatch(new FileInfo(Server.MapPath("~/Log4Net.config")));
 			var logger = LoggingFactory.CreateLogger(typeof(WebApiApplication));
+			// The first touch of UnityConfig builds its default and hub containers; requests resolve from a child of the default one.
+			GlobalConfiguration.Configuration.DependencyResolver = new UnityWebApiDependencyResolver(UnityConfig.DefaultContainer.CreateChildContainer());
 			GlobalConfiguration.Configure(WebApiConfig.Register);
 			logger.Info("application started");
 		}

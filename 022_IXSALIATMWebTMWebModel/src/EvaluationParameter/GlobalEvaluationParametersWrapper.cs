@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.ExtendedTimePeriods;
 using Itenso.TimePeriod;
 
 // ReSharper disable once CheckNamespace

@@ -1,8 +1,3 @@
-using IXSALIA.TMWeb.TMWebModel.CommonDefinitions;
-using IXSALIA.TMWeb.TMWebModel.CommonDefinitions.TipsDefinitions;
-using IXSALIA.TMWeb.TMWebModel.BreakFacility;
-using IXSALIA.TMWeb.TMWebModel.Persistence;
-
 #pragma warning disable CS1591
 
 namespace IXSALIA.TMWeb.TMWebModel.MandatoryOvertime

@@ -29,17 +29,16 @@ namespace IXSALIA.TMWeb.TMWebModel.Staff
 		{
 			get
 			{
-				// NothingToDelete counts as success, so deleting an absent staff member is not a
-				// failure.
+				// The staff counts as deleted even when its assigned user could not be deleted.
 				switch (ResultType)
 				{
-					case DeleteStaffWithAssignedUserResultType.NothingToDelete:
-					case DeleteStaffWithAssignedUserResultType.Successful:
+					case DeleteStaffWithAssignedUserResultType.StaffAndAssignedUserHaveBeenDeleted:
+					case DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedNoAssignedUser:
+					case DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedButAssignedUserIsNotDeletable:
 						return true;
 
-					case DeleteStaffWithAssignedUserResultType.Canceled:
-					case DeleteStaffWithAssignedUserResultType.Failed:
-					case DeleteStaffWithAssignedUserResultType.FailedToDeleteAssignedUser:
+					case DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedWithAssignedUser:
+					case DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedNoAssignedUser:
 						return false;
 				}
 

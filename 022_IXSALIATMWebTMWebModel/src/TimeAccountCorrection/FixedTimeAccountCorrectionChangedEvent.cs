@@ -1,5 +1,3 @@
-using TMWebBase;
-
 namespace IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection
 {
     /// <inheritdoc />

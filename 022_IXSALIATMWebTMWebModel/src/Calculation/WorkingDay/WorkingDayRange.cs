@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay
 				// whole last day is still covered.
 				var end = this.DefinitionOfLastWorkingDay.IsValid ? this.DefinitionOfLastWorkingDay.AdjustedEndOfWorkingDay : ItensoDateUtils.AddDay(this.DefinitionOfLastWorkingDay.Date).DateTime;
 
-				return new TimeFrame(start, end, IntervalEdge.Start);
+				return new TimeFrame(start, end, IntervalEdge.Open);
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay
 				new TimeFrame(
 					validWorkingDayRanges.Min(workingDayRange => workingDayRange.DefinitionOfFirstWorkingDay.AdjustedStartOfWorkingDay),
 					validWorkingDayRanges.Max(workingDayRange => workingDayRange.DefinitionOfLastWorkingDay.AdjustedEndOfWorkingDay),
-					IntervalEdge.Start);
+					IntervalEdge.Open);
 		}
 	}
 }

@@ -1,4 +1,3 @@
-using IXSALIA.TMWeb.TMWebModel.Architecture;
 using IXSALIA.TMWeb.TMWebModel.Premium.Definition;
 
 namespace IXSALIA.TMWeb.TMWebModel.Premium.Definition

@@ -1,4 +1,3 @@
-using IXSALIA.TMWeb.TMWebClient.Premium.WorkingTypeData;
 
 namespace IXSALIA.TMWeb.TMWebModel.Premium.Regulation
 {

@@ -52,7 +52,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Schedules.Day
         }
 
         [PublicAPI]
-        public static bool AreDefinedBreaksValid([NotNull] [ItemNotNull] DailyWorkScheduleDto dailyWorkSchedule)
+        public static bool AreDefinedBreaksValid([NotNull] [ItemNotNull] this DailyWorkScheduleDto dailyWorkSchedule)
         {
             CheckUtils.EnsureNotNull(dailyWorkSchedule);
 
@@ -82,7 +82,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Schedules.Day
         }
 
         [PublicAPI]
-        public static bool AreDefinedBreaksValid([NotNull] [ItemNotNull] DailyWorkScheduleTemplateDto dailyWorkScheduleTemplate)
+        public static bool AreDefinedBreaksValid([NotNull] [ItemNotNull] this DailyWorkScheduleTemplateDto dailyWorkScheduleTemplate)
         {
             CheckUtils.EnsureNotNull(dailyWorkScheduleTemplate);
 

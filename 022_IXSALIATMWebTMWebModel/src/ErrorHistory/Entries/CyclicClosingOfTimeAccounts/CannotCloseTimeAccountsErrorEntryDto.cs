@@ -3,7 +3,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Runtime.Serialization;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using Itenso.TimePeriod;
-using TMWebBase;
 
 namespace IXSALIA.TMWeb.TMWebModel.ErrorHistory.Entries.CyclicClosingOfTimeAccounts
 {

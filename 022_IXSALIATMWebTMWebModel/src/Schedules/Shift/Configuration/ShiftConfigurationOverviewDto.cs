@@ -4,7 +4,6 @@ using IXSALIA.TMWeb.TMWebModel.Schedules.Shift;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition.DailyWorkSchedule;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition.Settings;
-using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.WorkingDayUnitAssociations;
 using Itenso.TimePeriod;
 
 #nullable disable

@@ -13,7 +13,7 @@ namespace IXSALIA.TMWeb.TMWebModel.User.Role.Assignment {
 
         /// <summary>
         /// Merges scopes by type, so the result holds at most one entry per type. AllStaff and
-        /// OwnStaffOnly keep only the first entry of their group, and the Ids of later ones are
+        /// OwnStaff keep only the first entry of their group, and the Ids of later ones are
         /// dropped. StaffOfStaffGroups entries are merged into one: [1,2] and [2,5] give [1,2,5],
         /// in first-seen order. Entry order follows the first occurrence of each type. Empty input
         /// gives an empty result. Any other type throws NotSupportedException.
@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.TMWebModel.User.Role.Assignment {
             foreach (var group in accessRights.GroupBy(accessRight => accessRight.Type)) {
                 switch (group.Key) {
                     case StaffAccessRightType.AllStaff: //can only contain once
-                    case StaffAccessRightType.OwnStaffOnly:          //can only contain once
+                    case StaffAccessRightType.OwnStaff:          //can only contain once
                         resultAccessRight.Add(group.First());
                         break;
                     case StaffAccessRightType.StaffOfStaffGroups:

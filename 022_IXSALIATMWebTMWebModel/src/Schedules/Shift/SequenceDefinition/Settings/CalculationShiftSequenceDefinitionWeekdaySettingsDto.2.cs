@@ -5,7 +5,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition.Settings
     /// <summary>
     /// Each weekday flag defaults to false, so a day applies only when it is set explicitly.
     /// </summary>
-    public class CalculationShiftSequenceDefinitionWeekdaySettingsDto
+    public partial class CalculationShiftSequenceDefinitionWeekdaySettingsDto
     {
         public bool Monday { get; set; } = false;
         public bool Tuesday { get; set; } = false;

@@ -8,7 +8,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition.Settings
     /// Dto that contains the evaluation maping per weekday in detail and for calculation purpose in form of a collection.
     /// The two options are mutual exclusive. To access the other side maintain a direct reference.
     /// </summary>
-    public class CalculationShiftSequenceDefinitionWeekdaySettingsDto
+    public partial class CalculationShiftSequenceDefinitionWeekdaySettingsDto
     {
         /// <summary>
         /// For each weekday using the id of the daily shift schedule.

@@ -1,0 +1,50 @@
+using System;
+using Itenso.TimePeriod;
+
+namespace IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto {
+    /// <summary>
+    /// DTO, used to create an automatic variable time account correction
+    /// </summary>
+    public class CreateAutoVariableTimeAccountCorrectionDto {
+        /// <summary>
+        /// Parameterless constructor for deserialization.
+        /// </summary>
+        public CreateAutoVariableTimeAccountCorrectionDto() {
+        }
+
+        /// <summary>
+        /// the id of the staff the time account correction belongs to
+        /// </summary>
+        public long StaffId { get; set; }
+
+        /// <summary>
+        /// the working day the time account correction applies to
+        /// </summary>
+        public Date WorkingDay { get; set; }
+
+        /// <summary>
+        /// the credited hours; null until calculated
+        /// </summary>
+        public TimeSpan? CreditedHours { get; set; }
+
+        /// <summary>
+        /// the upper balance bound; a balance at or below it is not corrected
+        /// </summary>
+        public TimeSpan? UpperBalanceBound { get; set; }
+
+        /// <summary>
+        /// the lower balance bound the correction does not go below
+        /// </summary>
+        public TimeSpan? LowerBalanceBound { get; set; }
+
+        /// <summary>
+        /// the comment for the time account correction
+        /// </summary>
+        public string Comment { get; set; }
+
+        /// <summary>
+        /// the value of the correction as defined in the contract
+        /// </summary>
+        public TimeSpan DefinitionValue { get; set; }
+    }
+}
