@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using IXSALIA.TMWeb.TMWebModel.Callback;
 using IXSALIA.TMWeb.TMWebModel.Configuration;
 using IXSALIA.TMWeb.TMWebUtils;
 

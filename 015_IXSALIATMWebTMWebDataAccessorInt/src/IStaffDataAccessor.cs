@@ -6,7 +6,6 @@ using IXSALIA.TMWeb.TMWebModel.Leave;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.Staff.MasterData;
 using IXSALIA.TMWeb.TMWebModel.User;
-using Staff = IXSALIA.TMWeb.TMWebModel.Staff.Staff;
 
 namespace IXSALIA.TMWeb.TMWebDataAccessorInterfaces
 {

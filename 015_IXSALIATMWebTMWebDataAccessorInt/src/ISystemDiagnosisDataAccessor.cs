@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.TMWeb.TMWebModel.SystemDiagnosis;
-using SystemDiagnosis = IXSALIA.TMWeb.TMWebModel.SystemDiagnosis.SystemDiagnosis;
 
 namespace IXSALIA.TMWeb.TMWebDataAccessorInterfaces
 {   

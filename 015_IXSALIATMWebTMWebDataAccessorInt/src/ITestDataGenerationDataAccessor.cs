@@ -1,4 +1,3 @@
-using IXSALIA.TMWeb.TMWebModel.TestDataGeneration;
 
 namespace IXSALIA.TMWeb.TMWebDataAccessorInterfaces
 {

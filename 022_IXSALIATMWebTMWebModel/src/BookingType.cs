@@ -14,6 +14,12 @@ namespace IXSALIA.TMWeb.TMWebModel
         ShortBreak = 6,
         LongBreak = 7,
         EndOfWork = 8,
+        OpenReporting = 9,
+        ObjectOpenReporting = 10,
+        TroublePlus6 = 11,
+        ValidChangePlus6 = 12,
+        TimeBooking = 13,
+        StaffUsage = 14,
         Attendance = 20,
         Unknown = 100
     }
