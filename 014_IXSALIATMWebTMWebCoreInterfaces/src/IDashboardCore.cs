@@ -1,7 +1,6 @@
 #nullable enable
 
 using IXSALIA.TMWeb.TMWebModel.Dashboard;
-using IXSALIA.TMWeb.TMWebModel.Dashboard.UserDashboardAssignment;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

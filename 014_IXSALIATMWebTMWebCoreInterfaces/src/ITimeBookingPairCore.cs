@@ -31,7 +31,7 @@ namespace IXSALIA.TMWeb.TMWebCoreInterfaces
         /// <param name="staffId">ID of the <see cref="StaffDto"/> whose <see cref="TimeBookingPairDto"/> objects are to be generated.</param>
         /// <param name="workingDay">The <see cref="Date"/> whose <see cref="TimeBookingPairDto"/> objects are to be generated.</param>
         /// <param name="cancellationToken">Optional. <see cref="CancellationToken"/> to use.</param>
-        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingTimeBookingPairGenerationSecondaryResults)>
+        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingPairGenerationSecondaryResults)>
             GetTimeBookingPairsWithSecondaryResultsAsync(
                 long staffId,
                 Date workingDay,
@@ -66,7 +66,7 @@ namespace IXSALIA.TMWeb.TMWebCoreInterfaces
         /// <param name="staffId">ID of the <see cref="StaffDto"/> whose <see cref="TimeBookingPairDto"/> objects are to be generated.</param>
         /// <param name="month">The <see cref="CalculationMonthDto"/> in which the <see cref="TimeBookingPairDto"/> objects are to be generated.</param>
         /// <param name="cancellationToken">Optional. <see cref="CancellationToken"/> to use.</param>
-        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingTimeBookingPairGenerationSecondaryResults)>
+        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingPairGenerationSecondaryResults)>
             GetTimeBookingPairsWithSecondaryResultsAsync(
                 long staffId,
                 CalculationMonthDto month,
@@ -101,7 +101,7 @@ namespace IXSALIA.TMWeb.TMWebCoreInterfaces
         /// <param name="staffIds">Staff for whom the pairs are generated.</param>
         /// <param name="workingDays">The time frame in which the pairs are generated.</param>
         /// <param name="cancellationToken">Optional. <see cref="CancellationToken"/> to use.</param>
-        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingTimeBookingPairGenerationSecondaryResults)>
+        Task<(IEnumerable<TimeBookingPairDto> timeBookingPairs, TimeBookingPairGenerationSecondaryResultsDto timeBookingPairGenerationSecondaryResults)>
             GetTimeBookingPairsWithSecondaryResultsAsync(
                 IEnumerable<long> staffIds,
                 IDateFrame workingDays,

@@ -35,7 +35,7 @@ namespace IXSALIA.TMWeb.TMWebCoreInterfaces.Calculation
         public IEnumerable<BookedWorkingTimeAdjustmentDto> CalculateAdjustmentForRasterSettings(ITimeFrame bookedWorkingTime, BookingStateForRasterEvaluationType startBookingState, BookingStateForRasterEvaluationType endBookingState, ITimeFrameEnumeration previousBookedWorkingTimes, RasterAutoBookingCorrectionSettingsDto rasterSettings, ITimeFrame validityTimePeriod);
 
         // ----------------------------------------------------------------------
-        public (BookingStateForRasterEvaluationType start, BookingStateForRasterEvaluationType end) GetBookingStatesOfBookedWorkingTimeForRasterAdjustments(ITimeFrame bookedWorkingTime, ITimeFrameEnumeration allBookedWorkingTimes, WorkingDayChronologicalStateType chronologicalStateOfWorkingDay);
+        public (BookingStateForRasterEvaluationType startBookingState, BookingStateForRasterEvaluationType endBookingState) GetBookingStatesOfBookedWorkingTimeForRasterAdjustments(ITimeFrame bookedWorkingTime, ITimeFrameEnumeration allBookedWorkingTimes, WorkingDayChronologicalStateType chronologicalStateOfWorkingDay);
 
         // ----------------------------------------------------------------------
         public ITimeFrame CalculateWorkingTimeAfterAdjustments(ITimeFrame bookedWorkingTime, IEnumerable<BookedWorkingTimeAdjustmentDto> calculatedWorkingTimeAdjustments);

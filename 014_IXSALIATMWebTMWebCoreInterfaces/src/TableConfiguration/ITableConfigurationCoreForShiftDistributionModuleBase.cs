@@ -1,0 +1,7 @@
+namespace IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration {
+    /// <summary>
+    /// Table configuration contract of the shift distribution module.
+    /// </summary>
+    public interface ITableConfigurationCoreForShiftDistributionModuleBase : ITableConfigurationCoreForDistributionModuleBase {
+    }
+}
