@@ -12,6 +12,7 @@ namespace IXSALIA.TMWeb.TMWebModel
         ExternalSystem = 4,
         App = 5,
         Plus7 = 6,
-        Generated = 7
+        Generated = 7,
+        Import = 8
     }
 }

@@ -20,7 +20,15 @@ namespace IXSALIA.TMWeb.TMWebModel
         ValidChangePlus6 = 12,
         TimeBooking = 13,
         StaffUsage = 14,
+        UserCreated = 15,
+        CostCenterStart = 16,
+        CostCenterEnd = 17,
+        Break1Start = 18,
+        Break1End = 19,
         Attendance = 20,
+        Break2Start = 21,
+        TransferredGoWithoutPreviousCome = 22,
+        Work = 23,
         Unknown = 100
     }
 }

@@ -6,6 +6,8 @@ namespace IXSALIA.TMWeb.TMWebModel
         Added = 1,
         Deleted = 2,
         Deactivated = 3,
-        Reactivated = 4
+        Reactivated = 4,
+        Recalculated = 5,
+        All = 6
     }
 }

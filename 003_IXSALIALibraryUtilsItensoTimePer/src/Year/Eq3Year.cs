@@ -39,6 +39,11 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year
 			return IDateFrameUtils.GetYearAsDateFrame(Value);
 		}
 
+		public bool IsDateInYear(Date date)
+		{
+			return date.Year == Value;
+		}
+
 		public bool Equals(Eq3Year other) => Value == other.Value;
 
 		public override bool Equals(object obj) => obj is Eq3Year other && Equals(other);
@@ -52,5 +57,9 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year
 		public static bool operator ==(Eq3Year first, Eq3Year second) => first.Value == second.Value;
 
 		public static bool operator !=(Eq3Year first, Eq3Year second) => first.Value != second.Value;
+
+		public static bool operator <=(Eq3Year first, Eq3Year second) => first.Value <= second.Value;
+
+		public static bool operator >=(Eq3Year first, Eq3Year second) => first.Value >= second.Value;
 	}
 }

@@ -33,7 +33,7 @@ namespace IXSALIA.TMWeb.Plus6Utils.Conversion
 				case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.CommonWorkBooking:        return TMWebModel.BookingType.CommonWorkBooking;
 		  		case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Come:                       return TMWebModel.BookingType.Come;
 		  		case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Go:                         return TMWebModel.BookingType.Go;
-				case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.OfficialAbsence:           return TMWebModel.BookingType.StaffAbsence;
+				case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.OfficialAbsence:           return TMWebModel.BookingType.OfficialAbsence;
 				case IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Unknown: return TMWebModel.BookingType.UserCreated;
 				default:                                                        return TMWebModel.BookingType.UserCreated;
 			}
@@ -58,7 +58,7 @@ namespace IXSALIA.TMWeb.Plus6Utils.Conversion
 				case TMWebModel.BookingType.Break1Start:                            return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Go;
 				case TMWebModel.BookingType.Break1End:                              return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Go;
 				case TMWebModel.BookingType.Break2Start:                            return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Go;
-				case TMWebModel.BookingType.StaffAbsence:                           return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.OfficialAbsence;
+				case TMWebModel.BookingType.OfficialAbsence:                        return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.OfficialAbsence;
 				// Unknown marks bookings the service cannot take;
 				// ConvertTMWebToPlus6SyncServiceTimeBooking returns null for them.
 				case TMWebModel.BookingType.UserCreated:                            return IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Unknown;

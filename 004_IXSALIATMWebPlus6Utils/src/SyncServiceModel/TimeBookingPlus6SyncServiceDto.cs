@@ -49,7 +49,7 @@ namespace IXSALIA.TMWeb.Plus6Utils.SyncServiceModel
                 MediaId = MediaId,
                 StaffNumber = StaffNumber,
                 BookingTimestamp = BookingTimestamp,
-                BookingType = BookingType,
+                BookingType = (Plus6BookingType) BookingType,
                 TerminalId = TerminalId
             };
 

@@ -8,5 +8,6 @@ namespace IXSALIA.TMWeb.TMWebModel.Absence
         Full = 1,
         Half = 2,
         AutoFullOrHalf = 3,
+        AsCredited = 4,
     }
 }

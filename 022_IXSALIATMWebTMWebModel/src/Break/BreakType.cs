@@ -5,6 +5,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Break
         FixedBreak = 1,
         FlexibleBreak = 2,
         WorkingTimeDependentBreak = 3,
-        WorkingDayBreak = 4
+        WorkingDayBreak = 4,
+        LunchBreak = 5
     }
 }

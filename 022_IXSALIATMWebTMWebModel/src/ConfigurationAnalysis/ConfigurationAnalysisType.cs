@@ -6,5 +6,7 @@ namespace IXSALIA.TMWeb.TMWebModel.ConfigurationAnalysis
         AnalyseContracts = 2,
         AnalyseStaffWithoutAnyContractAssignments = 3,
         AnalyseStaffWithOccasionallyMissingContractAssignments = 4,
+        MissingPayrollSystemExportSettingsForActiveContract = 5,
+        MissingPayrollSystemExportSettingsForInactiveContract = 6,
     }
 }

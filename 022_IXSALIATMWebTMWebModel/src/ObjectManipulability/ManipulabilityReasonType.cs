@@ -8,6 +8,12 @@ namespace IXSALIA.TMWeb.TMWebModel.ObjectManipulability
 
         AssignedStaff = 3,
 
-        CustomWorkflowTypeIsAlreadyUsed = 4
+        CustomWorkflowTypeIsAlreadyUsed = 4,
+
+        Free = 5,
+
+        MinimumImpact = 6,
+
+        IsPredefined = 7
     }
 }

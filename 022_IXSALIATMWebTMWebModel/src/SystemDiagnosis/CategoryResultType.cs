@@ -10,4 +10,5 @@ public enum CategoryResultType
   PreconditionsNotFulfilled = 2,
   Failed = 3,
   InternalError = 4,
+  Warning = 5,
 }

@@ -9,4 +9,5 @@ public enum SystemDiagnosisResultType
   Successful = 1,
   Failed = 2,
   InternalError = 3,
+  Warning = 4,
 }

@@ -10,4 +10,5 @@ public enum TestResultType
   NotExecuted = 2,
   Failed = 3,
   InternalError = 4,
+  Warning = 5,
 }

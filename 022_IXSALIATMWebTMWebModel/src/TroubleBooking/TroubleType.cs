@@ -14,6 +14,7 @@ namespace IXSALIA.TMWeb.TMWebModel.TroubleBooking
         TimestampIsInsideClosedTimeAccount = 4,
         StaffIsDeactivated = 5,
         StaffNotFoundViaUid = 6,
-        TimeBookingCannotBeCreated = 7
+        TimeBookingCannotBeCreated = 7,
+        InvalidUid = 8
     }
 }

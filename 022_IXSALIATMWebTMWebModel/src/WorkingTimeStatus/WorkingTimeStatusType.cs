@@ -11,6 +11,7 @@ namespace IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus
         /// <summary>
         /// Unknown is 0, the value of an unset field.
         /// </summary>
-        OfficalAbsence = 3
+        OfficalAbsence = 3,
+        Break = 4
     }
 }

@@ -3,5 +3,6 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList
     public enum ValidityDetailType
     {
         ValidButNoContractIsAssigned = 1,
+        HOLIDAY_BEHAVIOUR_ALLOCATED_TIME_EQUAL_ZERO = 2,
     }
 }

@@ -9,4 +9,6 @@ public enum PremiumRegulationSourceType
   None = 1,
   CurrentGlobalEvaluationParameters = 2,
   Contract = 3,
+  StaffMasterDataPremiumRegulation = 4,
+  StaffMasterDataPremiumIndividualRegulation = 5,
 }

@@ -12,6 +12,7 @@ namespace IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto
         Fixed = 1,
         Variable = 2,
         IncludedOvertime = 3,
-        FixedIncludingNegative = 4
+        FixedIncludingNegative = 4,
+        Disabled = 5
     }
 }

@@ -11,5 +11,8 @@ namespace IXSALIA.TMWeb.TMWebModel.TimeBooking.Configuration
         ComeAndGo = 1,
         CommonWorkBooking = 2,
         OfficialAbsence = 3,
+        FromOpenReporting = 4,
+        FromTroublePlus6 = 5,
+        FromValidChangePlus6 = 6,
     }
 }

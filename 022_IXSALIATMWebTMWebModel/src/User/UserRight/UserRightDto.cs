@@ -37,6 +37,7 @@ namespace IXSALIA.TMWeb.TMWebModel.User.UserRight {
                 case UserRightType.AdministrateDistributionModule:
                     return UserRightCategory.DistributionModule;
                 case UserRightType.SeeTimeBalances:
+                case UserRightType.OwnTimeBalancesShow:
                 case UserRightType.AdministrateTimeAccount:
                     return UserRightCategory.TimeBalances;
                 case UserRightType.SeeStaffGroupsAndTypesAndHierarchies:

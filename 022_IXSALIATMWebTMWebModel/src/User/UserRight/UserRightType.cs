@@ -21,6 +21,7 @@ namespace IXSALIA.TMWeb.TMWebModel.User.UserRight
         CompleteTimeBookings = 15,
         SeeTableau = 21,
         SeeTimeBalances = 23,
+        OwnTimeBalancesShow = 24,
         AdministrateUser = 30,
         SeeUserDetailed = 34,
         AssignSpecialRole = 35,

@@ -8,6 +8,7 @@ namespace IXSALIA.TMWeb.TMWebModel.UserTableConfig.Keys
         MonthSelection = 1,
         AbsenceEvaluationViewType = 2,
         AbsenceEvaluationShowAllocatedTimeAndPercentualAmount = 3,
+        ExecutedWorkTaskCountSpecificDays = 4,
         /// <summary>
         /// Misc at 999 keeps room for new specific keys below it.
         /// </summary>
