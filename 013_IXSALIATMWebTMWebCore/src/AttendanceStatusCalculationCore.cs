@@ -20,40 +20,41 @@ namespace IXSALIA.TMWeb.TMWebCore
     {
       switch (bookingType)
       {
-        case BookingType.UnbrokenWorkStart:
+        case BookingType.Come:
         case BookingType.WalkoutReturn:
         case BookingType.BreakWorkStart:
-            return AttendanceStatusType.Working;
-        case BookingType.UnbrokenWorkEnd:
-            return AttendanceStatusType.NotWorking;
-        case BookingType.WalkoutStart:
-            return AttendanceStatusType.WalkOut;
-        case BookingType.BreakWorkEnd:
-            return AttendanceStatusType.WorkBreak;
+            return AttendanceStatusType.Attendant;
+        case BookingType.Go:
+            return AttendanceStatusType.Absent;
+        case BookingType.OfficialAbsence:
+            return AttendanceStatusType.OfficialAbsent;
+        case BookingType.Break:
+            return AttendanceStatusType.Break;
         case BookingType.PrivateBreakStart:
             return AttendanceStatusType.PrivateBreak;
         case BookingType.PrivateBreakEnd:
             return AttendanceStatusType.PrivateBreakEnded;
         case BookingType.IrregularBreakStart:
             return AttendanceStatusType.IrregularBreak;
-        case BookingType.Ad_Hoc:
+        case BookingType.CommonWorkBooking:
           // An ad hoc booking toggles: a working staff member stops working and any other known
-          // status resumes work.
+          // status, or no status yet on the day, resumes work.
           switch (oldStatus)
           {
-            case AttendanceStatusType.Working:
-            return AttendanceStatusType.NotWorking;
-            case AttendanceStatusType.NotWorking:
-            case AttendanceStatusType.WalkOut:
-            case AttendanceStatusType.WorkBreak:
+            case AttendanceStatusType.Attendant:
+            return AttendanceStatusType.Absent;
+            case AttendanceStatusType.Absent:
+            case AttendanceStatusType.Unknown:
+            case AttendanceStatusType.OfficialAbsent:
+            case AttendanceStatusType.Break:
             case AttendanceStatusType.PrivateBreak:
             case AttendanceStatusType.PrivateBreakEnded:
             case AttendanceStatusType.IrregularBreak:
-              return AttendanceStatusType.Working;
+              return AttendanceStatusType.Attendant;
             // A status from a calculated ad hoc booking counts as not working here, so the next ad
             // hoc booking starts work.
             case AttendanceStatusType.AdHocBookingCharCalculated:
-              return AttendanceStatusType.Working;
+              return AttendanceStatusType.Attendant;
             default:
               // An unlisted previous status with an ad hoc booking throws instead of guessing
               // which way to toggle.

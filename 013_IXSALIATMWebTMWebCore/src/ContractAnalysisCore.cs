@@ -93,7 +93,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             IEnumerable<long> globalPremiumRegulationIds;
 
             bool anyContractWithGlobalRegulation = contracts.Any(x =>
-                x.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Global);
+                x.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.CurrentGlobalEvaluationParameters);
             // Global parameters are loaded only when some contract uses the global source. This is
             // why the null-forgiving access further down is reached only for such contracts.
             if (anyContractWithGlobalRegulation)
@@ -115,7 +115,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             }
             
             IEnumerable<long> contractPremiumRegulationIds = contracts.Where(x => 
-                x.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Specific && x.PremiumRegulationSettings.PremiumRegulationId.HasValue)
+                x.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Contract && x.PremiumRegulationSettings.PremiumRegulationId.HasValue)
                 .Select(x => x.PremiumRegulationSettings.PremiumRegulationId!.Value).ToList();
             
             // Global and contract-specific ids are merged and deduplicated so each regulation is
@@ -176,7 +176,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                     ContractDto? contract = contractAssignmentsOfStaffDto.GetContract(date);
                     if (contract == null)
                     {
-                        workingDayDefinition.Validity = WorkingDayValidityType.InvalidNoContractAssigned;
+                        workingDayDefinition.Validity = WorkingDayValidityType.ContractIsNotAvailable;
                     }
                     else
                     {
@@ -250,17 +250,17 @@ namespace IXSALIA.TMWeb.TMWebCore
                         else
                         {
                             workingDayDefinition.Validity =
-                                WorkingDayValidityType.InvalidNoWorkScheduleAssignedToContract;
+                                WorkingDayValidityType.WorkScheduleForContractIsNotAvailable;
                         }
 
                         // premium regulations
-                        if (contract.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Specific)
+                        if (contract.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Contract)
                         {
                             // A specific regulation id that was not loaded leaves
                             // PremiumRegulation null.
                             workingDayDefinition.PremiumRegulation = premiumRegulations.FirstOrDefault(x => x.Id == contract.PremiumRegulationSettings.PremiumRegulationId.GetValueOrDefault());
                         }
-                        else if (contract.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Global)
+                        else if (contract.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.CurrentGlobalEvaluationParameters)
                         {
                             // The global parameters are looked up per date, so the regulation can
                             // differ between days of the same contract.
@@ -362,7 +362,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             // cannot be placed in time.
             if (!workingDayDefinition.IsValidityTimePeriodAvailable)
             {
-                return WorkingDayChronologicalStateType.TimePeriodUnavailable;
+                return WorkingDayChronologicalStateType.Unknown;
             }
 
             ITimeFrame validityTimePeriod = workingDayDefinition.ValidityTimePeriod;
@@ -370,14 +370,14 @@ namespace IXSALIA.TMWeb.TMWebCore
             // Current.
             if (now < validityTimePeriod.StartInterval)
             {
-                return WorkingDayChronologicalStateType.Upcoming;
+                return WorkingDayChronologicalStateType.ProspectiveWorkingDay;
             }
             if (now > validityTimePeriod.EndInterval)
             {
-                return WorkingDayChronologicalStateType.InThePast;
+                return WorkingDayChronologicalStateType.PastWorkingDay;
             }
 
-            return WorkingDayChronologicalStateType.Current;
+            return WorkingDayChronologicalStateType.CurrentWorkingDay;
         }
 
         public void AdjustWorkingDayDefinitionsForOverlappingValidityTimePeriods(
@@ -558,7 +558,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                 {
                     return null;
                 } 
-                case WorkingDayValidityType.InvalidNoContractAssigned:
+                case WorkingDayValidityType.ContractIsNotAvailable:
                 {
                     if (isWorkingDayWithoutContractValid)
                     {
@@ -575,22 +575,22 @@ namespace IXSALIA.TMWeb.TMWebCore
                             staff.Forename, staff.Surname);
                     }
                 }
-                case WorkingDayValidityType.InvalidNoWorkScheduleAssignedToContract:
+                case WorkingDayValidityType.WorkScheduleForContractIsNotAvailable:
                 {
                     return new NoWorkScheduleAssignedToContractException(
                         workingDayDefinition.Contract!.ContractId, workingDayDefinition.Contract.Name);
                 }
-                case WorkingDayValidityType.InvalidNoShiftGroupAssignedToShiftSchedule:
+                case WorkingDayValidityType.NoAssignedShiftGroupForShiftSchedule:
                 {
                     return new NoAssignedShiftGroupForShiftScheduleException(
                         workingDayDefinition.StaffId,  workingDayDefinition.Contract?.ShiftScheduleId ?? default);
                 }
-                case WorkingDayValidityType.InvalidShiftGroupInvalidForShiftSchedule:
+                case WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule:
                 {
                     return new InvalidAssignedShiftGroupForShiftScheduleException(
                         workingDayDefinition.StaffId,  workingDayDefinition.Contract?.ShiftScheduleId ?? default);
                 }
-                case WorkingDayValidityType.InvalidStaffIsNoShiftWorker:
+                case WorkingDayValidityType.NoShiftWorker:
                 {
                     return new StaffIsNoShiftWorkerException(workingDayDefinition.StaffId);
                 }
@@ -668,11 +668,11 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             switch (calculationMonth.Type)
             {
-                case MonthType.Calendarial:
+                case MonthType.CalendarMonth:
                 {
                     return possibleDates;
                 }
-                case MonthType.Evaluation:
+                case MonthType.EvaluationMonth:
                 {
                     // An evaluation month may begin before or end after its calendar month, so the
                     // possible dates widen to neighbouring months.
@@ -747,7 +747,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
                     switch (calculationMonth.Type)
                     {
-                        case MonthType.Calendarial:
+                        case MonthType.CalendarMonth:
                         {
                             firstDateOfMonth = possibleDatesOfEvaluationMonth.FirstDate;
                             lastDateOfMonth = possibleDatesOfEvaluationMonth.LastDate;
@@ -757,20 +757,20 @@ namespace IXSALIA.TMWeb.TMWebCore
                             // the past.
                             if (now < firstDateOfMonth.DateTime)
                             {
-                                monthState = MonthChronologicalStateType.Upcoming;
+                                monthState = MonthChronologicalStateType.ProspectiveMonth;
                             }
                             else if (now > lastDateOfMonth.DateTime)
                             {
-                                monthState = MonthChronologicalStateType.InThePast;
+                                monthState = MonthChronologicalStateType.PastMonth;
                             }
                             else
                             {
-                                monthState = MonthChronologicalStateType.Current;
+                                monthState = MonthChronologicalStateType.CurrentMonth;
                             }
 
                             break;
                         }
-                        case MonthType.Evaluation:
+                        case MonthType.EvaluationMonth:
                         {
                             // Takes the contiguous block of sorted definitions that fall inside
                             // the candidate frame. This depends on the sort by date above.
@@ -909,14 +909,14 @@ namespace IXSALIA.TMWeb.TMWebCore
             return workingDayDefinition.Contract != null &&
                    workingDayDefinition.Contract.EvaluationMonthTimeRangeDefinition != null &&
                    !(workingDayDefinition.Contract.EvaluationMonthTimeRangeDefinition.FirstDayType ==
-                         FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfCalendarMonth &&
+                         FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfMonth &&
                      workingDayDefinition.Contract.EvaluationMonthTimeRangeDefinition.MonthType ==
-                         EvaluationMonthType.StartsWithFirstDayOfCalendarMonth)
+                         EvaluationMonthType.CalendarMonth)
                 ? workingDayDefinition.Contract.EvaluationMonthTimeRangeDefinition
                 : new ContractEvaluationMonthTimeRangeDefinitionDto
                 {
-                    MonthType = EvaluationMonthType.StartsWithFirstDayOfCalendarMonth,
-                    FirstDayType = FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfCalendarMonth,
+                    MonthType = EvaluationMonthType.CalendarMonth,
+                    FirstDayType = FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfMonth,
                 };
         }
 
@@ -934,14 +934,14 @@ namespace IXSALIA.TMWeb.TMWebCore
             if (lastWorkingDayDefinition.IsValidityTimePeriodAvailable &&
                 lastWorkingDayDefinition.AdjustedEndOfWorkingDay <= timestamp)
             {
-                return MonthChronologicalStateType.InThePast;
+                return MonthChronologicalStateType.PastMonth;
             }
             
             // The month is upcoming while the first working day has not started yet.
             if (firstWorkingDayDefinition.IsValidityTimePeriodAvailable &&
                      firstWorkingDayDefinition.AdjustedStartOfWorkingDay > timestamp)
             {
-                return MonthChronologicalStateType.Upcoming;
+                return MonthChronologicalStateType.ProspectiveMonth;
             }
 
             if (firstWorkingDayDefinition.IsValidityTimePeriodAvailable &&
@@ -949,7 +949,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                      firstWorkingDayDefinition.AdjustedStartOfWorkingDay <= timestamp &&
                      lastWorkingDayDefinition.AdjustedEndOfWorkingDay > timestamp)
             {
-                return MonthChronologicalStateType.Current;
+                return MonthChronologicalStateType.CurrentMonth;
             }
 
             // Used when a boundary day has no validity period. The window runs from the day before
@@ -962,15 +962,15 @@ namespace IXSALIA.TMWeb.TMWebCore
             
             if (firstDateOfNextEvaluationMonth.DateTime <= timestamp)
             {
-                return MonthChronologicalStateType.InThePast;
+                return MonthChronologicalStateType.PastMonth;
             }
             else if (firstDateOfForcedEvaluationMonth.DateTime > timestamp)
             {
-                return MonthChronologicalStateType.Upcoming;
+                return MonthChronologicalStateType.ProspectiveMonth;
             }
             else
             {
-                return MonthChronologicalStateType.Current;
+                return MonthChronologicalStateType.CurrentMonth;
             }
         }
         
@@ -989,7 +989,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             // to the neighbouring evaluation month.
             CalculationMonthRangeDto calculationMonths = new CalculationMonthRangeDto(
                 previousMonth.Year, previousMonth.YearMonth, nextMonth.Year, nextMonth.YearMonth,
-                MonthType.Evaluation);
+                MonthType.EvaluationMonth);
 
             // Only months whose date frame touches the requested working days are kept.
             return GetMonthDefinitions(calculationMonths, workingDayDefinitions)

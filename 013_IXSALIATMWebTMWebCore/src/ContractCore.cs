@@ -105,7 +105,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             var createdContract = await contractDataAccessor.CreateContractAsync(contract, cancellationToken);
             await SetFlagsOfContractAsync(createdContract, cancellationToken);
-            InformContractSubscribers(ChangedEventType.Created, createdContract);
+            InformContractSubscribers(ChangedEventType.Added, createdContract);
 
             return createdContract;
         }
@@ -467,7 +467,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             switch (premiumRegulationSettings.SourceType)
             {
-                case PremiumRegulationSourceType.PremiumRegulation:
+                case PremiumRegulationSourceType.Contract:
                     if (!premiumRegulationSettings.PremiumRegulationId.HasValue)
                     {
                         throw new PremiumRegulationSettingsInvalidException("premium regulation in contract is not set");
@@ -522,7 +522,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             await TimeAccountManagementCore.CheckIsTimeAccountOpenedAtWorkingDayAsync(contractAssignment.StaffId, contractAssignment.StartOfAssignment, cancellationToken);
 
             var createdContractAssignment = await contractDataAccessor.CreateContractAssignmentAsync(contractAssignment.ContractId.Value, contractAssignment.StaffId, contractAssignment.StartOfAssignment, cancellationToken);
-            InformContractAssignmentSubscribers(ChangedEventType.Created, createdContractAssignment);
+            InformContractAssignmentSubscribers(ChangedEventType.Added, createdContractAssignment);
 
             return createdContractAssignment;
         }
@@ -587,7 +587,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             var createdContractAssignment =
                 await contractDataAccessor.CreateNoContractAssignmentOfStaffAsync(contractAssignmentDataDto.StaffId, contractAssignmentDataDto.StartOfAssignment, cancellationToken);
-            InformContractAssignmentSubscribers(ChangedEventType.Created, createdContractAssignment);
+            InformContractAssignmentSubscribers(ChangedEventType.Added, createdContractAssignment);
 
             return createdContractAssignment;
         }
@@ -869,8 +869,8 @@ namespace IXSALIA.TMWeb.TMWebCore
         {
             ObjectManipulabilityDto objectManipulability = new ObjectManipulabilityDto();
 
-            // Passing null for includingInactive is handed to the staff core unchanged.
-            IList<long> allStaffIds = await staffCore.GetIdsOfStaffAsync(includingInactive: null, cancellationToken);
+            // Passing null for staffActivity is handed to the staff core unchanged.
+            IList<long> allStaffIds = await staffCore.GetIdsOfStaffAsync(staffActivity: null, cancellationToken);
 
             foreach (long staffId in allStaffIds)
             {
@@ -1052,7 +1052,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                 Number = freeContractNumber,
                 IsHolidaySeenAsWorkingDay = false,
                 CalculationBehaviourOnHolidayAsNonWorkingDay =
-                    CalculationBehaviourOnHolidayAsNonWorkingDayType.TakeIntoAccountByDefault,
+                    CalculationBehaviourOnHolidayAsNonWorkingDayType.ReduceAllocatedTime,
                 TimeAccountSettings = new TimeAccountSettingsOfContractDto()
             };
 
@@ -1061,7 +1061,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
         /// <summary>
         /// The accessor creates the copy from the existing contract plus the given minimum
-        /// information. Subscribers see it as a Created event.
+        /// information. Subscribers see it as an Added event.
         /// </summary>
         public async Task<ContractDto> CopyContractAsync(long contractId, MinimumContractDto contractInformation, CancellationToken cancellationToken = new CancellationToken())
         {
@@ -1069,7 +1069,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             var createdContract = await contractDataAccessor.CopyContractAsync(contractId, contractInformation, cancellationToken);
             await SetFlagsOfContractAsync(createdContract, cancellationToken);
-            InformContractSubscribers(ChangedEventType.Created, createdContract);
+            InformContractSubscribers(ChangedEventType.Added, createdContract);
 
             return createdContract;
         }

@@ -72,8 +72,8 @@ namespace IXSALIA.TMWeb.TMWebCore
                 },
                 MaximumCreditedHoursSettings = new MaximumCreditedHoursSettingsDto
                 {
-                    SourceType = MaximumCreditedHoursSourceType.FromFormerBookingsOnSameDay,
-                    ProcessingType = MaximumCreditedHoursProcessingType.Fix,
+                    SourceType = MaximumCreditedHoursSourceType.CurrentGlobalEvaluationParameters,
+                    ProcessingType = MaximumCreditedHoursProcessingType.ConsiderInCalculation,
                     Value = TimeSpan.Zero
                 }
             };
@@ -269,7 +269,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             {
                 if (!AreFixedBreaksInsideOfBookingTimePeriod(dailyWorkScheduleTemplate.WorkingTimePeriods, dailyWorkScheduleTemplate.DefinedFixedBreaks))
                 {
-                    badIntegrityReasonsOfWorkSchedule.Add(BadIntegrityReasonOfDailyWorkScheduleType.DefinedFixedBreaks);
+                    badIntegrityReasonsOfWorkSchedule.Add(BadIntegrityReasonOfDailyWorkScheduleType.FixedBreakIsNotInsideOfBookingTimePeriod);
                 }
             }
 
@@ -277,7 +277,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             {
                 if (!AreFlexibleBreaksInsideOfBookingTimePeriod(dailyWorkScheduleTemplate.WorkingTimePeriods, dailyWorkScheduleTemplate.DefinedFlexibleBreaks))
                 {
-                    badIntegrityReasonsOfWorkSchedule.Add(BadIntegrityReasonOfDailyWorkScheduleType.DefinedFlexibleBreaks);
+                    badIntegrityReasonsOfWorkSchedule.Add(BadIntegrityReasonOfDailyWorkScheduleType.FlexibleBreakIsNotInsideOfBookingTimePeriod);
                 }
             }
 

@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             // a rejected change.
             await CheckGlobalEvaluationParametersSettingsCanBeCreatedAsync(globalEvaluationParametersSettings, cancellationToken);
             var globalEvaluationParametersSettingsDto = await dataAccessor.CreateGlobalEvaluationParametersSettingsAsync(globalEvaluationParametersSettings, cancellationToken);
-            InformSubscribers(ChangedEventType.Created, globalEvaluationParametersSettingsDto);
+            InformSubscribers(ChangedEventType.Added, globalEvaluationParametersSettingsDto);
             return globalEvaluationParametersSettingsDto;
         }
 

@@ -227,8 +227,8 @@ namespace IXSALIA.TMWeb.TMWebCore
         {
             switch (mailContentTextFormatType)
             {
-                case MailContentTextFormatType.Text: return TextFormat.Text;
-                case MailContentTextFormatType.Html: return TextFormat.Html;
+                case MailContentTextFormatType.Plain: return TextFormat.Text;
+                case MailContentTextFormatType.HTML: return TextFormat.Html;
                 // Any format value besides Text and Html stops message building with
                 // NotSupportedException.
                 default: throw new System.NotSupportedException($"not implemented for {mailContentTextFormatType}");
@@ -291,7 +291,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             };
 
             messageToSend.From.Add(new MailboxAddress(mailConfiguration.SystemMailName, mailConfiguration.SystemMailAddress));
-            messageToSend.To.Add(new MailboxAddress(mail.Recipient));
+            messageToSend.To.Add(new MailboxAddress(null, mail.Recipient));
 
             return messageToSend;
         }

@@ -151,7 +151,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             // An edit that keeps both the calculation timestamp and the booking type cannot move
             // the booking to another working day or change its kind, so it is skipped. Added and
             // deleted bookings always count.
-            if (timeBookingChangedEvent.ChangedEvent == ChangedEventType.Changed && timeBookingChangedEvent.Dto.CalculationTimestamp == timeBookingChangedEvent.OldDto.CalculationTimestamp && timeBookingChangedEvent.Dto.BookingType == timeBookingChangedEvent.OldDto.BookingType)
+            if (timeBookingChangedEvent.ChangedEvent == ChangedEventType.Edited && timeBookingChangedEvent.Dto.CalculationTimestamp == timeBookingChangedEvent.OldDto.CalculationTimestamp && timeBookingChangedEvent.Dto.BookingType == timeBookingChangedEvent.OldDto.BookingType)
             {
               // no time booking relevant change
               continue;
@@ -376,7 +376,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
         // Leave is only recalculated if at least one daily schedule was changed. Events that only
         // add or remove daily schedules recalculate time balances alone.
-        bool isChangeRelevantForLeaveCalculation = value.Any(x => x.ChangedEvent == ChangedEventType.Changed);
+        bool isChangeRelevantForLeaveCalculation = value.Any(x => x.ChangedEvent == ChangedEventType.Edited);
 
         // get all involved weekly work schedules
         IList<long> involvedSchedules = new List<long>();
@@ -763,7 +763,7 @@ namespace IXSALIA.TMWeb.TMWebCore
       // Events lacking a Dto, staff or working days are dropped. Changed events also need OldDto
       // with staff and working days, because the old start date is read below.
       IEnumerable<MandatoryOvertimeChangedEvent> overtimeChangesThatAffectTheStaff = value.Where(mandatoryOvertimeChangedEvent => (mandatoryOvertimeChangedEvent.Dto != null) && (mandatoryOvertimeChangedEvent.Dto.Staff != null) && (mandatoryOvertimeChangedEvent.Dto.WorkingDays != null) &&
-        ((mandatoryOvertimeChangedEvent.ChangedEvent != ChangedEventType.Changed) || ((mandatoryOvertimeChangedEvent.OldDto.Staff != null) && (mandatoryOvertimeChangedEvent.OldDto.WorkingDays != null))));
+        ((mandatoryOvertimeChangedEvent.ChangedEvent != ChangedEventType.Edited) || ((mandatoryOvertimeChangedEvent.OldDto.Staff != null) && (mandatoryOvertimeChangedEvent.OldDto.WorkingDays != null))));
       using (DependencyResolving.GetResolver())
       {
         foreach (IGrouping<long, MandatoryOvertimeChangedEvent> mandatoryOvertimeChangedEventsOfStaff in overtimeChangesThatAffectTheStaff.GroupBy(mandatoryOvertime => mandatoryOvertime.Dto.Staff.Id))
@@ -772,7 +772,7 @@ namespace IXSALIA.TMWeb.TMWebCore
           // The start is the earliest first date of the working days among the remaining events of
           // this staff member.
           Date firstDayOfChange = mandatoryOvertimeChangedEventsOfStaff.Min(mandatoryOvertimeChangedEvent => mandatoryOvertimeChangedEvent.Dto.WorkingDays.FirstDate);
-          if (mandatoryOvertimeChangedEventsOfStaff.Any(x => x.ChangedEvent == ChangedEventType.Changed))
+          if (mandatoryOvertimeChangedEventsOfStaff.Any(x => x.ChangedEvent == ChangedEventType.Edited))
           {
             // For changed events the old first date also counts. If the period is moved later, the
             // days between the old and new start are recalculated as well.

@@ -48,7 +48,7 @@ public class PredefinedUserCore : IPredefinedUserCore
           SecurityStamp = Guid.NewGuid().ToString(),
           IsPredefined = true,
           IsLdapUser = false,
-          EmailAddressSourceType = UserEmailAddressSourceType.Manual,
+          EmailAddressSourceType = UserEmailAddressSourceType.EmailAddressOfUser,
           UserName = userName
         }, cancellationToken);
 
@@ -118,7 +118,7 @@ public class PredefinedUserCore : IPredefinedUserCore
       RoleId = role.Id,
       StaffAccessRight = new StaffAccessRightDto
       {
-        Type = StaffAccessRightType.All
+        Type = StaffAccessRightType.AllStaff
       }
     };
 

@@ -60,7 +60,7 @@ public class TestDataGenerationCore : ITestDataGenerationCore
         IsAddingDatabaseSample = settings.IsAddingDatabaseSample,
         IsAddingHttpResponseLogs = settings.IsAddingHttpResponseLogs,
         IsAddingSystemInformation = true,
-        DateFilter = new DateFrame(start: settings.StartOfLogFiles, finish: settings.EndOfLogFiles),
+        DateFilter = new DateFrame(firstDay: settings.StartOfLogFiles, lastDay: settings.EndOfLogFiles),
         BackendPath = new DirectoryInfo(path: settings.AppPath),
         SqlConnectionStringForBackendDatabase = sqlConnectionStringForBackendDatabase,
         ZipFilePath = new FileInfo(fileName: Path.GetTempFileName()),
@@ -82,10 +82,10 @@ public class TestDataGenerationCore : ITestDataGenerationCore
         CreationDate = DateTimeOffset.Now,
         Creator = userDto,
         OriginalName = "Testdaten.zip",
-        Type = UserDocumentType.SupportRequest
+        Type = UserDocumentType.ZipFileOfTestData
       },
-      documentFile: diagnosisDataZipFileGenerationSettings.ZipFilePath, 
-      convertDocumentToPdf: true,
+      fileContentAsFile: diagnosisDataZipFileGenerationSettings.ZipFilePath, 
+      isDeletingFileAfter: true,
       cancellationToken);
   }
     

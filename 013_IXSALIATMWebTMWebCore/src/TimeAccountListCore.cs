@@ -11,6 +11,7 @@ using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
+using DateInterval = IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.TMWeb.TMWebModel.TimeAccount;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto;
@@ -195,11 +196,11 @@ namespace IXSALIA.TMWeb.TMWebCore {
       CheckUtils.EnsureNotNull(staff, monthDefinition, relevantTimeBalancesEntriesOfStaff);
       // For a past month the closing balance is the entry of the last day; it is null when that
       // day has no entry.
-      if (monthDefinition.State == MonthChronologicalStateType.Past) { // lastDayOfMonth
+      if (monthDefinition.State == MonthChronologicalStateType.PastMonth) { // lastDayOfMonth
         return new BalanceOfTimeAccountDto(monthDefinition.LastDayOfMonth, relevantTimeBalancesEntriesOfStaff.SingleOrDefault(x => x.WorkingDay == monthDefinition.LastDayOfMonth)?.Balance);
       }
 
-      if (monthDefinition.State == MonthChronologicalStateType.Current) { // lastCalculatedWorkingDay
+      if (monthDefinition.State == MonthChronologicalStateType.CurrentMonth) { // lastCalculatedWorkingDay
         WorkingDayDefinitionDto currentWorkingDayDefinition;
         try {
           // When today's working day cannot be determined, the closing balance is reported as
@@ -228,10 +229,10 @@ namespace IXSALIA.TMWeb.TMWebCore {
     private bool CalculateIsValidForTimeAccountCourseOfStaffForMonth(MonthDefinitionDto monthDefinition, int calculatedWorkingDaysInMonth, EarliestAndLatestCalculatedWorkingDayDto earliestAndLatestCalculatedWorkingDay, Itenso.TimePeriod.Date currentDate, IEnumerable<WorkingDayDefinitionDto> workingDayDefinitions) {
       CheckUtils.EnsureNotNull(monthDefinition, earliestAndLatestCalculatedWorkingDay, workingDayDefinitions);
       switch (monthDefinition.State) {
-        case MonthChronologicalStateType.Past:
+        case MonthChronologicalStateType.PastMonth:
           // With no working day definitions at all, All is true, so such a past month counts as
           // valid.
-          if (workingDayDefinitions.All(x => x.Validity == WorkingDayValidityType.Relevant)) {
+          if (workingDayDefinitions.All(x => x.Validity == WorkingDayValidityType.Valid)) {
             return true;
           }
           // A past month also counts as valid when calculation has reached at least its last day.
@@ -239,7 +240,7 @@ namespace IXSALIA.TMWeb.TMWebCore {
             return true;
           }
           return false;
-        case MonthChronologicalStateType.Current:
+        case MonthChronologicalStateType.CurrentMonth:
           Itenso.TimePeriod.Date beforeCurrentDate = currentDate.ReduceDay();
           // A current month is invalid only if calculation has stopped at some day other than
           // yesterday; with nothing calculated yet it counts as valid.
@@ -247,7 +248,7 @@ namespace IXSALIA.TMWeb.TMWebCore {
             return false;
           }
           return true;
-        case MonthChronologicalStateType.Future:
+        case MonthChronologicalStateType.ProspectiveMonth:
           // A count is never negative, so a future month always counts as valid.
           return 0 <= calculatedWorkingDaysInMonth;
         default:

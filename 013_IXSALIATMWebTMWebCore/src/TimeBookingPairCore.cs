@@ -201,7 +201,7 @@ public class TimeBookingPairCore : ITimeBookingPairCore
                                                                           CancellationToken cancellationToken = default) =>
         (await GetTimeBookingPairsAsync(staffIds,
                                         workingDays,
-                                        TimeBookingDeletionStateForFiltering.Active,
+                                        TimeBookingDeletionStateForFiltering.NotDeleted,
                                         cancellationToken)).timeBookingPairs;
 
     /// <summary>
@@ -224,7 +224,7 @@ public class TimeBookingPairCore : ITimeBookingPairCore
                                                      CancellationToken cancellationToken = default) =>
         await GetTimeBookingPairsAsync(staffIds,
                                        workingDays,
-                                       TimeBookingDeletionStateForFiltering.BothStates,
+                                       TimeBookingDeletionStateForFiltering.Ignored,
                                        cancellationToken);
 
     /// <summary>
@@ -351,7 +351,7 @@ public class TimeBookingPairCore : ITimeBookingPairCore
             // pair objects in timeBookingPairs in place. That has to happen before the pairs are
             // added to the result below.
             adjustBookedWorkingTimeCalculationCore
-               .CalculateAdjustmentsForTimeBookingPairs(timeBookingPairs,
+               .CalculateAdjustmentsForTimeBookingPairs<TimeBookingPairDto, TimeBookingDto>(timeBookingPairs,
                                                         new AdjustedBookedWorkingTimeCalculationBaseDto
                                                         {
                                                             AllBookedWorkingTimes = timeFramesForTimeBookingPairs,
@@ -439,7 +439,7 @@ public class TimeBookingPairCore : ITimeBookingPairCore
         // pairs.
         var timeBookings = (await getTimeBookingCore.GetTimeBookingsAsync(allTimeFrames,
                                                                           staffId.ToEnumerable(),
-                                                                          TimeBookingDeletionStateForFiltering.Active,
+                                                                          TimeBookingDeletionStateForFiltering.NotDeleted,
                                                                           cancellationToken)).ToList();
         var allTimeBookingPairs = new List<AttendanceTimeBookingPairDto>();
 

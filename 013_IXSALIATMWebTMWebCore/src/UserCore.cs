@@ -70,13 +70,13 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             // New users always start with the e-mail taken from the user's own property, whatever
             // source the caller set.
-            userDto.EmailAddressSourceType = UserEmailAddressSourceType.UserProperty;
+            userDto.EmailAddressSourceType = UserEmailAddressSourceType.EmailAddressOfUser;
 
             var createdUser = await userDataAccessor.CreateUserAsync(userDto, cancellationToken);
 
             foreach (var observer in observers)
             {
-                observer.OnNext(new UserChangedEvent(ChangedEventType.Created, createdUser));
+                observer.OnNext(new UserChangedEvent(ChangedEventType.Added, createdUser));
             }
 
             return createdUser;
@@ -215,10 +215,10 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             switch (user.EmailAddressSourceType)
             {
-                case UserEmailAddressSourceType.UserProperty:
+                case UserEmailAddressSourceType.EmailAddressOfUser:
                     return user.Email;
 
-                case UserEmailAddressSourceType.AssignedStaff:
+                case UserEmailAddressSourceType.EmailAddressOfAssignedStaffOfUser:
                     return user.Staff?.Email ?? user.Email;
 
                 default:

@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
             var createdUserDocument = await userDocumentDataAccessor.CreateUserDocumentFromStreamAsync(userDocumentToCreate, fileContentAsStream, cancellationToken);
 
-            InformObservers(new UserDocumentChangedEvent(ChangedEventType.Created, createdUserDocument));
+            InformObservers(new UserDocumentChangedEvent(ChangedEventType.Added, createdUserDocument));
 
             return createdUserDocument;
         }
@@ -78,7 +78,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                 fileContentAsFile.Delete();
             }
 
-            InformObservers(new UserDocumentChangedEvent(ChangedEventType.Created, createdUserDocument));
+            InformObservers(new UserDocumentChangedEvent(ChangedEventType.Added, createdUserDocument));
 
             return createdUserDocument;
         }

@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.TMWebCore
             }
             catch (CouldNotGetUserTableConfigEntryException ex)
             {
-                if (ex.InnerTMWebException != null && ex.InnerTMWebException.ExceptionType == TMWebException.TMWebExceptionType.TMWebUserNotFound)
+                if (ex.InnerTMWebException != null && ex.InnerTMWebException.ExceptionType == TMWebException.ExceptionType.UserNotFoundException)
                 {
                     // initialize default config entry
                     UserTableConfigEntryDto config = new UserTableConfigEntryDto()
@@ -131,7 +131,7 @@ namespace IXSALIA.TMWeb.TMWebCore
         {
             switch (key)
             {
-                case UserTableConfigKey.AbsenceEvaluationMonthType:
+                case UserTableConfigKey.MonthSelection:
                     return typeof(MonthType);
                 case UserTableConfigKey.ExecutedWorkTaskCountSpecificDays:
                     return typeof(Boolean);
@@ -151,7 +151,7 @@ namespace IXSALIA.TMWeb.TMWebCore
         {
             switch (key)
             {
-                case UserTableConfigKey.AbsenceEvaluationMonthType:
+                case UserTableConfigKey.MonthSelection:
                     return 2;
                 case UserTableConfigKey.AbsenceEvaluationViewType:
                     return 1;

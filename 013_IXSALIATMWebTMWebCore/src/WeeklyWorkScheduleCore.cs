@@ -2,10 +2,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Enumeration;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Relation;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Relation.Extensions;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Relation.Intersection;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Relation.Intersection.Enumeration;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebException.Schedule.WeeklyWorkSchedule;
@@ -80,7 +76,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 			CheckUtils.EnsureNotNull(weeklyWorkScheduleToCreate);
 			
 			var result = await CreateWeeklyWorkScheduleWithTransactionAsync(weeklyWorkScheduleToCreate, isCreatingDefaultWorkSchedule, cancellationToken);
-			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Create, result);
+			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Added, result);
 			return result;
 		}
 
@@ -279,7 +275,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 			var editedWeeklyWorkSchedule = await weeklyWorkScheduleDataAccessor.EditWeeklyWorkScheduleAsync(weeklyWorkSchedule, cancellationToken);
 			await SetFlagsOfWeeklyWorkScheduleAsync(editedWeeklyWorkSchedule, cancellationToken: cancellationToken);
 
-			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Edit, editedWeeklyWorkSchedule);
+			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Edited, editedWeeklyWorkSchedule);
 			return editedWeeklyWorkSchedule;
 		}
 
@@ -295,7 +291,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 			await CheckIsTimeAccountOpenedForRelevantTimeRangesOfWeeklyWorkscheduleAsync(weeklyWorkScheduleId, cancellationToken);
 
 			var deletedWeeklyWorkSchedule = await weeklyWorkScheduleDataAccessor.DeleteWeeklyWorkScheduleAsync(weeklyWorkScheduleId, cancellationToken);
-			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Delete, deletedWeeklyWorkSchedule);
+			InformWeeklyWorkScheduleSubscribers(ChangedEventType.Deleted, deletedWeeklyWorkSchedule);
 			return deletedWeeklyWorkSchedule;
 		}
 
@@ -332,7 +328,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
 			if (!HasEveryWeekdayOfWeeklyWorkScheduleAssignedWorkSchedule(weeklyWorkSchedule))
 			{
-				result.Add(WeeklyWorkScheduleReasonOfInvalidityType.NotEveryWeekdayIsAssignedWithWorkSchedule);
+				result.Add(WeeklyWorkScheduleReasonOfInvalidityType.NotEveryWeekdayHasAssignedWorkSchedule);
 			}
 			
 
@@ -495,7 +491,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
 			var weeklyWorkSchedule = await GetWeeklyWorkScheduleAsync(weeklyWorkScheduleId, cancellationToken: cancellationToken);
 			if (weeklyWorkSchedule.IsAssignedAnytimeToStaffViaContract)
-				objectManipulability.AddWarning(ManipulabilityWarningType.IsAssignedAnytimeToStaffViaOneOfTheContracts);
+				objectManipulability.AddWarning(ManipulabilityWarningType.AssignedToStaff);
 
 			return objectManipulability;
 		}
@@ -562,29 +558,29 @@ namespace IXSALIA.TMWeb.TMWebCore
 				if (dailyWorkSchedule.WorkingTimePeriods.Any(x => x.CoreTimePeriod != null) &&
 					!dailyWorkSchedule.WorkingTimePeriods.GetCoreTimePeriodsForDate(validityTimePeriodOfAssignedDate).Any())
 				{
-					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.CoreTimePeriodIsNoSubSetOfAssignedTimePeriod);
+					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.CoreTimePeriodsOfDailyWorkScheduleConflictsWithValidityTimePeriod);
 				}
 				if (dailyWorkSchedule.WorkingTimePeriods.Any(x => x.FlexitimePeriod != null) &&
 					!dailyWorkSchedule.WorkingTimePeriods.GetFlexitimePeriodsForDate(validityTimePeriodOfAssignedDate).Any())
 				{
-					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.FlexitimePeriodIsNoSubSetOfAssignedTimePeriod);
+					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.FlexitimePeriodsOfDailyWorkScheduleConflictsWithValidityTimePeriod);
 				}
 				if (dailyWorkSchedule.WorkingTimePeriods.Any(x => x.BookingTimePeriod != null) &&
 					!dailyWorkSchedule.WorkingTimePeriods.GetBookingTimePeriodsForDate(validityTimePeriodOfAssignedDate).Any())
 				{
-					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.BookingTimePeriodIsNoSubSetOfAssignedTimePeriod);
+					reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.BookingTimePeriodsOfDailyWorkScheduleConflictsWithValidityTimePeriod);
 				}
 			}
 			// A break is flagged when its time frame, cut to the validity interval, is empty.
 			if (dailyWorkSchedule.DefinedFixedBreaks != null &&
 				dailyWorkSchedule.DefinedFixedBreaks.Any(x => x.ToTimeFrame(validityTimePeriodOfAssignedDate).IsNever()))
 			{
-				reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.DefinedFixBreakDoesNotOverlapWithAnyTimePeriod);
+				reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.FixedBreakDefinitionOfDailyWorkScheduleConflictsWithValidityTimePeriod);
 			}
 			if (dailyWorkSchedule.DefinedFlexibleBreaks != null &&
 				dailyWorkSchedule.DefinedFlexibleBreaks.Any(x => x.ToTimeFrame(validityTimePeriodOfAssignedDate).IsNever()))
 			{
-				reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.DefinedFlexibleBreakDoesNotOverlapWithAnyTimePeriod);
+				reasons.Add(BadIntegrityReasonOfWeeklyWorkScheduleType.FlexibleBreakDefinitionOfDailyWorkScheduleConflictsWithValidityTimePeriod);
 			}
 
 			// Null, not an empty entry, means the day has no problems. The caller adds only
@@ -698,7 +694,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 
 			await SetModifyFlagsOfDailyWorkScheduleAsync(createdDailyWorkSchedule, cancellationToken);
 
-			InformDailyWorkScheduleSubscribers(ChangedEventType.Create, createdDailyWorkSchedule);
+			InformDailyWorkScheduleSubscribers(ChangedEventType.Added, createdDailyWorkSchedule);
 			return createdDailyWorkSchedule;
 		}
 
@@ -738,8 +734,8 @@ namespace IXSALIA.TMWeb.TMWebCore
 				WorkingTimePeriods = new WorkingTimePeriodsConfigurationsDto(),
 				MaximumCreditedHoursSettings = new MaximumCreditedHoursSettingsDto
 				{
-					SourceType = MaximumCreditedHoursSourceType.Custom,
-					ProcessingType = MaximumCreditedHoursProcessingType.IncludeOvertime,
+					SourceType = MaximumCreditedHoursSourceType.DailyWorkSchedule,
+					ProcessingType = MaximumCreditedHoursProcessingType.OnlyInformative,
 					Value = TimeSpan.FromHours(10)
 				}
 			};
@@ -758,7 +754,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 			var editedDailyWorkSchedule = await weeklyWorkScheduleDataAccessor.EditDailyWorkScheduleAsync(dailyWorkSchedule, cancellationToken);
 			await SetModifyFlagsOfDailyWorkScheduleAsync(editedDailyWorkSchedule, cancellationToken);
 
-			InformDailyWorkScheduleSubscribers(ChangedEventType.Edit, editedDailyWorkSchedule);
+			InformDailyWorkScheduleSubscribers(ChangedEventType.Edited, editedDailyWorkSchedule);
 			return editedDailyWorkSchedule;
 		}
 
@@ -776,7 +772,7 @@ namespace IXSALIA.TMWeb.TMWebCore
 			await CheckIsTimeAccountOpenedForRelevantTimeRangesOfWeeklyWorkscheduleAsync(dailyWorkSchedule.WeeklyWorkScheduleId, cancellationToken);
 
 			var deletedDailyWorkSchedule = await weeklyWorkScheduleDataAccessor.DeleteDailyWorkScheduleAsync(dailyWorkScheduleId, cancellationToken);
-			InformDailyWorkScheduleSubscribers(ChangedEventType.Delete, deletedDailyWorkSchedule);
+			InformDailyWorkScheduleSubscribers(ChangedEventType.Deleted, deletedDailyWorkSchedule);
 			return deletedDailyWorkSchedule;
 		}
 
@@ -826,11 +822,11 @@ namespace IXSALIA.TMWeb.TMWebCore
 			IList<BadIntegrityReasonOfDailyWorkScheduleType> result = new List<BadIntegrityReasonOfDailyWorkScheduleType>();
 			if (dailyWorkSchedule.DefinedFixedBreaks != null && !AreFixedBreaksInsideOfBookingTimePeriod(dailyWorkSchedule.WorkingTimePeriods, dailyWorkSchedule.DefinedFixedBreaks))
 			{
-				result.Add(BadIntegrityReasonOfDailyWorkScheduleType.FixedBreaksOutsideBookingTimePeriod);
+				result.Add(BadIntegrityReasonOfDailyWorkScheduleType.FixedBreakIsNotInsideOfBookingTimePeriod);
 			}
 			if (dailyWorkSchedule.DefinedFlexibleBreaks != null && !AreFlexibleBreaksInsideOfBookingTimePeriod(dailyWorkSchedule.WorkingTimePeriods, dailyWorkSchedule.DefinedFlexibleBreaks))
 			{
-				result.Add(BadIntegrityReasonOfDailyWorkScheduleType.FlexibleBreaksOutsideBookingTimePeriod);
+				result.Add(BadIntegrityReasonOfDailyWorkScheduleType.FlexibleBreakIsNotInsideOfBookingTimePeriod);
 			}
 
 			return result;

@@ -12,6 +12,10 @@ namespace IXSALIA.TMWeb.TMWebModel
         ShortBreak = 4,
         LongBreak = 5,
         EndOfWork = 6,
-        Unknown = 10
+        PrivateBreak = 7,
+        PrivateBreakEnded = 8,
+        IrregularBreak = 9,
+        Unknown = 10,
+        AdHocBookingCharCalculated = 11
     }
 }

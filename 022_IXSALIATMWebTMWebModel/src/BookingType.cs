@@ -29,6 +29,19 @@ namespace IXSALIA.TMWeb.TMWebModel
         Break2Start = 21,
         TransferredGoWithoutPreviousCome = 22,
         Work = 23,
+        WalkoutReturn = 24,
+        BreakWorkStart = 25,
+        PrivateBreakStart = 26,
+        PrivateBreakEnd = 27,
+        IrregularBreakStart = 28,
+        AdHocBookingCharCalculated = 29,
+        DoctorVisit = 30,
+        Illness = 31,
+        Vacation = 32,
+        Other = 33,
+        Info = 34,
+        Delegation = 35,
+        Cancel = 36,
         Unknown = 100
     }
 }

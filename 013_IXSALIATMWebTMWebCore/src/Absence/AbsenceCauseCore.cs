@@ -73,7 +73,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
     {
       // The type is forced to custom whatever the caller sent, so this path can never create a
       // predefined type.
-      absenceCauseToCreate.Type = AbsenceCauseType.Custom;
+      absenceCauseToCreate.Type = AbsenceCauseType.CustomAbsenceCause;
       // Abbreviations of custom causes are stored upper-case, and the uniqueness check below sees
       // the upper-cased value. A null abbreviation throws here, before validation can report
       // AbbreviationIsEmpty.
@@ -82,7 +82,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
       // A fixed duration value only has meaning for the FixedDuration calculation type. Clearing
       // it otherwise keeps a stale value from being stored.
       if (absenceCauseToCreate.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType !=
-          CalculationForAbsenceDurationType.FixedDuration)
+          CalculationForAbsenceDurationType.CustomValue)
       {
         absenceCauseToCreate.DefaultValuesForAbsence.DefaultFixedDurationValue = null;
       }
@@ -96,7 +96,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
         absenceCauseToCreate, cancellationToken);
 
       this.InformSubscribers(
-        ChangedEventType.Created, createdAbsenceCause);
+        ChangedEventType.Added, createdAbsenceCause);
 
       return createdAbsenceCause;
     }
@@ -114,7 +114,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
         defaultAbsenceCausesToCreate, cancellationToken);
 
       this.InformSubscribers(
-        ChangedEventType.Created, createdDefaultAbsenceCauses);
+        ChangedEventType.Added, createdDefaultAbsenceCauses);
 
       return createdDefaultAbsenceCauses;
     }
@@ -138,7 +138,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
             // GenerateDefaultAbsenceCause would throw for them anyway.
             var customAbsenceCauseType =
               defaultAbsenceCausesToCreate.FirstOrDefault(
-                absenceCause => absenceCause.AbsenceCauseType == AbsenceCauseType.Custom);
+                absenceCause => absenceCause.AbsenceCauseType == AbsenceCauseType.CustomAbsenceCause);
 
             if (customAbsenceCauseType != null)
             {
@@ -259,7 +259,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
     {
       // Same clearing as on create. It must run before validation, which only demands a value when
       // the type is FixedDuration.
-      if (absenceCauseWithEditedValues.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType != CalculationForAbsenceDurationType.FixedDuration)
+      if (absenceCauseWithEditedValues.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType != CalculationForAbsenceDurationType.CustomValue)
       {
         absenceCauseWithEditedValues.DefaultValuesForAbsence.DefaultFixedDurationValue = null;
       }
@@ -415,7 +415,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
             {
               // Custom causes have no default colour; GetDefaultColorForAbsenceCauseType throws
               // for them.
-              if (absenceCause.Type != AbsenceCauseType.Custom)
+              if (absenceCause.Type != AbsenceCauseType.CustomAbsenceCause)
               {
                 absenceCause.Color = await this.GetDefaultColorForAbsenceCauseAsync(
                   absenceCause.Id, cancellationToken);
@@ -502,7 +502,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
       // Custom is never offered for default generation. Example: with 21 non-custom types and 3 of
       // them stored, 18 remain.
       return EnumUtils.GetValues<AbsenceCauseType>().Except(
-        new[] { AbsenceCauseType.Custom }).Except(usedAbsenceCauseTypes).ToList();
+        new[] { AbsenceCauseType.CustomAbsenceCause }).Except(usedAbsenceCauseTypes).ToList();
     }
 
     /// <summary>
@@ -529,9 +529,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
           // The exception receives the name rather than the abbreviation.
           throw new AbsenceCauseAbbreviationIsAlreadyUsedException(absenceCause.Name);
 
-        case AbsenceCauseValidityType.NameIsEmpty:
-        case AbsenceCauseValidityType.AbbreviationIsEmpty:
-        case AbsenceCauseValidityType.FixedDurationIsNotSet:
+        case AbsenceCauseValidityType.NameIsMissing:
+        case AbsenceCauseValidityType.AbbreviationIsMissing:
+        case AbsenceCauseValidityType.DefaultFixedDurationValueIsRequiredAndMissing:
           throw new AbsenceCauseIsInvalidException(absenceCause.Name);
 
         default:
@@ -554,12 +554,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
       // before duplicates, and duplicates before the missing fixed duration.
       if (string.IsNullOrEmpty(absenceCause.Name))
       {
-        return AbsenceCauseValidityType.NameIsEmpty;
+        return AbsenceCauseValidityType.NameIsMissing;
       }
 
       if (string.IsNullOrEmpty(absenceCause.Abbreviation))
       {
-        return AbsenceCauseValidityType.AbbreviationIsEmpty;
+        return AbsenceCauseValidityType.AbbreviationIsMissing;
       }
 
       // The cause's own id is passed as the excluded id, so an edit does not collide with itself.
@@ -575,13 +575,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
       }
 
       if (absenceCause.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType ==
-          CalculationForAbsenceDurationType.FixedDuration)
+          CalculationForAbsenceDurationType.CustomValue)
       {
         // FixedDuration needs an explicit value. Zero is allowed, and the Overtime default uses
         // it.
         if (!absenceCause.DefaultValuesForAbsence.DefaultFixedDurationValue.HasValue)
         {
-          return AbsenceCauseValidityType.FixedDurationIsNotSet;
+          return AbsenceCauseValidityType.DefaultFixedDurationValueIsRequiredAndMissing;
         }
       }
 
@@ -620,31 +620,31 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
 
       switch (absenceCauseType)
       {
-        case AbsenceCauseType.PartWeek:
+        case AbsenceCauseType.Leave:
           absenceCause.IsRelevantForLeaveCalculation = true;
           break;
 
-        case AbsenceCauseType.CombinedWork:
+        case AbsenceCauseType.Consultation:
           absenceCause.DefaultValuesForAbsence.IsDefaultOnlyValidAtWorkingDays = true;
           break;
 
-        case AbsenceCauseType.Absent:
-        case AbsenceCauseType.Accident:
-        case AbsenceCauseType.UnsalariedSickness:
-        case AbsenceCauseType.Sickness:
+        case AbsenceCauseType.MaternityProtection:
+        case AbsenceCauseType.Unemployable:
+        case AbsenceCauseType.IllnessWithoutPaymentContinuation:
+        case AbsenceCauseType.Illness:
           absenceCause.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType =
-            CalculationForAbsenceDurationType.TargetHours;
+            CalculationForAbsenceDurationType.AutoFullOrHalfAllocatedTime;
           break;
 
-        case AbsenceCauseType.AnnualLeave:
-        case AbsenceCauseType.ReductionDeduction:
-        case AbsenceCauseType.ChildIll:
+        case AbsenceCauseType.UnpaidLeave:
+        case AbsenceCauseType.ParentalLeave:
+        case AbsenceCauseType.IllnessOfChild:
           absenceCause.IsOnlyInformational = true;
           break;
 
-        case AbsenceCauseType.Overtime:
+        case AbsenceCauseType.OvertimeCompensation:
           absenceCause.DefaultValuesForAbsence.DefaultForCalculationForAbsenceDurationType =
-            CalculationForAbsenceDurationType.FixedDuration;
+            CalculationForAbsenceDurationType.CustomValue;
           // A zero duration is set explicitly because validation rejects FixedDuration without a
           // value.
           absenceCause.DefaultValuesForAbsence.DefaultFixedDurationValue = TimeSpan.Zero;
@@ -653,20 +653,20 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
 
         // The case is listed explicitly so that custom fails with a clear message instead of
         // reaching NotSupportedException.
-        case AbsenceCauseType.Custom:
+        case AbsenceCauseType.CustomAbsenceCause:
           throw new InvalidOperationException("cannot import default values for custom absence cause");
 
         // These types keep the plain starting values. A new enum member that is not listed here
         // falls to the default case and throws, so every new type must be added to this switch.
-        case AbsenceCauseType.AbsentUnauthorized:
-        case AbsenceCauseType.AccountOvertimeReduction:
-        case AbsenceCauseType.Education:
-        case AbsenceCauseType.FlexibleTime:
+        case AbsenceCauseType.WithoutExcuse:
+        case AbsenceCauseType.Holiday:
+        case AbsenceCauseType.VocationalSchool:
+        case AbsenceCauseType.Flexday:
         case AbsenceCauseType.HomeOffice:
-        case AbsenceCauseType.Reduction:
-        case AbsenceCauseType.ServiceTrip:
+        case AbsenceCauseType.ShortTimeWorking:
+        case AbsenceCauseType.OfficialTrip:
         case AbsenceCauseType.SpecialLeave:
-        case AbsenceCauseType.SpecialProcedure:
+        case AbsenceCauseType.TheCure:
         case AbsenceCauseType.Training:
           break;
 
@@ -692,67 +692,67 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
       // throw NotSupportedException.
       switch (absenceCauseType)
       {
-        case AbsenceCauseType.PartWeek:
+        case AbsenceCauseType.Leave:
           return Color.Blue;
 
-        case AbsenceCauseType.AccountOvertimeReduction:
+        case AbsenceCauseType.Holiday:
           return Color.MidnightBlue;
 
-        case AbsenceCauseType.CombinedWork:
+        case AbsenceCauseType.Consultation:
           return Color.Khaki;
 
-        case AbsenceCauseType.Education:
+        case AbsenceCauseType.VocationalSchool:
           return Color.Magenta;
 
-        case AbsenceCauseType.Absent:
+        case AbsenceCauseType.MaternityProtection:
           return Color.Red;
 
-        case AbsenceCauseType.AbsentUnauthorized:
+        case AbsenceCauseType.WithoutExcuse:
           return Color.HotPink;
 
         case AbsenceCauseType.SpecialLeave:
           return Color.MediumPurple;
 
-        case AbsenceCauseType.Accident:
+        case AbsenceCauseType.Unemployable:
           return Color.Olive;
 
-        case AbsenceCauseType.AnnualLeave:
+        case AbsenceCauseType.UnpaidLeave:
           return Color.Indigo;
 
-        case AbsenceCauseType.Reduction:
+        case AbsenceCauseType.ShortTimeWorking:
           return Color.Thistle;
 
-        case AbsenceCauseType.ReductionDeduction:
+        case AbsenceCauseType.ParentalLeave:
           return Color.SaddleBrown;
 
-        case AbsenceCauseType.ChildIll:
+        case AbsenceCauseType.IllnessOfChild:
           return Color.LightSlateGray;
 
-        case AbsenceCauseType.FlexibleTime:
+        case AbsenceCauseType.Flexday:
           return Color.Lavender;
 
         case AbsenceCauseType.HomeOffice:
           return Color.Aquamarine;
 
-        case AbsenceCauseType.SpecialProcedure:
+        case AbsenceCauseType.TheCure:
           return Color.Orange;
 
-        case AbsenceCauseType.UnsalariedSickness:
+        case AbsenceCauseType.IllnessWithoutPaymentContinuation:
           return Color.DimGray;
 
-        case AbsenceCauseType.ServiceTrip:
+        case AbsenceCauseType.OfficialTrip:
           return Color.SeaGreen;
 
-        case AbsenceCauseType.Overtime:
+        case AbsenceCauseType.OvertimeCompensation:
           return Color.Maroon;
 
         case AbsenceCauseType.Training:
           return Color.Coral;
 
-        case AbsenceCauseType.Sickness:
+        case AbsenceCauseType.Illness:
           return Color.Yellow;
 
-        case AbsenceCauseType.Custom:
+        case AbsenceCauseType.CustomAbsenceCause:
           throw new InvalidOperationException("cannot get default color for custom absence cause type");
 
         default:

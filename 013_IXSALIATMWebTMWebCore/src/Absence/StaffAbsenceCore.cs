@@ -184,7 +184,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
         absenceToCreate,
         cancellationToken);
 
-      this.InformSubscribers(ChangedEventType.ADDED, createdAbsence);
+      this.InformSubscribers(ChangedEventType.Added, createdAbsence);
 
       return createdAbsence;
     }
@@ -255,7 +255,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence
 
       var deletedStaffAbsence = await this.staffAbsenceDataAccessor.DeleteAbsenceAsync(id, cancellationToken);
 
-      this.InformSubscribers(ChangedEventType.REMOVED, deletedStaffAbsence);
+      this.InformSubscribers(ChangedEventType.Deleted, deletedStaffAbsence);
 
       return deletedStaffAbsence;
     }

@@ -130,7 +130,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                                             After = adjustedBookedWorkingTimeAfterAdjustment,
                                             Adjusted = intersectionWithOriginalBookedWorkingTimeAndOffsetMinusIntersectionOfItsRepresentant,
                                             Correction = adjustedBookedWorkingTimeAfterAdjustment.Duration - originalAdjustedBookedWorkingTime.Duration,
-                                            ReasonOfAdjustment = AdjustmentReasonType.AutoBookingCorrection
+                                            ReasonOfAdjustment = AdjustmentReasonType.OffsetAutoBookingCorrection
                                         });
 
                                         adjustedBookedWorkingTime = adjustedBookedWorkingTimeAfterAdjustment;
@@ -153,7 +153,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                                             After = beneathOrEqualValidityTimePeriodAlteredPeriodOfAdjustedBookedWorkingTime,
                                             Adjusted = adjustedBookedWorkingTimeAfterAdjustment,
                                             Correction = beneathOrEqualValidityTimePeriodAlteredPeriodOfAdjustedBookedWorkingTime.Duration - originalAdjustedBookedWorkingTime.Duration,
-                                            ReasonOfAdjustment = AdjustmentReasonType.AutoBookingCorrection
+                                            ReasonOfAdjustment = AdjustmentReasonType.OffsetAutoBookingCorrection
                                         });
 
                                         adjustedBookedWorkingTime = beneathOrEqualValidityTimePeriodAlteredPeriodOfAdjustedBookedWorkingTime;
@@ -188,7 +188,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                                                     After = adjustedBookedWorkingTimeAfterAdjustment,
                                                     Adjusted = adjusted,
                                                     Correction = adjustedBookedWorkingTimeAfterAdjustment.Duration - originalAdjustedBookedCalculationTimeFrame.Duration,
-                                                    ReasonOfAdjustment = AdjustmentReasonType.AutoBookingCorrection
+                                                    ReasonOfAdjustment = AdjustmentReasonType.OffsetAutoBookingCorrection
                                                 });
 
                                                 adjustedBookedWorkingTime = adjustedBookedWorkingTimeAfterAdjustment;
@@ -218,7 +218,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                                                 After = adjustedBookedWorkingTimeAfterAdjustment,
                                                 Adjusted = correspondingToAdjustment,
                                                 Correction = adjustedBookedWorkingTimeAfterAdjustment.Duration - originalAdjustedBookedWorkingTime.Duration,
-                                                ReasonOfAdjustment = AdjustmentReasonType.AutoBookingCorrection
+                                                ReasonOfAdjustment = AdjustmentReasonType.OffsetAutoBookingCorrection
                                             });
 
                                             adjustedBookedWorkingTime = adjustedBookedWorkingTimeAfterAdjustment;
@@ -257,13 +257,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
         private IEnumerable<BookingOriginType> GetBookingOriginTypesForOnlineBookings()
         {
-            return new[] { BookingOriginType.TimeManager };
+            return new[] { BookingOriginType.OnlineWebBooking };
         }
 
         private IEnumerable<BookingOriginType> GetBookingOriginTypesForTerminalBookings()
         {
             // Bookings with an Unknown origin are treated as terminal bookings.
-            return new[] { BookingOriginType.Unknown, BookingOriginType.CeusTerminal };
+            return new[] { BookingOriginType.Unknown, BookingOriginType.Plus6 };
         }
 
         private void CalculateAdjustmentForWorkingTimePeriodSettingsOfTimeBookingPairs<TimeBookingPairDtoT, TimeBookingDtoT>(IEnumerable<TimeBookingPairDtoT> timeBookingPairs, AdjustedBookedWorkingTimeCalculationBaseDto calculationBase, WorkingTimePeriodAutoBookingCorrectionSettingsDto workingTimePeriodSettings)
@@ -501,7 +501,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                 if (relevantBookingSettings != null) {
                     // Uses the raster interval that encloses the timestamp. The span is assumed to
                     // run from the raster point at or before the booking to the one after it.
-                    ITimeFrame rasterFrameAroundBooking = RoundingUtils.GetRoundingRange(bookedTimestamp, rasterIntervalInMinutes);
+                    ITimeFrame rasterFrameAroundBooking = RoundingUtils.GetRoundingRange(bookedTimestamp, rasterIntervalInMinutes, 0);
 
                     DateTime adjustmentTimeframeIntervalOfRelevantBooking;
                     // Rounds down when the distance past the lower raster point is at most the
@@ -570,7 +570,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                             After = workingTimeAfterAdjustments,
                             Adjusted = adjusted,
                             Correction = workingTimeAfterAdjustments.Duration - workingTimeBeforeAdjustments.Duration,
-                            ReasonOfAdjustment = AdjustmentReasonType.BookingTimeRaster
+                            ReasonOfAdjustment = AdjustmentReasonType.RasterAutoBookingCorrection
                         });
 
                         if (isOmittedLater) {

@@ -112,8 +112,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                 foreach (CalculationTimeBookingDto timeBooking in bookingsOfBreak) {
                     switch (timeBooking.BookingType) {
                         case BookingType.Cancel:
-                        case BookingType.GoHome:
-                        case BookingType.Absence:
+                        case BookingType.Go:
+                        case BookingType.OfficialAbsence:
                         case BookingType.Delegation:
                             var bookedBreak = new BookedBreakDto(workingDay) {
                                 First = timeBooking,
@@ -193,7 +193,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                     // A fixed break counts only where it overlaps credited working time, once per
                     // overlapping working time frame.
                     if (creditedBreak != null && creditedBreak.Duration > TimeSpan.Zero) {
-                        evaluatedBreaks.Add(new ForcedBreakDto(creditedBreak, BreakType.Fix));
+                        evaluatedBreaks.Add(new ForcedBreakDto(creditedBreak, BreakType.FixedBreak));
                         totalDurationOfBreaks += (creditedBreak != null ? creditedBreak.Duration : TimeSpan.Zero);
                     }
                 }
@@ -239,17 +239,17 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                         var isConsideringWorkedHours = !definedFlexibleBreak.SubtractBreakFromWorkingTime;
                         if (definedFlexibleBreak.IsForced) {
                             if (isConsideringWorkedHours) {
-                                IEnumerable<ForcedBreakDto> evaluatedBreaksFromTimeFrames = ForcedBreakDto.GenerateForcedBreaksFromTimeFrames(subtraction, BreakType.Flexible);
+                                IEnumerable<ForcedBreakDto> evaluatedBreaksFromTimeFrames = ForcedBreakDto.GenerateForcedBreaksFromTimeFrames(subtraction, BreakType.FlexibleBreak);
                                 forcedBreaks.AddRange(evaluatedBreaksFromTimeFrames);
                             } else {
-                                IEnumerable<WorkingTimeSubtractionDto> workingTimeSubtractionsFromTimeFrames = WorkingTimeSubtractionDto.GenerateWorkingTimeSubtractionsFromTimeFrames(subtraction, BreakType.Flexible);
+                                IEnumerable<WorkingTimeSubtractionDto> workingTimeSubtractionsFromTimeFrames = WorkingTimeSubtractionDto.GenerateWorkingTimeSubtractionsFromTimeFrames(subtraction, BreakType.FlexibleBreak);
                                 workingTimeSubtractions.AddRange(workingTimeSubtractionsFromTimeFrames);
                             }
                         } else {
                             // Non-forced flexible breaks that subtract from working time produce
                             // no output at all.
                             if (isConsideringWorkedHours) {
-                                IEnumerable<InformativeBreakDto> evaluatedBreaksFromTimeFrames = InformativeBreakDto.GenerateInformativeBreaksFromTimeFrames(subtraction, BreakType.Flexible);
+                                IEnumerable<InformativeBreakDto> evaluatedBreaksFromTimeFrames = InformativeBreakDto.GenerateInformativeBreaksFromTimeFrames(subtraction, BreakType.FlexibleBreak);
                                 informativeBreaks.AddRange(evaluatedBreaksFromTimeFrames);
                             }
 
@@ -320,9 +320,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                         var currentBreakTimeFrames = CalculateWorkingTimeDependentForcedBreakTimeFrames(creditedWorkingTimes, definedRestBreakSettings, breakDefinition, relevantPreviousBreaks, startOfIntervalToCheck, missingBreakTime);
                         if (breakDefinition.IsForced) {
                             if (breakDefinition.SubtractBreakFromWorkingTime) {
-                                workingTimeSubtractions.AddRange(WorkingTimeSubtractionDto.GenerateWorkingTimeSubtractionsFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependent));
+                                workingTimeSubtractions.AddRange(WorkingTimeSubtractionDto.GenerateWorkingTimeSubtractionsFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependentBreak));
                             } else {
-                                forcedBreaks.AddRange(ForcedBreakDto.GenerateForcedBreaksFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependent));
+                                forcedBreaks.AddRange(ForcedBreakDto.GenerateForcedBreaksFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependentBreak));
                             }
                             totalWorkingDurationBreaks += currentBreakTimeFrames.ToTimeFrameEnumeration(false).TotalDuration;
                             // Newly placed breaks are merged into the running set. Later windows
@@ -330,7 +330,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                             allForcedBreaks = combiner.Combine(allForcedBreaks.Concat(currentBreakTimeFrames));
                             relevantPreviousBreaks = allForcedBreaks;
                         } else {
-                            informativeBreaks.AddRange(InformativeBreakDto.GenerateInformativeBreaksFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependent));
+                            informativeBreaks.AddRange(InformativeBreakDto.GenerateInformativeBreaksFromTimeFrames(currentBreakTimeFrames, BreakType.WorkingTimeDependentBreak));
                             totalDurationBreaks += currentBreakTimeFrames.ToTimeFrameEnumeration(false).TotalDuration;
                             allRestBreaks = combiner.Combine(allRestBreaks.Concat(currentBreakTimeFrames));
                             relevantPreviousBreaks = allRestBreaks;
@@ -531,7 +531,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
             } else {
                 // For informative rules, only fixed breaks count among the evaluated ones. Forced
                 // rules count every earlier evaluated break.
-                forcedBreaks = previousEvaluatedBreaks.Where(forcedBreak => forcedBreak.BreakType == BreakType.Fix);
+                forcedBreaks = previousEvaluatedBreaks.Where(forcedBreak => forcedBreak.BreakType == BreakType.FixedBreak);
             }
             relevantPreviousBreaks.AddRange(forcedBreaks.Select(forcedBreak => forcedBreak.TimeFrame));
 

@@ -228,10 +228,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 				case 1:
 					switch (absenceDayEvaluationResultTypes.Single())
 					{
-						case AbsenceDayEvaluationResultType.FullAbsenceDay:
+						case AbsenceDayEvaluationResultType.Full:
 							return 1;
 
-						case AbsenceDayEvaluationResultType.HalfAbsenceDay:
+						case AbsenceDayEvaluationResultType.Half:
 							return 0.5;
 
 						default:

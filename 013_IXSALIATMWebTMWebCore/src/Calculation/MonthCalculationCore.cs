@@ -99,12 +99,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // invalid result are skipped even when IsValid is true.
             switch (evaluatedWorkingDay.ChronologicalState)
             {
-                case WorkingDayChronologicalStateType.Past:
-                case WorkingDayChronologicalStateType.Present:
+                case WorkingDayChronologicalStateType.PastWorkingDay:
+                case WorkingDayChronologicalStateType.CurrentWorkingDay:
                     return true;
 
-                case WorkingDayChronologicalStateType.Future:
-                case WorkingDayChronologicalStateType.CauseEval_InvalidResult:
+                case WorkingDayChronologicalStateType.ProspectiveWorkingDay:
+                case WorkingDayChronologicalStateType.Unknown:
                     return false;
 
                 default:
@@ -354,7 +354,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // The balance change exists only for finished months. It is null, not zero, for any
             // other month state, and also when any day is neither valid nor under an unassigned
             // contract, so callers can tell "not available" apart from a zero change.
-            if (monthState != MonthChronologicalStateType.Finished || evaluatedWorkingDaysOfMonth.Any(x => !x.IsValidOrUnassignedContract))
+            if (monthState != MonthChronologicalStateType.PastMonth || evaluatedWorkingDaysOfMonth.Any(x => !x.IsValidOrUnassignedContract))
             {
                 return null;
             }

@@ -31,10 +31,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // fertig geleisteter Dienstjahre errechnet.
             switch (seniorityDueDateType)
             {
-                case StaffSeniorityDueDateType.StaffSeniorityDueDateStart:
+                case StaffSeniorityDueDateType.BeginOfRelevantYear:
                     enddate = new DateTime(year, 1, 1);
                     break;
-                case StaffSeniorityDueDateType.StaffSeniorityDueDateEnd:
+                case StaffSeniorityDueDateType.EndOfRelevantYear:
                     enddate = new DateTime(year, 12, 31);
                     break;
                 default:

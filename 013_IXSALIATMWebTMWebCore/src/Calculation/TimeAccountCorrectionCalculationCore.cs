@@ -17,7 +17,6 @@ using IXSALIA.TMWeb.TMWebModel.Holiday;
 using IXSALIA.TMWeb.TMWebModel.Holiday.Definition;
 using IXSALIA.TMWeb.TMWebModel.Premium.Evaluation;
 using IXSALIA.TMWeb.TMWebModel.Premium.Definition;
-using IXSALIA.TMWeb.TMWebModel.WorkSchedule.Definition;
 
 #endregion USING DIRECTIVES
 
@@ -81,7 +80,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // A correction applies only on a working day whose holiday is not treated as a working
             // day, whose behaviour is comparing with the definition, and whose holiday is
             // appraised; otherwise null means no holiday correction.
-            if (!isWorkingDay || isHolidaySeenAsWorkingDay || calculationBehaviourOnHolidayAsWorkingDay != CalculationBehaviourOnHolidayAsNonWorkingDayType.ComparingWithDefinition || workingDayHolidayAppraisal == WorkingDayHolidayAppraisalType.NotAppraised)
+            if (!isWorkingDay || isHolidaySeenAsWorkingDay || calculationBehaviourOnHolidayAsWorkingDay != CalculationBehaviourOnHolidayAsNonWorkingDayType.GenerateTimeAccountCorrection || workingDayHolidayAppraisal == WorkingDayHolidayAppraisalType.None)
             {
                 return null;
             }
@@ -98,7 +97,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             {
                 // Unreachable, since NotAppraised already returned null above; kept so every enum
                 // value is handled.
-                case WorkingDayHolidayAppraisalType.NotAppraised:
+                case WorkingDayHolidayAppraisalType.None:
                     throw new NotSupportedException();
                 case WorkingDayHolidayAppraisalType.Half:
                     return new CalculatedHolidayTimeAccountCorrectionDto
@@ -106,7 +105,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                         Value = TimeSpanUtils.Round(TimeSpan.FromTicks(correctionTimeSpan.Ticks / 2), TimeSpanRoundingModeType.Down, TimeSpanRoundingUnitType.Minute),
                         HolidayDefinitions = holidayDefinitionsToSet
                     };
-                case WorkingDayHolidayAppraisalType.Complete:
+                case WorkingDayHolidayAppraisalType.Full:
                     return new CalculatedHolidayTimeAccountCorrectionDto
                     {
                         // Hohe Teilzeitkraft arbeitet an einem Tag an dem ein gesetzlicher Feiertag ist

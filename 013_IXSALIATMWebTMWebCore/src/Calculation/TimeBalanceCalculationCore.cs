@@ -28,7 +28,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             WorkingDayValidityType workingDayValidity, 
             bool isConsideringTimeAccountCorrection = true)
         {
-            if ((chronologicalState != WorkingDayChronologicalStateType.Behind && chronologicalState != WorkingDayChronologicalStateType.Inside)
+            if ((chronologicalState != WorkingDayChronologicalStateType.PastWorkingDay && chronologicalState != WorkingDayChronologicalStateType.CurrentWorkingDay)
                 || !IsWorkingDayValidityAllowedForBalanceCalculation(workingDayValidity))
                 return null;
 
@@ -91,12 +91,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             switch (workingDayValidity)
             {
                 case WorkingDayValidityType.Valid: //TimeBalance needed in Decursus Report
-                case WorkingDayValidityType.ValidExceptContinuation: // TimeBalance needed in Decursus Report
+                case WorkingDayValidityType.ContractIsNotAvailable: // TimeBalance needed in Decursus Report
                     return true;
-                case WorkingDayValidityType.NotValid:
-                case WorkingDayValidityType.NotValidTimeBalanceIsCarriedForwardFromPrevAggWorkingDay:
-                case WorkingDayValidityType.NotValidTimeBalanceIsSetToZeroByRuleForDifferentContractSections:
-                case WorkingDayValidityType.NotValidTimeBalanceIsSetToZeroBecauseOfRenewal:
+                case WorkingDayValidityType.WorkScheduleForContractIsNotAvailable:
+                case WorkingDayValidityType.NoAssignedShiftGroupForShiftSchedule:
+                case WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule:
+                case WorkingDayValidityType.NoShiftWorker:
                     return false;
                 default:
                     throw new NotSupportedException($"not implemented for {workingDayValidity}");
@@ -111,12 +111,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
         {
             switch (chronologicalState)
             {
-                case WorkingDayChronologicalStateType.Behind:
+                case WorkingDayChronologicalStateType.PastWorkingDay:
                     return true; //TimeBalance needed in Decursus Report
-                case WorkingDayChronologicalStateType.Inside:
+                case WorkingDayChronologicalStateType.CurrentWorkingDay:
                     return true;
-                case WorkingDayChronologicalStateType.InFront:
-                case WorkingDayChronologicalStateType.BeforeAssignment:
+                case WorkingDayChronologicalStateType.ProspectiveWorkingDay:
+                case WorkingDayChronologicalStateType.Unknown:
                     return false;
                 default:
                     throw new NotSupportedException($"not implemented for {chronologicalState}");

@@ -59,7 +59,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // A null current pair means the previous pair was closed by an end booking. The next
             // booking then opens a fresh pair.
             var currentTimeBookingPair = (TimeBookingPairDtoT)default;
-            var previousBookingStatus = WorkingTimeStatusType.Invalid;
+            var previousBookingStatus = WorkingTimeStatusType.Unknown;
 
             // Collects every booking seen since the last closed pair, including invalid ones, so
             // each pair keeps all the bookings that fell inside it.
@@ -81,12 +81,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
                 switch (currentBookingStatus)
                 {
-                    case WorkingTimeStatusType.Started:
-                    case WorkingTimeStatusType.AlreadyStarted:
+                    case WorkingTimeStatusType.WorkingTime:
+                    case WorkingTimeStatusType.OfficalAbsence:
                         // A start only begins a new pair after an end or an invalid state. A
                         // repeated start while already started leaves First on the earlier
                         // booking.
-                        if (previousBookingStatus == WorkingTimeStatusType.Ended || previousBookingStatus == WorkingTimeStatusType.Invalid)
+                        if (previousBookingStatus == WorkingTimeStatusType.NoWorkingTime || previousBookingStatus == WorkingTimeStatusType.Unknown)
                         {
                             // A pair that already has a start but never got an end is emitted
                             // unfinished before the new start replaces it. Its bookings stay in
@@ -99,7 +99,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                             currentTimeBookingPair.First = currentBooking;
                         }
                         break;
-                    case WorkingTimeStatusType.Ended:
+                    case WorkingTimeStatusType.NoWorkingTime:
                         // An end with no earlier start still closes a pair. First stays null, and
                         // the pair is later rated FirstBookingInvalid.
                         currentTimeBookingPair.Second = currentBooking;
@@ -108,7 +108,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                         timeBookingPairs.Add(currentTimeBookingPair);
                         currentTimeBookingPair = null;
                         break;
-                    case WorkingTimeStatusType.Invalid:
+                    case WorkingTimeStatusType.Unknown:
                         logger.Info("Unknown working status for booking: " + currentBooking);
                         break;
                     default:
@@ -162,7 +162,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             }
 
             var attendanceTimeBookingPairs = new List<AttendanceTimeBookingPairDtoT>();
-            AttendanceStatusType previousAttendanceStatus = AttendanceStatusType.Invalid;
+            AttendanceStatusType previousAttendanceStatus = AttendanceStatusType.Unknown;
             TimeBookingDtoT previousValidTimeBooking = default;
 
             var bookingsToAddToTimeBookingPair = new List<TimeBookingDtoT>();
@@ -229,11 +229,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
         {
             if (timeBookingPair.First == null)
             {
-                return WorkingTimeBookingPairValidityType.FirstBookingInvalid;
+                return WorkingTimeBookingPairValidityType.FirstBookingIsMissing;
             }
             else if (timeBookingPair.Second == null)
             {
-                return WorkingTimeBookingPairValidityType.SecondBookingInvalid;
+                return WorkingTimeBookingPairValidityType.SecondBookingIsMissing;
             }
             else
             {

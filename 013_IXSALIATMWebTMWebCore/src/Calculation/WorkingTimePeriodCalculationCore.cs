@@ -206,9 +206,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                 // impact type throws until it is handled here.
                 switch (cmod.Impact)
                 {
-                    case MandatoryOvertimeImpactType.DoNotImpactFlexitime:
+                    case MandatoryOvertimeImpactType.SuspendBookingTimePeriod:
                         continue;
-                    case MandatoryOvertimeImpactType.ImpactFlexitime:
+                    case MandatoryOvertimeImpactType.SuspendBookingTimeAndFlexitimePeriod:
                         relevantMandatoryOvertimeDefinitions.Add(cmod);// evaluate definition
                         break;
                     default:
@@ -404,8 +404,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                 // side was checked and fell under the threshold.
                 TimeSpan? violationAtStart = TimeSpan.Zero;
                 TimeSpan? violationAtEnd = TimeSpan.Zero;
-                if (violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.OnlyBegin ||
-                    violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.BeginAndEnd)
+                if (violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtStart ||
+                    violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.PunishAtStartAndEnd)
                 {
                     // A violation counts as being at the start only when it begins exactly at the
                     // core start, as the gap built in CalculateCoreTimeViolations does.
@@ -416,8 +416,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                     violationAtStart = this.CalculateWorkingTimesCorrection(violationAtStartFrames.TotalDuration, violationSettings);
                     violationAtStart = violationAtStart == null ? (TimeSpan?)null : violationAtStart + TimeSpan.Zero;
                 }
-                if (violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.OnlyEnd ||
-                    violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.BeginAndEnd)
+                if (violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtEnd ||
+                    violationSettings.ViolationTypeToPunish == CoreTimePeriodViolationTypeToPunishType.PunishAtStartAndEnd)
                 {
                     // A violation counts as being at the end only when it ends exactly at the core
                     // end.
@@ -460,11 +460,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
             switch (violationSettings.TotalTimeReductionSettings.Type)
             {
-                case TotalTimeReductionType.Equal:
+                case TotalTimeReductionType.MaximalReduction:
                     // Equal reduces by the actual violation, up to the configured reduction.
                     // Example: a violation of 10 minutes with a limit of 15 reduces by 10.
                     return TimeSpanUtils.Min(summedViolation, violationSettings.TotalTimeReductionSettings.ReductionAsTimeSpan);
-                case TotalTimeReductionType.Constant:
+                case TotalTimeReductionType.StaticReduction:
                     // Constant always reduces by the configured amount, however long the violation
                     // was.
                     return violationSettings.TotalTimeReductionSettings.ReductionAsTimeSpan;
@@ -484,7 +484,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // roundings here.
             if (!flexitimePeriodViolations.AreViolationsExisting || creditedWorkingTimes.Empty() ||
                 violationSettings == null ||
-                violationSettings.ViolationPunishmentApproach != ViolationPunishmentApproachType.Soften)
+                violationSettings.ViolationPunishmentApproach != ViolationPunishmentApproachType.Rounding)
             {
                 return Enumerable.Empty<WorkingTimesRoundingDueToPeriodViolationDto>();
             }
@@ -514,8 +514,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // then the latest with After. The second pass sees only the times the first pass left
             // over, so the same stretch is never rounded twice.
             foreach ((ITimeFrame roundingRange, WorkingTimesPositionRoundingType workingTimesPositionRoundingType) in new [] {
-                (specifiedFlexitimeTimeFrames.First(), WorkingTimesPositionRoundingType.Before),
-                (specifiedFlexitimeTimeFrames.Last(), WorkingTimesPositionRoundingType.After)})
+                (specifiedFlexitimeTimeFrames.First(), WorkingTimesPositionRoundingType.RoundStartOfWorkingTimes),
+                (specifiedFlexitimeTimeFrames.Last(), WorkingTimesPositionRoundingType.RoundEndOfWorkingTimes)})
             {
                 WorkingTimesRoundingDueToPeriodViolationDto workingTimesRoundingsDueToPeriodViolationResult = this.RoundWorkingTimesOfDefinedFlexitimePeriod(
                     roundingRange, flexitimeViolationPeriodsOrderedByStart, remainingWorkingTimes, workingTimesPositionRoundingType, roundingBase, violationSettings);
@@ -540,16 +540,16 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             CheckUtils.EnsureNotNull(definedFlexitimePeriod, flexitimeViolations, remainingWorkingTimes, violationSettings);
 
             // determine, which violations (it depends on areas after or before a defined flexitime period to filter violation for rounding)
-            PeriodRelation periodRelationBetweenViolationAndDefinedFlexitimePeriod = workingTimesPositionRoundingType == WorkingTimesPositionRoundingType.Before ? PeriodRelation.Before : PeriodRelation.After;
+            PeriodRelation periodRelationBetweenViolationAndDefinedFlexitimePeriod = workingTimesPositionRoundingType == WorkingTimesPositionRoundingType.RoundStartOfWorkingTimes ? PeriodRelation.Before : PeriodRelation.After;
 
             // determine, which seconds tics should be rounded
             int minutesInSecondsToRound = 0;
-            if (roundingBaseType != RoundingBaseType.None)
+            if (roundingBaseType != RoundingBaseType.FullHour)
             {
                 // The rounding grid is anchored on the minute of the flexitime boundary that is
                 // rounded toward. Example: a boundary at 06:45 with a 15-minute step gives the
                 // grid :00/:15/:30/:45 shifted by 45.
-                minutesInSecondsToRound = workingTimesPositionRoundingType == WorkingTimesPositionRoundingType.After
+                minutesInSecondsToRound = workingTimesPositionRoundingType == WorkingTimesPositionRoundingType.RoundEndOfWorkingTimes
                     ? definedFlexitimePeriod.EndInterval.Minute
                     : definedFlexitimePeriod.StartInterval.Minute;
             }
@@ -610,9 +610,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                 var isViolationgCoreTimePeriodAtEnd = definedCoreTimePeriod.EndInterval == coreTimePeriodViolationPeriod.EndInterval;
                 // This filters by configured side. BeginAndEnd lets every violation through, and
                 // the switch below then picks which edge to round.
-                if ((violationSettings.ViolationTypeToPunish != CoreTimePeriodViolationTypeToPunishType.OnlyBegin ||
+                if ((violationSettings.ViolationTypeToPunish != CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtStart ||
                      isViolatingCoreTimePeriodAtStart) && (
-                    violationSettings.ViolationTypeToPunish != CoreTimePeriodViolationTypeToPunishType.OnlyEnd ||
+                    violationSettings.ViolationTypeToPunish != CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtEnd ||
                     isViolationgCoreTimePeriodAtEnd))
                 {
                     // Only remaining credited time overlapping this core period is rounded, so
@@ -628,14 +628,14 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                     bool roundViolationAtEnd = false;
                     switch (violationSettings.ViolationTypeToPunish)
                     {
-                        case CoreTimePeriodViolationTypeToPunishType.BeginAndEnd:
+                        case CoreTimePeriodViolationTypeToPunishType.PunishAtStartAndEnd:
                             roundViolationAtBeginning = isViolatingCoreTimePeriodAtStart;
                             roundViolationAtEnd = isViolationgCoreTimePeriodAtEnd;
                             break;
-                        case CoreTimePeriodViolationTypeToPunishType.OnlyBegin:
+                        case CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtStart:
                             roundViolationAtBeginning = isViolatingCoreTimePeriodAtStart;
                             break;
-                        case CoreTimePeriodViolationTypeToPunishType.OnlyEnd:
+                        case CoreTimePeriodViolationTypeToPunishType.PunishOnlyAtEnd:
                             roundViolationAtEnd = isViolationgCoreTimePeriodAtEnd;
                             break;
                         default:
@@ -646,10 +646,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                     int beginningRoundingBase, endRoundingBase;
                     switch (roundingBase)
                     {
-                        case RoundingBaseType.None:
+                        case RoundingBaseType.FullHour:
                             beginningRoundingBase = endRoundingBase = 0;
                             break;
-                        case RoundingBaseType.Equally:
+                        case RoundingBaseType.WorkingTimePeriod:
                             beginningRoundingBase = definedCoreTimePeriod.StartInterval.Minute;
                             endRoundingBase = definedCoreTimePeriod.EndInterval.Minute;
                             break;
@@ -660,7 +660,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                     if (roundViolationAtBeginning)
                     {
                         WorkingTimesRoundingDueToPeriodViolationDto beginningRoundingResult = this.RoundWorkingTimes((ITimeFrameEnumeration)bookedViolationPeriod,
-                            WorkingTimesPositionRoundingType.Before,
+                            WorkingTimesPositionRoundingType.RoundStartOfWorkingTimes,
                             beginningRoundingBase,
                             ((WorkingTimePeriodViolationSettingsDto)violationSettings).RoundingSettings.RoundDownToMinuteStep);
 
@@ -678,7 +678,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                     if (roundViolationAtEnd)
                     {
                         WorkingTimesRoundingDueToPeriodViolationDto endRoundingResult = this.RoundWorkingTimes((ITimeFrameEnumeration)bookedViolationPeriod,
-                            WorkingTimesPositionRoundingType.After,
+                            WorkingTimesPositionRoundingType.RoundEndOfWorkingTimes,
                             endRoundingBase,
                             ((WorkingTimePeriodViolationSettingsDto)violationSettings).RoundingSettings.RoundDownToMinuteStep);
 
@@ -743,17 +743,17 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
             var timeFrameSubstractor = new TimeFrameSubtractor();
 
-            var roundingModeType = RoundingModeType.AlwaysDown;
+            var roundingModeType = RoundingModeType.RoundDown;
             DateTime workingTimePositionToRound;
             switch (workingTimesPositionRoundingType)
             {
-                case WorkingTimesPositionRoundingType.Before:
+                case WorkingTimesPositionRoundingType.RoundStartOfWorkingTimes:
                     workingTimePositionToRound = workingTimes.StartInterval;
-                    roundingModeType = RoundingModeType.AlwaysUp;
+                    roundingModeType = RoundingModeType.RoundUp;
                     break;
-                case WorkingTimesPositionRoundingType.After:
+                case WorkingTimesPositionRoundingType.RoundEndOfWorkingTimes:
                     workingTimePositionToRound = workingTimes.EndInterval;
-                    roundingModeType = RoundingModeType.AlwaysDown;
+                    roundingModeType = RoundingModeType.RoundDown;
                     break;
                 default:
                     throw new NotSupportedException();
@@ -765,11 +765,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             {
                 switch (roundingModeType)
                 {
-                    case RoundingModeType.AlwaysDown:
+                    case RoundingModeType.RoundDown:
                         // prevent unwanted rounding
                         roundedWorkingTimePosition = DateTimeUtils.Max(roundedWorkingTimePosition, roundingRange.EndInterval);
                         break;
-                    case RoundingModeType.AlwaysUp:
+                    case RoundingModeType.RoundUp:
                         // prevent unwanted rounding
                         roundedWorkingTimePosition = DateTimeUtils.Min(roundedWorkingTimePosition, roundingRange.StartInterval);
                         break;
@@ -803,13 +803,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
             switch (roundingModeType)
             {
-                case RoundingModeType.AlwaysDown:
+                case RoundingModeType.RoundDown:
                     // When rounding the end, the reduced period is the last remaining frame,
                     // because the cut came from the end. It is null if the rounding removed all
                     // the working times.
                     reducedWorkingTimes = remainingWorkingTimes.LastOrDefault();
                     break;
-                case RoundingModeType.AlwaysUp:
+                case RoundingModeType.RoundUp:
                     // When rounding the start, the reduced period is the first remaining frame,
                     // because the cut came from the start. It is null if everything was removed.
                     reducedWorkingTimes = remainingWorkingTimes.FirstOrDefault();

@@ -72,29 +72,29 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                         case ChangedEventType.Deleted:
                             // A removed booking is stored as the old value with no new value.
                             await currentCore.CreateChangeHistoryEntryForTimeBookingAsync(
-                                                 TimeBookingChangeType.BookingRemoved,
+                                                 TimeBookingChangeType.Deleted,
                                                  item.Dto,
                                                  null,
                                                  cancellationToken)
                                              .ConfigureAwait(false);
                             break;
-                        case ChangedEventType.Updated:
+                        case ChangedEventType.Edited:
                             // Both the old and the new booking are passed; the core skips the
                             // entry when its comparer finds no relevant difference.
                             await currentCore.CreateChangeHistoryEntryForTimeBookingAsync(
-                                                 TimeBookingChangeType.BookingChanged,
+                                                 TimeBookingChangeType.Edited,
                                                  item.OldDto,
                                                  item.Dto,
                                                  cancellationToken)
                                              .ConfigureAwait(false);
                             break;
-                        case ChangedEventType.Inserted:
+                        case ChangedEventType.Added:
                             // Only supplemented bookings are recorded on insert; a regular insert,
                             // or an event with a null Dto, writes no entry.
                             if (item.Dto?.IsSupplemented ?? false)
                             {
                                 await currentCore.CreateChangeHistoryEntryForTimeBookingAsync(
-                                                     TimeBookingChangeType.BookingInserted,
+                                                     TimeBookingChangeType.Supplemented,
                                                      null,
                                                      item.Dto,
                                                      cancellationToken)
@@ -154,17 +154,17 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                     switch (item.ChangedEvent)
                     {
                         // An inserted cause has no old value.
-                        case ChangedEventType.Inserted:
+                        case ChangedEventType.Added:
                             await currentCore.CreateChangeHistoryEntryForAbsenceCauseAsync(
-                                                 AbsenceCauseChangeType.Inserted,
+                                                 AbsenceCauseChangeType.Create,
                                                  null,
                                                  item.Dto,
                                                  cancellationToken)
                                              .ConfigureAwait(false);
                             break;
-                        case ChangedEventType.Updated:
+                        case ChangedEventType.Edited:
                             await currentCore.CreateChangeHistoryEntryForAbsenceCauseAsync(
-                                                 AbsenceCauseChangeType.Updated,
+                                                 AbsenceCauseChangeType.Edited,
                                                  item.OldDto,
                                                  item.Dto,
                                                  cancellationToken)
@@ -173,7 +173,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                         // A removed cause has no new value.
                         case ChangedEventType.Deleted:
                             await currentCore.CreateChangeHistoryEntryForAbsenceCauseAsync(
-                                                 AbsenceCauseChangeType.Removed,
+                                                 AbsenceCauseChangeType.Deleted,
                                                  item.Dto,
                                                  null,
                                                  cancellationToken)
@@ -233,17 +233,17 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                 {
                     switch (item.ChangedEvent)
                     {
-                        case ChangedEventType.Inserted:
+                        case ChangedEventType.Added:
                             await currentCore.CreateChangeHistoryEntryForStaffAbsencesAsync(
-                                                 StaffAbsenceChangeType.Inserted,
+                                                 StaffAbsenceChangeType.Create,
                                                  null,
                                                  item.Dto,
                                                  cancellationToken)
                                              .ConfigureAwait(false);
                             break;
-                        case ChangedEventType.Updated:
+                        case ChangedEventType.Edited:
                             await currentCore.CreateChangeHistoryEntryForStaffAbsencesAsync(
-                                                 StaffAbsenceChangeType.Updated,
+                                                 StaffAbsenceChangeType.Edit,
                                                  item.OldDto,
                                                  item.Dto,
                                                  cancellationToken)
@@ -251,7 +251,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                             break;
                         case ChangedEventType.Deleted:
                             await currentCore.CreateChangeHistoryEntryForStaffAbsencesAsync(
-                                                 StaffAbsenceChangeType.Removed,
+                                                 StaffAbsenceChangeType.Delete,
                                                  item.Dto,
                                                  null,
                                                  cancellationToken)

@@ -154,7 +154,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ConfigurationAnalysis
 			IList<ConfigurationErrorDto<ContractDto>> configurationErrors = new List<ConfigurationErrorDto<ContractDto>>();
 
 			// for errors
-			bool isConfigurationErrorHideable = IsAnyConfigurationErrorOfAnalaysisOfConfigurationAnalysisHideable(ConfigurationAnalysisType.MissingWorkScheduleOrShiftSchedule);
+			bool isConfigurationErrorHideable = IsAnyConfigurationErrorOfAnalaysisOfConfigurationAnalysisHideable(ConfigurationAnalysisType.AnalyseContracts);
 
 			foreach (ContractDto singleContract in contracts)
 			{
@@ -165,7 +165,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ConfigurationAnalysis
 					var configurationError = new ConfigurationErrorDto<ContractDto>()
 					{
 						InvalidObject = singleContract,
-						ConfigurationError = ConfigurationErrorType.MissingDefinitionsForWeeklyHoursQualification,
+						ConfigurationError = ConfigurationErrorType.ContractWorkScheduleIsNotAssigned,
 						IsHidden = false,
 						IsHideable = isConfigurationErrorHideable,
 					};
@@ -188,7 +188,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ConfigurationAnalysis
 			Date oneYearFromNowItensoDate = oneYearFromNow.AddYears(1).ToItensoDate();
 
 			// for errors
-			bool isConfigurationErrorHideable = IsAnyConfigurationErrorOfAnalaysisOfConfigurationAnalysisHideable(ConfigurationAnalysisType.StaffWithoutAnyContractAssignments);
+			bool isConfigurationErrorHideable = IsAnyConfigurationErrorOfAnalaysisOfConfigurationAnalysisHideable(ConfigurationAnalysisType.AnalyseStaffWithoutAnyContractAssignments);
 
 			foreach (StaffDto singleStaff in allStaff)
 			{
@@ -204,7 +204,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ConfigurationAnalysis
 					var configurationError = new ConfigurationErrorDto<StaffDto>()
 					{
 						InvalidObject = singleStaff,
-						ConfigurationError = ConfigurationErrorType.StaffWithoutAnyContractAssignments,
+						ConfigurationError = ConfigurationErrorType.StaffNeverHasAnyContractAssignment,
 						IsHidden = false,
 						IsHideable = isConfigurationErrorHideable,
 					};
@@ -308,8 +308,8 @@ namespace IXSALIA.TMWeb.TMWebCore.ConfigurationAnalysis
 		{
 			switch (configurationAnalysisType)
 			{
-				case ConfigurationAnalysisType.MissingWorkScheduleOrShiftSchedule:
-				case ConfigurationAnalysisType.StaffWithoutAnyContractAssignments:
+				case ConfigurationAnalysisType.AnalyseContracts:
+				case ConfigurationAnalysisType.AnalyseStaffWithoutAnyContractAssignments:
 				case ConfigurationAnalysisType.MissingPayrollSystemExportSettingsForActiveContract:
 					return false;
 

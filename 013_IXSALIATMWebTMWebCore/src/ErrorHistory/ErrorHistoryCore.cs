@@ -73,7 +73,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeCannotCloseTimeAccountsDueToFaultyConfiguration,
+                    ErrorTypeOfErrorHistoryType.CannotCloseTimeAccountsDueToFaultyConfiguration,
                     cancellationToken);
 
                 return createdErrorEntry;
@@ -101,7 +101,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeCouldNotCloseTimeAccountsDueToInternalError,
+                    ErrorTypeOfErrorHistoryType.CannotCloseTimeAccountsDueToInternalError,
                     cancellationToken);
                 return createdErrorEntry;
             });
@@ -127,7 +127,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeTimeBookingsCouldNotBeImported,
+                    ErrorTypeOfErrorHistoryType.TimeBookingsCouldNotBeImported,
                     cancellationToken);
                 return createdErrorEntry;
             });
@@ -152,7 +152,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeFullOutgoingSyncWasNotSuccessful,
+                    ErrorTypeOfErrorHistoryType.FullOutgoingSyncWasNotSuccessful,
                     cancellationToken);
 
                 return createdErrorEntry;
@@ -183,7 +183,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 // must name the type whose count it is trimming, so a copied method needs its type
                 // changed as well.
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeTimeBookingsCouldNotBeExported,
+                    ErrorTypeOfErrorHistoryType.OutgoingTimeBookingSyncWasNotSuccessful,
                     cancellationToken);
 
                 return createdErrorEntry;
@@ -208,7 +208,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeLeavesCouldNotBeExported,
+                    ErrorTypeOfErrorHistoryType.OutgoingLeaveSyncWasNotSuccessful,
                     cancellationToken);
                 return createdErrorEntry;
             });
@@ -234,7 +234,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeTimeAccountsCouldNotBeExported,
+                    ErrorTypeOfErrorHistoryType.OutgoingTimeAccountSyncWasNotSuccessful,
                     cancellationToken);
 
                 return createdErrorEntry;
@@ -259,7 +259,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeStaffCouldNotBeExported, cancellationToken);
+                    ErrorTypeOfErrorHistoryType.OutgoingStaffSyncWasNotSuccessful, cancellationToken);
                 return createdErrorEntry;
             });
     }
@@ -281,7 +281,7 @@ public class ErrorHistoryCore : TransactionCore, IErrorHistoryCore,
                 InformObservers(ChangedEventType.Added, createdErrorEntry);
 
                 await EnsureSpecifiedMaximalAmountOfErrorEntriesOfTypeWithInformingObserversAsync(
-                    ErrorTypeOfErrorHistoryType.ErrorTypeSyncServiceNotConnected, cancellationToken);
+                    ErrorTypeOfErrorHistoryType.SyncServiceWasNotConnected, cancellationToken);
                 return createdErrorEntry;
             });
     }

@@ -135,7 +135,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				Date firstDayOfRelevanceForCalculation =
 					GetDateForHolidayDefinitionInYear(createdHolidayDefinition,
 						createdHolidayDefinition.DateDefinition.FirstRelevantYear);
-				InformObservers(ChangedEventType.Created, createdHolidayDefinition,
+				InformObservers(ChangedEventType.Added, createdHolidayDefinition,
 					firstDayOfRelevanceForCalculation);
 			}
 
@@ -615,7 +615,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 			CheckUtils.EnsureNotNull(holidayDefinitions);
 
 			IList<HolidayDefinitionChangedEvent> holidayDefinitionChangedEvents = holidayDefinitions
-				.Select(holidayDefinition => new HolidayDefinitionChangedEvent(ChangedEventType.Created,
+				.Select(holidayDefinition => new HolidayDefinitionChangedEvent(ChangedEventType.Added,
 					holidayDefinition,
 					GetDateForHolidayDefinitionInYear(holidayDefinition, holidayDefinition.DateDefinition.FirstRelevantYear)))
 				.ToList();
@@ -671,7 +671,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				case HolidayDateType.PenanceDay:
 					return HolidayDateUtils.CalculatePenanceDay(year);
 
-				case HolidayDateType.CustomHoliday:
+				case HolidayDateType.CustomHolidayDate:
 					throw new ArgumentException("the calculation of the concrete date of a custom holiday date is not possible");
 
 				default:
@@ -826,7 +826,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 			// CustomHoliday date types are fixed day and month in the given year. For example, Day
 			// 3 and Month 10 in 2024 give 2024-10-03. An impossible day, such as 29 February in a
 			// non-leap year, fails when the Date is built.
-			if (holidayDateDefinition.DateType == HolidayDateType.CustomHoliday)
+			if (holidayDateDefinition.DateType == HolidayDateType.CustomHolidayDate)
 			{
 				return new Date(
 					year, holidayDateDefinition.Month, holidayDateDefinition.Day);
@@ -843,7 +843,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 			switch (holidayType)
 			{
 				case HolidayType.ChristmasEve:
-				case HolidayType.SaintSilvester:
+				case HolidayType.NewYearsEve:
 					return HolidayAppraisal.Half;
 
 				default:
@@ -862,12 +862,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				case HolidayType.WhitSunday:
 				case HolidayType.WhitMonday:
 				case HolidayType.ChristmasEve:
-				case HolidayType.SaintSilvester:
-				case HolidayType.MayFirst:
-				case HolidayType.UnityDay:
+				case HolidayType.NewYearsEve:
+				case HolidayType.LabourDay:
+				case HolidayType.GermanUnityDay:
 				case HolidayType.ChristmasDay:
-				case HolidayType.SecondDayOfChristmas:
-				case HolidayType.NewYearsDay:
+				case HolidayType.BoxingDay:
+				case HolidayType.NewYear:
 					return true;
 
 				case HolidayType.CustomHoliday:
@@ -875,10 +875,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				case HolidayType.RoseMonday:
 				case HolidayType.ShroveTuesday:
 				case HolidayType.PenanceDay:
-				case HolidayType.HolyThreeKings:
-				case HolidayType.BurialOfTheLordsChrist:
+				case HolidayType.Epiphany:
+				case HolidayType.AllSaintsDay:
 				case HolidayType.ReformationDay:
-				case HolidayType.NationalDay:
+				case HolidayType.AssumptionOfMary:
 					return false;
 
 				default:
@@ -904,11 +904,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 						DateType = (HolidayDateType)holidayType
 					};
 
-				case HolidayType.NewYearsDay:
+				case HolidayType.NewYear:
 					day = 1;
 					month = 1;
 					break;
-				case HolidayType.SaintSilvester:
+				case HolidayType.NewYearsEve:
 					day = 31;
 					month = 12;
 					break;
@@ -920,11 +920,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 					day = 25;
 					month = 12;
 					break;
-				case HolidayType.SecondDayOfChristmas:
+				case HolidayType.BoxingDay:
 					day = 26;
 					month = 12;
 					break;
-				case HolidayType.HolyThreeKings:
+				case HolidayType.Epiphany:
 					day = 6;
 					month = 1;
 					break;
@@ -947,19 +947,19 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 					day = 31;
 					month = 10;
 					break;
-				case HolidayType.NationalDay:
+				case HolidayType.AssumptionOfMary:
 					day = 15;
 					month = 8;
 					break;
-				case HolidayType.BurialOfTheLordsChrist:
+				case HolidayType.AllSaintsDay:
 					day = 1;
 					month = 11;
 					break;
-				case HolidayType.MayFirst:
+				case HolidayType.LabourDay:
 					day = 1;
 					month = 5;
 					break;
-				case HolidayType.UnityDay:
+				case HolidayType.GermanUnityDay:
 					day = 3;
 					month = 10;
 					break;
@@ -971,7 +971,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 			// Reached only by the fixed-date cases above, each of which set day and month.
 			return new HolidayDateDefinitionDto
 			{
-				DateType = HolidayDateType.CustomHoliday,
+				DateType = HolidayDateType.CustomHolidayDate,
 				Day = day,
 				Month = month
 			};
@@ -988,7 +988,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				case HolidayType.CustomHoliday:
 					return false;
 
-				case HolidayType.NewYearsDay:
+				case HolidayType.NewYear:
 				case HolidayType.GoodFriday:
 				case HolidayType.EasterSunday:
 				case HolidayType.EasterMonday:
@@ -996,19 +996,19 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				case HolidayType.WhitSunday:
 				case HolidayType.WhitMonday:
 				case HolidayType.CorpusDomini:
-				case HolidayType.SaintSilvester:
+				case HolidayType.NewYearsEve:
 				case HolidayType.ChristmasEve:
 				case HolidayType.ChristmasDay:
-				case HolidayType.SecondDayOfChristmas:
+				case HolidayType.BoxingDay:
 				case HolidayType.RoseMonday:
 				case HolidayType.ShroveTuesday:
 				case HolidayType.PenanceDay:
-				case HolidayType.MayFirst:
-				case HolidayType.HolyThreeKings:
+				case HolidayType.LabourDay:
+				case HolidayType.Epiphany:
 				case HolidayType.ReformationDay:
-				case HolidayType.BurialOfTheLordsChrist:
-				case HolidayType.NationalDay:
-				case HolidayType.UnityDay:
+				case HolidayType.AllSaintsDay:
+				case HolidayType.AssumptionOfMary:
+				case HolidayType.GermanUnityDay:
 					return true;
 
 				default:

@@ -61,7 +61,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 
             // Observers hear about the change only after the data accessor has written it, and
             // they get the stored result, not the request.
-            InformObservers(ChangedEventType.CREATED, result);
+            InformObservers(ChangedEventType.Added, result);
 
             return result;
         }
@@ -77,7 +77,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 
             var result = await holidayRegionAssignmentDataAccessor.DeleteAssignmentAsync(assignmentId, cancellationToken);
 
-            InformObservers(ChangedEventType.DELETED, result);
+            InformObservers(ChangedEventType.Deleted, result);
 
             return result;
         }

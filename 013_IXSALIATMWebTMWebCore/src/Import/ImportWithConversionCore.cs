@@ -92,7 +92,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Import
 					                                                                             Id = creatorId
 				                                                                             },
 				                                       OriginalName = "Importergebnis.json",
-				                                       Type = UserDocumentType.Import
+				                                       Type = UserDocumentType.ImportLog
 			                                       };
 			await userDocumentCore.CreateUserDocumentFromStreamAsync(userDocument, documentData, cancellationToken);
 		}

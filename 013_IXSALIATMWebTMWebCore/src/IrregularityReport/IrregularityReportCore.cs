@@ -82,7 +82,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
         {
             CheckUtils.EnsureNotNull(settings);
 
-            var allStaffIds = await staffCore.GetIdsOfStaffAsync(isOnlyActiveStaff: true, cancellationToken);
+            var allStaffIds = await staffCore.GetIdsOfStaffAsync(staffActivity: true, cancellationToken);
 
             return await GenerateIrregularityReportAsync(
                 settings,
@@ -103,7 +103,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             CheckUtils.EnsureNotNull(settings);
 
             var idsOfAssignedStaff =
-                await staffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, DateTime.Now.ToItensoDate(), isOnlyActiveStaff: true, cancellationToken);
+                await staffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, DateTime.Now.ToItensoDate(), staffActivity: true, cancellationToken);
 
             return await GenerateIrregularityReportAsync(
                 settings,
@@ -142,7 +142,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
         {
             CheckUtils.EnsureNotNull(settings, calculationMonth);
 
-            var allStaffIds = await staffCore.GetIdsOfStaffAsync(isOnlyActiveStaff: true, cancellationToken);
+            var allStaffIds = await staffCore.GetIdsOfStaffAsync(staffActivity: true, cancellationToken);
             // An empty list returns early, because the Min and Max below throw on empty sequences.
             if (allStaffIds.Empty())
             {
@@ -181,7 +181,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             CheckUtils.EnsureNotNull(settings, calculationMonth);
 
             var idsOfAssignedStaff =
-                await staffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, DateTime.Now.ToItensoDate(), isOnlyActiveStaff: true, cancellationToken);
+                await staffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, DateTime.Now.ToItensoDate(), staffActivity: true, cancellationToken);
             // An empty list returns early for the same reason: Min and Max throw on empty input.
             if (idsOfAssignedStaff.Empty())
             {
@@ -228,8 +228,8 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                 await workingDayCalculationWithCalculationBaseCompositionCore.GetEvaluatedWorkingDaysWithCalculationBasesAsync(
                     idsOfRelevantStaff,
                     workingDaysOfRelevantStaffForWorkingDayCalculation,
-                    settings: new OverallWorkingDayCalculationCompositionSettingsDto { IsEvaluatingBreaksDependently = false },
-                    isAbsentWorkingTimeProvided: false,
+                    overallSettings: new OverallWorkingDayCalculationCompositionSettingsDto { IsEvaluatingBreaksDependently = false },
+                    isValidatingWorkingDayDefinitions: false,
                     cancellationToken
                 );
 
@@ -452,7 +452,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                     irregularityReportOfStaffForWorkingDay.MissingTimeBookingIrregularities =
                         GenerateIrregularityReportCategory(
                             irregularityType:
-                            IrregularityType.MissingTimeBookings,
+                            IrregularityType.MissingAllTimeBookings,
                             workingDay,
                             irregularity: missingAllTimeBookingsIrregularity,
                             hiddenIrregularitiesOfStaff
@@ -460,7 +460,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                     irregularityReportOfStaffForWorkingDay.BookingTimeViolationIrregularities =
                         GenerateIrregularityReportCategory(
                             irregularityType:
-                            IrregularityType.BookingTimeViolation,
+                            IrregularityType.BookingTimePeriodViolation,
                             workingDay,
                             irregularity: bookingTimeIrregularity,
                             hiddenIrregularitiesOfStaff
@@ -468,7 +468,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                     irregularityReportOfStaffForWorkingDay.FlexitimeViolationIrregularities =
                         GenerateIrregularityReportCategory(
                             irregularityType:
-                            IrregularityType.FlexitimeViolation,
+                            IrregularityType.FlexitimePeriodViolation,
                             workingDay,
                             irregularity: flexitimeIrregularity,
                             hiddenIrregularitiesOfStaff
@@ -476,7 +476,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                     irregularityReportOfStaffForWorkingDay.CoreTimeViolationIrregularities =
                         GenerateIrregularityReportCategory(
                             irregularityType:
-                            IrregularityType.CoreTimeViolation,
+                            IrregularityType.CoreTimePeriodViolation,
                             workingDay,
                             irregularity: coreTimeIrregularity,
                             hiddenIrregularitiesOfStaff
@@ -508,7 +508,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                     irregularityReportOfStaffForWorkingDay.ForgottenSingleTimeBookingsIrregularities =
                         GenerateIrregularityReportCategory(
                             irregularityType:
-                            IrregularityType.ForgottenTimeBookings,
+                            IrregularityType.ForgottenSingleTimeBookings,
                             workingDay,
                             irregularity: forgottenTimeBookingsIrregularity,
                             hiddenIrregularitiesOfStaff
@@ -680,7 +680,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             // No missing-bookings irregularity is raised on overtime days, on full-day absences,
             // or when any booking exists.
             if (
-                (allocatedWorkingDayAppraisal == AllocatedWorkingDayAppraisalType.OvertimeDay
+                (allocatedWorkingDayAppraisal == AllocatedWorkingDayAppraisalType.None
                  || absenceEvaluationOfWorkingDay.IsFullDayAbsent)
                 || areTimeBookingsAvailableOnWorkingDay
             )
@@ -885,7 +885,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             var orderedBookingTypes = timeBookings.OrderBy(t => t.CalculationTimestamp).Select(timeBooking => timeBooking.BookingType).ToList();
             // Only untyped bookings, and an odd number of them, means one in or out is unpaired;
             // e.g. three None bookings.
-            if (orderedBookingTypes.All(bookingType => bookingType == BookingType.None) && orderedBookingTypes.Count() % 2 == 1)
+            if (orderedBookingTypes.All(bookingType => bookingType == BookingType.CommonWorkBooking) && orderedBookingTypes.Count() % 2 == 1)
             {
                 return irregularity;
             }
@@ -913,12 +913,12 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             if (isPastWorkingDay)
             {
                 var currentWorkingTimeStatus =
-                    workingTimeStatusCalculationCore.CalculateWorkingStatus(WorkingTimeStatusType.Absence, orderedBookingTypesOnlyWithRelevantBookingTypes);
+                    workingTimeStatusCalculationCore.CalculateWorkingStatus(WorkingTimeStatusType.NoWorkingTime, orderedBookingTypesOnlyWithRelevantBookingTypes);
                 switch (currentWorkingTimeStatus)
                 {
-                    case WorkingTimeStatusType.Absence:
+                    case WorkingTimeStatusType.NoWorkingTime:
                         break;
-                    case WorkingTimeStatusType.Working:
+                    case WorkingTimeStatusType.WorkingTime:
                     case WorkingTimeStatusType.Break:
                         return irregularity;
                 }
@@ -931,7 +931,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                 var bookedTimeBookingsUntilNextBreak = orderedBookingTypes.TakeWhile(x => x != BookingType.Break).ToList();
                 if (bookedTimeBookingsUntilNextBreak.Any())
                 {
-                    var anyTimeBookingsUntilNextBreakNotSetByUser = bookedTimeBookingsUntilNextBreak.All(x => x == BookingType.None);
+                    var anyTimeBookingsUntilNextBreakNotSetByUser = bookedTimeBookingsUntilNextBreak.All(x => x == BookingType.CommonWorkBooking);
                     if (anyTimeBookingsUntilNextBreakNotSetByUser && bookedTimeBookingsUntilNextBreak.Count % 2 == 1)
                     {
                         return irregularity;
@@ -946,7 +946,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
                 var bookedTimeBookingsUntilNextWork = orderedBookingTypes.TakeWhile(x => x != BookingType.Work).ToList();
                 if (bookedTimeBookingsUntilNextWork.Any())
                 {
-                    var anyTimeBookingsUntilNextWorkNotSetByUser = bookedTimeBookingsUntilNextWork.All(x => x == BookingType.None);
+                    var anyTimeBookingsUntilNextWorkNotSetByUser = bookedTimeBookingsUntilNextWork.All(x => x == BookingType.CommonWorkBooking);
                     if (anyTimeBookingsUntilNextWorkNotSetByUser && bookedTimeBookingsUntilNextWork.Count % 2 == 0)
                     {
                         return irregularity;
@@ -973,7 +973,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             var lastBookingType = bookingTypes.First();
             foreach (var bookingType in bookingTypes.Skip(1))
             {
-                if (bookingType != BookingType.None && lastBookingType == bookingType)
+                if (bookingType != BookingType.CommonWorkBooking && lastBookingType == bookingType)
                 {
                     return true;
                 }
@@ -1098,7 +1098,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             // irregularity is also suppressed when the schedule evaluates non-working days and the
             // setting to generate these irregularities is off. && binds tighter than ||.
             if (!areAnyTimeBookingsAvailable
-                || allocatedWorkingDayAppraisalType != AllocatedWorkingDayAppraisalType.OvertimeDay
+                || allocatedWorkingDayAppraisalType != AllocatedWorkingDayAppraisalType.None
                 || isMandatoryOvertimeUsedOnNonWorkingDay
                 || !isGeneratingIrregularitiesForWorkingTimeOnNonWorkingDay && isEvaluatingOnNonWorkingDay)
             {

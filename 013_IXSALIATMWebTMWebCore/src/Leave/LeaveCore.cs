@@ -483,7 +483,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Leave
                 // the year. It is applied after the full entitlement, so it always reduces from
                 // the freshly calculated or existing value.
                 staffLeaveEntitlement.BasicLeaveEntitlement =
-                    this.leaveCalculationCore.CalculateBasicLeaveEntitlementByConsideringPartialEntitlement(staffLeaveEntitlement.BasicLeaveEntitlement, staffLeaveEntitlement.Year, staff.MasterData?.CommencementOfWorkDate, staff.MasterData?.LeavingDate,
+                    this.leaveCalculationCore.CalculateBasicLeaveEntitlementByConsideringPartialEntitlement(staffLeaveEntitlement.BasicLeaveEntitlement, staffLeaveEntitlement.Year.Value, staff.MasterData?.CommencementOfWorkDate, staff.MasterData?.LeavingDate,
                         leaveEntitlementDefinition?.AmountOfFullMonthsForReceivingFullBasicLeaveEntitlement
                         ?? 0);
             }
@@ -744,7 +744,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Leave
 
             foreach (var singleStaffLeaveInformation in staffLeaveInformation)
             {
-                var leaveChangedEvent = new StaffLeaveInformationChangedEvent(ChangedEventType.Update, singleStaffLeaveInformation);
+                var leaveChangedEvent = new StaffLeaveInformationChangedEvent(ChangedEventType.Edited, singleStaffLeaveInformation);
                 events.Add(leaveChangedEvent);
             }
 

@@ -180,7 +180,7 @@ namespace IXSALIA.TMWeb.TMWebCore.License
         {
             string activationDigitString = GetEmailActivationDigits();
             string calculatedActivationCode = GetEmailActivationKeyFromCode(int.Parse(activationDigitString));
-            await CheckAndSaveActivationKeyAsync(activationKey, calculatedActivationCode, ActivationType.Email, cancellationToken);
+            await CheckAndSaveActivationKeyAsync(activationKey, calculatedActivationCode, ActivationType.EMail, cancellationToken);
         }
 
         #endregion

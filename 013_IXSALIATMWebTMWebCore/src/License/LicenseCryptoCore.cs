@@ -71,7 +71,7 @@ namespace IXSALIA.TMWeb.TMWebCore.License
 
             LicenseErrorType? licenseErrorType = null;
 
-            if (distributionLicense.LicenseType != LicenseType.TMWebDistributionModuleLicense)
+            if (distributionLicense.LicenseType != LicenseType.DistributionLicense)
             {
                 logger.Error("license type " + EnumUtils.GetNameOfValue<LicenseType>(distributionLicense.LicenseType) + " is invalid");
 
@@ -80,7 +80,7 @@ namespace IXSALIA.TMWeb.TMWebCore.License
                     throw new LicenseTypeIsInvalidException();
                 }
 
-                licenseErrorType = LicenseErrorType.LicenseTypeNotValid;
+                licenseErrorType = LicenseErrorType.TypeIsInvalid;
             }
             // check validity
             else if (!distributionLicense.SerialNumber.Equals(serialNumber))
@@ -92,7 +92,7 @@ namespace IXSALIA.TMWeb.TMWebCore.License
                     throw new LicenseSerialNumberNotMatchingException();
                 }
 
-                licenseErrorType = LicenseErrorType.LicenseNotMatchingMainLicense;
+                licenseErrorType = LicenseErrorType.SerialNumberNotMatching;
             }
 
             distributionLicense.LicenseErrorType = licenseErrorType;
@@ -113,7 +113,7 @@ namespace IXSALIA.TMWeb.TMWebCore.License
             mainLicense.Id = licenseData.Id;
 
             // check validity
-            if (mainLicense.LicenseType == LicenseType.TMWebMainLicense)
+            if (mainLicense.LicenseType == LicenseType.MainLicense)
             {
                 return mainLicense;
             }

@@ -18,7 +18,6 @@ using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;
-using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime.Validator;
 using IXSALIA.TMWeb.TMWebModel.ObjectManipulability;
 using IXSALIA.TMWeb.TMWebUtils;
 using IXSALIA.TMWeb.TMWebUtils.Concurrency;
@@ -74,7 +73,7 @@ namespace IXSALIA.TMWeb.TMWebCore.MandatoryOvertime {
                 mandatoryOvertime.Staff.Id, mandatoryOvertime.WorkingDays.FirstDate, cancellationToken);
             MandatoryOvertimeDto deletedMandatoryOvertime =
                 await mandatoryOvertimeDataAccessor.DeleteMandatoryOvertimeAsync(mandatoryOvertimeId, cancellationToken);
-            InformObservers(ChangedEventType.Removed, deletedMandatoryOvertime);
+            InformObservers(ChangedEventType.Deleted, deletedMandatoryOvertime);
             return deletedMandatoryOvertime;
         }
 
@@ -150,7 +149,7 @@ namespace IXSALIA.TMWeb.TMWebCore.MandatoryOvertime {
             // The month definitions are fetched for every selected staff member because each can
             // have their own month boundaries, so a month's working days are not shared.
             switch (calculationMonth.Type) {
-                case MonthType.Calculation: {
+                case MonthType.CalendarMonth: {
                     // for one dedicated selected month
                     IDateFrame workingDaysOfMonth =
                         monthDefinitionsOfStaff[staffIds.First()][calculationMonth].ToDateFrame();
@@ -159,7 +158,7 @@ namespace IXSALIA.TMWeb.TMWebCore.MandatoryOvertime {
                             cancellationToken);
                     return monthlyMandatoryOvertimes;
                 }
-                case MonthType.Evaluation: {
+                case MonthType.EvaluationMonth: {
                     // for dedicated selected months
                     IEnumerable<MonthDefinitionDto> monthDefinitions =
                         monthDefinitionsOfStaff.Values.SelectMany(x => x.Values);

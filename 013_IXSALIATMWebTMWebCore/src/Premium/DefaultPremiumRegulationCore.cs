@@ -1,7 +1,6 @@
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Premium;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Premium;
 using IXSALIA.TMWeb.TMWebException.License;
 using IXSALIA.TMWeb.TMWebModel.ObjectManipulability;
 using IXSALIA.TMWeb.TMWebModel.Premium.Evaluation;
@@ -9,7 +8,6 @@ using IXSALIA.TMWeb.TMWebModel.Premium.Holiday;
 using IXSALIA.TMWeb.TMWebModel.Premium.PeriodDependent;
 using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebModel.Premium.WorkingDayTotalTime;
-using IXSALIA.TMWeb.TMWebModel.StaffGroup;
 using IXSALIA.TMWeb.TMWebTransaction;
 using IXSALIA.TMWeb.TMWebUtils;
 using Itenso.TimePeriod;

@@ -34,7 +34,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Recovery
 
             switch (recoveryDetails.RecoveryMode)
             {
-                case PredefinedAdministrativeUserRecoveryMode.CreatePredefinedAdministrativeUser:
+                case PredefinedAdministrativeUserRecoveryMode.CreateNewUser:
                     // Creation uses both the stored user name and password. A password change uses
                     // only the password.
                     await predefinedUserCore.CreatePredefinedAdministrativeUserAsync(
@@ -43,13 +43,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Recovery
                         cancellationToken);
                     break;
 
-                case PredefinedAdministrativeUserRecoveryMode.ChangePredefinedAdministrativeUserPassword:
+                case PredefinedAdministrativeUserRecoveryMode.ChangePasswordOfExistingUser:
                     await predefinedUserCore.ChangePredefinedAdministrativeUserPasswordAsync(
                         recoveryDetails.Password,
                         cancellationToken);
                     break;
 
-                case PredefinedAdministrativeUserRecoveryMode.NoRecovery:
+                case PredefinedAdministrativeUserRecoveryMode.None:
                     // Nothing to do; returning here skips any later handling.
                     return;
 

@@ -14,7 +14,6 @@ using IXSALIA.TMWeb.TMWebModel.User;
 using IXSALIA.TMWeb.TMWebModel.User.Role;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Assignment;
 using IXSALIA.TMWeb.TMWebModel.User.UserRight;
-using IXSALIA.TMWeb.TMWebTransaction.TransactionHandler;
 using IXSALIA.TMWeb.TMWebUtils;
 
 namespace IXSALIA.TMWeb.TMWebCore.Role
@@ -103,7 +102,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Role
 
             var createdRole = await roleDataAccessor.CreateRoleAsync(role, cancellationToken);
 
-            InformObservers(ChangedEventType.Created, createdRole);
+            InformObservers(ChangedEventType.Added, createdRole);
             return createdRole;
         }
 
@@ -180,7 +179,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Role
             if (defaultRoleForStaff == null || role.Id != defaultRoleForStaff.Id)
                 return;
 
-            if (!UsableEntities.IsAccessToStaffResourceGrantedTypeUsable(StaffAccessRightType.RESTRICT_TO_OWN_STAFF))
+            if (!UsableEntities.IsAccessToStaffResourceGrantedTypeUsable(StaffAccessRightType.OwnStaff))
                 throw new DefaultRoleForStaffMustBeRestrictableToOwnStaffException();
         }
 

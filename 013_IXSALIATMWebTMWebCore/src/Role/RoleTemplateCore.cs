@@ -45,8 +45,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Role
                     {
                         // The special staff officer template is limited to selected staff and
                         // takes its rights from the shared defaults.
-                        Type = RoleTemplateType.SPECIAL_STAFF_OFFICER, IsSpecial = false,
-                        UsableAccessRightType = StaffAccessRightType.RESTRICT_TO_SELECTED_STAFF,
+                        Type = RoleTemplateType.SpecialStaffOfficer, IsSpecial = false,
+                        UsableAccessRightType = StaffAccessRightType.StaffOfStaffGroups,
                         Rights = DefaultRightsForRoleProvider.GetDefaultUserRightsOfSpecialStaffOfficer()
                     },
             };

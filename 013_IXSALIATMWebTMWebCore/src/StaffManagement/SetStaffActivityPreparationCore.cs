@@ -89,12 +89,12 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 
                 if (!isLeavingDateBelongingToPastWorkingDay)
                 {
-                    errorTypes.Add(PrepareSettingStaffActivityErrorType.MaximumLeavingDateIsReached);
+                    errorTypes.Add(PrepareSettingStaffActivityErrorType.StaffHasSetLeavingDateNotBelongingToPastWorkingDay);
                 }
             }
             else
             {
-                errorTypes.Add(PrepareSettingStaffActivityErrorType.LeavingDateIsMissing);
+                errorTypes.Add(PrepareSettingStaffActivityErrorType.StaffHasNoSetLeavingDate);
             }
 
             // Each step is tried on its own and failures are collected, so later steps still run
@@ -111,7 +111,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                         staffId),
                     ex);
 
-                errorTypes.Add(PrepareSettingStaffActivityErrorType.NoContractAssignmentCouldNotBeAssigned);
+                errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotCreateNoContractAssignment);
             }
 
             try
@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                         staffId),
                     ex);
 
-                errorTypes.Add(PrepareSettingStaffActivityErrorType.UserAssignmentCouldNotBeDeleted);
+                errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotDeleteAssignedUser);
             }
 
             // The time account is only closed when the leaving date is valid; with a missing or
@@ -146,7 +146,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                             staffId),
                         ex);
 
-                    errorTypes.Add(PrepareSettingStaffActivityErrorType.TimeAccountCouldNotBeClosed);
+                    errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotCloseTimeAccount);
                 }
             }
 

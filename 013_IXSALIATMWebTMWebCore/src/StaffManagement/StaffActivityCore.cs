@@ -122,7 +122,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                             // limit; it runs no preparation cores.
                             if (await this.restrictionCore.StaffAmountRestrictionHolder.IsLimitReachedWithAdditionalAsync(cancellationToken))
                             {
-                                result.AddSetStaffActivityErrorType(SetStaffActivityErrorType.StaffAmountIsReached);
+                                result.AddSetStaffActivityErrorType(SetStaffActivityErrorType.ActivationWouldExceedStaffRestrictionAmount);
                             }
                         }
                         else
@@ -155,7 +155,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                         catch (Exception ex)
                         {
                             logger.Error("cannot persist new staff activity", ex);
-                            result.AddSetStaffActivityErrorType(SetStaffActivityErrorType.StaffActivityCouldNotBeSet);
+                            result.AddSetStaffActivityErrorType(SetStaffActivityErrorType.InternalError);
                         }
 
                         return result;
@@ -200,7 +200,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
             // Staff is reloaded after the change so observers get its current state.
             var staff = await this.staffCore.GetStaffAsync(staffId, cancellationToken);
 
-            ChangedEventType eventType = activity ? ChangedEventType.ActiveActivityChanged : ChangedEventType.InactiveActivityChanged;
+            ChangedEventType eventType = activity ? ChangedEventType.Reactivated : ChangedEventType.Deactivated;
             StaffChangedEvent staffChangedEvent = new StaffChangedEvent(eventType, staff);
 
             foreach (IObserver<StaffChangedEvent> observer in this.observers)

@@ -63,7 +63,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 			var createdStaff = await staffDataAccessor.CreateStaffAsync(staffToCreate, cancellationToken);
 			// Observers are only informed after the data accessor returned, so a failed insert
 			// raises no event.
-			InformObservers(ChangedEventType.Created, createdStaff);
+			InformObservers(ChangedEventType.Added, createdStaff);
 			return createdStaff;
 		}
 
@@ -150,7 +150,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 				try
 				{
 					// A failure here is only logged; deletedStaff stays null and the result
-					// becomes StaffWasNotDeleted.
+					// becomes StaffCannotBeDeletedWithAssignedUser.
 					deletedStaff = await DeleteStaffWithoutInformingAsync(staffId, cancellationToken);
 				}
 				catch (Exception e)
@@ -162,23 +162,23 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 				// delete assigned user
 				DeleteStaffWithAssignedUserResultType deleteStaffResultType;
 				// Staff that was deleted but had no linked user also lands in the else branch and
-				// is reported as StaffWasNotDeleted.
+				// is reported as StaffCannotBeDeletedWithAssignedUser.
 				if (deletedStaff != null && staffToDelete.UserId != null)
 				{
 					try
 					{
 						await userCore.DeleteUserAsync(staffToDelete.UserId.Value, cancellationToken);
-						deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffAndUserWereSuccessfullyDeleted;
+						deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffAndAssignedUserHaveBeenDeleted;
 					}
 					catch (Exception e)
 					{
 						logger.Error("could not delete user", e);
-						deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffWasSuccessfullyDeletedButAssignedUserWasNotDeleted;
+						deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedButAssignedUserIsNotDeletable;
 					}
 				}
 				else
 				{
-					deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffWasNotDeleted;
+					deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedWithAssignedUser;
 				}
 
 				return new DeleteStaffWithAssignedUserResultDto

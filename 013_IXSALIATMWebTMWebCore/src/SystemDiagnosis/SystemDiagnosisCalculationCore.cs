@@ -33,7 +33,7 @@ namespace IXSALIA.TMWeb.TMWebCore.SystemDiagnosis
             // case B: at least one precondition not fulfilled and no test failed -> the category was not executed
             if (!preconditions.All(precondition => precondition.IsFulfilled))
             {
-                return CategoryResultType.NotExecuted;
+                return CategoryResultType.PreconditionsNotFulfilled;
             }
 
             // case C: at least one test has a warning, but all other succeeded

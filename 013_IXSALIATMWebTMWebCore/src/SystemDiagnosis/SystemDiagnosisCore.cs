@@ -113,7 +113,7 @@ namespace IXSALIA.TMWeb.TMWebCore.SystemDiagnosis
                                                           Categories = Enumerable.Empty<CategoryResultsDto>(),
                                                           Completion = DateTime.Now,
                                                           Creation = runningSystemDiagnosisSettings.Creation,
-                                                          Result = SystemDiagnosisResultType.Unknown,
+                                                          Result = SystemDiagnosisResultType.InternalError,
                                                           UserId = userId
                                                       };
                                 }
@@ -220,7 +220,7 @@ namespace IXSALIA.TMWeb.TMWebCore.SystemDiagnosis
         {
             // UserId.Value throws if the diagnosis has no user id; both shown producers set it
             // from the settings.
-            IEnumerable<SystemDiagnosisChangedEvent> changedEvents = new SystemDiagnosisChangedEvent(ChangedEventType.Update, systemDiagnosis, systemDiagnosis.UserId.Value).ToEnumerable();
+            IEnumerable<SystemDiagnosisChangedEvent> changedEvents = new SystemDiagnosisChangedEvent(ChangedEventType.Edited, systemDiagnosis, systemDiagnosis.UserId.Value).ToEnumerable();
             foreach (IObserver<IEnumerable<SystemDiagnosisChangedEvent>> observer in this.observers)
             {
                 // Each observer runs on its own task, so a slow or throwing observer neither

@@ -72,8 +72,8 @@ namespace IXSALIA.TMWeb.TMWebCore.SystemDiagnosis
                 // results.
                 CategoryResultsDto errorCategoryResults = new CategoryResultsDto
                                                                  {
-                                                                       Type = CategoryType.Plus6,
-                                                                       Result = CategoryResultType.Error
+                                                                       Type = CategoryType.Plus6Sync,
+                                                                       Result = CategoryResultType.InternalError
                                                                  };
 
                 categories.Add(errorCategoryResults);

@@ -16,7 +16,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         {
             // The same table type feeds both the Table field and the sortability check, so the two
             // always agree.
-            TableType tableType = TableType.Plus7BookingsList;
+            TableType tableType = TableType.Plus7TroubleBookingsList;
             return new TableViewConfigurationDto
             {
                 Table = tableType,
@@ -211,7 +211,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.PersonnelNumber), cancellationToken),
+                            new TableInformationDefinitionDto(TableInformationKey.StaffStaffNumber), cancellationToken),
                         Position = 3,
                         Visible = false
                     },
@@ -272,7 +272,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.PersonnelNumber), cancellationToken),
+                            new TableInformationDefinitionDto(TableInformationKey.StaffStaffNumber), cancellationToken),
                         Position = 3,
                         Visible = false
                     },
@@ -294,7 +294,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         {
             // The deactivated staff list differs from the other staff defaults only in showing all
             // five columns, personnel number and comment included.
-            TableType tableType = TableType.StaffList_Deactivated;
+            TableType tableType = TableType.DeactivatedStaffList;
             return new TableViewConfigurationDto
             {
                 Table = tableType,
@@ -332,7 +332,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.PersonnelNumber), cancellationToken),
+                            new TableInformationDefinitionDto(TableInformationKey.StaffStaffNumber), cancellationToken),
                         Position = 3,
                         Visible = true
                     },

@@ -1,8 +1,6 @@
 #nullable disable
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
-using IXSALIA.TMWeb.TMWebDependencyResolving.Introspection;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
-using IXSALIA.TMWeb.TMWebUtils.Range;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,7 +21,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 		{
 			// The same table type is passed to both modules, so each of them can return only the
 			// columns that belong to the user list.
-			const TableType tableType = TableType.USERLIST;
+			const TableType tableType = TableType.UserList;
 
 			IList<TableInformationConfigurationDto> informationConfigurations = new List<TableInformationConfigurationDto>();
 
@@ -40,7 +38,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 			AddInformationConfiguration(
 				informationConfigurations,
 				await GetTableInformationDescriptionAsync(
-					   new TableInformationDefinitionDto(TableInformationKey.UserList_UserName),
+					   new TableInformationDefinitionDto(TableInformationKey.UserUserName),
 					   cancellationToken),
 				true);
 
@@ -121,7 +119,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 		{
 			// The table type is used for both the Table value and the sortability check, so the
 			// two always agree.
-			const TableType tableType = TableType.BOOKINGLIST;
+			const TableType tableType = TableType.BookingList;
 
 			// Insert table view configuration.
 			TableViewConfigurationDto tableViewConfigurationDto = new TableViewConfigurationDto
@@ -167,7 +165,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 					new TableInformationConfigurationDto
 					{
 						InformationDescription = await GetTableInformationDescriptionAsync(
-							new TableInformationDefinitionDto(TableInformationKey.BookingList_Type),
+							new TableInformationDefinitionDto(TableInformationKey.TimeBookingBookingType),
 							cancellationToken),
 						Position = 3,
 						Visible = true

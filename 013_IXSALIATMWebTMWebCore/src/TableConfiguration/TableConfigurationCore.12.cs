@@ -4,12 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TableViewConfiguration.SortConfiguration;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TableViewConfiguration.TableConfiguration;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TableViewConfiguration.TableInformationConfiguration;
-using IXSALIA.TMWeb.TMWebException.ExceptionData.ExceptionItem;
-using IXSALIA.TMWeb.TMWebException.Exceptions;
-using IXSALIA.TMWeb.TMWebException.ExceptionTranslation;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
 using IXSALIA.TMWeb.TMWebTransaction;
 

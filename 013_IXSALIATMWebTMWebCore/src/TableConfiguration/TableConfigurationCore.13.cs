@@ -22,7 +22,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         {
             // Read once so that Table and the Sortable check always refer to the same table type.
             // Changing it in one place cannot leave the two out of step.
-            var table = TableType.BookingCompetionList;
+            var table = TableType.PairTimeBookingList;
 
             // SortStatus is filled even when IsTableTypeSortable returns false. The sort column
             // and direction are then carried as data regardless of whether sorting is enabled.

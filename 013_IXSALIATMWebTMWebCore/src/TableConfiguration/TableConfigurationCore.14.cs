@@ -66,7 +66,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     {
                         InformationDescription =
                             await this.GetTableInformationDescriptionAsync(
-                                new TableInformationDefinitionDto(TableInformationKey.ChangedBy),
+                                new TableInformationDefinitionDto(TableInformationKey.ChangeHistoryWho),
                                 cancellationToken),
                         Position = 2,
                         Visible = true
@@ -187,7 +187,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     {
                         InformationDescription =
                             await this.GetTableInformationDescriptionAsync(
-                                new TableInformationDefinitionDto(TableInformationKey.ChangedBy),
+                                new TableInformationDefinitionDto(TableInformationKey.ChangeHistoryWho),
                                 cancellationToken),
                         Position = 2,
                         Visible = true
@@ -196,7 +196,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     {
                         InformationDescription =
                             await this.GetTableInformationDescriptionAsync(
-                                new TableInformationDefinitionDto(TableInformationKey.AbsenceDateFrom),
+                                new TableInformationDefinitionDto(TableInformationKey.ChangeHistoryAbsencesFirstDayOfAbsence),
                                 cancellationToken),
                         Position = 3,
                         Visible = true
@@ -205,7 +205,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     {
                         InformationDescription =
                             await this.GetTableInformationDescriptionAsync(
-                                new TableInformationDefinitionDto(TableInformationKey.AbsenceDateTo),
+                                new TableInformationDefinitionDto(TableInformationKey.ChangeHistoryAbsencesLastDayOfAbsence),
                                 cancellationToken),
                         Position = 4,
                         Visible = true

@@ -19,7 +19,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
     {
         // Declared once as a constant so the Table field and the sortability check always refer to
         // the same table type; changing it here changes both together.
-        const TableType table = TableType.AbsenceCauseAdmin;
+        const TableType table = TableType.AbsenceCauseList;
 
         // Each column description is awaited in turn while the initializer runs, so the lookups
         // happen one after another in list order, and a cancelled token stops the build before any
@@ -32,7 +32,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
                 Sortable = IsTableTypeSortable(table),
                 Descending = true,
                 SortedTableInformation = await GetTableInformationDescriptionAsync(
-                    new TableInformationDefinitionDto(TableInformationKey.AbsenceCauseAdminAbbreviation),
+                    new TableInformationDefinitionDto(TableInformationKey.AbsenceCauseAbbreviation),
                     cancellationToken),
             },
             InformationConfiguration = new List<TableInformationConfigurationDto>
@@ -44,7 +44,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
                     // derives Position from the list index.
                     InformationDescription =
                         await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.AbsenceCauseAdminAbbreviation),
+                            new TableInformationDefinitionDto(TableInformationKey.AbsenceCauseAbbreviation),
                             cancellationToken),
                     Position = 0,
                     Visible = true,
@@ -156,7 +156,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
     {
         // Declared once as a constant so the Table field and the sortability check always refer to
         // the same table type.
-        const TableType table = TableType.AbsenceAdmin;
+        const TableType table = TableType.AbsenceList;
             
         var result = new TableViewConfigurationDto
         {
@@ -166,7 +166,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
                 Sortable = IsTableTypeSortable(table),
                 Descending = false,
                 SortedTableInformation = await GetTableInformationDescriptionAsync(
-                    new TableInformationDefinitionDto(TableInformationKey.AbsenceAdminEmployeeNumber),
+                    new TableInformationDefinitionDto(TableInformationKey.AbsenceStaffNumber),
                     cancellationToken),
             },
             InformationConfiguration = new List<TableInformationConfigurationDto>
@@ -178,7 +178,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
                     // descending; both choices are set explicitly in the sort status above.
                     InformationDescription =
                         await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.AbsenceAdminEmployeeNumber),
+                            new TableInformationDefinitionDto(TableInformationKey.AbsenceStaffNumber),
                             cancellationToken),
                     Position = 0,
                     Visible = true,
@@ -187,7 +187,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
                 {
                     InformationDescription =
                         await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.AbsenceAdminEmployeeName),
+                            new TableInformationDefinitionDto(TableInformationKey.AbsenceStaff),
                             cancellationToken),
                     Position = 1,
                     Visible = true,

@@ -3,30 +3,8 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Contract;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Persistence;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.ProgramSettings;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TableConfiguration;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TransferParameter;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Ums.Account;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Ums.ResourceAlias;
 using IXSALIA.TMWeb.TMWebModel.Contract;
-using IXSALIA.TMWeb.TMWebModel.DataManagement;
-using IXSALIA.TMWeb.TMWebModel.Export;
-using IXSALIA.TMWeb.TMWebModel.Persistence;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
-using IXSALIA.TMWeb.TMWebModel.TransferParameter;
-using IXSALIA.TMWeb.TMWebModel.Ums.Account;
-using IXSALIA.TMWeb.TMWebModel.Ums.Person;
-using IXSALIA.TMWeb.TMWebModel.Ums.ResourceAlias;
-using IXSALIA.TMWeb.TMWebTransaction.Contract;
-using IXSALIA.TMWeb.TMWebTransaction.Persistence;
-using IXSALIA.TMWeb.TMWebTransaction.ProgramSettings;
-using IXSALIA.TMWeb.TMWebTransaction.TableConfiguration;
-using IXSALIA.TMWeb.TMWebTransaction.TransferParameter;
-using IXSALIA.TMWeb.TMWebTransaction.Ums.Account;
-using IXSALIA.TMWeb.TMWebTransaction.Ums.Person;
-using IXSALIA.TMWeb.TMWebTransaction.Ums.ResourceAlias;
 
 namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration;
 
@@ -66,7 +44,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
             },
             new()
             {
-                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.HolidayDefinitionListColumnNameName),
+                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.HolidayDefinitionName),
                     cancellationToken),
                 Position = 1,
                 Visible = true
@@ -116,7 +94,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
     /// </summary>
     private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForWeeklyWorkScheduleListAsync(CancellationToken cancellationToken = default)
     {
-        var tableType = TableType.WorkScheduleOverviewList;
+        var tableType = TableType.WeeklyWorkScheduleList;
         var tableViewConfigurationDto = new TableViewConfigurationDto { Table = tableType };
         // The schedule list sorts ascending by schedule name, which sits at position 1. The alias
         // column is shown first but is not the sort column, so reordering these columns does not
@@ -125,7 +103,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
         {
             Sortable = IsTableTypeSortable(tableType),
             Descending = false,
-            SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkScheduleName), cancellationToken)
+            SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WeeklyWorkScheduleName), cancellationToken)
         };
         tableViewConfigurationDto.InformationConfiguration = new List<TableInformationConfigurationDto>
         {
@@ -137,14 +115,14 @@ public partial class TableConfigurationCore : ITableConfigurationCore
             },
             new()
             {
-                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkScheduleName),
+                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WeeklyWorkScheduleName),
                     cancellationToken),
                 Position = 1,
                 Visible = true
             },
             new()
             {
-                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.Description),
+                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WeeklyWorkScheduleDescription),
                     cancellationToken),
                 Position = 2,
                 Visible = true
@@ -188,7 +166,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
             },
             new()
             {
-                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WeeklyContractName), cancellationToken),
+                InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.ContractName), cancellationToken),
                 Position = 2,
                 Visible = true
             },
@@ -225,7 +203,7 @@ public partial class TableConfigurationCore : ITableConfigurationCore
     /// </summary>
     private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForDistributionModulesListAsync(CancellationToken cancellationToken = default)
     {
-        var tableType = TableType.ShiftDistributionModuleList;
+        var tableType = TableType.DistributionModulesList;
         var tableViewConfigurationDto = new TableViewConfigurationDto { Table = tableType };
         // Distribution modules sort ascending by module name, which is also the first column.
         tableViewConfigurationDto.SortStatus = new TableSortStatusDto

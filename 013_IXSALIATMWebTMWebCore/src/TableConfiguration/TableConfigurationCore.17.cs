@@ -24,7 +24,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
     {
       // The table type is read once and used both as the Table value and for the sortable check,
       // so the two always refer to the same table.
-      var lTable = TableType.DailyWorkScheduleListTable;
+      var lTable = TableType.DailyWorkScheduleList;
       // The sort column is fetched separately from the column list below, but with the same key as
       // the column at position 0, so the default sort matches the first visible column. If the
       // sort key changes, it should still name a key that is added to the column list.
@@ -112,7 +112,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
       GetDefaultTableViewConfigurationForDailyWorkScheduleTemplateListAsync(
         CancellationToken cancellationToken = default)
     {
-      var lTable = TableType.DailyWorkScheduleTemplateListTable;
+      var lTable = TableType.DailyWorkScheduleTemplateList;
       var lTableViewConfigurationDto = new TableViewConfigurationDto
       {
         Table = lTable,
@@ -193,7 +193,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
     private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForFixedBreaksListAsync(
       CancellationToken cancellationToken = default)
     {
-      var lTable = TableType.FixedBreaksListTable;
+      var lTable = TableType.FixedBreakList;
       var lTableViewConfigurationDto = new TableViewConfigurationDto
       {
         Table = lTable,
@@ -240,7 +240,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
     private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForFlexibleBreaksListAsync(
       CancellationToken cancellationToken = default)
     {
-      var lTable = TableType.FlexibleBreaksListTable;
+      var lTable = TableType.FlexibleBreakList;
       var lTableViewConfigurationDto = new TableViewConfigurationDto
       {
         Table = lTable,
@@ -309,7 +309,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
       GetDefaultTableViewConfigurationForWorkingTimeDependingBreaksListAsync(
         CancellationToken cancellationToken = default)
     {
-      var lTable = TableType.WorkingTimeDependingBreaksListTable;
+      var lTable = TableType.WorkingTimeDependentBreaksList;
       var lTableViewConfigurationDto = new TableViewConfigurationDto
       {
         Table = lTable,
@@ -343,7 +343,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
       {
         InformationDescription = await GetTableInformationDescriptionAsync(
           new TableInformationDefinitionDto(
-            TableInformationKey.WorkingTimeDependingBreakListMiniumTotalWorkingTime), cancellationToken),
+            TableInformationKey.BreakWorkingTimeDependingWorkedHours), cancellationToken),
         Position = 1,
         Visible = true
       });
@@ -352,7 +352,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
       lInformationConfigurationList.Add(new TableInformationConfigurationDto
       {
         InformationDescription = await GetTableInformationDescriptionAsync(
-          new TableInformationDefinitionDto(TableInformationKey.WorkingTimeDependingBreakListLength),
+          new TableInformationDefinitionDto(TableInformationKey.BreakWorkingTimeDependingDuration),
           cancellationToken),
         Position = 2,
         Visible = true

@@ -25,11 +25,11 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             // placed first in the visible layout.
             var tableViewConfiguration = new TableViewConfigurationDto
                                              {
-                                                Table = TableType.WorkingDayBreaks,
+                                                Table = TableType.WorkingDayBreaksList,
                                                 SortStatus =
                                                     new TableSortStatusDto
                                                         {
-                                                            Sortable = IsTableTypeSortable(TableType.WorkingDayBreaks),
+                                                            Sortable = IsTableTypeSortable(TableType.WorkingDayBreaksList),
                                                             Descending = false,
                                                             SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.Shift31_SORTING_TIME), cancellationToken),
                                                         },
@@ -137,7 +137,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             // IsTableTypeSortable returning false for that type.
             var tablePrintConfigurationDto = new TablePrintConfigurationDto
                                                  {
-                                                    Table = TableType.TimeaccountList,
+                                                    Table = TableType.TimeBalanceList,
                                                     SortStatus =
                                                     new TableSortStatusDto
                                                         {
@@ -218,7 +218,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 // These types are never sortable by configuration. This matches the time-balance
                 // print default below, which sets Sortable to false for TimeaccountList.
                 case TableType.ShiftBaseList:
-                case TableType.TimeaccountList:
+                case TableType.TimeBalanceList:
                     return false;
                 case TableType.Timeevent:
                 case TableType.Wptt:
@@ -233,7 +233,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 case TableType.SHIFT_CYCLE_STAFF_GROUP_LIST:
                 case TableType.APPRAISAL_PREMIUM_PERIOD_LIST:
                 case TableType.Timeclip:
-                case TableType.WorkingDayBreaks:
+                case TableType.WorkingDayBreaksList:
                 case TableType.StaffList:
                 case TableType.ShiftList:
                 case TableType.ShiftCycleList:

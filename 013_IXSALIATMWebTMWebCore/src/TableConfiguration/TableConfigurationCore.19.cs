@@ -213,7 +213,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 
         private bool IsTableTypeReferringToAnyTableInformationDefinitionWithSubKeys(TableType tableType)
         {
-            if (tableType == TableType.OfferItemTable || tableType == TableType.OrderItemTable)
+            if (tableType == TableType.TimeBalanceList || tableType == TableType.OrderItemTable)
             {
                 return true;
             }
@@ -237,42 +237,42 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                         return 0;
                     }
 
-                    if (first == PremiumType.Tool)
+                    if (first == PremiumType.OvertimePremium)
                     {
                         return -1;
                     }
 
-                    if (second == PremiumType.Tool)
+                    if (second == PremiumType.OvertimePremium)
                     {
                         return 1;
                     }
 
-                    if (first == PremiumType.Article)
+                    if (first == PremiumType.PeriodDependentPremium)
                     {
                         return -1;
                     }
 
-                    if (second == PremiumType.Article)
+                    if (second == PremiumType.PeriodDependentPremium)
                     {
                         return 1;
                     }
 
-                    if (first == PremiumType.Discount)
+                    if (first == PremiumType.WorkingDayTotalTimePremium)
                     {
                         return -1;
                     }
 
-                    if (second == PremiumType.Discount)
+                    if (second == PremiumType.WorkingDayTotalTimePremium)
                     {
                         return 1;
                     }
 
-                    if (first == PremiumType.Freebe)
+                    if (first == PremiumType.HolidayPremium)
                     {
                         return -1;
                     }
 
-                    if (second == PremiumType.Freebe)
+                    if (second == PremiumType.HolidayPremium)
                     {
                         return 1;
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using LoggingUtils.Loggers;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebException.TableConfiguration;
@@ -30,13 +29,13 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         {
             switch (tableType)
             {
-                case TableType.Staff:
+                case TableType.StaffList:
                     return await GetDefaultTableViewConfigurationForStaffListAsync(cancellationToken);
 
                 case TableType.ChooseOfStaff:
                     return await GetDefaultTableViewConfigurationForChooseOfStaffAsync(cancellationToken);
 
-                case TableType.User:
+                case TableType.UserList:
                     return await GetDefaultTableViewConfigurationForUserListAsync(cancellationToken);
 
                 case TableType.Dashboard:
@@ -44,40 +43,40 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     // callers must handle a null result for it.
                     return null;
 
-                case TableType.WeeklyWorkSchedule:
+                case TableType.WeeklyWorkScheduleList:
                     return await GetDefaultTableViewConfigurationForWeeklyWorkScheduleListAsync(cancellationToken);
 
-                case TableType.DailyWorkSchedule:
+                case TableType.DailyWorkScheduleList:
                     return await GetDefaultTableViewConfigurationForDailyWorkScheduleListAsync(cancellationToken);
 
-                case TableType.DailyWorkScheduleTemplate:
+                case TableType.DailyWorkScheduleTemplateList:
                     return await GetDefaultTableViewConfigurationForDailyWorkScheduleTemplateListAsync(cancellationToken);
 
-                case TableType.FixedBreaks:
+                case TableType.FixedBreakList:
                     return await GetDefaultTableViewConfigurationForFixedBreaksListAsync(cancellationToken);
 
-                case TableType.FlexibleBreaks:
+                case TableType.FlexibleBreakList:
                     return await GetDefaultTableViewConfigurationForFlexibleBreaksListAsync(cancellationToken);
 
-                case TableType.WorkingTimeDependingBreaks:
+                case TableType.WorkingTimeDependentBreaksList:
                     return await GetDefaultTableViewConfigurationForWorkingTimeDependingBreaksListAsync(cancellationToken);
 
-                case TableType.WorkingDayBreaks:
+                case TableType.WorkingDayBreaksList:
                     return await GetDefaultTableViewConfigurationForWorkingDayBreaksListAsync(cancellationToken);
 
-                case TableType.DistributionModules:
+                case TableType.DistributionModulesList:
                     return await GetDefaultTableViewConfigurationForDistributionModulesListAsync(cancellationToken);
 
-                case TableType.Contract:
+                case TableType.ContractList:
                     return await GetDefaultTableViewConfigurationForContractListAsync(cancellationToken);
 
-                case TableType.Booking:
+                case TableType.BookingList:
                     return await GetDefaultTableViewConfigurationForBookingListAsync(cancellationToken);
 
-                case TableType.BookingPair:
+                case TableType.BookingPairList:
                     return await GetDefaultTableViewConfigurationForBookingPairListAsync(cancellationToken);
 
-                case TableType.BookingCompletion:
+                case TableType.PairTimeBookingList:
                     return await GetDefaultTableViewConfigurationForBookingCompletionListAsync(cancellationToken);
 
                 case TableType.ChangeHistoryOfBookings:
@@ -89,160 +88,160 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 case TableType.ChangeHistoryOfStaffAbsences:
                     return await GetDefaultTableViewConfigurationForChangeHistoryOfStaffAbsencesAsync(cancellationToken);
 
-                case TableType.AbsenceCause:
+                case TableType.AbsenceCauseList:
                     return await GetDefaultTableViewConfigurationForAbsenceCauseListAsync(cancellationToken);
 
-                case TableType.Absence:
+                case TableType.AbsenceList:
                     return await GetDefaultTableViewConfigurationForAbsenceListAsync(cancellationToken);
 
-                case TableType.HolidayDefinitions:
+                case TableType.HolidayDefinitionList:
                     return await GetDefaultTableViewConfigurationForHolidayDefinitionsListAsync(cancellationToken);
 
-                case TableType.Holiday:
+                case TableType.HolidayDateList:
                     return await GetDefaultTableViewConfigurationForHolidayListAsync(cancellationToken);
 
-                case TableType.VariableTimeAccountCorrection:
+                case TableType.VariableTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForVariableTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.FixedTimeAccountCorrection:
+                case TableType.FixedTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForFixedTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.HolidayTimeAccountCorrection:
+                case TableType.HolidayTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForHolidayTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.AutoVariableTimeAccountCorrection:
+                case TableType.AutoVariableTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForAutoVariableTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.AutoFixedTimeAccountCorrection:
+                case TableType.AutoFixedTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForAutoFixedTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.AutoIncludedOvertimeTimeAccountCorrection:
+                case TableType.AutoIncludedOvertimeTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForAutoIncludedOvertimeTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.PremiumTimeAccountCorrection:
+                case TableType.PremiumTimeAccountCorrectionList:
                     return await GetDefaultTableViewConfigurationForPremiumTimeAccountCorrectionListAsync(cancellationToken);
 
-                case TableType.UserDocuments:
+                case TableType.UserDocumentsList:
                     return await GetDefaultTableViewConfigurationForUserDocumentsListAsync(cancellationToken);
 
-                case TableType.LeaveEntitlementDefinition:
+                case TableType.LeaveEntitlementDefinitionList:
                     return await GetDefaultTableViewConfigurationForLeaveEntitlementDefinitionListAsync(cancellationToken);
 
-                case TableType.LeaveInfo:
+                case TableType.LeaveInfoList:
                     return await GetDefaultTableViewConfigurationForLeaveInfoListAsync(cancellationToken);
 
-                case TableType.TimeAccountList:
+                case TableType.TimeAccountListList:
                     return await GetDefaultTableViewConfigurationForTimeAccountListListAsync(cancellationToken);
 
                 case TableType.TimeBalanceList:
                     return await GetDefaultTableViewConfigurationForTimeBalanceListListAsync(cancellationToken);
 
-                case TableType.AssignedUsersOfRole:
+                case TableType.AssignedUsersOfRoleList:
                     return await GetDefaultTableViewConfigurationForAssignedUsersOfRoleListAsync(cancellationToken);
 
-                case TableType.PremiumRegulation:
+                case TableType.PremiumRegulationList:
                     return await GetDefaultTableViewConfigurationForPremiumRegulationListAsync(cancellationToken);
 
-                case TableType.PremiumDefinition:
+                case TableType.PremiumDefinitionList:
                     return await GetDefaultTableViewConfigurationForPremiumDefinitionListAsync(cancellationToken);
 
-                case TableType.SelectPremiumDefinition:
+                case TableType.SelectPremiumDefinitionList:
                     return await GetDefaultTableViewConfigurationForSelectPremiumDefinitionListAsync(cancellationToken);
 
-                case TableType.ErrorHistory:
+                case TableType.ErrorHistoryList:
                     return await GetDefaultTableViewConfigurationForErrorHistoryListAsync(cancellationToken);
 
-                case TableType.Role:
+                case TableType.RoleList:
                     return await GetDefaultTableViewConfigurationForRoleListAsync(cancellationToken);
 
-                case TableType.DeactivatedStaff:
+                case TableType.DeactivatedStaffList:
                     return await GetDefaultTableViewConfigurationForDeactivatedStaffListAsync(cancellationToken);
 
-                case TableType.Plus6TroubleBookingDays:
+                case TableType.Plus6TroubleBookingsList:
                     return await GetDefaultTableViewConfigurationForPlus6TroubleBookingsListAsync(cancellationToken);
 
-                case TableType.Plus7TroubleBookingDays:
+                case TableType.Plus7TroubleBookingsList:
                     return await GetDefaultTableViewConfigurationForPlus7TroubleBookingsListAsync(cancellationToken);
 
-                case TableType.TimeAccountOverview:
+                case TableType.TimeAccountOverviewList:
                     return await GetDefaultTableViewConfigurationForTimeAccountOverviewListAsync(cancellationToken);
 
-                case TableType.ContractAssignmentInfo:
+                case TableType.ContractAssignmentInfoList:
                     return await GetDefaultTableViewConfigurationForContractAssignmentInfoListAsync(cancellationToken);
 
-                case TableType.ContractsUsingWeeklyWorkSchedule:
+                case TableType.ContractsUsingWeeklyWorkScheduleList:
                     return await GetDefaultTableViewConfigurationForContractsUsingWeeklyWorkScheduleListAsync(cancellationToken);
 
-                case TableType.StaffAssignedToWeeklyWorkSchedule:
+                case TableType.StaffAssignedToWeeklyWorkScheduleList:
                     return await GetDefaultTableViewConfigurationForStaffAssignedToWeeklyWorkScheduleListAsync(cancellationToken);
 
-                case TableType.StaffMandatoryOvertime:
+                case TableType.StaffMandatoryOvertimeList:
                     return await GetDefaultTableViewConfigurationForStaffMandatoryOvertimeListAsync(cancellationToken);
 
-                case TableType.IrregularityReportStaffVisibility:
+                case TableType.IrregularityReportStaffVisibilityList:
                     return await GetDefaultTableViewConfigurationForIrregularityReportStaffVisibilityListAsync(cancellationToken);
                     
                 /* table types with distribution module core assignment */
 
                 // Boss DistributionModule Core tables
-                case TableType.TasksToApprove:
+                case TableType.WorkingDayProtocolList:
                     // Module-owned tables are passed on with the original tableType, so the module
                     // base has to handle every type listed in its group.
                     return await TableConfigurationCoreForBossDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Evaluation DistributionModule Core tables
-                case TableType.RuleSet:
-                case TableType.Profile:
-                case TableType.CumulationBase:
+                case TableType.CreditedTimeOverviewList:
+                case TableType.TimeAccountTrendList:
+                case TableType.WorkingDayListList:
                     // RuleSet, Profile and CumulationBase go to the evaluation module. The
                     // variable time-account correction table in the EvaluationDistributionModule
                     // region below is built locally instead.
                     return await TableConfigurationCoreForEvaluationDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Payroll System Export DistributionModule Core tables
-                case TableType.AdDataContingentImport:
-                case TableType.AdDataExportLog:
-                case TableType.AdDataExport:    
-                case TableType.PayrollSystemExportSetting: 
-                case TableType.AdDataContingentExport:
-                case TableType.AdDataImport:
-                case TableType.AdDataImportLog:
-                case TableType.AdDataContingentExportLog:
-                case TableType.PayrollSystemExportSettingItem:
+                case TableType.DayWageTypeList:
+                case TableType.TimeSpanWageTypeList:
+                case TableType.AssignedDayWageTypesOfExportDefinitionList:    
+                case TableType.ExportDefinitionList: 
+                case TableType.AssignedTimeSpanWageTypesOfExportDefinitionList:
+                case TableType.StaffWithDeviantStaffNumbersForDalugList:
+                case TableType.StaffWithDeviantStaffNumbersForLodasList:
+                case TableType.StaffWithDeviantStaffNumbersForLexwareList:
+                case TableType.SelectableExportDefinitionList:
                     // Every payroll-export import, export and log table shares this single call. A
                     // type added to this group must also be handled by that module base.
                     return await TableConfigurationCoreForPayrollSystemExportDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Workflow DistributionModule Core tables
-                case TableType.WorkflowRequestIntegration:
-                case TableType.WorkflowTemplate:
-                case TableType.WorkflowSettings:
-                case TableType.WorkflowToDelete:
+                case TableType.WorkflowOverviewList:
+                case TableType.CustomAbsenceWorkflowTypeList:
+                case TableType.WorkflowsOfCurrentUserList:
+                case TableType.WorkflowTasksList:
                     return await TableConfigurationCoreForWorkflowDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Staff Grouping DistributionModule Core tables
-                case TableType.StaffGroup:
-                case TableType.QualificationProfile:
-                case TableType.QualificationProfileItem:
-                case TableType.QualificationProfileItemDefinition:
-                case TableType.StaffStaffGroupMap:
-                case TableType.StaffQualificationProfileMap:
-                case TableType.SmartCardType:
-                case TableType.StaffGroupSelection:
+                case TableType.StaffGroupList:
+                case TableType.StaffGroupTypeWithoutHierarchyList:
+                case TableType.StaffGroupTypeWithHierarchyList:
+                case TableType.StaffGroupTypeHierarchyList:
+                case TableType.GroupAbsenceList:
+                case TableType.ChangeHistoryOfGroupAbsences:
+                case TableType.GroupMandatoryOvertimeList:
+                case TableType.StaffGroupSelectionList:
                     return await TableConfigurationCoreForStaffGroupingDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Shift Definition DistributionModule Core tables
-                case TableType.ShiftDefinitions:
-                case TableType.ShiftModelBasic:
-                case TableType.ShiftModelExtended:
-                case TableType.ShiftDefinition:
-                case TableType.ShiftMapping:
-                case TableType.ShiftContractAssignmentInfo:
-                case TableType.ShiftContractsUsingDefinition:
-                case TableType.ShiftAssignedStaff:
-                case TableType.ShiftAssignedStaffMap:
-                case TableType.ShiftLayer:
-                case TableType.ShiftLayerDetail:
+                case TableType.ShiftSchedulesList:
+                case TableType.DailyWorkSchedulesOfShiftScheduleList:
+                case TableType.DailyShiftSchedulesOfShiftScheduleList:
+                case TableType.SelectDailyShiftSchedulesOfShiftScheduleList:
+                case TableType.DailyShiftSchedulesForShiftScheduleVisualizationList:
+                case TableType.DailyShiftSchedulesForShiftScheduleWithStaffAssignmentVisualizationList:
+                case TableType.ContractsAssignedToShiftScheduleList:
+                case TableType.StaffAssignedToShiftScheduleViaContractList:
+                case TableType.ShiftGroupsOfShiftScheduleList:
+                case TableType.ShiftSequenceDefinitionsOfShiftScheduleList:
+                case TableType.SelectShiftGroupsForShiftGroupAssignmentsList:
                     return await TableConfigurationCoreForShiftDistributionModuleBase.GetPredefinedTableViewConfigurationAsync(tableType, cancellationToken);
 
                 // Any table type without a case, including one newly added to the enum, ends up
@@ -264,7 +263,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForVariableTimeAccountCorrectionListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.VariableTimeAccountCorrection;
+            var tableType = TableType.VariableTimeAccountCorrectionList;
 
             // Create the object to return
             TableViewConfigurationDto tableviewConfigurationDtoToReturn = new TableViewConfigurationDto();

@@ -4,19 +4,12 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
-using IXSALIA.TMWeb.TMWebCoreInterfaces.Exception;
-using IXSALIA.TMWeb.TMWebCoreInterfaces.Logging;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
-using IXSALIA.TMWeb.TMWebCoreInterfaces.Transaction;
 
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 
-using IXSALIA.TMWeb.TMWebModel.Framework;
-using IXSALIA.TMWeb.TMWebModel.Globalization;
-using IXSALIA.TMWeb.TMWebModel.Localization.Data;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
 
-using IXSALIA.TMWeb.TMWebUtils.Cancel;
 
 using Itenso.TimePeriod;
 
@@ -223,7 +216,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             // The holiday list is the only one in this file with an ascending sort, so dates
             // appear in calendar order. It sorts by the date column, which is placed last at
             // position 2.
-            var tableType = TableType.HolidayList;
+            var tableType = TableType.HolidayDateList;
             var configuration = new TableViewConfigurationDto
             {
                 Table = tableType,
@@ -232,7 +225,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     Sortable = IsTableTypeSortable(tableType),
                     Descending = false,
                     SortedTableInformation = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.HolidayListDate),
+                            new TableInformationDefinitionDto(TableInformationKey.HolidayDate),
                             cancellationToken)
                         .ConfigureAwait(continueOnCapturedContext: false)
                 },
@@ -251,7 +244,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.HolidayListHolidayName),
+                            new TableInformationDefinitionDto(TableInformationKey.HolidayName),
                             cancellationToken).ConfigureAwait(continueOnCapturedContext: false),
                         Position = 1,
                         Visible = true
@@ -259,7 +252,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.HolidayListDate),
+                            new TableInformationDefinitionDto(TableInformationKey.HolidayDate),
                             cancellationToken).ConfigureAwait(continueOnCapturedContext: false),
                         Position = 2,
                         Visible = true
@@ -309,7 +302,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                         // afterwards but are hidden by default; they stay in the layout so users
                         // can switch them on without any change to positions.
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.UserDocumentstListDisplayName),
+                            new TableInformationDefinitionDto(TableInformationKey.UserDocumentsName),
                             cancellationToken).ConfigureAwait(continueOnCapturedContext: false),
                         Position = 0,
                         Visible = true
@@ -341,7 +334,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     new TableInformationConfigurationDto
                     {
                         InformationDescription = await GetTableInformationDescriptionAsync(
-                            new TableInformationDefinitionDto(TableInformationKey.UserDocumentstListSize),
+                            new TableInformationDefinitionDto(TableInformationKey.UserDocumentsFileSize),
                             cancellationToken).ConfigureAwait(continueOnCapturedContext: false),
                         Position = 4,
                         Visible = false

@@ -26,7 +26,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             {
                 Sortable = IsTableTypeSortable(tableType),
                 Descending = false, // order sorting as default
-                SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.LeaveEntitlementDefinitionGetName), cancellationToken),
+                SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.LeaveEntitlementDefinitionName), cancellationToken),
             };
 
             // Configure sorted tableInformation configuration
@@ -38,7 +38,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     // The descriptions are awaited one at a time, in list order, so the lookups
                     // never overlap. A cancelled token can stop the build partway, and then the
                     // method returns no configuration at all.
-                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.LeaveEntitlementDefinitionGetName), cancellationToken),
+                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.LeaveEntitlementDefinitionName), cancellationToken),
                     Position = 0,
                     Visible = true,
                 },

@@ -1,9 +1,7 @@
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TableConfiguration;
-using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.TableConfiguration;
 using IXSALIA.TMWeb.TMWebModel.Premium.Definition;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
 using IXSALIA.TMWeb.TMWebModel.Utils;
-using IXSALIA.TMWeb.TMWebUtils.Json;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -24,7 +22,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForTimeAccountListListAsync(CancellationToken cancellationToken = default)
         {
 
-            var table = TableType.TimeAccountList;
+            var table = TableType.TimeAccountListList;
             var tableViewConfiguration = new TableViewConfigurationDto() { Table = table };
 
             // The account table starts sorted ascending by the Employee column. The description
@@ -35,7 +33,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             {
                 Sortable = IsTableTypeSortable(table),
                 Descending = false,
-                SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListEmployee), cancellationToken)
+                SortedTableInformation = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListStaff), cancellationToken)
             };
 
             var informationConfigurations = new List<TableInformationConfigurationDto>();
@@ -46,8 +44,8 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
             // Positions in this method are written out by hand and run from 0 to 17 with no gaps,
             // in the same order as the list. Inserting or removing a column means renumbering
             // every entry after it so that the positions stay unique and contiguous.
-            informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListEmployee), cancellationToken), Position = 0, Visible = true }); //Employee
-            informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListPersonnelNumber), cancellationToken), Position = 1, Visible = true }); //PersonnelNumber
+            informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListStaff), cancellationToken), Position = 0, Visible = true }); //Employee
+            informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListStaffNumber), cancellationToken), Position = 1, Visible = true }); //PersonnelNumber
             informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListValidityPeriod), cancellationToken), Position = 2, Visible = true }); //ValidityPeriod
             informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListTimeAccountRule), cancellationToken), Position = 3, Visible = true }); //TimeAccountRule
             informationConfigurations.Add(new TableInformationConfigurationDto() { InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountListDescription), cancellationToken), Position = 4, Visible = true }); //Description
@@ -145,7 +143,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 // This description is built directly rather than through
                 // GetTableInformationDescriptionAsync, so it carries only the Definition (Key and
                 // SubKey) and none of the other fields that call would fill in.
-                AddInformationConfiguration(informationConfigurations, new TableInformationDescriptionDto { Definition = new TableInformationDefinitionDto { Key = TableInformationKey.TimeBalanceListPremium, SubKey = premiumDefinition.Id } }, false); //Premium
+                AddInformationConfiguration(informationConfigurations, new TableInformationDescriptionDto { Definition = new TableInformationDefinitionDto { Key = TableInformationKey.TimeBalanceListPremiumOfPremiumDefinition, SubKey = premiumDefinition.Id } }, false); //Premium
             });
 
             // This column is added after the premium loop, so in list order it always comes after

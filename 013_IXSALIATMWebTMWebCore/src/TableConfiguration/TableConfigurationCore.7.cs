@@ -13,7 +13,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration {
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForAssignedUsersOfRoleListAsync(CancellationToken cancellationToken = default) {
             // This table type drives both the Table field and the sortability lookup. Changing it
             // alone switches both together.
-            var tableType = TableType.UserAssignedToUserroleTable;
+            var tableType = TableType.AssignedUsersOfRoleList;
             
             // The awaits inside this object initializer run one after another, in source order:
             // the sort description first, then each column from top to bottom. A failure or a
@@ -65,7 +65,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration {
         /// renumbering.
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForPremiumRegulationListAsync(CancellationToken cancellationToken = default) {
-            var tableType = TableType.PremiumRegulationTable;
+            var tableType = TableType.PremiumRegulationList;
             
             var result = new TableViewConfigurationDto {
                 Table = tableType,
@@ -109,7 +109,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration {
         /// them in step separately when editing.
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForPremiumDefinitionListAsync(CancellationToken cancellationToken = default) {
-            var tableType = TableType.PremiumScrewDriverTable;
+            var tableType = TableType.PremiumDefinitionList;
             
             var result = new TableViewConfigurationDto {
                 Table = tableType,
@@ -161,7 +161,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration {
          /// should show it.
          /// </summary>
          private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForSelectPremiumDefinitionListAsync(CancellationToken cancellationToken = default) {
-            var tableType = TableType.SelectPremiumScrewDriverTable;
+            var tableType = TableType.SelectPremiumDefinitionList;
             
             var result = new TableViewConfigurationDto {
                 Table = tableType,
@@ -209,7 +209,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration {
         /// column does not change the initial sort.
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForErrorHistoryListAsync(CancellationToken cancellationToken = default) {
-            var tableType = TableType.ErrorHistoryTable;
+            var tableType = TableType.ErrorHistoryList;
             
             var result = new TableViewConfigurationDto {
                 Table = tableType,

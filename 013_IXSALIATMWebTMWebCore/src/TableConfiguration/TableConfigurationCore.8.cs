@@ -44,7 +44,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 },
                 new TableInformationConfigurationDto
                 {
-                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.RoleListName), cancellationToken),
+                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.RoleName), cancellationToken),
                     Position = 1,
                     Visible = false
                 },
@@ -149,7 +149,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForTimeAccountOverviewListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.TimeAccountOverview;
+            var tableType = TableType.TimeAccountOverviewList;
             TableViewConfigurationDto defaultTableViewConfiguration = new TableViewConfigurationDto
             {
                 Table = tableType
@@ -185,7 +185,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                 },
                 new TableInformationConfigurationDto
                 {
-                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountEmployeePersonnelNumber), cancellationToken),
+                    InformationDescription = await GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.TimeAccountOverviewStaffNumber), cancellationToken),
                     Position = 3,
                     Visible = true
                 },

@@ -20,7 +20,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         {
             // The table type is used both as the Table value and for the sortability check.
             // Keeping it in one variable stops the two from drifting apart.
-            var table = TableType.TableTypeContractsUsingWeeklyWorkScheduleList;
+            var table = TableType.ContractsUsingWeeklyWorkScheduleList;
 
             var tableViewConfiguration = new TableViewConfigurationDto
             {
@@ -64,7 +64,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForStaffAssignedToWeeklyWorkScheduleListAsync(CancellationToken cancellationToken = default)
         {
             // Here too, the same value drives both Table and Sortable.
-            var table = TableType.TableTypeStaffAssignedToWeeklyWorkScheduleList;
+            var table = TableType.StaffAssignedToWeeklyWorkScheduleList;
 
             var tableViewConfiguration = new TableViewConfigurationDto
             {
@@ -93,13 +93,13 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.ColumnStaffAssignedToWeeklyWorkScheduleFromDate), cancellationToken),
+                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffAssignedToWeeklyWorkScheduleAssignedFrom), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.ColumnStaffAssignedToWeeklyWorkScheduleToDate), cancellationToken),
+                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffAssignedToWeeklyWorkScheduleAssignedTo), cancellationToken),
                         Position = 3,
                         Visible = true
                     },
@@ -136,7 +136,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForStaffMandatoryOvertimeListAsync(CancellationToken cancellationToken = default)
         {
             // Here too, the same value drives both Table and Sortable.
-            var table = TableType.TableTypeStaffMandatoryOvertimeList;
+            var table = TableType.StaffMandatoryOvertimeList;
 
             var tableViewConfiguration = new TableViewConfigurationDto
             {
@@ -159,7 +159,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.ColumnStaffMandatoryOvertimeStaff), cancellationToken),
+                        InformationDescription = await this.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.MandatoryOvertimeStaff), cancellationToken),
                         Position = 1,
                         Visible = true
                     },
@@ -214,7 +214,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForIrregularityReportStaffVisibilityListAsync(CancellationToken cancellationToken = default)
         {
             // Here too, the same value drives both Table and Sortable.
-            var table = TableType.TableTypeIrregularityReportStaffVisibilityList;
+            var table = TableType.IrregularityReportStaffVisibilityList;
 
             var tableViewConfiguration = new TableViewConfigurationDto
             {

@@ -462,7 +462,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 				await GetTimeAccountSettingsOfStaffAsync(staffId, cancellationToken);
 			if (timeAccountSettings.IsTimeAccountAtDateClosed(date))
 			{
-				return CloseTimeAccountForDateStateType.AlreadyClosed;
+				return CloseTimeAccountForDateStateType.TimeAccountIsAlreadyClosedAtDate;
 			}
 
 			// Closing is allowed at most up to yesterday. For example, on 2024-05-10 the latest
@@ -470,29 +470,29 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 			Date maximalClosingDate = GetMaximalClosingDate();
 			if (date > maximalClosingDate)
 			{
-				return CloseTimeAccountForDateStateType.ClosingDateTooLate;
+				return CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsTooLate;
 			}
 
 			Date? firstDateWithAssignedContract =
 				await ContractCore.GetFirstDateWithAssignedContractAsync(staffId, cancellationToken);
 			if (!firstDateWithAssignedContract.HasValue)
 			{
-				return CloseTimeAccountForDateStateType.NoContractAssigned;
+				return CloseTimeAccountForDateStateType.StaffNeverHasAnyAssignedContract;
 			}
 
 			if (date < firstDateWithAssignedContract.Value)
 			{
-				return CloseTimeAccountForDateStateType.ClosingDateBeforeFirstContractAssignment;
+				return CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsBeforeFirstContractAssignment;
 			}
 
 			bool isWorkingDayCalculated =
 				await TimeAccountBalanceCore.IsWorkingDayCalculatedAsync(staffId, date, cancellationToken);
 			if (!isWorkingDayCalculated)
 			{
-				return CloseTimeAccountForDateStateType.WorkingDayNotCalculated;
+				return CloseTimeAccountForDateStateType.TimeAccountIsNotCalculatedAtClosingDate;
 			}
 
-			return CloseTimeAccountForDateStateType.Ok;
+			return CloseTimeAccountForDateStateType.IsClosable;
 		}
 
 		/// <summary>
@@ -507,7 +507,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 				await GetCloseTimeAccountForDateStateAsync(staffId, date, cancellationToken);
 
 			bool isTimeAccountSuccessfullyClosed = true;
-			if (state == CloseTimeAccountForDateStateType.Ok)
+			if (state == CloseTimeAccountForDateStateType.IsClosable)
 			{
 				try
 				{
@@ -524,29 +524,29 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 			CloseTimeAccountForDateResultType resultType;
 			switch (state)
 			{
-				case CloseTimeAccountForDateStateType.Ok:
-				case CloseTimeAccountForDateStateType.AlreadyClosed:
+				case CloseTimeAccountForDateStateType.IsClosable:
+				case CloseTimeAccountForDateStateType.TimeAccountIsAlreadyClosedAtDate:
 					if (isTimeAccountSuccessfullyClosed)
 					{
-						resultType = CloseTimeAccountForDateResultType.Ok;
+						resultType = CloseTimeAccountForDateResultType.Successful;
 					}
 					else
 					{
-						resultType = CloseTimeAccountForDateResultType.Exception;
+						resultType = CloseTimeAccountForDateResultType.InternalError;
 					}
 
 					break;
-				case CloseTimeAccountForDateStateType.ClosingDateTooLate:
-					resultType = CloseTimeAccountForDateResultType.ClosingDateTooLate;
+				case CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsTooLate:
+					resultType = CloseTimeAccountForDateResultType.ClosingDateForTimeAccountIsTooLate;
 					break;
-				case CloseTimeAccountForDateStateType.NoContractAssigned:
-					resultType = CloseTimeAccountForDateResultType.NoContractAssigned;
+				case CloseTimeAccountForDateStateType.StaffNeverHasAnyAssignedContract:
+					resultType = CloseTimeAccountForDateResultType.StaffNeverHasAnyAssignedContract;
 					break;
-				case CloseTimeAccountForDateStateType.ClosingDateBeforeFirstContractAssignment:
-					resultType = CloseTimeAccountForDateResultType.ClosingBeforeFirstContractAssignment;
+				case CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsBeforeFirstContractAssignment:
+					resultType = CloseTimeAccountForDateResultType.ClosingDateForTimeAccountIsBeforeFirstContractAssignment;
 					break;
-				case CloseTimeAccountForDateStateType.WorkingDayNotCalculated:
-					resultType = CloseTimeAccountForDateResultType.NotCalculated;
+				case CloseTimeAccountForDateStateType.TimeAccountIsNotCalculatedAtClosingDate:
+					resultType = CloseTimeAccountForDateResultType.TimeAccountIsNotCalculatedAtClosingDate;
 					break;
 				default:
 					throw new NotSupportedException();
@@ -732,7 +732,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 
 				CloseTimeAccountForDateStateType state =
 					await GetCloseTimeAccountForDateStateAsync(staffId, closingDateToSet, cancellationToken);
-				if (state != CloseTimeAccountForDateStateType.Ok)
+				if (state != CloseTimeAccountForDateStateType.IsClosable)
 				{
 					Exception exceptionForState = GetExceptionForCloseTimeAccountForDateStateType(state, closingDateToSet);
 					staffWithExceptionsDuringClosing.Add(staffId, exceptionForState);
@@ -762,16 +762,16 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 		{
 			switch (state)
 			{
-				case CloseTimeAccountForDateStateType.Ok:
-				case CloseTimeAccountForDateStateType.AlreadyClosed:
+				case CloseTimeAccountForDateStateType.IsClosable:
+				case CloseTimeAccountForDateStateType.TimeAccountIsAlreadyClosedAtDate:
 					return null;
-				case CloseTimeAccountForDateStateType.ClosingDateTooLate:
+				case CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsTooLate:
 					return new ClosingDateForTimeAccountIsTooLateException(date);
-				case CloseTimeAccountForDateStateType.NoContractAssigned:
+				case CloseTimeAccountForDateStateType.StaffNeverHasAnyAssignedContract:
 					return new StaffNeverHasAnyAssignedContractException();
-				case CloseTimeAccountForDateStateType.ClosingDateBeforeFirstContractAssignment:
+				case CloseTimeAccountForDateStateType.ClosingDateForTimeAccountIsBeforeFirstContractAssignment:
 					return new ClosingDateForTimeAccountIsBeforeFirstContractAssignmentException();
-				case CloseTimeAccountForDateStateType.WorkingDayNotCalculated:
+				case CloseTimeAccountForDateStateType.TimeAccountIsNotCalculatedAtClosingDate:
 					return new TimeAccountIsNotCalculatedAtClosingDateException(date);
 				default:
 					throw new NotSupportedException();
@@ -875,7 +875,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 			}
 
 			return await ContractAnalysisCore.GetMonthDefinitionAsync(new CalculationMonthDto(currentMonth,
-				MonthType.Gregorian), staffId, cancellationToken);
+				MonthType.CalendarMonth), staffId, cancellationToken);
 		}
 
 		/// <summary>
@@ -937,8 +937,8 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 			}
 
 			OpenTimeAccountForDateResultType resultType = exceptionDuringClosingTimeAccount == null
-				? OpenTimeAccountForDateResultType.Ok
-				: OpenTimeAccountForDateResultType.Exception;
+				? OpenTimeAccountForDateResultType.Successful
+				: OpenTimeAccountForDateResultType.InternalError;
 			return new OpenTimeAccountResultDto()
 			{
 				StaffId = staffId,

@@ -12,6 +12,8 @@ using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto;
 using IXSALIA.TMWeb.TMWebTransaction;
+using IXSALIA.TMWeb.TMWebModel.TimeAccount;
+using Itenso.TimePeriod;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -230,7 +232,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
             // The range runs from the month of the first relevant date to the month before the
             // current one, so the current, still running month is never included. Example: a first
             // relevant date in March and a current date in July give March to June.
-            return new CalculationMonthRangeDto(monthDefinitionOfFirstRelevantDate.Year, monthDefinitionOfFirstRelevantDate.Month, previousMonthOfCurrentDate.Year, previousMonthOfCurrentDate.YearMonth, MonthType.Calculated);
+            return new CalculationMonthRangeDto(monthDefinitionOfFirstRelevantDate.Year, monthDefinitionOfFirstRelevantDate.Month, previousMonthOfCurrentDate.Year, previousMonthOfCurrentDate.YearMonth, MonthType.EvaluationMonth);
         }
 
         private static void GenerateCreateDtosForAutoTimeAccountCorrections(long staffId, ContractAssignmentsOfStaffDto contractAssignments, IEnumerable<MonthDefinitionDto> relevantMonthDefinitions, out IList<CreateAutoVariableTimeAccountCorrectionDto> autoVariableTimeAccountCorrectionsToCreate, out IList<CreateAutoFixedTimeAccountCorrectionDto> autoFixedTimeAccountCorrectionsToCreate, out IList<CreateAutoIncludedOvertimeTimeAccountCorrectionDto> autoIncludedOvertimeTimeAccountCorrectionsToCreate)

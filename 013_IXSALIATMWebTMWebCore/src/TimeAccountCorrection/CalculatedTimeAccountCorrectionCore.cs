@@ -55,7 +55,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
             }
             else if (searchGranularityMonth)
             {
-                var calculationMonth = new CalculationMonthDto(year, month.Value, MonthType.Calculation);
+                var calculationMonth = new CalculationMonthDto(year, month.Value, MonthType.EvaluationMonth);
                 timeAccountCorrectionsOfStaffDtos = await GetCalculatedTimeAccountCorrectionsAsync(staffId.ToEnumerable(), calculationMonth.ToCalculationMonthRange(), onlyConsiderPastWorkingDays, cancellationToken);
             }
             else if (searchGranularityYear)
@@ -137,7 +137,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
             if (onlyConsiderPastWorkingDays)
             {
                 // Materialized so the filter runs once, not again on each enumeration by GroupBy.
-                actualEvaluatedWorkingDays = evaluatedWorkingDays.Where(x => x.ChronologicalState == WorkingDayChronologicalStateType.Past).ToList();
+                actualEvaluatedWorkingDays = evaluatedWorkingDays.Where(x => x.ChronologicalState == WorkingDayChronologicalStateType.PastWorkingDay).ToList();
             }
             else
             {

@@ -117,7 +117,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
                 var autoTimeAccountCorrectionManagementCore = dependencyResolver.Resolve<IAutoTimeAccountCorrectionManagementCore>();
 
                 // get affected staff
-                var contractIds = value.Where(x => x.ChangedEvent != ChangedEventType.Delete).Select(x => x.Dto.ContractId).Distinct().ToList();
+                var contractIds = value.Where(x => x.ChangedEvent != ChangedEventType.Deleted).Select(x => x.Dto.ContractId).Distinct().ToList();
                 IList<long> idsOfAffectedStaff = new List<long>();
                 foreach (var contractId in contractIds)
                 {

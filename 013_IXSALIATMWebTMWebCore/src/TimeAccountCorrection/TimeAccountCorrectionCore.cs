@@ -14,6 +14,7 @@ using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebException.TimeAccount;
 using IXSALIA.TMWeb.TMWebException.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.ObjectManipulability;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection;
@@ -113,7 +114,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
             {
                 // Without a day, the range is the time account month from the contract's month
                 // definition. Its first and last days can differ from the calendar month.
-                var calculationMonth = new CalculationMonthDto(year, month.Value, MonthType.TimeAccount);
+                var calculationMonth = new CalculationMonthDto(year, month.Value, MonthType.EvaluationMonth);
 
                 var monthDefinition =
                     await ContractAnalysisCore.GetMonthDefinitionAsync(calculationMonth, staffId, cancellationToken);
@@ -127,10 +128,10 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
                 // to the last day of the time account December. Both come from the staff member's
                 // contract, so the span need not be 1 January to 31 December.
                 var januaryAsCalculationMonth = new CalculationMonthDto(year, YearMonth.January,
-                    MonthType.TimeAccount);
+                    MonthType.EvaluationMonth);
 
                 var decemberAsCalculationMonth = new CalculationMonthDto(year, YearMonth.December,
-                    MonthType.TimeAccount);
+                    MonthType.EvaluationMonth);
 
                 var januaryAsMonthDefinition = await ContractAnalysisCore.GetMonthDefinitionAsync(
                     januaryAsCalculationMonth, staffId, cancellationToken);
@@ -197,7 +198,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
                 await timeAccountCorrectionDataAccessor.CreateVariableTimeAccountCorrectionAsync(
                     timeAccountCorrectionToCreate, cancellationToken);
 
-            InformVariableTimeAccountCorrectionSubscribers(ChangedEventType.Created, createdTimeAccountCorrection);
+            InformVariableTimeAccountCorrectionSubscribers(ChangedEventType.Added, createdTimeAccountCorrection);
 
             return createdTimeAccountCorrection;
         }
@@ -431,7 +432,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
                 await timeAccountCorrectionDataAccessor.CreateFixedTimeAccountCorrectionAsync(
                     timeAccountCorrectionToCreate, cancellationToken);
 
-            InformFixedTimeAccountCorrectionSubscribers(ChangedEventType.Created, createdTimeAccountCorrection);
+            InformFixedTimeAccountCorrectionSubscribers(ChangedEventType.Added, createdTimeAccountCorrection);
 
             return createdTimeAccountCorrection;
         }
@@ -613,10 +614,10 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
             if (yearMonthFilter)
             {
                 var januaryAsCalculationMonth = new CalculationMonthDto(year, YearMonth.January,
-                    MonthType.TimeAccount);
+                    MonthType.EvaluationMonth);
 
                 var decemberAsCalculationMonth = new CalculationMonthDto(year, YearMonth.December,
-                    MonthType.TimeAccount);
+                    MonthType.EvaluationMonth);
 
                 var januaryMonthDefinitions =
                     await ContractAnalysisCore.GetMonthDefinitionsAsDictionaryAsync(januaryAsCalculationMonth,

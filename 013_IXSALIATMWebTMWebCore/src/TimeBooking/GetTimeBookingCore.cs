@@ -92,7 +92,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public Task<IEnumerable<TimeBookingDto>> GetTimeBookingsAsync(ITimeFrame? interval = null, IEnumerable<long>? staffIds = null,
-            TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All, CancellationToken cancellationToken = default(CancellationToken))
+            TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored, CancellationToken cancellationToken = default(CancellationToken))
         {
             return timeBookingDataAccessor.GetTimeBookingsAsync(interval, staffIds, deletionState, cancellationToken);
         }
@@ -106,7 +106,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public async Task<IEnumerable<TimeBookingDto>?> GetTimeBookingsForDatesForSingleStaffAsync(
-            IDateFrame dates, DayType dayType, long staffId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All,
+            IDateFrame dates, DayType dayType, long staffId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             CheckUtils.EnsureNotNull(dates);
@@ -116,7 +116,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public async Task<IEnumerable<TimeBookingDto>> GetTimeBookingsForDatesForAllStaffAsync(IDateFrame dates,
-            DayType dayType, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All,
+            DayType dayType, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             CheckUtils.EnsureNotNull(dates);
@@ -131,7 +131,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public async Task<IEnumerable<TimeBookingDto>> GetTimeBookingsForDatesForStaffOfStaffGroupAsync(
-            IDateFrame dates, DayType dayType, long staffGroupId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All,
+            IDateFrame dates, DayType dayType, long staffGroupId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             CheckUtils.EnsureNotNull(dates);
@@ -150,7 +150,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
         /// done.
         /// </summary>
         private async Task<IEnumerable<TimeBookingDto>> GetTimeBookingsForDatesForSeveralStaffAsync(
-            IDateFrame dates, DayType dayType, IEnumerable<long> staffIds, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All, 
+            IDateFrame dates, DayType dayType, IEnumerable<long> staffIds, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored, 
             CancellationToken cancellationToken = default(CancellationToken))
         {
             IEnumerable<WorkingDayRange> workingDayRanges;
@@ -210,7 +210,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public async Task<IEnumerable<TimeBookingDto>> GetTimeBookingsForMonthAsync(
-            CalculationMonthDto calculationMonth, long staffId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All,
+            CalculationMonthDto calculationMonth, long staffId, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             MonthDefinitionDto monthDefinition = await ContractAnalysisCore.GetMonthDefinitionAsync(calculationMonth, staffId, cancellationToken);
@@ -316,7 +316,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
         /// <inheritdoc />
         public Task<IEnumerable<TimeBookingDto>> GetLastTimeBookingsOfStaffBeforeTimestampAsync(long staffId,
-            DateTimeOffset timestamp, int limit, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.All,
+            DateTimeOffset timestamp, int limit, TimeBookingDeletionStateForFiltering deletionState = TimeBookingDeletionStateForFiltering.Ignored,
             CancellationToken cancellationToken = default(CancellationToken))
         {
             return timeBookingDataAccessor.GetLastTimeBookingsOfStaffBeforeTimestampAsync(staffId, timestamp, limit, deletionState, cancellationToken);

@@ -60,7 +60,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
             var result = new List<BookingTypeWithActivationDto>();
 
-            // The mapping dictionary has no key other than the three entry types; an unknown
+            // The mapping dictionary has a key for every entry type; an unknown
             // EntryType throws KeyNotFoundException here.
             var activatedBookingTypes = timeBookingTypeConfiguration.Entries.Where(entry => entry.IsActivated).SelectMany(entry => configurationEntryTypeMappingDictionary[entry.EntryType]).Distinct().ToList();
             result.AddRange(activatedBookingTypes.Select(bookingType => new BookingTypeWithActivationDto { BookingType = bookingType, IsActivated = true }).ToList());
@@ -96,13 +96,16 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
         }
 
         /// <summary>
-        /// FromOpenReporting covers two booking types; the others cover one each. A new entry type
+        /// ComeAndGo and FromOpenReporting cover two booking types; the others cover one each. A new entry type
         /// needs a key here, or the lookups that index this map will throw.
         /// </summary>
         private IDictionary<TimeBookingConfigurationEntryType, IEnumerable<BookingType>> GetConfigurationEntryTypeMappingDictionary()
         {
             return new Dictionary<TimeBookingConfigurationEntryType, IEnumerable<BookingType>>
                     {
+                        { TimeBookingConfigurationEntryType.ComeAndGo, new[] { BookingType.Come, BookingType.Go }},
+                        { TimeBookingConfigurationEntryType.CommonWorkBooking, BookingType.CommonWorkBooking.ToEnumerable()},
+                        { TimeBookingConfigurationEntryType.OfficialAbsence, BookingType.OfficialAbsence.ToEnumerable()},
                         { TimeBookingConfigurationEntryType.FromOpenReporting, new[] { BookingType.OpenReporting, BookingType.ObjectOpenReporting }},
                         { TimeBookingConfigurationEntryType.FromTroublePlus6, BookingType.TroublePlus6.ToEnumerable()},
                         { TimeBookingConfigurationEntryType.FromValidChangePlus6, BookingType.ValidChangePlus6.ToEnumerable()}
@@ -117,7 +120,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
             var entries = new List<TimeBookingConfigurationEntryDto>();
 
             // Entries are built for every entry type, not only those present in storage, so the
-            // returned DTO always lists all three.
+            // returned DTO always lists every entry type.
             foreach (var configurationEntryType in EnumUtils.GetValues<TimeBookingConfigurationEntryType>())
             {
                 var bookingTypesOfEntryType = configurationEntryTypeMappingDictionary[configurationEntryType];

@@ -59,7 +59,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
             // reuse the helper without one notification per item.
             TimeBookingDto result = await CreateTimeBookingWithoutInformingObserversAsync(timeBooking, cancellationToken);
 
-            InformObservers(ChangedEventType.Additional, result);
+            InformObservers(ChangedEventType.Added, result);
 
             return result;
         }
@@ -91,7 +91,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
             // Observers see the booking only after the transaction has completed, so they never
             // receive a booking that was rolled back.
-            InformObservers(ChangedEventType.Additional, creationResult);
+            InformObservers(ChangedEventType.Added, creationResult);
 
             return creationResult;
         }
@@ -131,7 +131,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
             // still sent to each observer.
             IEnumerable<TimeBookingDto> createdTimeBookings = creationResults.Where(creationResult => creationResult.WasSuccessful).Select(creationResult => creationResult.CreatedTimeBooking).ToList();
 
-            InformObservers(ChangedEventType.Additional, createdTimeBookings);
+            InformObservers(ChangedEventType.Added, createdTimeBookings);
 
             return creationResults;
         }
@@ -253,7 +253,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
 
             TimeBookingDto deletedTimeBooking = await timeBookingDataAccessor.SetIsTimeBookingIsDeletedAsync(timeBookingId, true, cancellationToken);
 
-            InformObservers(ChangedEventType.Substractive, deletedTimeBooking);
+            InformObservers(ChangedEventType.Deleted, deletedTimeBooking);
 
             return deletedTimeBooking;
         }

@@ -71,7 +71,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
                 // type, and no further checks run for that group.
                 if (staffDto == null)
                 {
-                    IEnumerable<AnalysedPlus6TimeBookingDto> analysedPlus6TimeBookingsWithInvalidStaffId = GenerateAnalysedTimeBookingDtos<AnalysedPlus6TimeBookingDto, Plus6TimeBookingDto>(bookingsOfStaffNumber, TroubleType.InvalidAssistentBookingType);
+                    IEnumerable<AnalysedPlus6TimeBookingDto> analysedPlus6TimeBookingsWithInvalidStaffId = GenerateAnalysedTimeBookingDtos<AnalysedPlus6TimeBookingDto, Plus6TimeBookingDto>(bookingsOfStaffNumber, TroubleType.StaffIsUnknown);
                     analysedPlus6TimeBookings.AddRange(analysedPlus6TimeBookingsWithInvalidStaffId);
                     continue;
                 }
@@ -101,7 +101,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
                     {
                         IEnumerable<AnalysedPlus6TimeBookingDto> analysedAttendancesWhichFallInTimeFrameForClosedTimeAccount = GenerateAnalysedTimeBookingDtos<AnalysedPlus6TimeBookingDto, Plus6TimeBookingDto>(
                             plusAttendancesWhichFallInTimeFrameForClosedTimeAccount,
-                            TroubleType.InvalidAssistentBookingType);
+                            TroubleType.TimestampIsInsideClosedTimeAccount);
 
                         analysedPlus6TimeBookings.AddRange(analysedAttendancesWhichFallInTimeFrameForClosedTimeAccount);
                     }
@@ -127,7 +127,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
                 {
                     IEnumerable<AnalysedPlus6TimeBookingDto> analysedUnsupportedPlusAttendances = GenerateAnalysedTimeBookingDtos<AnalysedPlus6TimeBookingDto, Plus6TimeBookingDto>(
                         unsupportedPlusAttendances,
-                        TroubleType.InvalidBookingType);
+                        TroubleType.BookingTypeNotSupported);
 
                     analysedPlus6TimeBookings.AddRange(analysedUnsupportedPlusAttendances);
                 }
@@ -148,20 +148,20 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
         }
 
         /// <summary>
-        /// Only InOut, Terminal, ReaderActivation and IOActivation are supported. IOReset and any
+        /// Only Come, CommonWorkBooking, Go and OfficialAbsence are supported. Unknown and any
         /// other value return false.
         /// </summary>
         private static bool IsPlus6BookingTypeSupported(Plus6BookingType bookingType)
         {
-            if (Plus6BookingType.InOut == bookingType  ||
-                Plus6BookingType.Terminal == bookingType ||
-                Plus6BookingType.ReaderActivation == bookingType ||
-                Plus6BookingType.IOActivation == bookingType)
+            if (Plus6BookingType.Come == bookingType  ||
+                Plus6BookingType.CommonWorkBooking == bookingType ||
+                Plus6BookingType.Go == bookingType ||
+                Plus6BookingType.OfficialAbsence == bookingType)
             {
                 return true;
             }
 
-            if (Plus6BookingType.IOReset == bookingType)
+            if (Plus6BookingType.Unknown == bookingType)
             {
                 return false;
             }
@@ -252,7 +252,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
             };
 
             // This sets TMWebBookingType even when the mapping fails, so a flagged booking still
-            // records InvalidType.
+            // records Unknown.
             AnalyseBookingTypeOfPlus7TimeBooking(analysedPlus7TimeBooking);
 
             if (!analysedPlus7TimeBooking.IsTroubleFree)
@@ -297,16 +297,16 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
             TMWebBookingType            tmwebBookingType         = ConvertPlus7ToTMWebBookingType(plus7TimeBooking.BookingType);
             analysedPlus7TimeBooking.TMWebBookingType            = tmwebBookingType;
 
-            if (tmwebBookingType is TMWebBookingType.InvalidType)
+            if (tmwebBookingType is TMWebBookingType.Unknown)
             {                
-                analysedPlus7TimeBooking.TroubleType = TroubleType.InvalidBookingType;
+                analysedPlus7TimeBooking.TroubleType = TroubleType.BookingTypeNotSupported;
             }
         }
 
         /// <summary>
         /// This never throws for bad input. A null uid, an unknown transponder type or a missing
         /// Mifare number all give InvalidUid. A badge that is readable but has no matching staff
-        /// member gives UnknownStaffIdOfIdentificationMedium.
+        /// member gives StaffNotFoundViaUid.
         /// </summary>
         public async Task<UidForStaffAnalysisResultDto> GetStaffIdForUidAsync(
             TMWebUidDto   uid,
@@ -323,7 +323,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
             {
                 switch (uid.TransponderType)
                 {
-                    case TMWebPlus7TransponderType.MifareTransponder:
+                    case TMWebPlus7TransponderType.RFID:
                         if (uid.TransponderNumber is null)
                         {
                             troubleType = TroubleType.InvalidUid;
@@ -336,13 +336,13 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
 
                             if (!staffId.HasValue)
                             {
-                                troubleType = TroubleType.UnknownStaffIdOfIdentificationMedium;
+                                troubleType = TroubleType.StaffNotFoundViaUid;
                             }
                         }
                         break;
                     // The NFC token is passed on without a null check here, unlike the Mifare
                     // number above.
-                    case TMWebPlus7TransponderType.NfcToken:
+                    case TMWebPlus7TransponderType.NFC:
 
                         staffId = await staffCore.GetIdOfStaffByNfcIdentificationTokenAsync(
                             uid.NfcIdentificationToken,
@@ -350,7 +350,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
 
                         if (!staffId.HasValue)
                         {
-                            troubleType = TroubleType.UnknownStaffIdOfIdentificationMedium;
+                            troubleType = TroubleType.StaffNotFoundViaUid;
                         }
                         break;
                     default:
@@ -420,35 +420,35 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
             // timestamp rather than as an invalid badge.
             if (!timeAccountOpened)
             {
-                analysedPlus7TimeBooking.TroubleType = TroubleType.InvalidTimestampOfIdentificationMedium;
+                analysedPlus7TimeBooking.TroubleType = TroubleType.TimestampIsInsideClosedTimeAccount;
             }
         }
 
         /// <summary>
         /// Only the four listed terminal types map to system types. Any other value is logged and
-        /// returns InvalidType, which the booking type check turns into InvalidBookingType.
+        /// returns Unknown, which the booking type check turns into BookingTypeNotSupported.
         /// </summary>
         public TMWebBookingType ConvertPlus7ToTMWebBookingType(
             TMWebPlus7BookingType plus7BookingType)
         {
             switch (plus7BookingType)
             {
-                case TMWebPlus7BookingType.BookingIn:
-                    return TMWebBookingType.Arrive;
+                case TMWebPlus7BookingType.Come:
+                    return TMWebBookingType.Come;
 
-                case TMWebPlus7BookingType.BookingOut:
-                    return TMWebBookingType.Leave;
+                case TMWebPlus7BookingType.Go:
+                    return TMWebBookingType.Go;
 
-                case TMWebPlus7BookingType.Terminal:
-                    return TMWebBookingType.Terminal;
+                case TMWebPlus7BookingType.CommonWorkBooking:
+                    return TMWebBookingType.CommonWorkBooking;
 
-                case TMWebPlus7BookingType.DeviceActivated:
-                    return TMWebBookingType.DevActivated;
+                case TMWebPlus7BookingType.OfficialAbsence:
+                    return TMWebBookingType.OfficialAbsence;
 
                 default:
                     logger.Warn($"cannot map plus7 booking type {plus7BookingType.GetNameOfValue()} " +
                                 $"to Calvemex Web booking type");
-                    return TMWebBookingType.InvalidType;
+                    return TMWebBookingType.Unknown;
             }
         }
         

@@ -95,11 +95,11 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
             // The timestamp is inclusive: bookings created exactly at it are deleted as well.
             switch (type)
             {
-                case TroubleBookingType.TroublePlus6Booking:
+                case TroubleBookingType.Plus6:
                     await this.troubleBookingDataAccessor.DeletePlus6TroubleBookingsUntilTimestampAsync(timestamp, cancellationToken);
                     break;
 
-                case TroubleBookingType.TroublePlus7Booking:
+                case TroubleBookingType.Plus7:
                     await this.troubleBookingDataAccessor.DeletePlus7TroubleBookingsUntilTimestampAsync(timestamp, cancellationToken);
                     break;
 

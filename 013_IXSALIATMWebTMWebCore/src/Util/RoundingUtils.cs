@@ -47,10 +47,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Util
 			int r;
 			switch (roundingMode)
 			{
-				case RoundingModeType.Floor:
+				case RoundingModeType.RoundDown:
 					r = 0;
 					break;
-				case RoundingModeType.Ceil:
+				case RoundingModeType.RoundUp:
 					r = 1;
 					break;
 				default:
@@ -74,8 +74,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Util
 			// The open frame runs from the grid point below to the one above; on a grid point both
 			// ends are the same.
 			return new TimeFrame(
-				RoundDateTime(dateTime, RoundingModeType.Floor, minuteStep, roundingBase),
-				RoundDateTime(dateTime, RoundingModeType.Ceil, minuteStep, roundingBase),
+				RoundDateTime(dateTime, RoundingModeType.RoundDown, minuteStep, roundingBase),
+				RoundDateTime(dateTime, RoundingModeType.RoundUp, minuteStep, roundingBase),
 				IntervalEdge.Open);
 		}
 	}

@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Util
             List<UserRightConfigurationProblem> foundProblems = new List<UserRightConfigurationProblem>();
             if (IsNoLinkedStaffApplyingToUserRightType(userRightType))
             {
-                foundProblems.Add(UserRightConfigurationProblem.NoStaffIdAlthoughReceivesTasks);
+                foundProblems.Add(UserRightConfigurationProblem.NoLinkedStaff);
             }
 
             return foundProblems;
@@ -35,8 +35,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Util
 
         private bool IsNoLinkedStaffApplyingToUserRightType(UserRightType userRightType)
         {
-            // Only ReceivesTasks is checked, since a task recipient needs a linked staff member.
-            if (userRightType == UserRightType.ReceivesTasks)
+            // Only SeeOwnWorkflowTasks is checked, since a task recipient needs a linked staff member.
+            if (userRightType == UserRightType.SeeOwnWorkflowTasks)
             {
                 return !user.StaffId.HasValue;
             }

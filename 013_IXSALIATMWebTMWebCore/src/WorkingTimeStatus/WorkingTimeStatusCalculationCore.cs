@@ -12,30 +12,30 @@ namespace IXSALIA.TMWeb.TMWebCore.WorkingTimeStatus {
             // Absence bookings always give NotWorking, Come gives Working and Break gives Break,
             // whatever the old status was; only Toggle, Info and Unknown depend on it.
             switch (bookingType) {
-                case IXSALIA.TMWeb.TMWebModel.BookingType.Leave:
-                case IXSALIA.TMWeb.TMWebModel.BookingType.BusinessErrand:
+                case IXSALIA.TMWeb.TMWebModel.BookingType.Go:
+                case IXSALIA.TMWeb.TMWebModel.BookingType.OfficialAbsence:
                 case IXSALIA.TMWeb.TMWebModel.BookingType.DoctorVisit:
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Illness:
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Vacation:
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Other:
-                    return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NotWorking;
+                    return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NoWorkingTime;
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Come:
-                    return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Working;
+                    return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.WorkingTime;
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Break:
                     return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Break;
-                case IXSALIA.TMWeb.TMWebModel.BookingType.Toggle:
+                case IXSALIA.TMWeb.TMWebModel.BookingType.CommonWorkBooking:
                     // Toggle starts work from None, NotWorking or Break and ends it from Working;
                     // any other old status falls back to None.
                     switch (oldStatus) {
-                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.None:
-                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NotWorking:
-                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Working;
-                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Working:
-                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NotWorking;
+                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Unknown:
+                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NoWorkingTime:
+                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.WorkingTime;
+                        case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.WorkingTime:
+                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.NoWorkingTime;
                         case IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Break:
-                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Working;
+                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.WorkingTime;
                         default:
-                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.None;
+                            return IXSALIA.TMWeb.TMWebModel.WorkingTimeStatus.WorkingTimeStatusType.Unknown;
                     }
                 // Info bookings never change the status.
                 case IXSALIA.TMWeb.TMWebModel.BookingType.Info:
@@ -60,6 +60,23 @@ namespace IXSALIA.TMWeb.TMWebCore.WorkingTimeStatus {
                 status = CalculateWorkingStatus(status, bookingType);
             }
             return status;
+        }
+
+        /// <inheritdoc/>
+        public System.Collections.Generic.IEnumerable<IXSALIA.TMWeb.TMWebModel.BookingType> GetRelevantBookingTypesForWorkingTimeStatus() {
+            // The booking types that CalculateWorkingStatus maps to a status; Info, Unknown and
+            // all others keep the old status.
+            return new[] {
+                IXSALIA.TMWeb.TMWebModel.BookingType.Go,
+                IXSALIA.TMWeb.TMWebModel.BookingType.OfficialAbsence,
+                IXSALIA.TMWeb.TMWebModel.BookingType.DoctorVisit,
+                IXSALIA.TMWeb.TMWebModel.BookingType.Illness,
+                IXSALIA.TMWeb.TMWebModel.BookingType.Vacation,
+                IXSALIA.TMWeb.TMWebModel.BookingType.Other,
+                IXSALIA.TMWeb.TMWebModel.BookingType.Come,
+                IXSALIA.TMWeb.TMWebModel.BookingType.Break,
+                IXSALIA.TMWeb.TMWebModel.BookingType.CommonWorkBooking
+            };
         }
     }
 }

@@ -179,7 +179,7 @@ namespace IXSALIA.TMWeb.TMWebCore.WorkingTimeStatus
 
 			DateTime now = DateTime.Now;
 			IEnumerable<StaffDto> allStaff = await this.staffCore.GetStaffAsync(staffIds, cancellationToken);
-			IEnumerable<EvaluatedWorkingDayDto> allEvaluatedWorkingDays = await this.WorkingDayCalculationCompositionCore.GetEvaluatedWorkingDaysAsync(staffIds, now.ToItensoDate(), overallCalculationCompositionSettings: null, cancellationToken: cancellationToken);
+			IEnumerable<EvaluatedWorkingDayDto> allEvaluatedWorkingDays = await this.WorkingDayCalculationCompositionCore.GetEvaluatedWorkingDaysAsync(staffIds, now.ToItensoDate(), overallSettings: null, cancellationToken: cancellationToken);
 			IEnumerable<EvaluatedAbsenceDto> evaluatedAbsences = allEvaluatedWorkingDays
 				.Where(x => x.IsValid)
 				.SelectMany(x => x.Evaluation.AbsenceEvaluation.EvaluatedAbsences)
@@ -224,13 +224,13 @@ namespace IXSALIA.TMWeb.TMWebCore.WorkingTimeStatus
 			// Bookings are ordered by calculation time because the status follows from the booking
 			// sequence; no bookings give check-out.
 			WorkingTimeStatusType workingStatus = workingTimeStatusCalculationCore.CalculateWorkingStatus(
-				defaultWorkingStatus: WorkingTimeStatusType.CheckOut,
+				oldStatus: WorkingTimeStatusType.NoWorkingTime,
 				bookingTypes: timeBookings.OrderBy(x => x.CalculationTimestamp).Select(x => x.BookingType).ToList()
 			);
 
 			// A missing schedule or an unknown working-day flag marks the status as not valid in
 			// the last month.
-			WorkingTimeStatusOfStaffValidityType validity = workSchedule?.IsWorkingDay != null ? (WorkingTimeStatusOfStaffValidityType.Valid) : (WorkingTimeStatusOfStaffValidityType.NotValidInLastMonth);
+			WorkingTimeStatusOfStaffValidityType validity = workSchedule?.IsWorkingDay != null ? (WorkingTimeStatusOfStaffValidityType.Available) : (WorkingTimeStatusOfStaffValidityType.NotCalculable);
 			return new WorkingTimeStatusWithStaffInformationDto
 			{
 				Staff = staff,

@@ -25,6 +25,13 @@ namespace IXSALIA.Library.Utils.Common {
 			return source.Any(item => !keys.Add(keySelector(item)));
 		}
 		/// <summary>
+		/// The items in order, keeping only the first item of each key.
+		/// </summary>
+		public static IEnumerable<T> Distinct<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) {
+			CheckUtils.EnsureNotNull(source, keySelector);
+			return source.GroupBy(keySelector).Select(group => group.First());
+		}
+		/// <summary>
 		/// True if all items have the same key; an empty sequence counts as equal.
 		/// </summary>
 		public static bool AllEqual<T, TKey>(this IEnumerable<T> source, Func<T, TKey> keySelector) {

@@ -16,6 +16,9 @@ namespace IXSALIA.Library.Utils.Common {
 		public static TimeSpan Sum(this IEnumerable<TimeSpan> source) {
 			return source.Sum(timeSpan => timeSpan);
 		}
+		public static TimeSpan Abs(this TimeSpan timeSpan) {
+			return timeSpan.Duration();
+		}
 		public static TimeSpan Max(this TimeSpan first, TimeSpan second) {
 			return first >= second ? first : second;
 		}

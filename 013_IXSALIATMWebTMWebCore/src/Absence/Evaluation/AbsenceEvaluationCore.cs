@@ -6,6 +6,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
     using IXSALIA.Library.Utils.Common;
     using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence.Evaluation;
+    using IXSALIA.TMWeb.TMWebModel;
     using IXSALIA.TMWeb.TMWebModel.Absence;
     using IXSALIA.TMWeb.TMWebModel.Absence.Evaluation;
     using IXSALIA.TMWeb.TMWebModel.Holiday;
@@ -78,8 +79,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
         {
             return evaluatedAbsenceDto.DayEvaluation switch
             {
-                AbsenceDayEvaluationResultType.FullDayAbsence => configuredAllocatedTime,
-                AbsenceDayEvaluationResultType.HalfDayAbsence => this.HalveAllocatedTime(configuredAllocatedTime),
+                AbsenceDayEvaluationResultType.Full => configuredAllocatedTime,
+                AbsenceDayEvaluationResultType.Half => this.HalveAllocatedTime(configuredAllocatedTime),
                 _ => configuredAllocatedTime
             };
         }
@@ -98,7 +99,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             // Absences not restricted to working days are always kept. Restricted ones are kept
             // only on a working day that has no full-day holiday.
             return absences.Where(x =>
-                (!(x.IsOnlyValidAtWorkingDays && isDaySeenAsWorkingDay) || !holidayEvaluation.Any(holiday => holiday == HolidayAppraisal.FullDayHoliday))
+                (!(x.IsOnlyValidAtWorkingDays && isDaySeenAsWorkingDay) || !holidayEvaluation.Any(holiday => holiday == HolidayAppraisal.Full))
                 && (!x.IsOnlyValidAtWorkingDays || isDaySeenAsWorkingDay != false)).ToList();
         }
 
@@ -113,8 +114,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
             // The two groups are split by calculation type only. Order within each group follows
             // the input order.
-            var withoutCalculationForAbsenceDuration = absences.Where(x => x.CalculationTypeForAbsenceDuration != CalculationForAbsenceDurationType.PartTime);
-            var withCalculationForAbsenceDurationOnDaysContingent = absences.Where(x => x.CalculationTypeForAbsenceDuration == CalculationForAbsenceDurationType.PartTime);
+            var withoutCalculationForAbsenceDuration = absences.Where(x => x.CalculationTypeForAbsenceDuration != CalculationForAbsenceDurationType.RemainingAllocatedTime);
+            var withCalculationForAbsenceDurationOnDaysContingent = absences.Where(x => x.CalculationTypeForAbsenceDuration == CalculationForAbsenceDurationType.RemainingAllocatedTime);
 
             return withoutCalculationForAbsenceDuration.Concat(withCalculationForAbsenceDurationOnDaysContingent).ToList();
         }
@@ -134,30 +135,30 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
             switch (absenceToEvaluate.DayEvaluation)
             {
-                case AbsenceDayEvaluationType.FullDayAbsence:
-                    return AbsenceDayEvaluationResultType.FullDayAbsence;
-                case AbsenceDayEvaluationType.HalfDayAbsence:
-                    return AbsenceDayEvaluationResultType.HalfDayAbsence;
+                case AbsenceDayEvaluationType.Full:
+                    return AbsenceDayEvaluationResultType.Full;
+                case AbsenceDayEvaluationType.Half:
+                    return AbsenceDayEvaluationResultType.Half;
                 // A custom absence becomes a half day when something else fills the working day:
                 // other absences or bookings on a non-holiday working day, or an intraday holiday
                 // for a working-day-only absence. Otherwise it is a full day.
-                case AbsenceDayEvaluationType.Custom:
+                case AbsenceDayEvaluationType.AutoFullOrHalf:
                     // Any holiday appraisal at all, intraday included, counts as a holiday for the
                     // first two conditions.
                     var isHolidayOnWorkingDay = holidayEvaluation.Any();
 
                     bool isConditionForAbsenceOnDaysContingentDependentOnOtherAbsencesFulfilled = isDaySeenAsWorkingDay && !isHolidayOnWorkingDay && areOtherAbsencesAvailableForWorkingDay;
                     bool isConditionForAbsenceOnDaysContingentDependentOnTimeBookingsFulfilled = isDaySeenAsWorkingDay && !isHolidayOnWorkingDay && areTimeBookingsAvailableOnWorkingDay;
-                    bool isConditionForAbsenceOnDaysContingentDependentOnIntradayHolidaysFulfilled = absenceToEvaluate.IsOnlyValidAtWorkingDays && isDaySeenAsWorkingDay && holidayEvaluation.Contains(HolidayAppraisal.IntradayHoliday);
+                    bool isConditionForAbsenceOnDaysContingentDependentOnIntradayHolidaysFulfilled = absenceToEvaluate.IsOnlyValidAtWorkingDays && isDaySeenAsWorkingDay && holidayEvaluation.Contains(HolidayAppraisal.Half);
 
                     return isConditionForAbsenceOnDaysContingentDependentOnOtherAbsencesFulfilled
                            || isConditionForAbsenceOnDaysContingentDependentOnTimeBookingsFulfilled
                            || isConditionForAbsenceOnDaysContingentDependentOnIntradayHolidaysFulfilled
-                        ? AbsenceDayEvaluationResultType.HalfDayAbsence
-                        : AbsenceDayEvaluationResultType.FullDayAbsence;
+                        ? AbsenceDayEvaluationResultType.Half
+                        : AbsenceDayEvaluationResultType.Full;
                 // Unknown evaluation types are treated as full day.
                 default:
-                    return AbsenceDayEvaluationResultType.FullDayAbsence;
+                    return AbsenceDayEvaluationResultType.Full;
             }
         }
 
@@ -184,11 +185,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
             switch (absence.CalculationTypeForAbsenceDuration)
             {
-                case CalculationForAbsenceDurationType.FixedTime:
+                case CalculationForAbsenceDurationType.CustomValue:
                     // FixedDurationValue must be set for fixed-time absences, because .Value on an
                     // empty nullable throws. Negative durations are clamped to zero.
                     return TimeSpanUtils.Max(absence.FixedDurationValue.Value, TimeSpan.Zero);
-                case CalculationForAbsenceDurationType.SchedulingTime:
+                case CalculationForAbsenceDurationType.AutoFullOrHalfAllocatedTime:
                 {
                     TimeSpan allocatedTime;
 
@@ -205,15 +206,15 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
                     switch (dayEvaluationOfAbsence)
                     {
-                        case AbsenceDayEvaluationResultType.FullDayAbsence:
+                        case AbsenceDayEvaluationResultType.Full:
                             return allocatedTime;
-                        case AbsenceDayEvaluationResultType.HalfDayAbsence:
+                        case AbsenceDayEvaluationResultType.Half:
                             return this.HalveAllocatedTime(allocatedTime);
                         default:
                             return TimeSpan.Zero;
                     }
                 }
-                case CalculationForAbsenceDurationType.PartTime:
+                case CalculationForAbsenceDurationType.RemainingAllocatedTime:
                     // Credits only the shortfall that is left. For example, 8h evaluated minus 3h
                     // booked minus 2h from other absences gives 3h; an overbooked day gives zero.
                     return TimeSpanUtils.Max(evaluatedAllocatedTime - totalTime - creditedHoursDueToOtherAbsences, TimeSpan.Zero);

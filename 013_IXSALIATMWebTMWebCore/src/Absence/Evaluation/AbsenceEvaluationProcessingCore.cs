@@ -177,15 +177,15 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             CheckUtils.EnsureNotNull(evaluatedAbsence);
 
             AbsenceCalculationBaseSourceType absenceCalculationBaseSourceType;
-            // Only absence orders and leave map to a base source type. Any other absence type
+            // Only staff and group absences map to a base source type. Any other absence type
             // throws NotSupportedException.
             switch (evaluatedAbsence.Absence.GetAbsenceType())
             {
-                case AbsenceType.ABSENCE_ORDER:
-                    absenceCalculationBaseSourceType = AbsenceCalculationBaseSourceType.ABSENCE_ORDER;
+                case AbsenceType.StaffAbsence:
+                    absenceCalculationBaseSourceType = AbsenceCalculationBaseSourceType.StaffAbsence;
                     break;
-                case AbsenceType.LEAVE:
-                    absenceCalculationBaseSourceType = AbsenceCalculationBaseSourceType.LEAVE;
+                case AbsenceType.GroupAbsence:
+                    absenceCalculationBaseSourceType = AbsenceCalculationBaseSourceType.GroupAbsence;
                     break;
                 default:
                     throw new NotSupportedException();
@@ -327,7 +327,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                         evaluatedAbsence.FirstDay = absenceCalculationBaseSource.FirstDay;
                         evaluatedAbsence.LastDay = absenceCalculationBaseSource.LastDay;
 
-                        evaluatedAbsence.IsFullDayAbsence = evaluationOfAbsencesForProcessing.DayEvaluationPerAbsenceCalculationBaseSource[absenceCalculationBaseSource] == AbsenceDayEvaluationResultType.FULL_DAY_ABSENCE;
+                        evaluatedAbsence.IsFullDayAbsence = evaluationOfAbsencesForProcessing.DayEvaluationPerAbsenceCalculationBaseSource[absenceCalculationBaseSource] == AbsenceDayEvaluationResultType.Full;
 
                         // Validity ranges are computed once per absence, when it is first added,
                         // over that staff member's days between its first and last day.
@@ -368,7 +368,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             reasonsOfInvalidityForTimeRanges = new Dictionary<ITimeFrame, WorkingDayValidityType>();
 
             ITimeRange currentTimeRange = null;
-            WorkingDayValidityType reasonOfInvalidityOfCurrentTimeRange = WorkingDayValidityType.VALID;
+            WorkingDayValidityType reasonOfInvalidityOfCurrentTimeRange = WorkingDayValidityType.Valid;
 
             // Walks every day from firstDay to lastDay inclusive and turns runs of equal validity
             // into time ranges. A range opens only when the day's reason differs from the tracked
@@ -400,7 +400,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                         // reasonsOfInvalidityForTimeRanges.
                         switch (reasonOfInvalidityOfCurrentTimeRange)
                         {
-                            case WorkingDayValidityType.VALID:
+                            case WorkingDayValidityType.Valid:
                             case WorkingDayValidityType.HOLIDAY:
                                 // this is a valid time range - no need to add it as reason of invalidity 
                                 break;
@@ -409,7 +409,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                                 break;
                         }
 
-                        reasonOfInvalidityOfCurrentTimeRange = WorkingDayValidityType.VALID;
+                        reasonOfInvalidityOfCurrentTimeRange = WorkingDayValidityType.Valid;
                         currentTimeRange = null;
                         // Steps back one day so the loop increment comes back to the day that
                         // closed the range, and that day can open the next range. Example:
@@ -463,7 +463,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                     var allocatedTimeRatioAppraisal = workingDayCalculationCore.CalculateAllocatedTimeRatioAppraisal(workingDayDefinition.RelevantWorkSchedule?.IsWorkingDay ?? false
                                                                                                                         , workingDayHolidayAppraisalType
                                                                                                                         , workingDayDefinition.Contract?.IsHolidaySeenAsWorkingDay ?? false
-                                                                                                                        , workingDayDefinition.Contract?.CalculationBehaviourOnHolidayAsNonWorkingDay ?? CalculationBehaviourOnHolidayAsNonWorkingDayType.ALLOCATED_TIME_EQUAL_ZERO);
+                                                                                                                        , workingDayDefinition.Contract?.CalculationBehaviourOnHolidayAsNonWorkingDay ?? CalculationBehaviourOnHolidayAsNonWorkingDayType.ReduceAllocatedTime);
 
                     allocatedTimeOfAllStaffInCalculationMonth += workingDayCalculationCore.CalculateAllocatedTimeOfWorkingDay(workingDayDefinition.RelevantWorkSchedule?.AllocatedTime ?? TimeSpan.Zero, allocatedTimeRatioAppraisal);
                 }
@@ -804,7 +804,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
         private static void GetIsValidAndValidityDetailsFromReasonOfInvalidity(WorkingDayValidityType reasonOfInvalidity, out bool isValid, out IEnumerable<ValidityDetailType> validityDetails)
         {
             validityDetails = Enumerable.Empty<ValidityDetailType>();
-            if (reasonOfInvalidity == WorkingDayValidityType.VALID || reasonOfInvalidity == WorkingDayValidityType.HOLIDAY)
+            if (reasonOfInvalidity == WorkingDayValidityType.Valid || reasonOfInvalidity == WorkingDayValidityType.HOLIDAY)
             {
                 isValid = true;
                 if(reasonOfInvalidity == WorkingDayValidityType.HOLIDAY)
@@ -937,7 +937,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                         {
                             Date = day.Date,
                             IsValid = day.IsValid,
-                            IsWorkingDay = day.Evaluation?.AllocatedWorkingDayAppraisal != AllocatedWorkingDayAppraisalType.ALLOCATED_TIME_EQUAL_ZERO,
+                            IsWorkingDay = day.Evaluation?.AllocatedWorkingDayAppraisal != AllocatedWorkingDayAppraisalType.None,
                             WorkingDayValidity = day.Validity,
                             ValidityDetails = day.ValidityDetails,
                             HolidayAppraisals = day.Evaluation?.HolidayEvaluation,
@@ -1006,7 +1006,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                         Staff = staff,
                         FirstDay = evaluatedAbsence.Absence.FirstDayOfAbsence,
                         LastDay = evaluatedAbsence.Absence.LastDayOfAbsence,
-                        IsFullDayAbsence = evaluatedAbsence.DayEvaluation == AbsenceDayEvaluationResultType.FULL_DAY_ABSENCE,
+                        IsFullDayAbsence = evaluatedAbsence.DayEvaluation == AbsenceDayEvaluationResultType.Full,
                     };
 
                     evaluatedAbsences.Add(evaluatedAbsenceDto);
@@ -1148,8 +1148,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             {
                 case WorkingDayValidityType.HOLIDAY:
                     return false;
-                case WorkingDayValidityType.VALID:
-                case WorkingDayValidityType.WORK_SCHEDULE_MISSING:
+                case WorkingDayValidityType.Valid:
+                case WorkingDayValidityType.WorkScheduleForContractIsNotAvailable:
                 case WorkingDayValidityType.INVALID_FOR_MAXIMAL_CREDITING_HOURS_PER_DAY:
                 case WorkingDayValidityType.FLEX_BLOCK_TIME_RANGES_VIOLATION:
                 case WorkingDayValidityType.FLEX_LUNCH_BREAK_TIME_RANGES_VIOLATION:
@@ -1161,16 +1161,16 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
         }
 
         /// <summary>
-        /// Only absence orders and leave are supported. Other types throw NotSupportedException.
+        /// Only staff and group absences are supported. Other types throw NotSupportedException.
         /// </summary>
         private static AbsenceCalculationBaseSourceType ConvertAbsenceTypeToAbsenceCalculationBaseSourceType(AbsenceType absenceType)
         {
             switch (absenceType)
             {
-                case AbsenceType.ABSENCE_ORDER:
-                    return AbsenceCalculationBaseSourceType.ABSENCE_ORDER;
-                case AbsenceType.LEAVE:
-                    return AbsenceCalculationBaseSourceType.LEAVE;
+                case AbsenceType.StaffAbsence:
+                    return AbsenceCalculationBaseSourceType.StaffAbsence;
+                case AbsenceType.GroupAbsence:
+                    return AbsenceCalculationBaseSourceType.GroupAbsence;
                 default:
                     throw new NotSupportedException($"not implemented for {absenceType}");
             }

@@ -12,12 +12,10 @@ using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Holiday;
 using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;
 using IXSALIA.TMWeb.TMWebModel.Premium.Evaluation;
-using IXSALIA.TMWeb.TMWebModel.Schedules.Active;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Day;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Day.Breaks;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Day.WorkingTimePeriod;
-using IXSALIA.TMWeb.TMWebModel.Schedules.Validity;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using System;
 using System.Collections.Generic;
@@ -162,10 +160,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                 // steps then narrow these times further.
                 evaluatedWorkingDay.Evaluation.CreditedWorkingTimes = this.workingDayCalculationCore.CalculateCreditedWorkingTimes(
                     bookedWorkingTimes: evaluatedWorkingDay.Evaluation.BookedWorkingTimes,
-                    bookingTimeViolations: evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.BookingTimePeriod.Violations,
+                    bookingTimePeriodViolations: evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.BookingTimePeriod.Violations,
                     creditedWorkingTimesBasedOnMandatoryOvertimeOnNonWorkingDay: evaluatedWorkingDay.Evaluation.CreditedWorkingTimesBasedOnMandatoryOvertimeOnNonWorkingDay,
-                    isWorkingDayOfEvaluatedWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsWorkingDay,
-                    isCurrentDayOfficiallyAssignedIntoAccount: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsEvaluatingOnNonWorkingDay);
+                    isWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsWorkingDay,
+                    isEvaluatingOnNonWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsEvaluatingOnNonWorkingDay);
 
                 // Breaks run before the flexitime and core time checks, so those checks see
                 // credited times that already exclude forced breaks.
@@ -282,10 +280,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                 isWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsWorkingDay,
                 workingDayHolidayAppraisal:  evaluatedWorkingDay.Evaluation.WorkingDayHolidayAppraisal,
                 isHolidaySeenAsWorkingDay : calculationBase.WorkingDayDefinition.Contract.IsHolidaySeenAsWorkingDay,
-                holidayCalculationBehaviourOnHolidayAsNonWorkingDay: calculationBase.WorkingDayDefinition.Contract.CalculationBehaviourOnHolidayAsNonWorkingDay);
+                calculationBehaviourOnHolidayAsWorkingDay: calculationBase.WorkingDayDefinition.Contract.CalculationBehaviourOnHolidayAsNonWorkingDay);
 
             evaluatedWorkingDay.Evaluation.AllocatedTime = workingDayCalculationCore.CalculateAllocatedTimeOfWorkingDay(
-                configuredAllocatedTime: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.AllocatedTime,
+                allocatedTimeOfWorkSchedule: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.AllocatedTime,
                 allocatedTimeRatioAppraisal: allocatedTimeRatioAppraisal);
         }
 
@@ -301,12 +299,12 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             // differ from the target time.
             evaluatedWorkingDay.Evaluation.CalculatedHolidayTimeAccountCorrection = this.timeAccountCorrectionCalculationCore.CalculateHolidayTimeAccountCorrection(
                 isWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.IsWorkingDay,
-                allocatedTime: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.AllocatedTime,
-                creditedTimeOfWorkingDay: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.CreditedTimeForAbsencesAndHolidays,
-                evaluatedWorkingDayHolidayAppraisal: evaluatedWorkingDay.Evaluation.WorkingDayHolidayAppraisal,
+                allocatedTimeOfWorkSchedule: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.AllocatedTime,
+                creditedTimeForAbsencesAndHolidays: calculationBase.WorkingDayDefinition.RelevantWorkSchedule.CreditedTimeForAbsencesAndHolidays,
+                workingDayHolidayAppraisal: evaluatedWorkingDay.Evaluation.WorkingDayHolidayAppraisal,
                 holidays: calculationBase.Holidays,
                 isHolidaySeenAsWorkingDay: calculationBase.WorkingDayDefinition.Contract.IsHolidaySeenAsWorkingDay,
-                calculationBehaviourOnHolidayAsNonWorkingDay: calculationBase.WorkingDayDefinition.Contract.CalculationBehaviourOnHolidayAsNonWorkingDay);
+                calculationBehaviourOnHolidayAsWorkingDay: calculationBase.WorkingDayDefinition.Contract.CalculationBehaviourOnHolidayAsNonWorkingDay);
 
             // Sums the per-holiday corrections into the single value used for the day's total
             // correction.
@@ -323,8 +321,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             // Pairs the raw bookings for this date; pairs may be invalid and are kept in the list
             // anyway.
             evaluatedWorkingDay.Evaluation.TimeBookingPairs = timeBookingPairCalculationCore.CalculateBookedTimeBookingPairs(
-                timeBookings: calculationBase.TimeBookings,
-                workDayDate: evaluatedWorkingDay.Date);
+                timeBookingsOfDay: calculationBase.TimeBookings,
+                workingDay: evaluatedWorkingDay.Date);
 
             // Only valid pairs form the time frames passed to the adjustment. The argument true is
             // passed on to ToTimeFrameEnumeration unchanged.
@@ -336,7 +334,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 
             // Adjusts the pairs in place. BookedWorkingTimes below is derived from the adjusted
             // pairs, so this call must come first.
-            adjustBookedWorkingTimeCalculationCore.CalculateAdjustmentsForTimeBookingPairs(
+            adjustBookedWorkingTimeCalculationCore.CalculateAdjustmentsForTimeBookingPairs<CalculationTimeBookingPairDto, CalculationTimeBookingDto>(
                 evaluatedWorkingDay.Evaluation.TimeBookingPairs,
                 new AdjustedBookedWorkingTimeCalculationBaseDto
                 {
@@ -390,7 +388,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                     evaluatedWorkingDay.Evaluation.BookedWorkingTimes, evaluatedWorkingDay.Evaluation.CreditedWorkingTimesBasedOnMandatoryOvertimeOnNonWorkingDay);
             if (mandatoryOvertimeReduction != TimeSpan.Zero)
             {
-                ReduceTotalTime(evaluatedWorkingDay, mandatoryOvertimeReduction, CalculationExplanationEntryType.NonMandatoryOvertimeOnNonWorkingDayCorrection);
+                ReduceTotalTime(evaluatedWorkingDay, mandatoryOvertimeReduction, CalculationExplanationEntryType.BookedWorkingTimesWithoutNonMandatoryOvertimeReduction);
             }
 
             // Attendance pairs are built from the raw bookings again, separately from the work
@@ -419,7 +417,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 
             // For the booking window the approach is always set to rounding, whatever the
             // schedule's violation settings say.
-            evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.BookingTimePeriod.Punishments.ViolationPunishmentApproach = ViolationPunishmentApproachType.RoundingSettingsApproach;
+            evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.BookingTimePeriod.Punishments.ViolationPunishmentApproach = ViolationPunishmentApproachType.Rounding;
 
             // The total correction is derived from the reductions set above. Only a positive value
             // is deducted, so a zero or negative value is ignored.
@@ -470,8 +468,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
         {
             // Booked breaks come from the gaps between the booking pairs of this day.
             evaluatedWorkingDay.Evaluation.BookedBreaks = breakCalculationCore.CalculateBookedBreaks(
-                bookingPairs: evaluatedWorkingDay.Evaluation.TimeBookingPairs,
-                workDayDate: evaluatedWorkingDay.Date,
+                timeBookingPairsOfDay: evaluatedWorkingDay.Evaluation.TimeBookingPairs,
+                workingDay: evaluatedWorkingDay.Date,
                 bookingTimeFrames: calculationBase.BookingTimeFrames); 
 
             DefinedBreaksAtWorkingDayDto definedBreaksOfWorkingDay = breakCalculationCore.GetDefinedBreaksOfWorkingDay(
@@ -514,7 +512,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             // second time.
             if (breaksTimeCorrection > TimeSpan.Zero)
             {
-                ReduceTotalTime(evaluatedWorkingDay, breaksTimeCorrection, CalculationExplanationEntryType.BreakTimeCorrection);
+                ReduceTotalTime(evaluatedWorkingDay, breaksTimeCorrection, CalculationExplanationEntryType.BreakCorrection);
             }
         }
 
@@ -602,7 +600,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 
                 switch (flexitimePeriodViolationPunishmentApproach)
                 {
-                    case ViolationPunishmentApproachType.TotalTimeReductionSettingsApproach:
+                    case ViolationPunishmentApproachType.TotalTimeReduction:
                         // Approach set but no reduction settings: nothing is reduced, and the
                         // approach stays recorded.
                         if (calculationBase.WorkingDayDefinition.RelevantWorkSchedule?.ViolationSettings?.FlexitimePeriodSettings?.TotalTimeReductionSettings != null)
@@ -615,7 +613,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                         }
 
                         break;
-                    case ViolationPunishmentApproachType.RoundingSettingsApproach:
+                    case ViolationPunishmentApproachType.Rounding:
                         if (calculationBase.WorkingDayDefinition.RelevantWorkSchedule?.ViolationSettings?.FlexitimePeriodSettings?.RoundingSettings != null)
                         {
                             evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.FlexitimePeriod.Punishments.Roundings =
@@ -665,7 +663,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 
                 switch (coreTimePeriodViolationPunishmentApproach)
                 {
-                    case ViolationPunishmentApproachType.TotalTimeReductionSettingsApproach:
+                    case ViolationPunishmentApproachType.TotalTimeReduction:
                         if (calculationBase.WorkingDayDefinition.RelevantWorkSchedule?.ViolationSettings?.CoreTimePeriodSettings?.TotalTimeReductionSettings != null)
                         {
                             evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.CoreTimePeriod.Punishments.Reductions = workingTimePeriodCalculationCore.CalculateWorkingTimesReductionDueToCoreTimePeriodViolations(
@@ -676,7 +674,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                         }
 
                         break;
-                    case ViolationPunishmentApproachType.RoundingSettingsApproach:
+                    case ViolationPunishmentApproachType.Rounding:
                         if (calculationBase.WorkingDayDefinition.RelevantWorkSchedule?.ViolationSettings?.CoreTimePeriodSettings?.RoundingSettings != null)
                         {
                             evaluatedWorkingDay.Evaluation.WorkingTimePeriodsEvaluation.CoreTimePeriod.Punishments.Roundings =
@@ -733,7 +731,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationResult =
                 workingDayCalculationCore.CalculateMaximumCreditedHours(
                     totalTime: evaluatedWorkingDay.Evaluation.TotalTime,
-                    maximumCreditedHoursCalculationSettings: evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationSettings);
+                    calculationSettings: evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationSettings);
 
             MaximumCreditedHoursCalculationResultDto maximumCreditedHoursCalculationResult = evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationResult;
 
@@ -742,13 +740,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             // carry-over of 1h and TotalTime becomes 10h.
             if (maximumCreditedHoursCalculationResult != null &&
                 maximumCreditedHoursCalculationResult.Carryover > TimeSpan.Zero &&
-                maximumCreditedHoursCalculationResult.ProcessingType == MaximumCreditedHoursProcessingType.CutOff)
+                maximumCreditedHoursCalculationResult.ProcessingType == MaximumCreditedHoursProcessingType.ConsiderInCalculation)
             {
                 // Abzug der Zeit, die zum Übertrag wird, direkt von der Gesamtzeit
                 ReduceTotalTime(
                     evaluatedWorkingDay,
                     evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationResult.Carryover,
-                    CalculationExplanationEntryType.MaximumCreditedHours);
+                    CalculationExplanationEntryType.MaximumCreditedHoursCorrection);
             }
         }
 
@@ -823,11 +821,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                 TimeSpan? balanceChangeWithoutTimeAccountCorrection = this.timeBalanceCalculationCore.CalculateBalanceChange(
                     totalTime: evaluatedWorkingDay.Evaluation?.TotalTime ?? TimeSpan.Zero,
                     allocatedTime: evaluatedWorkingDay.Evaluation?.AllocatedTime ?? TimeSpan.Zero,
-                    absenceTime: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
-                    totalTimeAccountCorrection: TimeSpan.Zero,
+                    evaluatedAbsenceHours: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
+                    timeAccountCorrection: TimeSpan.Zero,
                     chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                    validity: evaluatedWorkingDay.Validity,
-                    isTimeAccountCorrectionIncluded: false);
+                    reasonOfInvalidity: evaluatedWorkingDay.Validity,
+                    isConsideringTimeAccountCorrection: false);
 
                 // Adds the previous days' changes and today's change, all without corrections. A
                 // null change counts as zero. For example: previous days +2h and +1h, today +0.5h
@@ -859,19 +857,19 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                 TimeSpan? balanceChange = this.timeBalanceCalculationCore.CalculateBalanceChange(
                     totalTime: evaluatedWorkingDay.Evaluation?.TotalTime ?? TimeSpan.Zero,
                     allocatedTime: evaluatedWorkingDay.Evaluation?.AllocatedTime ?? TimeSpan.Zero,
-                    absenceTime: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
-                    totalTimeAccountCorrection: totalTimeAccountCorrection,
+                    evaluatedAbsenceHours: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
+                    timeAccountCorrection: totalTimeAccountCorrection,
                     chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                    validity: evaluatedWorkingDay.Validity,
-                    isTimeAccountCorrectionIncluded: true);
+                    reasonOfInvalidity: evaluatedWorkingDay.Validity,
+                    isConsideringTimeAccountCorrection: true);
 
                 // This balance is only a step toward the automatic corrections; the stored balance
                 // is computed again in CalculateBalances.
                 TimeSpan? balance = this.timeBalanceCalculationCore.CalculateBalance(
-                    balanceOfPreviousWorkingDay: calculationBase.BalanceOfPreviousWorkingDay,
+                    balanceOfPreviousDay: calculationBase.BalanceOfPreviousWorkingDay,
                     balanceChange: balanceChange,
                     chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                    validity: evaluatedWorkingDay.Validity,
+                    reasonOfInvalidity: evaluatedWorkingDay.Validity,
                     isDateOfFirstContractAssignment: calculationBase.WorkingDayDefinition.IsDateOfFirstContractAssignment);
 
                 evaluatedWorkingDay.Evaluation.CalculatedAutoFixedAndVariableTimeAccountCorrections =
@@ -906,30 +904,30 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             evaluatedWorkingDay.BalanceChange = this.timeBalanceCalculationCore.CalculateBalanceChange(
                 totalTime: evaluatedWorkingDay.Evaluation?.TotalTime ?? TimeSpan.Zero,
                 allocatedTime: evaluatedWorkingDay.Evaluation?.AllocatedTime ?? TimeSpan.Zero,
-                absenceTime: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
-                totalTimeAccountCorrection: evaluatedWorkingDay.Evaluation?.TotalTimeAccountCorrection ?? TimeSpan.Zero,
+                evaluatedAbsenceHours: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
+                timeAccountCorrection: evaluatedWorkingDay.Evaluation?.TotalTimeAccountCorrection ?? TimeSpan.Zero,
                 chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                validity: evaluatedWorkingDay.Validity,
-                isTimeAccountCorrectionIncluded: true);
+                reasonOfInvalidity: evaluatedWorkingDay.Validity,
+                isConsideringTimeAccountCorrection: true);
 
             // The same change without corrections, which line 713 adds up for the following days
             // of the month.
             evaluatedWorkingDay.BalanceChangeWithoutTimeAccountCorrection = this.timeBalanceCalculationCore.CalculateBalanceChange(
                 totalTime: evaluatedWorkingDay.Evaluation?.TotalTime ?? TimeSpan.Zero,
                 allocatedTime: evaluatedWorkingDay.Evaluation?.AllocatedTime ?? TimeSpan.Zero,
-                absenceTime: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
-                totalTimeAccountCorrection: evaluatedWorkingDay.Evaluation?.TotalTimeAccountCorrection ?? TimeSpan.Zero,
+                evaluatedAbsenceHours: evaluatedWorkingDay.Evaluation?.AbsenceTime ?? TimeSpan.Zero,
+                timeAccountCorrection: evaluatedWorkingDay.Evaluation?.TotalTimeAccountCorrection ?? TimeSpan.Zero,
                 chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                validity: evaluatedWorkingDay.Validity,
-                isTimeAccountCorrectionIncluded: false);
+                reasonOfInvalidity: evaluatedWorkingDay.Validity,
+                isConsideringTimeAccountCorrection: false);
 
             // The new balance is based on the previous day's balance and the change that includes
             // corrections.
             evaluatedWorkingDay.Balance = this.timeBalanceCalculationCore.CalculateBalance(
-                balanceOfPreviousWorkingDay: calculationBase.BalanceOfPreviousWorkingDay,
+                balanceOfPreviousDay: calculationBase.BalanceOfPreviousWorkingDay,
                 balanceChange: evaluatedWorkingDay.BalanceChange,
                 chronologicalState: calculationBase.WorkingDayDefinition.ChronologicalState,
-                validity: evaluatedWorkingDay.Validity,
+                reasonOfInvalidity: evaluatedWorkingDay.Validity,
                 isDateOfFirstContractAssignment: calculationBase.WorkingDayDefinition.IsDateOfFirstContractAssignment);
         }
 

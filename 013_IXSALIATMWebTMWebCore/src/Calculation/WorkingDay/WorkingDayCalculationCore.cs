@@ -78,7 +78,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 			{
 				// Incomplete pairs have no end yet, so they are left out. Only official absence
 				// counts here, and other attendance statuses are ignored.
-				if (attendanceTimeBookingPair.IsComplete && attendanceTimeBookingPair.AttendanceStatusType == AttendanceStatusType.OfficialAbsence)
+				if (attendanceTimeBookingPair.IsComplete && attendanceTimeBookingPair.AttendanceStatusType == AttendanceStatusType.OfficialAbsent)
 				{
 					officialAbsenceDuration += attendanceTimeBookingPair.Duration;
 				}
@@ -91,14 +91,14 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 		{
 			switch (allocatedTimeRatioAppraisal)
 			{
-				case AllocatedTimeRatioAppraisalType.SeenAsNonWorkingDay:
+				case AllocatedTimeRatioAppraisalType.None:
 					return TimeSpan.Zero;
-				case AllocatedTimeRatioAppraisalType.SeenAsOneHalfWorkingDay:
+				case AllocatedTimeRatioAppraisalType.Half:
 					// Splits the schedule's target in half by ticks, then rounds to the nearest
 					// minute so a half day has whole minutes. For example, 7:45 gives 3:52:30,
 					// which rounds to 3:53.
 					return TimeSpanUtils.Round(TimeSpan.FromTicks(allocatedTimeOfWorkSchedule.Ticks / 2), TimeSpanRoundingModeType.Nearest, TimeSpanRoundingUnitType.Minute);
-				case AllocatedTimeRatioAppraisalType.SeenAsFullWorkingDay:
+				case AllocatedTimeRatioAppraisalType.Full:
 					return allocatedTimeOfWorkSchedule;
 				default:
 					throw new NotSupportedException();
@@ -135,17 +135,17 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 		{
 			if (holidayAppraisals.Empty())
 			{
-				return WorkingDayHolidayAppraisalType.NoHoliday;
+				return WorkingDayHolidayAppraisalType.None;
 			}
 
 			// Only a single half-holiday entry makes a partial holiday. Two half-holiday entries,
 			// or any mix of entries, count as a whole holiday day.
-			if (holidayAppraisals.Count() == 1 && holidayAppraisals.Single() == HolidayAppraisal.SeenAsOneHalfHoliday)
+			if (holidayAppraisals.Count() == 1 && holidayAppraisals.Single() == HolidayAppraisal.Half)
 			{
-				return WorkingDayHolidayAppraisalType.OnlyPartOfTheDayIsAHoliday;
+				return WorkingDayHolidayAppraisalType.Half;
 			}
 
-			return WorkingDayHolidayAppraisalType.AllDayIsAHoliday;
+			return WorkingDayHolidayAppraisalType.Full;
 		}
 
 		public ITimeFrameEnumeration CalculateCreditedWorkingTimes(ITimeFrameEnumeration bookedWorkingTimes, WorkingTimePeriodViolationDto bookingTimePeriodViolations, 
@@ -207,14 +207,14 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 		{
 			if (!isWorkingDay)
 			{
-				return AllocatedTimeRatioAppraisalType.SeenAsNonWorkingDay;
+				return AllocatedTimeRatioAppraisalType.None;
 			}
 
 			// A holiday treated as a working day keeps the full target, whatever the holiday
 			// appraisal or behaviour setting.
 			if (isHolidaySeenAsWorkingDay)
 			{
-				return AllocatedTimeRatioAppraisalType.SeenAsFullWorkingDay;
+				return AllocatedTimeRatioAppraisalType.Full;
 			}
 
 			// Apart from the flags checked above, the holiday appraisal changes the target only
@@ -222,20 +222,20 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 			// stays even on a holiday.
 			switch (calculationBehaviourOnHolidayAsWorkingDay)
 			{
-				case CalculationBehaviourOnHolidayAsNonWorkingDayType.BookingsMustBeAtTimeAccount:
+				case CalculationBehaviourOnHolidayAsNonWorkingDayType.ReduceAllocatedTime:
 					switch (workingDayHolidayAppraisal)
 					{
-						case WorkingDayHolidayAppraisalType.NoHoliday:
-							return AllocatedTimeRatioAppraisalType.SeenAsFullWorkingDay;
-						case WorkingDayHolidayAppraisalType.OnlyPartOfTheDayIsAHoliday:
-							return AllocatedTimeRatioAppraisalType.SeenAsOneHalfWorkingDay;
-						case WorkingDayHolidayAppraisalType.AllDayIsAHoliday:
-							return AllocatedTimeRatioAppraisalType.SeenAsNonWorkingDay;
+						case WorkingDayHolidayAppraisalType.None:
+							return AllocatedTimeRatioAppraisalType.Full;
+						case WorkingDayHolidayAppraisalType.Half:
+							return AllocatedTimeRatioAppraisalType.Half;
+						case WorkingDayHolidayAppraisalType.Full:
+							return AllocatedTimeRatioAppraisalType.None;
 						default:
 							throw new NotSupportedException();
 					}
-				case CalculationBehaviourOnHolidayAsNonWorkingDayType.BookingIsOptional:
-					return AllocatedTimeRatioAppraisalType.SeenAsFullWorkingDay;
+				case CalculationBehaviourOnHolidayAsNonWorkingDayType.GenerateTimeAccountCorrection:
+					return AllocatedTimeRatioAppraisalType.Full;
 				default:
 					throw new NotSupportedException();
 			}
@@ -246,40 +246,40 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 		{
 			if (!isWorkingDay)
 			{
-				return AllocatedWorkingDayAppraisalType.SeenAsNonWorkingDay;
+				return AllocatedWorkingDayAppraisalType.None;
 			}
 
 			if (isHolidaySeenAsWorkingDay)
 			{
-				return AllocatedWorkingDayAppraisalType.SeenAsWorkingDay;
+				return AllocatedWorkingDayAppraisalType.Full;
 			}
 
 			switch (calculationBehaviourOnHolidayAsWorkingDay)
 			{
-				case CalculationBehaviourOnHolidayAsNonWorkingDayType.BookingsMustBeAtTimeAccount:
+				case CalculationBehaviourOnHolidayAsNonWorkingDayType.ReduceAllocatedTime:
 					switch (workingDayHolidayAppraisal)
 					{
-						case WorkingDayHolidayAppraisalType.NoHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsWorkingDay;
-						case WorkingDayHolidayAppraisalType.OnlyPartOfTheDayIsAHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsOneHalfWorkingDay;
-						case WorkingDayHolidayAppraisalType.AllDayIsAHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsNonWorkingDay;
+						case WorkingDayHolidayAppraisalType.None:
+							return AllocatedWorkingDayAppraisalType.Full;
+						case WorkingDayHolidayAppraisalType.Half:
+							return AllocatedWorkingDayAppraisalType.Half;
+						case WorkingDayHolidayAppraisalType.Full:
+							return AllocatedWorkingDayAppraisalType.None;
 						default:
 							throw new NotSupportedException();
 					}
-				case CalculationBehaviourOnHolidayAsNonWorkingDayType.BookingIsOptional:
+				case CalculationBehaviourOnHolidayAsNonWorkingDayType.GenerateTimeAccountCorrection:
 					// Unlike the target-ratio method, optional booking still marks a holiday as a
 					// half or non-working day here. The day's appraisal can therefore differ from
 					// its target ratio.
 					switch (workingDayHolidayAppraisal)
 					{
-						case WorkingDayHolidayAppraisalType.NoHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsWorkingDay;
-						case WorkingDayHolidayAppraisalType.OnlyPartOfTheDayIsAHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsOneHalfWorkingDay;
-						case WorkingDayHolidayAppraisalType.AllDayIsAHoliday:
-							return AllocatedWorkingDayAppraisalType.SeenAsNonWorkingDay;
+						case WorkingDayHolidayAppraisalType.None:
+							return AllocatedWorkingDayAppraisalType.Full;
+						case WorkingDayHolidayAppraisalType.Half:
+							return AllocatedWorkingDayAppraisalType.Half;
+						case WorkingDayHolidayAppraisalType.Full:
+							return AllocatedWorkingDayAppraisalType.None;
 						default:
 							throw new NotSupportedException();
 					}
@@ -292,10 +292,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 		{
 			if (isWorkingDay)
 			{
-				return AllocatedWorkingDayAppraisalType.SeenAsWorkingDay;
+				return AllocatedWorkingDayAppraisalType.Full;
 			}
 
-			return AllocatedWorkingDayAppraisalType.SeenAsNonWorkingDay;
+			return AllocatedWorkingDayAppraisalType.None;
 		}
 
 		public WorkedDayAppraisalType CalculateWorkedDayAppraisal(bool areAnyTimeBookingsAvailable)
@@ -304,10 +304,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 			{
 				// Days with bookings are appraised by their summed times, and days without
 				// bookings fall back to the time balance.
-				return WorkedDayAppraisalType.Sum;
+				return WorkedDayAppraisalType.Full;
 			}
 
-			return WorkedDayAppraisalType.TimeBalance;
+			return WorkedDayAppraisalType.None;
 		}
 
 		public TimeSpan CalculateTotalOvertime(TimeSpan totalTime, TimeSpan allocatedTime)
@@ -373,13 +373,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
 
 			switch (maximumCreditedHoursSettings.SourceType)
 			{
-				case MaximumCreditedHoursSourceType.UseGlobalParameters:
+				case MaximumCreditedHoursSourceType.CurrentGlobalEvaluationParameters:
 					return new MaximumCreditedHoursCalculationSettingsDto
 					{
 						Value = globalEvaluationParameters.MaximumCreditedHours,
 						ProcessingType = globalEvaluationParameters.MaximumCreditedHoursProcessingType
 					};
-				case MaximumCreditedHoursSourceType.ScheduleSettings:
+				case MaximumCreditedHoursSourceType.DailyWorkSchedule:
 					return new MaximumCreditedHoursCalculationSettingsDto
 					{
 						Value = maximumCreditedHoursSettings.Value,

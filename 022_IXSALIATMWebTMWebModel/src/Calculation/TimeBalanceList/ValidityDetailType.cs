@@ -4,5 +4,6 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList
     {
         ValidButNoContractIsAssigned = 1,
         HOLIDAY_BEHAVIOUR_ALLOCATED_TIME_EQUAL_ZERO = 2,
+        ArchivationTimeBalance_EvaluationFailedOnDay = 3,
     }
 }

@@ -12,6 +12,8 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay
         HOLIDAY = 304,
         INVALID_FOR_MAXIMAL_CREDITING_HOURS_PER_DAY = 305,
         FLEX_BLOCK_TIME_RANGES_VIOLATION = 306,
-        FLEX_LUNCH_BREAK_TIME_RANGES_VIOLATION = 307
+        FLEX_LUNCH_BREAK_TIME_RANGES_VIOLATION = 307,
+        EvaluationFailed = 308,
+        Unknown = 309
     }
 }
