@@ -8,7 +8,6 @@ using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebException.ChangeHistory;
 using IXSALIA.TMWeb.TMWebModel.ChangeHistory;
-using ChangeHistory = IXSALIA.TMWeb.TMWebEntityModel.ChangeHistory;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 {
@@ -28,7 +27,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
         public async Task<string> SetReasonForChangingAsync(long id, string reasonToSet, CancellationToken cancellationToken = default)
         {
-            ChangeHistory.ChangeEntry changeEntryEntity = GetChangeEntry(id);
+            TMWebEntityModel.ChangeHistory.ChangeEntry changeEntryEntity = GetChangeEntry(id);
             if (changeEntryEntity == null)
             {
                 throw new ChangeEntryNotFoundException();
@@ -47,11 +46,11 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         /// time. An entryCreator of 0 means no creator filter, and a null interval means no time
         /// filter.
         /// </summary>
-        protected async Task<IEnumerable<ChangeHistoryEntryDto>> FilterChangeEntriesAsync(IQueryable<ChangeHistory.ChangeEntry> changeEntriesQueryable, ITimeFrame interval = null, long entryCreator = 0L, CancellationToken cancellationToken = default)
+        protected async Task<IEnumerable<ChangeHistoryEntryDto>> FilterChangeEntriesAsync(IQueryable<TMWebEntityModel.ChangeHistory.ChangeEntry> changeEntriesQueryable, ITimeFrame interval = null, long entryCreator = 0L, CancellationToken cancellationToken = default)
         {
             bool doEntryCreatorFiltering = (entryCreator != 0L);
 
-            IEnumerable<ChangeHistory.ChangeEntry> queryResultListWithDatabaseFilteringDone = await changeEntriesQueryable.AsNoTracking().ToListAsync(cancellationToken);
+            IEnumerable<TMWebEntityModel.ChangeHistory.ChangeEntry> queryResultListWithDatabaseFilteringDone = await changeEntriesQueryable.AsNoTracking().ToListAsync(cancellationToken);
             if (doEntryCreatorFiltering)
             {
                 queryResultListWithDatabaseFilteringDone = queryResultListWithDatabaseFilteringDone.Where(changeEntryEntity => changeEntryEntity.WhoId == entryCreator);
@@ -75,19 +74,19 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         /// Order matters if the entry types inherit from each other, because the first matching
         /// pattern decides the DTO. Any other entry type throws InvalidOperationException.
         /// </summary>
-        protected virtual ChangeHistoryEntryDto GenerateDtoForChangeEntryEntity(ChangeHistory.ChangeEntry changeEntry)
+        protected virtual ChangeHistoryEntryDto GenerateDtoForChangeEntryEntity(TMWebEntityModel.ChangeHistory.ChangeEntry changeEntry)
         {
-            if (changeEntry is ChangeHistory.Booking.ChangeEntryForTimeBooking convertedChangeEntry)
+            if (changeEntry is TMWebEntityModel.ChangeHistory.Booking.ChangeEntryForTimeBooking convertedChangeEntry)
             {
                 return convertedChangeEntry.ToDto();
             }
-            if (changeEntry is ChangeHistory.Absence.AbsenceCause.ChangeEntryForAbsenceCause convertedChangeEntryForAbsenceCause)
+            if (changeEntry is TMWebEntityModel.ChangeHistory.Absence.AbsenceCause.ChangeEntryForAbsenceCause convertedChangeEntryForAbsenceCause)
             {
                 return convertedChangeEntryForAbsenceCause.ToDto();
             }
-            if (changeEntry is ChangeHistory.Absence.AbsenceCause.ChangeEntryForStaffAbsence convertedChangeEntryForStaffAbsence)
+            if (changeEntry is TMWebEntityModel.ChangeHistory.Absence.AbsenceCause.ChangeEntryForStaffAbsence convertedChangeEntryForStaffAbsence)
             {
-                IEnumerable<ChangeHistory.Absence.StaffAbsenceForChangeHistory> affectedEntities = Entities.StaffAbsencesForChangeHistory.Where(x => x.Id == changeEntry.Id);
+                IEnumerable<TMWebEntityModel.ChangeHistory.Absence.StaffAbsenceForChangeHistory> affectedEntities = Entities.StaffAbsencesForChangeHistory.Where(x => x.Id == changeEntry.Id);
                 // SingleOrDefault throws if more than one old or more than one new value shares
                 // this id. A missing side is passed on as null.
                 return convertedChangeEntryForStaffAbsence.ToDto(affectedEntities.SingleOrDefault(x => x.IsOldValue), affectedEntities.SingleOrDefault(x => !x.IsOldValue));
@@ -108,7 +107,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
         #region protected methods
 
-        protected abstract ChangeHistory.ChangeEntry GetChangeEntry(long id);
+        protected abstract TMWebEntityModel.ChangeHistory.ChangeEntry GetChangeEntry(long id);
 
         #endregion
 

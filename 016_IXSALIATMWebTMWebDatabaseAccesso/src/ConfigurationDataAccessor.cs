@@ -1,11 +1,9 @@
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.Library.Utils.DateAndTime.IsoTimeInterval;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Configuration;
 using IXSALIA.TMWeb.TMWebUtils.Concurrency;
-using IXSALIA.TMWeb.TMWebUtils.DateAndTime;
 using Itenso.TimePeriod;
 using System;
 using System.Collections.Generic;
@@ -306,7 +304,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 		/// </summary>
 		public void InformSubscribers(string key, string value)
 		{
-			var changedEvent = new ConfigurationChangedEvent(ChangedEventType.Change, new ConfigurationChangeDto(key, value));
+			var changedEvent = new ConfigurationChangedEvent(ChangedEventType.Edited, new ConfigurationChangeDto(key, value));
 
 			foreach (IObserver<ConfigurationChangedEvent> observer in observers)
 			{

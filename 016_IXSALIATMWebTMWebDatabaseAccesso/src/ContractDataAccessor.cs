@@ -12,25 +12,20 @@ using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.Contract;
 using IXSALIA.TMWeb.TMWebEntityModel.Contract.AutoBookingCorrection;
 using IXSALIA.TMWeb.TMWebEntityModel.Contract.EvaluationMonth;
-using IXSALIA.TMWeb.TMWebEntityModel.Contract.Utils;
 using IXSALIA.TMWeb.TMWebEntityModel.StaffManagement;
-using IXSALIA.TMWeb.TMWebEntityModel.StaffManagement.Utils;
 using IXSALIA.TMWeb.TMWebException;
 using IXSALIA.TMWeb.TMWebException.Contract;
 using IXSALIA.TMWeb.TMWebException.Contract.Assignment;
 using IXSALIA.TMWeb.TMWebException.Contract.Assignment.General;
-using IXSALIA.TMWeb.TMWebException.Contract.AutoBookingCorrection;
-using IXSALIA.TMWeb.TMWebException.Staff;
-using IXSALIA.TMWeb.TMWebException.Validation;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Contract.AssignmentInfo;
 using IXSALIA.TMWeb.TMWebModel.Contract.AutoBookingCorrection;
+using IXSALIA.TMWeb.TMWebModel.Contract.EvaluationMonth;
 using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
-using IXSALIA.Library.Utils.LoggingUtils;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 {
@@ -263,8 +258,8 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             // null. A contract counts as deviant when its month is not the plain calendar month or
             // its first day is shifted.
             return contractsOfLastContractAssignments.AnyAsync(x => x != null && x.EvaluationMonthTimeRangeDefinition != null
-                                                                    && (x.EvaluationMonthTimeRangeDefinition.MonthType != MonthType.AlwaysFromStartToEndOfCalendarMonth
-                                                                    || x.EvaluationMonthTimeRangeDefinition.FirstDayType != DayModificationType.None), cancellationToken);
+                                                                    && (x.EvaluationMonthTimeRangeDefinition.MonthType != EvaluationMonthType.CalendarMonth
+                                                                    || x.EvaluationMonthTimeRangeDefinition.FirstDayType != FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfMonth), cancellationToken);
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.EvaluationParameter;
-using IXSALIA.TMWeb.TMWebEntityModel.PremiumRegulation;
 using IXSALIA.TMWeb.TMWebException.EvaluationParameter;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;

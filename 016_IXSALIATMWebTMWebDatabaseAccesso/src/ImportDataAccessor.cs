@@ -32,7 +32,7 @@ using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Day.Breaks;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Day.WorkingTimePeriod;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Week;
-using IXSALIA.TMWeb.TMWebModel.Schedules.Week.ValidityPeriods;
+using IXSALIA.TMWeb.TMWebTransaction;
 using IXSALIA.TMWeb.TMWebUtils;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
@@ -118,7 +118,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                             NonImportableStaffDto nonImportableStaffObject = new NonImportableStaffDto
                             {
-                                ErrorType = NonImportableStaffErrorType.ErrorWhileCreateStaffInDatabase,
+                                ErrorType = NonImportableStaffErrorType.Unknown,
                                 Staff = singleStaffToImport
                             };
                             nonImportableStaff.Add(nonImportableStaffObject);
@@ -320,7 +320,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             nonImportableWeeklyWorkSchedules.Add(
                                 new NonImportableWeeklyWorkScheduleDto(weeklyWorkScheduleToImport)
                                 {
-                                    ErrorType = WeeklyWorkScheduleImportErrorType.ErrorWhileCreateWeeklyWorkScheduleInDatabase
+                                    ErrorType = WeeklyWorkScheduleImportErrorType.Unknown
                                 });
                             // If the weekly schedule itself could not be saved, its daily
                             // schedules are skipped, because they would have no parent id.
@@ -335,7 +335,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                         if (weeklyWorkScheduleToImport.DailyWorkSchedules.AnyDuplicate())
                         {
                             logger.Error("daily work schedules of weekly work schedule cannot be created because the numbers of the work schedules contains duplicates during import");
-                            partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.ImportCanceledBecauseNumbersOfDailyWorkSchedulesContainsDuplicates);
+                            partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.DailyWorkSchedulesAreInvalid);
                         }
                         else
                         {
@@ -394,7 +394,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                             WeeklyWorkScheduleNumber = weeklyWorkScheduleToImport.Number,
                                             WeeklyWorkScheduleName = weeklyWorkScheduleToImport.Name
                                         });
-                                    partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.OneOrMoreDailyWorkSchedulesOfInputWorkScheduleCannotBeCreated);
+                                    partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.DailyWorkScheduleOfWeeklyWorkScheduleCouldNotBeCreated);
                                 }
                             }
 
@@ -408,7 +408,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             catch (Exception e)
                             {
                                 logger.Error("could not assign daily work schedules to weekly work schedule during import", e);
-                                partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.OneOrMoreDailyWorkSchedulesCannotBeAssigned);
+                                partialImportReasons.Add(PartialImportOfWeeklyWorkScheduleReasonType.DailyWorkScheduleOfWeeklyWorkScheduleCouldNotBeAssigned);
                             }
                         }
 
@@ -554,7 +554,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                 Name = contractToImport.Name,
                                 Description = contractToImport.Description,
                                 IsHolidaySeenAsWorkingDay = false /*default value is false*/,
-                                CalculationBehaviourOnHolidayAsNonWorkingDay = CalculationBehaviourOnHolidayAsNonWorkingDayType.AsNormalNonWorkingDay /*default value is AsNormalNonWorkingDay*/,
+                                CalculationBehaviourOnHolidayAsNonWorkingDay = CalculationBehaviourOnHolidayAsNonWorkingDayType.ReduceAllocatedTime /*default value is ReduceAllocatedTime*/,
                                 PremiumRegulationSettings = new PremiumRegulationSettingsOfContractEntity
                                 {
                                     SourceType = PremiumRegulationSourceType.None /*default value is None of the premium regulation settings*/
@@ -583,7 +583,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                             nonImportableContracts.Add(new NonImportableContractDto(contractToImport)
                             {
-                                ErrorType = ContractImportErrorType.ErrorWhileCreateContractInDatabase
+                                ErrorType = ContractImportErrorType.Unknown
                             });
                             continue; // Go to next contract
                         }
@@ -597,7 +597,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             if (weeklyWorkScheduleOfContract == null)
                             {
                                 logger.Error($"could not get weekly work schedule of contract with number {contractToImport.WeeklyWorkSchedule} during import");
-                                partialImportReasons.Add(PartialImportOfContractReasonType.WeeklyWorkScheduleNumberNotExisting);
+                                partialImportReasons.Add(PartialImportOfContractReasonType.AssignedWeeklyWorkScheduleIsNotExisting);
                             }
                             else
                             {
@@ -675,7 +675,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                 logger.Error($"contract assignment cannot be created during import because contract with number {contractAssignmentToImport.Contract} is not existing");
                                 nonImportableContractAssignments.Add(new NonImportableContractAssignmentDto(contractAssignmentToImport)
                                 {
-                                    ErrorType = ContractAssignmentImportErrorType.ContractNumberNotExisting
+                                    ErrorType = ContractAssignmentImportErrorType.ContractIsNotExisting
                                 });
 
                                 continue; // go to next contract assignment
@@ -691,7 +691,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             logger.Error($"contract assignment cannot be created during import because staff with number {contractAssignmentToImport.Staff} is not existing");
                             nonImportableContractAssignments.Add(new NonImportableContractAssignmentDto(contractAssignmentToImport)
                             {
-                                ErrorType = ContractAssignmentImportErrorType.StaffNumberNotExisting
+                                ErrorType = ContractAssignmentImportErrorType.StaffIsNotExisting
                             });
                         }
                         else
@@ -726,7 +726,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                                 nonImportableContractAssignments.Add(new NonImportableContractAssignmentDto(contractAssignmentToImport)
                                 {
-                                    ErrorType = ContractAssignmentImportErrorType.ErrorWhileCreateContractAssignmentInDatabase
+                                    ErrorType = ContractAssignmentImportErrorType.Unknown
                                 });
                             }
                         }
@@ -800,7 +800,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                     nonImportableVariableTimeAccountCorrections.Add(
                                         new NonImportableFixedTimeAccountCorrectionDto(currentCorrection)
                                         {
-                                            ErrorType = FixedTimeAccountCorrectionErrorType.ErrorWhileCreateFixedTimeAccountCorrectionInDatabase
+                                            ErrorType = FixedTimeAccountCorrectionErrorType.Unknown
                                         });
                                 }
                             }
@@ -809,7 +809,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                 nonImportableVariableTimeAccountCorrections.Add(
                                     new NonImportableFixedTimeAccountCorrectionDto(currentCorrection)
                                     {
-                                        ErrorType = FixedTimeAccountCorrectionErrorType.EvaluationDateOutOfRange
+                                        ErrorType = FixedTimeAccountCorrectionErrorType.WorkingDayInvalid
                                     });
                             }
                         }
@@ -818,7 +818,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             nonImportableVariableTimeAccountCorrections.Add(
                                 new NonImportableFixedTimeAccountCorrectionDto(currentCorrection)
                                 {
-                                    ErrorType = FixedTimeAccountCorrectionErrorType.StaffNumberNotExisting
+                                    ErrorType = FixedTimeAccountCorrectionErrorType.StaffIsNotExisting
                                 });
                         }
                     }
@@ -879,7 +879,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                                 nonImportableStaffLeaveInformation.Add(new NonImportableStaffLeaveInformationDto(leaveOfYearToImport)
                                 {
-                                    ErrorType = StaffLeaveInformationImportErrorType.StaffNumberNotExisting
+                                    ErrorType = StaffLeaveInformationImportErrorType.StaffIsNotExisting
                                 });
                             }
 
@@ -989,7 +989,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                                 nonImportableStaffLeaveInformation.Add(new NonImportableStaffLeaveInformationDto(leaveOfYearToImportOfCurrentStaff)
                                 {
-                                    ErrorType = StaffLeaveInformationImportErrorType.ErrorWhileCreateStaffLeaveInformationInDatabase
+                                    ErrorType = StaffLeaveInformationImportErrorType.Unknown
                                 });
                             }
                         }

@@ -8,7 +8,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDataSource;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.IrregularityReport;
 using IXSALIA.TMWeb.TMWebModel.Irregularity.Type;

@@ -8,7 +8,6 @@ using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDataSource;
 using IXSALIA.TMWeb.TMWebEntityModel.License;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor

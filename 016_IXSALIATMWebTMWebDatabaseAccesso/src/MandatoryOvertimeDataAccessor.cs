@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDataSource;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebException.MandatoryOvertime;
 using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;

@@ -5,11 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDataSource;
-using IXSALIA.TMWeb.TMWebDataSource.Utils;
 using IXSALIA.TMWeb.TMWebEntityModel;
-using IXSALIA.TMWeb.TMWebEntityModel.MatchingRelatedEntities;
-using IXSALIA.TMWeb.TMWebEntityModel.MatchingRelatedEntities.Distribution;
 using IXSALIA.TMWeb.TMWebEntityModel.StaffManagement;
 using IXSALIA.TMWeb.TMWebModel;
 

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.Logging;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
-using IXSALIA.TMWeb.TMWebDatabaseAccessor.Transactions;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.UserRightManagement;
 using IXSALIA.TMWeb.TMWebModel.User;
@@ -206,7 +205,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                     {
                         Name = "Administrator",
                         Predefined = true,
-                        UsableAccessRightType = StaffAccessRightType.OWN,
+                        UsableAccessRightType = StaffAccessRightType.OwnStaff,
                         IsSpecial = true,
                         Rights = EnumUtils.GetValues<UserRightType>()
                     }, cancellationToken);
@@ -323,7 +322,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                           AccessRightType = accessRight.Type
                                       };
 
-            if (accessRight.Type == StaffAccessRightType.STAFFGROUPS)
+            if (accessRight.Type == StaffAccessRightType.StaffOfStaffGroups)
             {
                 var accessForStaffOfStaffGroupsEntities = new List<TMWebEntityModel.StaffGroupManagement.StaffGroup>();
 

@@ -9,7 +9,6 @@ using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Leave;
 using IXSALIA.TMWeb.TMWebDatabaseAccessor.Leave;
-using IXSALIA.TMWeb.TMWebDatabaseAccessor.Staff;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport.Staff;
 using IXSALIA.TMWeb.TMWebEntityModel.StaffManagement;
@@ -43,7 +42,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
         public async Task<IEnumerable<StaffDto>> GetStaffAsync(bool? staffActivity = true, CancellationToken cancellationToken = default(CancellationToken))
         {
-            var query = this.Entities.Staff.AsNoTracking();
+            IQueryable<Staff> query = this.Entities.Staff.AsNoTracking();
 
             // True keeps only active staff, false only inactive staff, and null applies no filter
             // and returns everyone.
@@ -65,7 +64,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         /// <inheritdoc cref="IStaffDataAccessor"/>
         public async Task<IList<long>> GetIdsOfStaffAsync(bool? staffActivity = true, CancellationToken cancellationToken = default(CancellationToken))
         {
-            var queryable = this.Entities.Staff.AsNoTracking();
+            IQueryable<Staff> queryable = this.Entities.Staff.AsNoTracking();
 
             // Same filter rule as the list overload: null returns ids of all staff regardless of
             // activity.

@@ -724,22 +724,22 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 				// including items already applied.
 				switch (calculatedAutoTimeAccountCorrectionToUpdate.Type)
 				{
-					case AutoTimeAccountCorrectionType.AutoVariableTimeAccountCorrection:
+					case AutoTimeAccountCorrectionType.Variable:
 						AutoVariableTimeAccountCorrectionEntity autoVariableTimeAccountCorrectionEntity = await Entities.AutoVariableTimeAccountCorrections
 																														.FirstOrDefaultAsync(x => x.Id == calculatedAutoTimeAccountCorrectionToUpdate.Id, cancellationToken);
 						if (autoVariableTimeAccountCorrectionEntity is not null)
 							autoVariableTimeAccountCorrectionEntity.ImportICalculatedAutoTimeAccountCorrectionDto(calculatedAutoTimeAccountCorrectionToUpdate);
 						break;
-					case AutoTimeAccountCorrectionType.AutoFixedTimeAccountCorrection:
-					// ManualIncludedOvertimeCorrection is looked up in the auto fixed table,
-					// together with AutoFixedTimeAccountCorrection.
-					case AutoTimeAccountCorrectionType.ManualIncludedOvertimeCorrection:
+					case AutoTimeAccountCorrectionType.Fixed:
+					// FixedIncludingNegative is looked up in the auto fixed table,
+					// together with Fixed.
+					case AutoTimeAccountCorrectionType.FixedIncludingNegative:
 						AutoFixedTimeAccountCorrectionEntity autoFixedTimeAccountCorrectionEntity = await Entities.AutoFixedTimeAccountCorrections
 																												  .FirstOrDefaultAsync(x => x.Id == calculatedAutoTimeAccountCorrectionToUpdate.Id, cancellationToken);
 						if (autoFixedTimeAccountCorrectionEntity is not null)
 							autoFixedTimeAccountCorrectionEntity.ImportICalculatedAutoTimeAccountCorrectionDto(calculatedAutoTimeAccountCorrectionToUpdate);
 						break;
-					case AutoTimeAccountCorrectionType.AutoIncludedOvertimeTimeAccountCorrection:
+					case AutoTimeAccountCorrectionType.IncludedOvertime:
 						AutoIncludedOvertimeTimeAccountCorrectionEntity autoIncludedOvertimeTimeAccountCorrectionEntity =
 							await Entities.AutoIncludedOvertimeTimeAccountCorrections.FirstOrDefaultAsync(x => x.Id == calculatedAutoTimeAccountCorrectionToUpdate.Id, cancellationToken);
 						if (autoIncludedOvertimeTimeAccountCorrectionEntity is not null)

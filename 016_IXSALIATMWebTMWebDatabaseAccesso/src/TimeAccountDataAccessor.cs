@@ -11,7 +11,6 @@ using IXSALIA.Library.Utils.Common;
 using System.Linq;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using Itenso.TimePeriod;
-using IXSALIA.TMWeb.TMWebDatabaseAccessor.DataAccessor.Staff;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 {

@@ -8,6 +8,7 @@ using IXSALIA.TMWeb.TMWebEntityModel.Util;
 using IXSALIA.TMWeb.TMWebException.StaffManagement;
 using IXSALIA.TMWeb.TMWebException.TimeBalance;
 using IXSALIA.TMWeb.TMWebModel.TimeBalance;
+using IXSALIA.TMWeb.TMWebTransaction;
 using Itenso.TimePeriod;
 using System;
 using System.Collections.Generic;

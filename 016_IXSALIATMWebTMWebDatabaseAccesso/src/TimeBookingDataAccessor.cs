@@ -194,7 +194,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                 case TimeBookingDeletionStateForFiltering.Deleted:
                     queryableTimeBookings = queryableTimeBookings.Where(entity => entity.IsDeleted);
                     break;
-                case TimeBookingDeletionStateForFiltering.AllStates:
+                case TimeBookingDeletionStateForFiltering.Ignored:
                     break;
                 default:
                     throw new NotSupportedException($"not supported {deletionState}");
@@ -274,7 +274,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                 case TimeBookingDeletionStateForFiltering.Deleted:
                     queryable = queryable.Where(x => x.IsDeleted);
                     break;
-                case TimeBookingDeletionStateForFiltering.AllStates:
+                case TimeBookingDeletionStateForFiltering.Ignored:
                     break;
                 default:
                     throw new NotSupportedException();

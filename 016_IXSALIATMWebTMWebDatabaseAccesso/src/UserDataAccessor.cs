@@ -442,8 +442,8 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             }
             userEntity.Staff = null;
             // With no staff linked, the e-mail address can no longer come from the staff record,
-            // so its source is set to Custom.
-            userEntity.EmailAddressSourceType = UserEmailAddressSourceType.Custom;
+            // so its source is set to EmailAddressOfUser.
+            userEntity.EmailAddressSourceType = UserEmailAddressSourceType.EmailAddressOfUser;
 
             await Entities.SaveChangesAsync(cancellationToken);
         }

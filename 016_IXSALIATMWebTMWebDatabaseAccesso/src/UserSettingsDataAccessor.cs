@@ -4,8 +4,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Threading;
 using System.Threading.Tasks;
-using IXSALIA.Library.ExceptionHandling.ErrorCodes;
-using IXSALIA.Library.ExceptionHandling.ExceptionHandler;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;

@@ -12,7 +12,6 @@ using IXSALIA.TMWeb.TMWebEntityModel.Schedules.Week;
 using IXSALIA.TMWeb.TMWebException.Schedule.WeeklyWorkSchedule;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Week;
-using IXSALIA.TMWeb.Utils.Extensions;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 {

@@ -9,6 +9,7 @@ using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Holiday;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.Holiday;
 using IXSALIA.TMWeb.TMWebException.Holiday;
+using IXSALIA.TMWeb.TMWebModel.Holiday;
 using IXSALIA.TMWeb.TMWebModel.Holiday.Definition;
 
 namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Holiday
@@ -97,7 +98,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Holiday
             // returned, even if they happen to fall on this month and day.
             return (await allHolidayDefinitionsQuery.AsNoTracking().Where(
                         entity =>
-                            entity.DateDefinition.DateType == DateTypes.FixedDate && entity.DateDefinition.Month == month &&
+                            entity.DateDefinition.DateType == HolidayDateType.CustomHolidayDate && entity.DateDefinition.Month == month &&
                             entity.DateDefinition.Day == day).ToListAsync(cancellationToken))
                    .Select(entity => entity.ToDto()).ToList();
         }
@@ -137,7 +138,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Holiday
             // This uses the same fixed-date-only rule as GetHolidayDefinitionsForDayAsync.
             // AnyAsync returns true at the first match, without loading any rows.
             return query.AnyAsync(
-                x => x.DateDefinition.DateType == DateTypes.FixedDate && x.DateDefinition.Month == month &&
+                x => x.DateDefinition.DateType == HolidayDateType.CustomHolidayDate && x.DateDefinition.Month == month &&
                      x.DateDefinition.Day == day,
                 cancellationToken);
         }

@@ -53,7 +53,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.RecoveryManagement
             if (recoveryEntries.Count == 0) {
                 return new PredefinedAdministrativeUserRecoveryDto()
                 {
-                    RecoveryMode = PredefinedAdministrativeUserRecoveryMode.DONT_RECOVER
+                    RecoveryMode = PredefinedAdministrativeUserRecoveryMode.None
                 };
             }
 
@@ -74,8 +74,8 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.RecoveryManagement
                         Password = password.Value,
                         UserName = userName?.Value,
                         RecoveryMode = userName == null
-                            ? PredefinedAdministrativeUserRecoveryMode.RECOVER_ONLY_PASSWORD
-                            : PredefinedAdministrativeUserRecoveryMode.RECOVER_USER_NAME_AND_PASSWORD
+                            ? PredefinedAdministrativeUserRecoveryMode.ChangePasswordOfExistingUser
+                            : PredefinedAdministrativeUserRecoveryMode.CreateNewUser
                     };
                 }
             }

@@ -22,7 +22,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
         
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return global::SqlServer.Sqlite.SqliteMigrationTarget.Of<TMWebEntities>(); }
         }
     }
 }

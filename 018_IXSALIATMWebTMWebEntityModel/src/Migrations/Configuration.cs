@@ -5,9 +5,9 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
     using System.Diagnostics;
 
     /// <summary>
-    /// Migrations for TMEntities run only as explicit steps.
+    /// Migrations for TMWebEntities run only as explicit steps.
     /// </summary>
-    internal sealed class Configuration : DbMigrationsConfiguration<TMEntities>
+    internal sealed class Configuration : DbMigrationsConfiguration<TMWebEntities>
     {
         public Configuration()
         {
@@ -21,7 +21,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
         /// <summary>
         /// Empty, so migrating adds no seed data.
         /// </summary>
-        protected override void Seed(IXSALIA.TMWeb.TMWebEntityModel.TMEntities context)
+        protected override void Seed(IXSALIA.TMWeb.TMWebEntityModel.TMWebEntities context)
         {
             //  This method will be called after migrating to the latest version.
         }

@@ -3,7 +3,9 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
     using System;
     using System.Linq;
     using System.Data.Entity;
+    using System.Data.Entity.Migrations;
     using IXSALIA.TMWeb.TMWebModel;
+    using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;
     using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport;
     using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
     using IXSALIA.TMWeb.TMWebModel.User.Role.Assignment;
@@ -13,7 +15,6 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
     using IXSALIA.TMWeb.TMWebEntityModel.Leave;
     using IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport;
     using IXSALIA.TMWeb.TMWebEntityModel.Schedules.Day;
-    using IXSALIA.TMWeb.TMWebEntityModel.Support.DbContext;
     using IXSALIA.TMWeb.TMWebEntityModel.TableConfiguration;
     using IXSALIA.TMWeb.TMWebEntityModel.UserRightManagement;
     using IXSALIA.Library.Utils.Common;
@@ -87,7 +88,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
 
             administratorRole.Name = DatabaseConfiguration.AdministratorRoleName;
             administratorRole.IsPredefined = true;
-            administratorRole.StaffAccessRightType = StaffAccessRightType.All;
+            administratorRole.StaffAccessRightType = StaffAccessRightType.AllStaff;
             administratorRole.IsSpecial = true;
             
             // Reads UserRights after EnsurePersistedEnums has saved, so the role gains any newly

@@ -200,7 +200,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
         
         string IMigrationMetadata.Target
         {
-            get { return Resources.GetString("Target"); }
+            get { return global::SqlServer.Sqlite.SqliteMigrationTarget.Of<TMWebEntities>(); }
         }
 
         private readonly global::System.Resources.ResourceManager Resources = new global::System.Resources.ResourceManager(typeof(V1_12));

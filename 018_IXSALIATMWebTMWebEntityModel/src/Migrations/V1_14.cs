@@ -24,7 +24,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations {
                 c => new
                     {
                         ContractId = c.Long(nullable: false),
-                        TypeNumber = c.Int(nullable: false, defaultValue: (Int32)PremiumRegulationType_of_WebUI.Manually),
+                        TypeNumber = c.Int(nullable: false, defaultValue: 2),
                         PremiumRegulationId = c.Long(),
                     })
                 .PrimaryKey(t => t.ContractId)

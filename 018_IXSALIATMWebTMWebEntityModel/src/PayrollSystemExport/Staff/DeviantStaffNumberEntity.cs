@@ -13,7 +13,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport.Staff
         [ForeignKey(nameof(Staff))]
         public long Id { get; set; }
 
-        public Staff Staff { get; set; }
+        public StaffManagement.Staff Staff { get; set; }
 
         /// <summary>
         /// Lexware numbers are strings up to 19 characters; the others are integers.

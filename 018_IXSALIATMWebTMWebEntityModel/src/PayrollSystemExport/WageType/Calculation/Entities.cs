@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using IXSALIA.TMWeb.TMWebEntityModel.Absence.AbsenceCause;
 using IXSALIA.TMWeb.TMWebEntityModel.Premium.Definition;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.DayCalculationResult;
