@@ -1,7 +1,7 @@
 // Stands in for SQL Server's database creation by the migrations (DbMigrator.Update on a new database, which runs
 // every explicit migration): SQLite can't run their T-SQL, so a new database gets its schema from the current model
 // through the migrations pipeline, the explicit migrations are recorded as applied, and the seed runs as the migrator
-// runs it.
+// runs it (on an existing database too).
 using System.Data.Common;
 using System.Data.Entity.Migrations;
 using System.Linq;
@@ -13,7 +13,8 @@ namespace SqlServer.Sqlite
 		/// <summary>
 		/// Creates the database of <paramref name="configuration"/>'s context when it has no tables yet: the schema of the
 		/// current model, the explicit migrations of <paramref name="configuration"/> recorded as applied, then its Seed
-		/// (DbMigrator.Update with nothing pending). An existing database is left as it is.
+		/// (DbMigrator.Update with nothing pending). An existing database only gets the Seed again, as DbMigrator.Update
+		/// gives it at every start.
 		/// </summary>
 		/// <param name="configuration">The migrations configuration; its TargetDatabase, when set, names the database,
 		/// else the context's own connection does.</param>
@@ -27,6 +28,7 @@ namespace SqlServer.Sqlite
 				SqliteMigrationTarget.Connections[contextType] = target;
 			}
 
+			bool exists;
 			using (var context = SqliteMigrationTarget.ContextInfo(contextType, target).CreateInstance())
 			{
 				var connection = context.Database.Connection;
@@ -34,11 +36,15 @@ namespace SqlServer.Sqlite
 				using (var command = connection.CreateCommand())
 				{
 					command.CommandText = "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table'";
-					if ((long)command.ExecuteScalar() > 0)
-					{
-						return false;
-					}
+					exists = (long)command.ExecuteScalar() > 0;
 				}
+			}
+
+			if (exists)
+			{
+				// Nothing is pending: the migrator only runs the seed, as it does at every start.
+				new DbMigrator(configuration).Update();
+				return false;
 			}
 
 			// The schema straight from the model: an automatic migration that sees no explicit migrations.

@@ -3,7 +3,6 @@
 // <entityFramework codeConfigurationType="SqlServer.Sqlite.SqliteDbConfiguration, SqlServer.Sqlite">.
 using System.Data.Common;
 using System.Data.Entity;
-using System.Data.Entity.Core.Common;
 using System.Data.Entity.Infrastructure;
 using System.Data.SQLite;
 using System.Data.SQLite.EF6;
@@ -15,11 +14,12 @@ namespace SqlServer.Sqlite
 		public SqliteDbConfiguration()
 		{
 			SqliteCanonicalFunctions.Register();
+			SQLiteFunction.RegisterFunction(typeof(SqliteStoredValues.DateTimeOffsetCollation));
 			SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
 			SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
-			var services = (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices));
-			SetProviderServices("System.Data.SQLite", services);
-			SetProviderServices("System.Data.SQLite.EF6", services);
+			SetProviderServices("System.Data.SQLite", SqliteProviderServices.Instance);
+			SetProviderServices("System.Data.SQLite.EF6", SqliteProviderServices.Instance);
+			AddInterceptor(new SqliteStoredValues.Interceptor());
 			// The netstandard2.0 SQLiteConnection returns null from DbConnection.DbProviderFactory, which EF6 uses to
 			// find the provider of a connection.
 			SetProviderFactoryResolver(new FactoryResolver());

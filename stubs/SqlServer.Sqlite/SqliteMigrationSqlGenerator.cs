@@ -9,7 +9,6 @@ using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Migrations.Model;
 using System.Data.Entity.Migrations.Sql;
-using System.Data.SQLite.EF6;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -26,7 +25,7 @@ namespace SqlServer.Sqlite
 		public override IEnumerable<MigrationStatement> Generate(IEnumerable<MigrationOperation> migrationOperations, string providerManifestToken)
 		{
 			statements.Clear();
-			services = (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices));
+			services = SqliteProviderServices.Instance;
 			ProviderManifest = services.GetProviderManifest(providerManifestToken);
 			var operations = migrationOperations.ToList();
 			// SQLite adds foreign keys only inside CREATE TABLE
@@ -89,6 +88,11 @@ namespace SqlServer.Sqlite
 			if (column.IsNullable == false)
 			{
 				definition.Append(" NOT NULL");
+			}
+
+			if (column.Type == PrimitiveTypeKind.DateTimeOffset)
+			{
+				definition.Append(" COLLATE ").Append(SqliteStoredValues.Collation);
 			}
 
 			if (column.DefaultValueSql != null)

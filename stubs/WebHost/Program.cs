@@ -313,10 +313,13 @@ namespace WebHost
         }
         public override void SendResponseFromFile(IntPtr handle, long offset, long length) => throw new NotSupportedException();
         public override void FlushResponse(bool finalFlush) { }
-        public override void CloseConnection() { }
+        // Mono's HttpRuntime ends a request that fails before the application runs it (Application_Start threw) with its
+        // error page and CloseConnection, without EndOfRequest.
+        public override void CloseConnection() { KeepAlive = false; EndOfRequest(); }
 
         public override void EndOfRequest()
         {
+            if (tcs.Task.IsCompleted) return;
             try
             {
                 if (WebSocketCallback == null) WriteResponse();

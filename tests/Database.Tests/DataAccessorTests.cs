@@ -1,0 +1,123 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Itenso.TimePeriod;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
+using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Absence;
+using IXSALIA.TMWeb.TMWebException.StaffManagement;
+using IXSALIA.TMWeb.TMWebException.User;
+using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Absence;
+using IXSALIA.TMWeb.TMWebModel.Contract;
+using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.TimeBooking;
+using IXSALIA.TMWeb.TMWebModel.User;
+using IXSALIA.TMWeb.TMWebModel.User.Role.Assignment;
+using IXSALIA.TMWeb.TMWebUnityConfig;
+using Unity;
+using Xunit;
+
+namespace Database.Tests
+{
+	/// <summary>The data accessors as the program resolves them, one request scope per test, on the program's database.</summary>
+	[Collection(DatabaseCollection.Name)]
+	public class DataAccessorTests : IDisposable
+	{
+		private readonly IUnityContainer scope = UnityConfig.DefaultContainer.CreateChildContainer();
+
+		public DataAccessorTests(DatabaseFixture fixture)
+		{
+		}
+
+		public void Dispose() => scope.Dispose();
+
+		private T Resolve<T>() => scope.Resolve<T>();
+
+		private Task<StaffDto> CreateStaffAsync(long staffNumber) =>
+			Resolve<IStaffDataAccessor>().CreateStaffAsync(new CreateStaffDto { StaffNumber = staffNumber, Forename = "Erika", Surname = "Muster" });
+
+		[Fact]
+		public async Task Staff_IsCreatedOncePerStaffNumber()
+		{
+			var created = await CreateStaffAsync(101);
+			var found = await Resolve<IStaffDataAccessor>().GetStaffByStaffNumberAsync(101);
+
+			Assert.Equal((created.Id, "Muster", true), (found.Id, found.Surname, found.IsActive));
+			await Assert.ThrowsAsync<StaffNumberAlreadyTakenException>(() => CreateStaffAsync(101));
+		}
+
+		[Fact]
+		public async Task ContractOfStaff_IsTheLatestAssignedOnOrBeforeTheDay()
+		{
+			var staff = await CreateStaffAsync(102);
+			var contracts = Resolve<IContractDataAccessor>();
+			var contract = await contracts.CreateContractAsync(new ContractDto { Name = "Vollzeit", Number = 102 });
+			await contracts.CreateContractAssignmentAsync(contract.ContractId, staff.Id, new Date(2024, 1, 1));
+			await contracts.CreateNoContractAssignmentOfStaffAsync(staff.Id, new Date(2024, 6, 1));
+
+			Assert.Null(await contracts.GetContractOfStaffAsync(staff.Id, new Date(2023, 12, 31)));
+			Assert.Equal("Vollzeit", (await contracts.GetContractOfStaffAsync(staff.Id, new Date(2024, 5, 31))).Name);
+			Assert.Null(await contracts.GetContractOfStaffAsync(staff.Id, new Date(2024, 6, 1)));
+		}
+
+		[Fact]
+		public async Task TimeBookings_AreComparedByInstantAndKeepTheirOffset()
+		{
+			var staff = await CreateStaffAsync(103);
+			var bookings = Resolve<ITimeBookingDataAccessor>();
+			foreach (var timestamp in new[] { "2024-03-01T07:30+00:00", "2024-03-01T08:15+02:00", "2024-03-01T09:00+01:00" })
+			{
+				var value = DateTimeOffset.Parse(timestamp);
+				await bookings.CreateTimeBookingAsync(new CreateTimeBookingDto { StaffId = staff.Id, ClientTimestamp = value, ServerTimestamp = value, CalculationTimestamp = value, BookingType = BookingType.TimeBooking, Origin = BookingOriginType.OnlineWebBooking });
+			}
+
+			var eightUtc = DateTimeOffset.Parse("2024-03-01T08:00+00:00");
+			var lastBefore = await bookings.GetLastTimeBookingsOfStaffBeforeTimestampAsync(staff.Id, eightUtc, 3);
+
+			Assert.Equal(new[] { "2024-03-01T07:30+00:00", "2024-03-01T08:15+02:00" }, lastBefore.Select(b => b.RelevantTimestamp.ToString("yyyy-MM-ddTHH:mmzzz")));
+			Assert.True(await bookings.IsTimeBookingAvailableAsync(staff.Id, eightUtc, BookingType.TimeBooking, BookingOriginType.OnlineWebBooking));
+		}
+
+		[Fact]
+		public async Task StaffAbsence_IsFoundInTheIntervalsItIntersects()
+		{
+			var staff = await CreateStaffAsync(104);
+			var cause = await Resolve<IAbsenceCauseDataAccessor>().CreateAbsenceCauseAsync(new AbsenceCauseDto("Urlaub", "U") { IsActive = true });
+			var absences = Resolve<IStaffAbsenceDataAccessor>();
+			await absences.CreateAbsenceAsync(new StaffAbsenceDto(cause.Id, staff.Id) { FirstDayOfAbsence = new Date(2024, 3, 4), LastDayOfAbsence = new Date(2024, 3, 8), FixedDurationValue = TimeSpan.FromHours(4) });
+
+			var found = await absences.GetAbsencesInIntervalAsync(new DateFrame(new Date(2024, 3, 8), new Date(2024, 3, 31)), new[] { staff.Id });
+
+			Assert.Equal(TimeSpan.FromHours(4), found.Single().FixedDurationValue);
+			Assert.Empty(await absences.GetAbsencesInIntervalAsync(new DateFrame(new Date(2024, 3, 9), new Date(2024, 3, 31)), new[] { staff.Id }));
+		}
+
+		[Fact]
+		public async Task User_GetsTheSeededAdministratorRole()
+		{
+			var users = Resolve<IUserDataAccessor>();
+			var roles = Resolve<IRoleDataAccessor>();
+			var user = await users.CreateUserAsync(new DetailedUserDto { UserName = "jane" });
+			var administrator = await roles.GetPredefinedAdministrativeRoleAsync();
+			await roles.AssignRolesWithAccessRightsToUserAsync(user.Id, new[] { new SetRoleAssignmentDto { RoleId = administrator.Id, StaffAccessRight = new StaffAccessRightDto { Type = StaffAccessRightType.AllStaff } } });
+
+			Assert.True(await roles.HasUserAdministratorRoleAssignedAsync(user.Id));
+			Assert.Equal(1, (await roles.GetAllRolesAsync()).Count);
+			await Assert.ThrowsAsync<UserNameAlreadyTakenException>(() => users.CreateUserAsync(new DetailedUserDto { UserName = "jane" }));
+		}
+
+		[Fact]
+		public async Task Licenses_AreInsertedThenUpdated()
+		{
+			var licenses = Resolve<ILicenseDataAccessor>();
+			var inserted = await licenses.InsertOrUpdateLicenseAsync(new CodedLicenseInformationDto("module 1"));
+			await licenses.InsertOrUpdateLicenseAsync(new CodedLicenseInformationDto(inserted.Id, "module 2"));
+			await licenses.InsertOrUpdateMainLicenseAsync(new CodedLicenseInformationDto("main 1"));
+			await licenses.InsertOrUpdateMainLicenseAsync(new CodedLicenseInformationDto("main 2"));
+
+			Assert.Equal(new[] { "module 2" }, (await licenses.GetAllLicensesAsync()).Select(l => l.LicenseData));
+			Assert.Equal("main 2", (await licenses.GetMainLicenseAsync()).LicenseData);
+		}
+	}
+}
