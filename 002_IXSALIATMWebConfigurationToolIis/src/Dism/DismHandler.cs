@@ -300,14 +300,14 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Dism
                                 DismApi.EnableFeatureByPackageName(session, featureName, null, false, true, null,
                                     progress =>
                                     {
-                                        // The value is a fraction from 0 to 1, not 0–100. Example:
-                                        // 4 features, i = 2, progress 50 of 100 gives 0.25 * 2 +
-                                        // 0.5 * 0.25 = 0.625.
+                                        // The value is in percent. Example: 4 features, i = 2,
+                                        // progress 50 of 100 gives (0.25 * 2 + 0.5 * 0.25) * 100 =
+                                        // 62.5.
                                         double percentForPreviousFeatures = percentSharePerFeature * i;
                                         double percentForCurrentFeature = progress.Current * 1.0 / progress.Total *
                                                                           percentSharePerFeature;
 
-                                        double totalPercent = percentForPreviousFeatures + percentForCurrentFeature;
+                                        double totalPercent = (percentForPreviousFeatures + percentForCurrentFeature) * 100;
 
                                         FireProgressChangedEvent(totalPercent);
                                     });
@@ -359,12 +359,15 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Dism
 
             logger.Info(string.Format("return code of dism cli for feature activation: {0}", process.ExitCode));
 
-            // Exit code 3010 means success with a restart required; both codes count as success
-            // here.
-            if (process.ExitCode == dismReturnCodeSuccessful ||
-                process.ExitCode == dismReturnCodeSuccessfulButRestartRequired)
+            // Exit code 3010 means success with a restart required.
+            if (process.ExitCode == dismReturnCodeSuccessful)
             {
                 return DismFeatureActivationResultType.Successful;
+            }
+
+            if (process.ExitCode == dismReturnCodeSuccessfulButRestartRequired)
+            {
+                return DismFeatureActivationResultType.SuccessfulWithRestartRequired;
             }
 
             return DismFeatureActivationResultType.Failed;
