@@ -93,7 +93,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection
             // or was deactivated still reach the terminals.
             if (!StaffForPlus7SyncUtils.IsRelevant(staff) &&
                 !(oldStaff != null && StaffForPlus7SyncUtils.IsRelevant(oldStaff)) &&
-                changedEvent != ChangedEventType.DeleteRow) {
+                changedEvent != ChangedEventType.Deleted) {
                 return;
             }
 
@@ -102,14 +102,13 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection
             KnownStaffSyncDto oldKnownStaff = null;
 
             switch (changedEvent) {
-                case ChangedEventType.CreateRow:
-                // Both create variants map to Add and carry no old staff.
-                case ChangedEventType.CreateRowInDatabaseWithoutOriginalId:
-                    changeType = ChangeType.Add;
+                // An added staff maps to Added and carries no old staff.
+                case ChangedEventType.Added:
+                    changeType = ChangeType.Added;
                     knownStaff = ConvertToKnownStaffSyncDto(staff);
                     break;
 
-                case ChangedEventType.EditRow:
+                case ChangedEventType.Edited:
                     // Edit messages need the old values, so an edit without them is logged and
                     // dropped instead of sent half-filled.
                     if (oldStaff == null) {
@@ -122,16 +121,16 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection
                         return;
                     }
 
-                    changeType = ChangeType.Edit;
+                    changeType = ChangeType.Edited;
                     knownStaff = ConvertToKnownStaffSyncDto(staff);
                     oldKnownStaff = ConvertToKnownStaffSyncDto(oldStaff);
                     break;
 
-                case ChangedEventType.DeleteRow:
-                // A hard delete and a soft delete both become Delete, built from the staff as
+                case ChangedEventType.Deleted:
+                // A delete and a deactivation both become Deleted, built from the staff as
                 // given in the event.
-                case ChangedEventType.MarkRowAsDeleted:
-                    changeType = ChangeType.Delete;
+                case ChangedEventType.Deactivated:
+                    changeType = ChangeType.Deleted;
                     knownStaff = ConvertToKnownStaffSyncDto(staff);
                     break;
 

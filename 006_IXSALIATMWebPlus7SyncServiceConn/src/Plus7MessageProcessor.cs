@@ -210,7 +210,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection
                 TransactionId = requestStaffInfoDataMessage.TransactionId,
                 ResultType = staffIdForUid.IsValid
                         ? SendStaffInfoResultType.Successful
-                        : SendStaffInfoResultType.SendFail,
+                        : SendStaffInfoResultType.StaffNotIdentified,
                 ReceiverManagedTerminalId = requestStaffInfoDataMessage.ReceiverManagedTerminalId
             };
 

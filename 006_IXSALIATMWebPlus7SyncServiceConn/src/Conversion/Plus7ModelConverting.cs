@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 	internal static class Plus7ModelConverting
 	{
 		public static IEnumerable<TMWebPlus7TimeBookingDto> ToTMWebPlus7TimeBookingDtos(
-			IEnumerable<SendTimeBookingToBackendDto> sendTimeBookingToBackendDtos)
+			this IEnumerable<SendTimeBookingToBackendDto> sendTimeBookingToBackendDtos)
 		{
 			if (sendTimeBookingToBackendDtos == null)
 			{
@@ -65,7 +65,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 		/// Exactly one of TransponderNumber or NfcIdentificationToken is set, depending on the
 		/// transponder type.
 		/// </summary>
-		public static TMWebUidDto ToTMWebUidDto(UidDto uidDto)
+		public static TMWebUidDto ToTMWebUidDto(this UidDto uidDto)
 		{
 			if (uidDto == null)
 			{
@@ -85,12 +85,12 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 			TMWebPlus7TransponderType tmWebPlus7TransponderType = ToTMWebPlus7TransponderType(uidDto.TransponderType);
 			switch (tmWebPlus7TransponderType)
 			{
-				case TMWebPlus7TransponderType.IXSALIA:
+				case TMWebPlus7TransponderType.RFID:
 					transponderNumber =
 						TransponderUidUtils.ConvertUidToCalvemexTransponderNumber(uid);
 					break;
-				case TMWebPlus7TransponderType.DDS:
-					// DDS transponders keep the raw UID bytes as the NFC token, with no numeric
+				case TMWebPlus7TransponderType.NFC:
+					// NFC transponders keep the raw UID bytes as the NFC token, with no numeric
 					// conversion.
 					nfcIdentificationToken = uid;
 					break;
@@ -236,17 +236,17 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 		}
 
 		/// <summary>
-		/// Only whole-day Absence and Work results can be synced; partial and inactive days throw.
+		/// Only Full and Half results can be synced; partial and inactive days throw.
 		/// </summary>
 		public static AbsenceDayEvaluationResultSyncType ToAbsenceDayEvaluationResultSyncType(
 			AbsenceDayEvaluationResultType dayEvaluation)
 		{
 			switch (dayEvaluation)
 			{
-				case AbsenceDayEvaluationResultType.Absence:
-					return AbsenceDayEvaluationResultSyncType.Absence;
-				case AbsenceDayEvaluationResultType.Work:
-					return AbsenceDayEvaluationResultSyncType.Work;
+				case AbsenceDayEvaluationResultType.Full:
+					return AbsenceDayEvaluationResultSyncType.Full;
+				case AbsenceDayEvaluationResultType.Half:
+					return AbsenceDayEvaluationResultSyncType.Half;
 				case AbsenceDayEvaluationResultType.PartialAbsenceOrWork:
 				case AbsenceDayEvaluationResultType.Inactive:
 				default:
@@ -277,16 +277,16 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 		{
 			switch (bookingType)
 			{
-				case Plus7BookingType.None:
-					return TMWebPlus7BookingType.None;
-				case Plus7BookingType.ComingStaff:
-					return TMWebPlus7BookingType.ComingStaff;
-				case Plus7BookingType.GoingStaff:
-					return TMWebPlus7BookingType.GoingStaff;
-				case Plus7BookingType.ComingWork:
-					return TMWebPlus7BookingType.ComingWork;
-				case Plus7BookingType.GoingWork:
-					return TMWebPlus7BookingType.GoingWork;
+				case Plus7BookingType.Unknown:
+					return TMWebPlus7BookingType.Unknown;
+				case Plus7BookingType.Come:
+					return TMWebPlus7BookingType.Come;
+				case Plus7BookingType.Go:
+					return TMWebPlus7BookingType.Go;
+				case Plus7BookingType.CommonWorkBooking:
+					return TMWebPlus7BookingType.CommonWorkBooking;
+				case Plus7BookingType.OfficialAbsence:
+					return TMWebPlus7BookingType.OfficialAbsence;
 				default:
 					throw new NotSupportedException(
 						$"cannot map plus7 booking type " +
@@ -295,31 +295,31 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 		}
 
 		/// <summary>
-		/// Backend work bookings map to terminal staff bookings and backend break bookings to
-		/// terminal work bookings, e.g. ComingBreak becomes ComingWork.
+		/// Backend booking kinds the terminal knows map to the terminal kind of the same name,
+		/// e.g. Come becomes Come.
 		/// </summary>
 		private static Plus7BookingType ToPlus7BookingType(BookingType bookingType)
 		{
 			switch (bookingType)
 			{
-				case BookingType.ComingWork:
-					return Plus7BookingType.ComingStaff;
-				case BookingType.GoingWork:
-					return Plus7BookingType.GoingStaff;
-				case BookingType.ComingBreak:
-					return Plus7BookingType.ComingWork;
-				case BookingType.GoingBreak:
-					return Plus7BookingType.GoingWork;
-				case BookingType.CalculationBooking:
-				case BookingType.CheckBooking:
-				case BookingType.InactiveBooking:
-				case BookingType.AutomaticBooking:
-				case BookingType.AutomaticBookingByExceeding:
-				case BookingType.SplittedPause:
-				case BookingType.IntermediateBooking:
+				case BookingType.Come:
+					return Plus7BookingType.Come;
+				case BookingType.Go:
+					return Plus7BookingType.Go;
+				case BookingType.CommonWorkBooking:
+					return Plus7BookingType.CommonWorkBooking;
+				case BookingType.OfficialAbsence:
+					return Plus7BookingType.OfficialAbsence;
+				case BookingType.Break:
+				case BookingType.BreakAtWorkstation:
+				case BookingType.ShortBreak:
+				case BookingType.LongBreak:
+				case BookingType.EndOfWork:
+				case BookingType.Attendance:
+				case BookingType.Unknown:
 					// Internal or computed booking kinds have no terminal counterpart and are sent
-					// as None.
-					return Plus7BookingType.None;
+					// as Unknown.
+					return Plus7BookingType.Unknown;
 				default:
 					throw new NotSupportedException($"not supported for {bookingType}");
 			}
@@ -329,10 +329,10 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Conversion
 		{
 			switch (transponderType)
 			{
-				case Plus7TransponderType.IXSALIA:
-					return TMWebPlus7TransponderType.IXSALIA;
-				case Plus7TransponderType.DDS:
-					return TMWebPlus7TransponderType.DDS;
+				case Plus7TransponderType.RFID:
+					return TMWebPlus7TransponderType.RFID;
+				case Plus7TransponderType.NFC:
+					return TMWebPlus7TransponderType.NFC;
 				default:
 					throw new NotSupportedException(
 						$"cannot map plus7 transponder type " +

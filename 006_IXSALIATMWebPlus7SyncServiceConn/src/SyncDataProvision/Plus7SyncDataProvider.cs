@@ -216,7 +216,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.SyncDataProvision
                 staffId,
                 timestampOfLastPossibleTimeBooking,
                 amountOfPreviousTimeBookings,
-                TimeBookingDeletionStateForFiltering.WithoutDeletedEntities,
+                TimeBookingDeletionStateForFiltering.NotDeleted,
                 cancellationToken);
         }
 
@@ -283,7 +283,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.SyncDataProvision
                 throw new ArgumentNullException(nameof(monthDefinition));
             }
 
-            TMWebModel.TimeAccount.TimeBalanceForWorkingDaysDto timeBalanceForWorkingDays = await timeAccountBalanceCore.GetTimeBalanceForWorkingDaysAsync(monthDefinition.StaffId, monthDefinition.ToDateFrame(), cancellationToken);
+            TMWebModel.TimeBalance.TimeBalanceForRangeOfDaysDto timeBalanceForWorkingDays = await timeAccountBalanceCore.GetTimeBalanceForWorkingDaysAsync(monthDefinition.StaffId, monthDefinition.ToDateFrame(), cancellationToken);
             return Plus7ModelConverting.ToTimeAccountInformationForPlus7StaffInfoDto(timeBalanceForWorkingDays);
         }
 
@@ -436,12 +436,12 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.SyncDataProvision
                     totalBookedBreaks = evaluationOfLastWorkingDay.Evaluation.TotalBookedBreaksTime;
                     breakCorrection = evaluationOfLastWorkingDay.Evaluation.BreakEvaluation.BreaksTimeCorrection;
                     // This is the sum of all deduction explanation entries except break ones of
-                    // type BRKSPC, since break correction is reported separately. It is null when
+                    // type BreakCorrection, since break correction is reported separately. It is null when
                     // any link in the chain is null. An empty entry list sums to zero, not null.
                     miscCorrection = evaluationOfLastWorkingDay.Evaluation?
                         .TotalBookedWorkingTimesDeductionCalculationExplanation?
                         .Entries?
-                        .Where(calculationExplanationEntry => calculationExplanationEntry.Type != CalculationExplanationEntryType.BRKSPC)
+                        .Where(calculationExplanationEntry => calculationExplanationEntry.Type != CalculationExplanationEntryType.BreakCorrection)
                         .Sum(calculationExplanationEntry => calculationExplanationEntry.Change);
                     bookedWorkingDay = evaluationOfLastWorkingDay.Evaluation.BookedWorkingDay;
                     bookedWorkingDayAfterBreaksAndCorrections = evaluationOfLastWorkingDay.Evaluation.TotalTime;

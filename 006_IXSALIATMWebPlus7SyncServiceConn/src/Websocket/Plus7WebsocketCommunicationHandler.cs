@@ -76,12 +76,12 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Websocket
 			IEnumerable<StaffDto> staff;
 			using (IDependencyResolver dependencyResolver = DependencyResolving.GetResolver())
 			{
-				staff = await dependencyResolver.Resolve<IStaffCore>().GetStaffAsync(publicOnly: true, cancellationToken);
+				staff = await dependencyResolver.Resolve<IStaffCore>().GetStaffAsync(staffActivity: true, cancellationToken);
 			}
 
 			IEnumerable<KnownStaffSyncDto> knownStaffForSync = GetStaffForFullSync(staff);
 
-			var fullSyncV2Message = new Model.Message.ToTerminal.FullSyncV2Plus7MessageDto
+			var fullSyncV2Message = new Plus7.Model.Message.ToTerminal.FullSyncV2Plus7MessageDto
 			{
 				KnownStaff = knownStaffForSync
 			};

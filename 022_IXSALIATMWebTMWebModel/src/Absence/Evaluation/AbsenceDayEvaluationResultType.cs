@@ -7,5 +7,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Absence.Evaluation
     {
         Full = 1,
         Half = 2,
+        PartialAbsenceOrWork = 3,
+        Inactive = 4,
     }
 }
