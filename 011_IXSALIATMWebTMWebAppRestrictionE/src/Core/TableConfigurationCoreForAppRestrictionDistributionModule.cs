@@ -36,7 +36,7 @@ namespace IXSALIA.TMWeb.TMWebAppRestriction.Extension.Core
             {
                 InformationDescription = await tableConfigurationDataAccessor
                     .GetTableInformationDescriptionAsync(
-                        new TableInformationDefinitionDto(TableInformationKey.AppRestriction), cancellationToken),
+                        new TableInformationDefinitionDto(TableInformationKey.UserIsAllowedToUseApp), cancellationToken),
                 Visible = true
             };
 
@@ -47,8 +47,8 @@ namespace IXSALIA.TMWeb.TMWebAppRestriction.Extension.Core
         {
             // Only the restriction table gets the extra App Restriction key; any other table type
             // throws NotSupportedException rather than returning an empty list.
-            if (tableType == TableType.RESTRICTION)
-                return new[] { TableInformationKey.AppRestriction };
+            if (tableType == TableType.UserList)
+                return new[] { TableInformationKey.UserIsAllowedToUseApp };
 
             throw new NotSupportedException();
         }

@@ -44,7 +44,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
     /// </summary>
     public async Task<TableViewConfigurationDto> GetPredefinedTableViewConfigurationAsync(TableType tableType, CancellationToken cancellationToken = default(CancellationToken))
     {
-      if (tableType == TableType.TABLE_WorkingDayProtocol_List)
+      if (tableType == TableType.WorkingDayProtocolList)
       {
         return await GetDefaultTableViewConfigurationForWorkingDayProtocolListAsync(cancellationToken);
       }
@@ -64,7 +64,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
     /// </summary>
     private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForWorkingDayProtocolListAsync(CancellationToken cancellationToken = default(CancellationToken))
     {
-      TableType tableType = TableType.TABLE_WorkingDayProtocol_List;
+      TableType tableType = TableType.WorkingDayProtocolList;
       // The sort column is fetched separately from the column list, so the staff description is
       // requested from the accessor twice.
       TableViewConfigurationDto tableViewConfigurationDto = new TableViewConfigurationDto
@@ -74,7 +74,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
         {
           Sortable = IsTableTypeSortable(tableType),
           Descending = false,
-          SortedTableInformation = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.INFORMATION_WorkingDayProtocol_Staff), cancellationToken)
+          SortedTableInformation = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayProtocolStaff), cancellationToken)
         }
       };
 
@@ -86,7 +86,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
         {
           // Each description is awaited in turn, so the fourteen accessor calls run one after
           // another and the token is checked on each call.
-          InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.INFORMATION_WorkingDayProtocol_Staff), cancellationToken),
+          InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayProtocolStaff), cancellationToken),
           Position = 0,
           Visible = true
         },
@@ -195,7 +195,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
     /// </summary>
     public IEnumerable<TableInformationKey> GetPossibleInformationKeys(TableType tableType)
     {
-      if (tableType == TableType.TABLE_WorkingDayProtocol_List)
+      if (tableType == TableType.WorkingDayProtocolList)
       {
         return EnumUtils.GetValuesStartingWith<TableInformationKey>("WorkingDayProtocol");
       }

@@ -60,7 +60,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                 return await GetDefaultTableViewConfigurationForTimeAccountTrendListAsync(cancellationToken);
             }
 
-            if (tableType == TableType.WorkingDayList)
+            if (tableType == TableType.WorkingDayListList)
             {
                 return await GetDefaultTableViewConfigurationForWorkingDayListAsync(cancellationToken);
             }
@@ -107,13 +107,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CreditedTimeOverview_EmployeeFullName), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CreditedTimeOverviewStaff), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CreditedTimeOverview_EmployeePersonnelNumber), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CreditedTimeOverviewStaffNumber), cancellationToken),
                         Position = 3,
                         Visible = false
                     },
@@ -232,7 +232,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                     {
                         Definition = new TableInformationDefinitionDto
                         {
-                            Key = TableInformationKey.CreditedTimeOverview_PremiumTime,
+                            Key = TableInformationKey.CreditedTimeOverviewTotalPremiumOfPremiumDefinitions,
                             SubKey = premiumDefinition.Id
                         }
                     },
@@ -384,7 +384,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForWorkingDayListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.WorkingDayList;
+            var tableType = TableType.WorkingDayListList;
 
             var tableViewConfiguration = new TableViewConfigurationDto
             {
@@ -407,13 +407,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayList_EmployeeFullName), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayListStaff), cancellationToken),
                         Position = 1,
                         Visible = true
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayList_EmployeePersonnelNumber), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkingDayListStaffNumber), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
@@ -487,7 +487,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                 return EnumUtils.GetValuesStartingWith<TableInformationKey>("TimeAccountTrend");
             }
 
-            if (tableType == TableType.WorkingDayList)
+            if (tableType == TableType.WorkingDayListList)
             {
                 // This covers the fixed working-day columns and the shared
                 // AbsenceTimeOfAbsenceCause key used by every per-cause column.
@@ -496,7 +496,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
 
             // WorkingDayProtocol has allowed keys but no predefined layout, so
             // GetPredefinedTableViewConfigurationAsync throws for it.
-            if (tableType == TableType.WorkingDayProtocol)
+            if (tableType == TableType.WorkingDayProtocolList)
             {
                 return EnumUtils.GetValuesStartingWith<TableInformationKey>("WorkingDayProtocol");
             }

@@ -54,35 +54,35 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
             {
                 // Day and time-span wage type lists get the same three columns, in the same order
                 // and with the same sort column.
-                case TableType.PayrollSystemExportDayWageTypeList:
+                case TableType.DayWageTypeList:
                     return await this.GetDefaultTableViewConfigurationForDayWageTypeListAsync(cancellationToken);
 
-                case TableType.PayrollSystemExportTimeSpanWageTypeList:
+                case TableType.TimeSpanWageTypeList:
                     return await this.GetDefaultTableViewConfigurationForTimeSpanWageTypeListAsync(cancellationToken);
 
                 // The assigned wage type lists are the two-column variants: Sortable and Name.
-                case TableType.PayrollSystemExportAssignedDayWageTypeInExportDefinitionList:
+                case TableType.AssignedDayWageTypesOfExportDefinitionList:
                     return await this.GetDefaultTableViewConfigurationForAssignedDayWageTypeInExportDefinitionListAsync(cancellationToken);
 
-                case TableType.PayrollSystemExportAssignedTimeSpanWageTypeInExportDefinitionList:
+                case TableType.AssignedTimeSpanWageTypesOfExportDefinitionList:
                     return await this.GetDefaultTableViewConfigurationForAssignedTimeSpanWageTypeInExportDefinitionListAsync(cancellationToken);
 
                 // Both export definition table types get the same layout.
-                case TableType.PayrollSystemExportExportDefinitionList:
+                case TableType.ExportDefinitionList:
                     return await this.GetDefaultTableViewConfigurationForExportDefinitionListAsync(cancellationToken);
 
-                case TableType.PayrollSystemExportSelectableExportDefinitionList:
+                case TableType.SelectableExportDefinitionList:
                     return await this.GetDefaultTableViewConfigurationForSelectableExportDefinitionListAsync(cancellationToken);
 
                 // The three staff list types differ only in the staff number column at the last
                 // position.
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForDalugList:
+                case TableType.StaffWithDeviantStaffNumbersForDalugList:
                     return await this.GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForDalugListAsync(cancellationToken);
                     
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLodasList:
+                case TableType.StaffWithDeviantStaffNumbersForLodasList:
                     return await this.GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForLodasListAsync(cancellationToken);
 
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLexwareList:
+                case TableType.StaffWithDeviantStaffNumbersForLexwareList:
                     return await this.GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForLexwareListAsync(cancellationToken);
 
                 // Any table type not listed above is rejected, including types that belong to
@@ -102,7 +102,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         {
             // One local feeds both Table and IsTableTypeSortable, so the stored type and the
             // sortability check cannot refer to different types.
-            var tableType = TableType.PayrollSystemExportDayWageTypeList;
+            var tableType = TableType.DayWageTypeList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -147,7 +147,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
 
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForTimeSpanWageTypeListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportTimeSpanWageTypeList;
+            var tableType = TableType.TimeSpanWageTypeList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -189,7 +189,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForAssignedDayWageTypeInExportDefinitionListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportAssignedDayWageTypeInExportDefinitionList;
+            var tableType = TableType.AssignedDayWageTypesOfExportDefinitionList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -224,7 +224,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForAssignedTimeSpanWageTypeInExportDefinitionListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportAssignedTimeSpanWageTypeInExportDefinitionList;
+            var tableType = TableType.AssignedTimeSpanWageTypesOfExportDefinitionList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -260,7 +260,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForExportDefinitionListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportExportDefinitionList;
+            var tableType = TableType.ExportDefinitionList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -296,7 +296,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForSelectableExportDefinitionListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportSelectableExportDefinitionList;
+            var tableType = TableType.SelectableExportDefinitionList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -333,7 +333,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForDalugListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForDalugList;
+            var tableType = TableType.StaffWithDeviantStaffNumbersForDalugList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -356,19 +356,19 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberFirstname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberForename), cancellationToken),
                         Position = 1,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberLastname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberSurname), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberDeviantStaffNumber), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForDalug), cancellationToken),
                         Position = 3,
                         Visible = true
                     }
@@ -384,7 +384,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForLodasListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLodasList;
+            var tableType = TableType.StaffWithDeviantStaffNumbersForLodasList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -404,19 +404,19 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberFirstname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberForename), cancellationToken),
                         Position = 1,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberLastname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberSurname), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberLodasStaffNumber), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForLodas), cancellationToken),
                         Position = 3,
                         Visible = true
                     }
@@ -432,7 +432,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
         /// </summary>
         private async Task<TableViewConfigurationDto> GetDefaultTableViewConfigurationForStaffWithDeviantStaffNumbersForLexwareListAsync(CancellationToken cancellationToken = default)
         {
-            var tableType = TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLexwareList;
+            var tableType = TableType.StaffWithDeviantStaffNumbersForLexwareList;
             TableViewConfigurationDto newTableViewConfig = new TableViewConfigurationDto()
             {
                 Table = tableType,
@@ -452,19 +452,19 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberFirstname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberForename), cancellationToken),
                         Position = 1,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberLastname), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberSurname), cancellationToken),
                         Position = 2,
                         Visible = true
                     },
                     new TableInformationConfigurationDto()
                     {
-                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberLexwareStaffNumber), cancellationToken),
+                        InformationDescription = await this.tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForLexware), cancellationToken),
                         Position = 3,
                         Visible = true
                     }
@@ -490,20 +490,20 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
             {
                 // These six list types allow sorting, and their default sort is ascending on the
                 // Position 0 column.
-                case TableType.PayrollSystemExportDayWageTypeList:
-                case TableType.PayrollSystemExportTimeSpanWageTypeList:
-                case TableType.PayrollSystemExportAssignedDayWageTypeInExportDefinitionList:
-                case TableType.PayrollSystemExportAssignedTimeSpanWageTypeInExportDefinitionList:
-                case TableType.PayrollSystemExportExportDefinitionList:
-                case TableType.PayrollSystemExportSelectableExportDefinitionList:
+                case TableType.DayWageTypeList:
+                case TableType.TimeSpanWageTypeList:
+                case TableType.AssignedDayWageTypesOfExportDefinitionList:
+                case TableType.AssignedTimeSpanWageTypesOfExportDefinitionList:
+                case TableType.ExportDefinitionList:
+                case TableType.SelectableExportDefinitionList:
                     return true;
 
                 // The staff lists report Sortable = false, yet their builders still name the
                 // personnel master data column as SortedTableInformation. The sorted column is
                 // filled in whether or not sorting is allowed.
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForDalugList:
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLodasList:
-                case TableType.PayrollSystemExportStaffWithDeviantStaffNumbersForLexwareList:
+                case TableType.StaffWithDeviantStaffNumbersForDalugList:
+                case TableType.StaffWithDeviantStaffNumbersForLodasList:
+                case TableType.StaffWithDeviantStaffNumbersForLexwareList:
                     return false;
 
                 // Unknown types are rejected here too, so a sortability question is never answered

@@ -398,7 +398,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffGroupType_StaffGroupTypeInformation_Name), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffGroupTypeName), cancellationToken),
                         Position = 1,
                         Visible = true,
                     },
@@ -433,7 +433,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffGroupType_StaffGroupTypeInformation_Name), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.StaffGroupTypeName), cancellationToken),
                         Position = 1,
                         Visible = true,
                     },
@@ -537,7 +537,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     },
                     new TableInformationConfigurationDto
                     {
-                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.GroupMandatoryOvertimeList_GroupName), cancellationToken),
+                        InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.GroupMandatoryOvertimeStaffGroup), cancellationToken),
                         Position = 5,
                         Visible = true,
                     },

@@ -42,11 +42,11 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels
         /// <summary>
         /// Nullable, yet ImportDto never leaves it null: a missing staff gives 0 instead.
         /// </summary>
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_StaffNumber)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewStaffNumber)]
         [DataMember(Name = nameof(StaffNumber))]
         public long? StaffNumber { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_Staff)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewStaff)]
         [DataMember(Name = nameof(Staff))]
         public MinimumStaffBindingModel Staff { get; set; }
 
@@ -60,43 +60,43 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels
         [DataMember(Name = nameof(LastDay))]
         public DateTime LastDay { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalTime)]
         [DataMember(Name = nameof(TotalTime))]
         public TimeSpan TotalTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalTimeOfTimeBookingPairs)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalTimeOfTimeBookingPairs)]
         [DataMember(Name = nameof(TotalTimeOfTimeBookingPairs))]
         public TimeSpan TotalTimeOfTimeBookingPairs { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalOfficialAbsenceTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalOfficialAbsenceTime)]
         [DataMember(Name = nameof(TotalOfficialAbsenceTime))]
         public TimeSpan TotalOfficialAbsenceTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalBookedBreaksTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalBookedBreaksTime)]
         [DataMember(Name = nameof(TotalBookedBreaksTime))]
         public TimeSpan TotalBookedBreaksTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalBreaksTimeCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalBreaksTimeCorrection)]
         [DataMember(Name = nameof(TotalBreaksTimeCorrection))]
         public TimeSpan TotalBreaksTimeCorrection { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalBreaksTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalBreaksTime)]
         [DataMember(Name = nameof(TotalBreaksTime))]
         public TimeSpan TotalBreaksTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalAllocatedTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalAllocatedTime)]
         [DataMember(Name = nameof(TotalAllocatedTime))]
         public TimeSpan TotalAllocatedTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalAbsenceTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalAbsenceTime)]
         [DataMember(Name = nameof(TotalAbsenceTime))]
         public TimeSpan TotalAbsenceTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalTimeWithAbsenceTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalTimeWithAbsenceTime)]
         [DataMember(Name = nameof(TotalTimeWithAbsenceTime))]
         public TimeSpan TotalTimeWithAbsenceTime { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_CarryOverWorkingTime)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewCarryOverWorkingTime)]
         [DataMember(Name = nameof(CarryOverWorkingTime))]
         public TimeSpan CarryOverWorkingTime { get; set; }
 
@@ -104,14 +104,14 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels
         /// These correction members use a bare DataMember, so their wire names come from the
         /// property names as they stand, not from an explicit Name.
         /// </summary>
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalVariableTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalVariableTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalVariableTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetVariableTimeAccountCorrectionBindingModel> VariableTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalFixedTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalFixedTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalFixedTimeAccountCorrection { get; set; }
 
@@ -122,46 +122,46 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels
         /// The mapping key says IncludedOvertime while the property says AutoIncludedOvertime;
         /// renaming either changes a column binding or a wire name.
         /// </summary>
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalIncludedOvertimeTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalAutoIncludedOvertimeTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalAutoIncludedOvertimeTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetAutoIncludedOvertimeTimeAccountCorrectionBindingModel> AutoIncludedOvertimeTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalHolidayTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalHolidayTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalHolidayTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetHolidayTimeAccountCorrectionBindingModel> HolidayTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalPremiumTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalPremiumTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalPremiumTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetPremiumTimeAccountCorrectionBindingModel> PremiumTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalAutoVariableTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalAutoVariableTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalAutoVariableTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetAutoVariableTimeAccountCorrectionBindingModel> AutoVariableTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalAutoFixedTimeAccountCorrection)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalAutoFixedTimeAccountCorrection)]
         [DataMember]
         public TimeSpan TotalAutoFixedTimeAccountCorrection { get; set; }
 
         [DataMember]
         public IEnumerable<GetAutoFixedTimeAccountCorrectionBindingModel> AutoFixedTimeAccountCorrections { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalPremium)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalPremium)]
         [DataMember(Name = nameof(TotalPremium))]
         public TimeSpan TotalPremium { get; set; }
 
-        [ModelMapping(TableInformationKey.CreditedTimeOverview_TotalPremiumOfPremiumDefinitions)]
+        [ModelMapping(TableInformationKey.CreditedTimeOverviewTotalPremiumOfPremiumDefinitions)]
         [DataMember(Name = nameof(TotalPremiumOfPremiumDefinitions))]
         public IEnumerable<TotalPremiumOfPremiumDefinitionBindingModel> TotalPremiumOfPremiumDefinitions { get; set; }
 

@@ -110,7 +110,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     Sortable = this.IsTableTypeSortable(tableType), Descending = true,
                     SortedTableInformation = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftScheduleInformation_TableField00_Name),
+                                TableInformationKey.ShiftScheduleName),
                             cancellationToken)
                 }
             };
@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     // fetched.
                     InformationDescription = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftScheduleInformation_TableField00_Name),
+                                TableInformationKey.ShiftScheduleName),
                             cancellationToken),
                     Position = 0, Visible = true
                 },
@@ -754,7 +754,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     Sortable = this.IsTableTypeSortable(tableType), Descending = false,
                     SortedTableInformation = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftSequenceDefinitionDto_Name),
+                                TableInformationKey.ShiftSequenceDefinitionName),
                             cancellationToken)
                 }
             };
@@ -766,7 +766,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                 {
                     InformationDescription = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftSequenceDefinitionDto_Name),
+                                TableInformationKey.ShiftSequenceDefinitionName),
                             cancellationToken),
                     Position = 0, Visible = true
                 },
@@ -816,7 +816,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     Sortable = this.IsTableTypeSortable(tableType), Descending = false,
                     SortedTableInformation = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftGroupsOfShiftSchedule_Name),
+                                TableInformationKey.ShiftGroupName),
                             cancellationToken)
                 }
             };
@@ -828,7 +828,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                 {
                     InformationDescription = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftGroupsOfShiftSchedule_Name),
+                                TableInformationKey.ShiftGroupName),
                             cancellationToken),
                     Position = 0, Visible = true
                 },
@@ -893,7 +893,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     SortedTableInformation = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(
                             new TableInformationDefinitionDto(TableInformationKey
-                                .ShiftGroupDto_Name), cancellationToken)
+                                .SelectShiftGroupsForShiftGroupAssignmentsListName), cancellationToken)
                 }
             };
             // The first two columns use ShiftGroupDto keys. The count column uses a
@@ -904,7 +904,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                 {
                     InformationDescription = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ShiftGroupDto_Name),
+                                TableInformationKey.SelectShiftGroupsForShiftGroupAssignmentsListName),
                             cancellationToken),
                     Position = 0,
                     Visible = true
@@ -948,7 +948,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                     Sortable = this.IsTableTypeSortable(tableType), Descending = false,
                     SortedTableInformation = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ContractsAssignedToShiftScheduleDto_Name),
+                                TableInformationKey.ContractAssignedToShiftScheduleName),
                             cancellationToken)
                 }
             };
@@ -958,7 +958,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                 {
                     InformationDescription = await this.tableConfigurationDataAccessor
                         .GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(
-                                TableInformationKey.ContractsAssignedToShiftScheduleDto_Name),
+                                TableInformationKey.ContractAssignedToShiftScheduleName),
                             cancellationToken),
                     Position = 0, Visible = true
                 },
@@ -1081,7 +1081,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
             {
                 // No Position is set on this entry, so it keeps whatever default the DTO gives
                 // Position. The work-zone entry below sets one explicitly.
-                case TableType.ShiftScheduleGroupsOfShiftScheduleList:
+                case TableType.ContractList:
                     return new[]
                     {
                         new TableInformationConfigurationDto()
@@ -1096,7 +1096,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
                         }
                     };
                 // The work-zone name column is added visible.
-                case TableType.WorkZonesForShiftDistributionList:
+                case TableType.ContractAssignmentInfoList:
                     return new[]
                     {
                         new TableInformationConfigurationDto()
@@ -1128,13 +1128,13 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
         {
             switch (tableType)
             {
-                case TableType.ShiftScheduleGroupsOfShiftScheduleList:
+                case TableType.ContractList:
                     // Must stay the same key as the ShiftScheduleGroupsOfShiftScheduleList entry
                     // in GetExtensionForPredefinedTableViewConfigurationAsync.
                     return new[] {TableInformationKey.DailyShiftScheduleGroup_Name};
                 // Must stay the same key as the work-zone entry in
                 // GetExtensionForPredefinedTableViewConfigurationAsync.
-                case TableType.WorkZonesForShiftDistributionList: return new[] {TableInformationKey.WorkZone_NameActive};
+                case TableType.ContractAssignmentInfoList: return new[] {TableInformationKey.WorkZone_NameActive};
                 default: throw this.GetTableConfigurationTableTypeIsNotSupportedException(tableType);
             }
         }

@@ -71,7 +71,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TableConfiguration
         {
           Sortable = IsTableTypeSortable(tableType),
           Descending = false,
-          SortedTableInformation = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CustomAbsenceWorkflowTypeListName), cancellationToken)
+          SortedTableInformation = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CustomAbsenceWorkflowTypeName), cancellationToken)
         },
         InformationConfiguration = new List<TableInformationConfigurationDto>
         {
@@ -80,7 +80,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TableConfiguration
             // Positions run 0 to 4 without gaps and follow list order. Name and the usage count
             // are shown by default. Description, created-on and created-by stay hidden but can be
             // switched on by the user.
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CustomAbsenceWorkflowTypeListName), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.CustomAbsenceWorkflowTypeName), cancellationToken),
             Position = 0,
             Visible = true
           },new TableInformationConfigurationDto
@@ -150,12 +150,12 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TableConfiguration
             Visible = true
           },new TableInformationConfigurationDto
           {
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowOverviewListWorkflowType), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowOverviewType), cancellationToken),
             Position = 4,
             Visible = true
           }, new TableInformationConfigurationDto
           {
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowOverviewListStatus), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowOverviewState), cancellationToken),
             Position = 5,
             Visible = true
           },new TableInformationConfigurationDto
@@ -211,7 +211,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TableConfiguration
             Visible = true
           },new TableInformationConfigurationDto
           {
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowTasksListWorkflowType), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowTaskWorkflowType), cancellationToken),
             Position = 4,
             Visible = true
           },new TableInformationConfigurationDto
@@ -268,12 +268,12 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TableConfiguration
             Visible = true
           },new TableInformationConfigurationDto
           {
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowsOfCurrentUserListWorkflowType), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowsOfCurrentUserListType), cancellationToken),
             Position = 2,
             Visible = true
           },new TableInformationConfigurationDto
           {
-            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowsOfCurrentUserListStatus), cancellationToken),
+            InformationDescription = await tableConfigurationDataAccessor.GetTableInformationDescriptionAsync(new TableInformationDefinitionDto(TableInformationKey.WorkflowsOfCurrentUserListState), cancellationToken),
             Position = 3,
             Visible = true
           }

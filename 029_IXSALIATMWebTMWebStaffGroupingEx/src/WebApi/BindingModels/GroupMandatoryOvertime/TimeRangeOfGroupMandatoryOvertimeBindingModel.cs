@@ -17,11 +17,11 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.GroupM
         }
 
         [Required]
-        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeTimeRange_StartOfTimeRange)]
+        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeStartTime)]
         public Time Start { get; set; }
 
         [Required]
-        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeTimeRange_EndOfTimeRange)]
+        [ModelMapping(TableInformationKey.GroupMandatoryOvertimeEndTime)]
         public Time End { get; set; }
     }
 }
