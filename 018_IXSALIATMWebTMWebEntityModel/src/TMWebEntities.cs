@@ -213,7 +213,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel
             // daily schedule may exist without settings.
             modelBuilder.Entity<WorkingTimePeriodViolationSettingsOfDailyWorkSchedule>()
                         .HasRequired(x => x.DailyWorkSchedule)
-                        .WithOptional()
+                        .WithOptional(x => x.ViolationSettings)
                         .WillCascadeOnDelete();
 
             // User settings cannot exist without their user and are deleted with it.

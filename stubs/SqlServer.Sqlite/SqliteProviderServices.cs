@@ -38,6 +38,11 @@ namespace SqlServer.Sqlite
 			var result = (commandTree as DbQueryCommandTree)?.Query ?? (commandTree as DbInsertCommandTree)?.Returning ?? (commandTree as DbUpdateCommandTree)?.Returning;
 			var row = result == null ? null : (((result.ResultType.EdmType as CollectionType)?.TypeUsage ?? result.ResultType).EdmType as RowType);
 			var columns = row?.Properties.Select(p => (p.TypeUsage.EdmType as PrimitiveType)?.PrimitiveTypeKind == PrimitiveTypeKind.DateTimeOffset).ToArray();
+			if (commandTree is DbQueryCommandTree query)
+			{
+				commandTree = SqliteApplyRewriter.Rewrite(query);
+			}
+
 			return new CommandDefinition(inner.CreateCommandDefinition(((Manifest)providerManifest).Inner, StoredValues(commandTree)), columns);
 		}
 

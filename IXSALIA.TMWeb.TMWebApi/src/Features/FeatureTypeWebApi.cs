@@ -1,0 +1,120 @@
+namespace IXSALIA.TMWeb.TMWebApi.Features
+{
+	/// <summary>
+	/// The features the Web API guards with <see cref="Authorization.VerifyFeatureAttribute"/>. A user may use a feature when one of
+	/// the user's roles grants the user right the feature needs (<see cref="FeatureHandler"/>); the staff the feature may be
+	/// used on are the staff the role assignment grants.
+	/// </summary>
+	public enum FeatureTypeWebApi
+	{
+		// Staff groups (staff grouping module)
+		StaffgroupManagementView = 101,
+		VIEW_STAFF_GROUPS = 102,
+		NEW_MANDATORY_OR_OPTIONAL = 103,
+		StaffgroupManagementEdit = 104,
+		NEW_MANDATORY = 105,
+		StaffgroupAdministration = 106,
+		Absences_StaffGroup_GetAll = 107,
+		Absences_StaffGroup_Create = 108,
+		VIEW_STAFF_GROUP_ABSENCE_CHANGELOG = 109,
+		SAVE_REASON_FOR_STAFF_GROUP_ABSENCE_CHANGE = 110,
+		VIEW_MANDATORY_OVERTIME = 111,
+		EDIT_MANDATORY_OVERTIME = 112,
+		BookingFillings_FillingStaffGrouping_GetBookingsForCostUnit = 113,
+
+		// Evaluation (evaluation module)
+		BsmCreditedTimeOverview = 201,
+		BsmTimeAccountTrend = 202,
+		GenerateWorkingDayListForAllStaff = 203,
+		EvaluationExtensionSiteEvaluationGTM = 204,
+		ShowStaffDataExport = 205,
+		EditStaffDataExport = 206,
+		ExecuteStaffDataExport = 207,
+
+		// Payroll system export (payroll system export module)
+		ExportPayrollSystemConfigurationRead = 301,
+		ExportPayrollSystemRead = 302,
+		GetDalugConfiguration = 303,
+		Dalug_Export_Definition_Read = 304,
+		GetLexwareExportDefinitions = 305,
+		ExportDefinition_LodasDefinitions_V = 306,
+		ExportDefinition_V = 307,
+		ViewExportDefinitionOfContract = 308,
+		MainGui_Administration_PayrollSystemExport_Lexware_DeviantStaffNumbers_View = 309,
+		ExportPayrollSystemConfigurationEdit = 310,
+		ExportPayrollSystemEdit = 311,
+		SetDalugConfiguration = 312,
+		Dalug_Export_Definition_Edit = 313,
+		EditLexwareExportDefinitions = 314,
+		ExportDefinition_LodasDefinitions_ED = 315,
+		EditExportDefinitionOfContract = 316,
+		MainGui_Administration_PayrollSystemExport_Lexware_DeviantStaffNumbers_Edit = 317,
+		MainGui_Administration_PayrollSystemExport = 318,
+		ExportPayrollSystemExecutionRead = 319,
+		Payroll_Export_Start = 320,
+		PayrollSystemExportWageTypeCapturingGenerateNewStaff = 321,
+		Lodas_Export_Preview_Generate = 322,
+
+		// Workflows (workflow module)
+		Workflow_Basic_GetAll_Own = 401,
+		Workflow_GetOverview_ForAllStaff = 402,
+		TimeBookingWorkflow_Overview = 403,
+		Workflow_GetTask = 404,
+		WorkflowTaskGetOwn = 405,
+		Workflow_Basic_GetGlobalSettings = 406,
+		Workflow_Basic_SetGlobalSettings = 407,
+		SupplementTimeBookingsWorkflow_Create = 408,
+		SupplementTimeBookingsWorkflow_Read = 409,
+		SupplementTimeBookingsWorkflow_Preexamine = 410,
+		SupplementTimeBookingsWorkflow_Examine = 411,
+		SupplementTimeBookingsWorkflow_Approve = 412,
+		SupplementTimeBookingsWorkflow_Conclude = 413,
+		WorkflowTimeBookingDeleteCreate = 414,
+		WorkflowTimeBookingDeleteGet = 415,
+		WorkflowTimeBookingDeletePreexamine = 416,
+		WorkflowTimeBookingDeleteExamine = 417,
+		WorkflowTimeBookingDeleteApprove = 418,
+		WorkflowTimeBookingDeleteConclude = 419,
+		WorkflowVacationPreexamine = 420,
+		WorkflowVacationExamine = 421,
+		WorkflowVacationApprove = 422,
+		WorkflowVacationConclude = 423,
+		WorkflowAbsencePreexamine = 424,
+		WorkflowAbsenceExamine = 425,
+		WorkflowAbsenceApprove = 426,
+		WorkflowAbsenceConclude = 427,
+		WorkflowVacationIncreasePreexamine = 428,
+		WorkflowVacationIncreaseExamine = 429,
+		WorkflowVacationIncreaseApprove = 430,
+		WorkflowVacationIncreaseConclude = 431,
+		WorkflowVacationPendingPreexamine = 432,
+		WorkflowVacationPendingExamine = 433,
+		WorkflowVacationPendingApprove = 434,
+		WorkflowVacationPendingConclude = 435,
+		AbsenceAssist = 436,
+		AbsenceAssist_CatalogManagement = 437,
+		AbsenceAssist_CatalogManagement_Edit = 438,
+		AbsenceAssist_CatalogManagement_Delete = 439,
+		AbsenceAssist_Settings_View = 440,
+		AbsenceAssist_Settings = 441,
+		WorkflowCustomAbsencePreexamine = 442,
+		WorkflowCustomAbsenceExamine = 443,
+		WorkflowCustomAbsenceApprove = 444,
+		WorkflowCustomAbsenceConclude = 445,
+
+		// Shift work (shift module)
+		ViewShiftScheduling = 501,
+		CreateShiftScheduling = 502,
+		EditShiftScheduling = 503,
+		DeleteShiftScheduling = 504,
+		ALLOW_SHIFT_GROUP_MANAGEMENT_READ = 505,
+		ViewShiftAssignments = 506,
+		ViewShiftScheduleAssignmentToStaff = 507,
+		ALLOW_SHIFT_GROUP_MANAGEMENT_MANAGE = 508,
+		VisualizeShiftScheduling = 509,
+		VisualizeShiftAssignments = 510,
+
+		// App (staff role module)
+		StaffAppOrdersTimeBookingViaApp = 601
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using IXSALIA.TMWeb.TMWebApi.BindingModels;
+
+namespace IXSALIA.TMWeb.TMWebApi.ModelConverter.TableTypeToTypeConverter
+{
+	/// <summary>
+	/// Names the binding model of the rows of a table of the evaluation distribution module.
+	/// </summary>
+	public interface ITableTypeToTypeConverterForEvaluationDistributionModule
+	{
+		Type ConvertTableTypeToModelType(TableTypeWebApi tableType);
+	}
+}
