@@ -1,7 +1,7 @@
 // Stands in for SQL Server's OUTER APPLY / CROSS APPLY, which EF6 generates for nested collection Includes and for
-// GroupBy(...).Select(g => g.FirstOrDefault(...)) and which SQLite lacks: the query tree's APPLY of a correlated
-// filter (or a UNION ALL of such) becomes a join on the correlation, and the APPLY of its first row a join on the key of
-// that row, found by a correlated subquery.
+// GroupBy(...).Select(g => g.FirstOrDefault(...)) (or g.OrderBy(...).FirstOrDefault()) and which SQLite lacks: the query
+// tree's APPLY of a correlated filter (or a UNION ALL of such) becomes a join on the correlation, and the APPLY of its
+// first row (in its sort order, if any) a join on the key of that row, found by a correlated subquery.
 using System.Collections.Generic;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Common.CommandTrees.ExpressionBuilder;
@@ -24,17 +24,18 @@ namespace SqlServer.Sqlite
 			DbExpression condition;
 
 			if (right.Expression is DbLimitExpression limit && limit.Limit is DbConstantExpression one && System.Convert.ToInt64(one.Value) == 1
-				&& limit.Argument is DbProjectExpression project && project.Input.Expression is DbFilterExpression first
+				&& (limit.Argument is DbSortExpression sort ? sort.Input.Expression : limit.Argument) is DbProjectExpression project
+				&& project.Input.Expression is DbFilterExpression first
 				&& first.Input.Expression is DbScanExpression scan && scan.Target.ElementType.KeyMembers.Count == 1
 				&& project.Projection is DbNewInstanceExpression columns
 				&& columns.Arguments.Select(a => Path(a, project.Input.VariableName)).ToList().IndexOf(project.Input.VariableName + "." + scan.Target.ElementType.KeyMembers[0].Name) is var keyColumn && keyColumn >= 0)
 			{
-				// The first row is the one whose key the correlated subquery finds.
-				var key = scan.Target.ElementType.KeyMembers[0].Name;
+				// The first row (in the sort order, if any) is the one whose key the correlated subquery finds.
 				joined = scan.BindAs(project.Input.VariableName).Project(columns);
 				var row = DbExpressionBuilder.Variable(ElementType(joined), right.VariableName);
-				condition = row.Property(((RowType)row.ResultType.EdmType).Properties[keyColumn].Name)
-					.Equal(first.BindAs(first.Input.VariableName).Project(first.Input.Variable.Property(key)).Limit(one).Element());
+				var key = ((RowType)row.ResultType.EdmType).Properties[keyColumn].Name;
+				var found = limit.BindAs(right.VariableName + "Key");
+				condition = row.Property(key).Equal(found.Project(found.Variable.Property(key)).Element());
 			}
 			else if (Decorrelate(right.Expression, outer) is var decorrelated && decorrelated.Expression != null && decorrelated.Correlations.Count > 0)
 			{
