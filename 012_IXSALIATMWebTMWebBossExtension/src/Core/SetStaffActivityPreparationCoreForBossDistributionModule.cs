@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.TMWebBoss.Extension.Core
 			catch (System.Exception ex)
 			{
 				logger.Error($"cannot unassign staff from working time status board (staff id: {staffId})", ex);
-				errorTypes.Add(PrepareSettingStaffActivityErrorType.SomeModulesUnrelatedErrorOccurred);
+				errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotUnassignStaffFromWorkingTimeStatusBoards);
 			}
 
 			return new PreparationForSettingStaffActivityResultDto()

@@ -509,7 +509,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
                                 // The half-holiday adjustment is added before the total-time
                                 // restriction. The restriction, however, is measured on the
                                 // unadjusted base, not on the base after this adjustment.
-                                PremiumBaseAdjustmentDto allocatedTimeAdjustment = new PremiumBaseAdjustmentDto { Type = PremiumBaseAdjustmentType.HalfHolidayAdjustment, Value = correctionOfHolidayTimeAccountCorrection };
+                                PremiumBaseAdjustmentDto allocatedTimeAdjustment = new PremiumBaseAdjustmentDto { Type = PremiumBaseAdjustmentType.RestrictedToOvertimeOnHalfHoliday, Value = correctionOfHolidayTimeAccountCorrection };
                                 adjustments.Add(allocatedTimeAdjustment);
                             }
                         }
@@ -851,7 +851,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
 
             if (realPremiumBase > TimeSpan.Zero)
             {
-                return new PremiumBaseAdjustmentDto { Value = realPremiumBase.Negate(), Type = PremiumBaseAdjustmentType.TotalTimeWithAbsenceTimeLimitation };
+                return new PremiumBaseAdjustmentDto { Value = realPremiumBase.Negate(), Type = PremiumBaseAdjustmentType.RestrictedToTotalTime };
             }
 
             return null;

@@ -1,12 +1,10 @@
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.TMWeb.DependencyResolving;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Premium;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Premium.Definition;
 using IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor;
-using IXSALIA.TMWeb.TMWebException.Dao;
 using IXSALIA.TMWeb.TMWebException.Premium;
 using Itenso.TimePeriod;
 using System;
@@ -65,7 +63,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
             await this.SetFlagsForPremiumDefinitionDtoAsync(createdPremiumDefinition, cancellationToken);
             // Observers are notified only after the create is saved and the flags are set, so they
             // receive the stored definition with its Id and IsDeletable.
-            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.CREATED, createdPremiumDefinition));
+            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.Added, createdPremiumDefinition));
 
             return createdPremiumDefinition;
         }
@@ -106,7 +104,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
 
             PremiumDefinitionDto deletedPremiumDefinition = await this.premiumDefinitionDataAccessor.DeletePremiumDefinitionAsync(premiumDefinitionId, cancellationToken);
             // The deleted definition is not re-flagged, since it no longer exists to be checked.
-            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.DELETED, deletedPremiumDefinition));
+            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.Deleted, deletedPremiumDefinition));
 
             return deletedPremiumDefinition;
         }
@@ -122,7 +120,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
             // differs from the stored record.
             PremiumDefinitionDto deactivatedPremiumDefinition = await this.premiumDefinitionDataAccessor.EditPremiumDefinitionAsync(premiumDefinitionToDelete, cancellationToken);
 
-            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.DEACTIVATED, deactivatedPremiumDefinition));
+            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.Deactivated, deactivatedPremiumDefinition));
 
             return deactivatedPremiumDefinition;
         }
@@ -134,7 +132,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
             premiumDefinitionToReactivate.IsActive = true;
             PremiumDefinitionDto reactivatedPremiumDefinitionDto = await this.premiumDefinitionDataAccessor.EditPremiumDefinitionAsync(premiumDefinitionToReactivate, cancellationToken);
 
-            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.REACTIVATED, reactivatedPremiumDefinitionDto));
+            this.InformOberservers(new PremiumDefinitionChangedEvent(ChangedEventType.Reactivated, reactivatedPremiumDefinitionDto));
 
             return reactivatedPremiumDefinitionDto;
         }
@@ -219,11 +217,11 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
                 // uses it, so a regulation reason wins when both apply.
                 if (idOfUsedPremiumDefinitionsInPremiumRegulations.Contains(premiumDefinitionId))
                 {
-                    premiumDefinitionNotDeletableReasons[premiumDefinitionId] = PremiumDefinitionNotDeletableReasonType.USED_IN_PREMIUM_REGULATION;
+                    premiumDefinitionNotDeletableReasons[premiumDefinitionId] = PremiumDefinitionNotDeletableReasonType.UsedInPremiumRegulation;
                 }
                 else if (this.WageTypeCoreBase.IsPremiumDefinitionUsedInAnyCalculationTemplateOfWageType(premiumDefinitionId))
                 {
-                    premiumDefinitionNotDeletableReasons[premiumDefinitionId] = PremiumDefinitionNotDeletableReasonType.USED_IN_ANY_WAGE_TYPE;
+                    premiumDefinitionNotDeletableReasons[premiumDefinitionId] = PremiumDefinitionNotDeletableReasonType.UsedInAnyCalculationTemplateOfWageType;
                 }
                 else
                 {

@@ -95,7 +95,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.Core
                         // a premium column is identified by the ID, not by name or position.
                         return new WorkingDayEvaluationResultColumnDto()
                         {
-                            Type = WorkingDayEvaluationResultColumnType.Premium,
+                            Type = WorkingDayEvaluationResultColumnType.PremiumDefinition,
                             SubKey = premiumDefinition.Id
                         };
 

@@ -64,10 +64,10 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
             // anything is added or saved.
             PremiumDefinition premiumDefinitionEntity = premiumDefinitionToCreate.PremiumType switch
             {
-                TMWebModel.Premium.PremiumType.Overtime => new OvertimePremiumDefinition(),
-                TMWebModel.Premium.PremiumType.PeriodDependent => new PeriodDependentPremiumDefinition(),
-                TMWebModel.Premium.PremiumType.WorkingDayTotalTime => new WorkingDayTotalTimePremiumDefinition(),
-                TMWebModel.Premium.PremiumType.Holiday => new HolidayPremiumDefinition(),
+                TMWebModel.Premium.PremiumType.OvertimePremium => new OvertimePremiumDefinition(),
+                TMWebModel.Premium.PremiumType.PeriodDependentPremium => new PeriodDependentPremiumDefinition(),
+                TMWebModel.Premium.PremiumType.WorkingDayTotalTimePremium => new WorkingDayTotalTimePremiumDefinition(),
+                TMWebModel.Premium.PremiumType.HolidayPremium => new HolidayPremiumDefinition(),
                 _ => throw new NotSupportedException($"not implemented for {premiumDefinitionToCreate.PremiumType}"),
             };
             premiumDefinitionEntity.ImportDto(premiumDefinitionToCreate);

@@ -2,7 +2,6 @@ using IXSALIA.TMWeb.TMWebDatabaseAccessor;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebTransaction;
 using IXSALIA.TMWeb.TMWebUnityConfig;
-using IXSALIA.TMWeb.TMWebUtils.TMWebCommon.Extensions;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.Contract;
 using IXSALIA.TMWeb.TMWebEntityModel.EvaluationParameter;
@@ -32,8 +31,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
-using static IXSALIA.TMWeb.TMWebUtils.TMWebCommon.Extensions.Extensions;
-using static IXSALIA.TMWeb.TMWebUtils.DateTimeUtils.DateTimeUtils;
 
 namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
 {
@@ -327,7 +324,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
 			await GetFullPremiumRegulationAsEntityAsync(premiumRegulationId, false, cancellationToken);
 			// The definition must exist and be of type Overtime. Otherwise the matching exception
 			// is thrown and nothing is saved.
-			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.Overtime, cancellationToken);
+			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.OvertimePremium, cancellationToken);
 
 			var createdOvertimePremium = GetDefaultOvertimePremium();
 
@@ -668,7 +665,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
 			await GetFullPremiumRegulationAsEntityAsync(premiumRegulationId, false, cancellationToken);
 			// The definition must exist and be of type WorkingDayTotalTime before the premium is
 			// created.
-			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.WorkingDayTotalTime, cancellationToken);
+			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.WorkingDayTotalTimePremium, cancellationToken);
 
 			var createdWorkingDayTotalTimePremium = GetDefaultWorkingDayTotalTimePremium();
 
@@ -817,7 +814,7 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
 			// This is an existence check only. It throws if the regulation id is unknown.
 			await GetFullPremiumRegulationAsEntityAsync(premiumRegulationId, false, cancellationToken);
 			// The definition must exist and be of type Holiday before the premium is created.
-			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.Holiday, cancellationToken);
+			await GetPremiumDefinitionAsEntityAsync(premiumDefinitionId, PremiumType.HolidayPremium, cancellationToken);
 
 			var createdHolidayPremium = GetDefaultHolidayPremium();
 
@@ -917,10 +914,10 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension.DataAccessor
 			// point at this regulation are considered. The earliest StartOfAssignment across all
 			// their assignments is taken.
 			var firstCaseStart = await Entities.Contracts
-				.Where(x => (x.PremiumRegulationSettings.SourceType == PremiumRegulationSettingsSourceType.Contract)
+				.Where(x => (x.PremiumRegulationSettings.SourceType == PremiumRegulationSourceType.Contract)
 					&& x.PremiumRegulationSettings.PremiumRegulationId == premiumRegulationId)
 				.SelectMany(x => x.ContractAssignments)
-				.MinAsync(x => x.StartOfAssignment, cancellationToken);
+				.MinAsync(x => (DateTime?)x.StartOfAssignment, cancellationToken);
 
 			// A null value means that no matching assignment exists, or that the earliest
 			// assignment has no start.
