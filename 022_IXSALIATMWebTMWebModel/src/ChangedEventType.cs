@@ -8,6 +8,11 @@ namespace IXSALIA.TMWeb.TMWebModel
         Deactivated = 3,
         Reactivated = 4,
         Recalculated = 5,
-        All = 6
+        All = 6,
+        Truncate = 7,
+        Unknown = 8,
+        AddedRange = 9,
+        DeletedRange = 10,
+        StructureChanged = 11
     }
 }

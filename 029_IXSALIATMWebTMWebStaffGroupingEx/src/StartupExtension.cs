@@ -26,7 +26,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension
 		{
 			ILoadedDistributionModuleLicenseCache loadedDistributionModuleLicenseCache = UnityConfig.DefaultContainer.Resolve<ILoadedDistributionModuleLicenseCache>();
 			bool isLicenseActivated = await loadedDistributionModuleLicenseCache.IsActivatedAsync(
-				distributionModuleType: DistributionModuleLicenseType,
+				moduleType: DistributionModuleLicenseType,
 				cancellationToken: cancellationToken).ConfigureAwait(false);
 
 			if (isLicenseActivated == false)
@@ -50,13 +50,13 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension
 
 		private static void UpdateUnityConfiguration()
 		{
-			UnityConfig.LoadDistributionModuleUnityConfig(distributionModuleType: DistributionModuleLicenseType);
+			UnityConfig.LoadDistributionModuleUnityConfig(distributionModuleLicenseType: DistributionModuleLicenseType);
 
 			// The combined configuration loads only if UserRight is already registered as
 			// activated when this runs.
 			if (TMWebUtils.Activation.AreDistributionModulesActivated(DistributionModuleLicenseType, DistributionModuleLicenseType.TMWebUserRole) == true)
 			{
-				UnityConfig.LoadUnityConfig(unityConfigurationName: UnityConfigurationNames.StaffGroupingAndUserRoleDistributionModuleConfiguration);
+				UnityConfig.LoadUnityConfig(unityConfigName: UnityConfigurationNames.StaffGroupingAndUserRoleDistributionModuleConfiguration);
 			}
 		}
 		

@@ -57,6 +57,9 @@ namespace IXSALIA.TMWeb.Workflow.Extension {
 			restrictionCore.WorkflowRestrictionHolder.SetLimit(userLimit);
 		}
 
+		private static void UpdateUsableEntities() {
+		}
+
 		private static void UpdateDatabase() {
 		}
 	}

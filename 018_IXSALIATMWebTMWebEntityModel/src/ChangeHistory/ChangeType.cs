@@ -21,6 +21,16 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.ChangeHistory
         GroupAbsenceEdited              = 301,
         GroupAbsenceDeleted             = 302,
 
+        // Staff groups
+        CreateStaffGroup                = 400,
+        EditStaffGroup                  = 401,
+        DeleteStaffGroup                = 402,
+
+        // Staff group assignments of staff
+        CreateStaffStaffGroupAssignment = 500,
+        EditStaffStaffGroupAssignment   = 501,
+        DeleteStaffStaffGroupAssignment = 502,
+
         // Time bookings
         TimeBookingIsSupplemented       = 1,
         TimeBookingIsEdited             = 2,

@@ -12,6 +12,9 @@ namespace IXSALIA.TMWeb.TMWebModel.Workflow
         /// </summary>
         CreateLeaveAbsence = 100,
         CreateOvertimeCompensationAbsence = 101,
-        CreateCustomAbsenceWorkflow = 1000
+        CreateCustomAbsenceWorkflow = 1000,
+        Absence = 1001,
+        VacationIncrease = 1002,
+        VacationPending = 1003
     }
 }

@@ -73,9 +73,9 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     // within that staff member's calculation month.
                     IListUtils.AddRange(timeBookingsOfCostUnit,
                             await this.getTimeBookingCore.GetTimeBookingsForDatesForSingleStaffAsync(
-                                    staffAssignment.DateFrame, DayType.AllWorkingDays,
+                                    staffAssignment.DateFrame, DayType.WorkingDay,
                                     staffAssignment.StaffDto.Id,
-                                    TimeBookingDeletionStateForFiltering.NotMarkedAsToBeDeleted,
+                                    TimeBookingDeletionStateForFiltering.NotDeleted,
                                     cancellationToken));
                 }
                 catch (TMWebBaseException e)
@@ -130,10 +130,10 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                                                                 interval.Start),
                                                         new Itenso.TimePeriod.Date(
                                                                 interval.End)),
-                                                DayType.AllWorkingDays,
+                                                DayType.WorkingDay,
                                                 staffAssignment.StaffDto.Id,
                                                 TimeBookingDeletionStateForFiltering
-                                                        .NotMarkedAsToBeDeleted,
+                                                        .NotDeleted,
                                                 cancellationToken));
                     }
                     catch (TMWebBaseException e)

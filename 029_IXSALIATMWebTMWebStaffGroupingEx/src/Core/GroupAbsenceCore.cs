@@ -107,7 +107,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
 			await CheckForAlreadyExistingAbsencesAsync(absenceToCreate, cancellationToken);
 
 			GroupAbsenceDto createdAbsence = await groupAbsenceDataAccessor.CreateAbsenceAsync(absenceToCreate, cancellationToken);
-			InformSubscribers(ChangedEventType.ObjectCreated, createdAbsence);
+			InformSubscribers(ChangedEventType.Added, createdAbsence);
 			return createdAbsence;
 		}
 
@@ -145,7 +145,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
 			// The event carries the values the absence had before it was deleted, as returned by
 			// the accessor.
 			GroupAbsenceDto deletedGroupAbsence = await groupAbsenceDataAccessor.DeleteAbsenceAsync(id, cancellationToken);
-			InformSubscribers(ChangedEventType.ObjectDeleted, deletedGroupAbsence);
+			InformSubscribers(ChangedEventType.Deleted, deletedGroupAbsence);
 			return deletedGroupAbsence;
 		}
 

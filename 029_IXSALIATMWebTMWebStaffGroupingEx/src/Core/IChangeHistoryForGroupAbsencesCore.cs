@@ -6,7 +6,6 @@ using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.ChangeHistory;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model;
-using IXSALIA.TMWeb.TMWebUtils.Logging;
 namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
 {
   /// <summary>

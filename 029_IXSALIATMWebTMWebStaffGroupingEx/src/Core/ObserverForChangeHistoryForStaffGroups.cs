@@ -45,14 +45,14 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
           IChangeHistoryForGroupAbsencesCore service = dependencyResolver.Resolve<IChangeHistoryForGroupAbsencesCore>();
           switch (absenceChangedEvent.ChangedEvent)
           {
-            case ChangedEventType.Insert:
+            case ChangedEventType.Added:
               // Insert has no old state, so null is passed as the old absence.
               await service.CreateChangeHistoryEntryForGroupAbsencesAsync(GroupAbsenceChangeType.Create, (GroupAbsenceDto) null, absenceChangedEvent.Dto, cancellationToken);
               break;
-            case ChangedEventType.Update:
+            case ChangedEventType.Edited:
               await service.CreateChangeHistoryEntryForGroupAbsencesAsync(GroupAbsenceChangeType.Edit, absenceChangedEvent.OldDto, absenceChangedEvent.Dto, cancellationToken);
               break;
-            case ChangedEventType.Delete:
+            case ChangedEventType.Deleted:
               // Delete has no new state, so the old absence is the event's Dto and null is passed
               // as the new one.
               await service.CreateChangeHistoryEntryForGroupAbsencesAsync(GroupAbsenceChangeType.Delete, absenceChangedEvent.Dto, (GroupAbsenceDto) null, cancellationToken);

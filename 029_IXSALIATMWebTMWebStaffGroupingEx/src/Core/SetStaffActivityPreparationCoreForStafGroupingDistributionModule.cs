@@ -47,7 +47,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       catch (Exception ex)
       {
         SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error((object) string.Format("cannot not assign no staff group to staff (staff id: {0})", (object) staffId), ex);
-        errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotAssignNoStaffGroup);
+        errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotCreateNoStaffGroupAssignment);
       }
       try
       {
@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       catch (Exception ex)
       {
         SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error((object) string.Format("cannot unassign staff as staff group leader or substitute (staff id: {0})", (object) staffId), ex);
-        errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotUnassignStaffAsStaffGroupLeaderOrSubstitute);
+        errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotUnassignAsStaffGroupLeaderOrSubstitute);
       }
       return new PreparationForSettingStaffActivityResultDto()
       {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using IXSALIA.Library.Utils;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval.DateFrame;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence;
 using IXSALIA.TMWeb.TMWebModel.Absence;

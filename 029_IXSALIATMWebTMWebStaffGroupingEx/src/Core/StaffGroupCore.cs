@@ -2,9 +2,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Utils;
-using IXSALIA.TMWeb.CalculationResultsPersistence.DatabaseAccessor;
-using IXSALIA.TMWeb.Kernel.CoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccount;
@@ -371,7 +368,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
             // add assignment
 
             var staffGroupStaffAssignment = staffGroupDataAccessor.AssignStaffGroupToStaff(staffId, staffGroupId, interval);
-            InformSubscribers(ChangedEventType.Add, staffGroupStaffAssignment);
+            InformSubscribers(ChangedEventType.Added, staffGroupStaffAssignment);
 
             return staffGroupStaffAssignment;
         }
@@ -405,7 +402,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
             }
 
             var assignmentUpdated = staffGroupDataAccessor.UpdateStaffGroupStaffAssignment(assignment);
-            InformSubscribers(ChangedEventType.Update, assignmentUpdated);
+            InformSubscribers(ChangedEventType.Edited, assignmentUpdated);
 
             return assignmentUpdated;
         }
@@ -430,7 +427,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
             await TimeAccountCore.CheckIsTimeAccountOpenedInValidityTimePeriodOfWorkingDayAsync(staffId, from, cancellationToken);
 
             var explicitAssignmentOfTypeHierarchyDeleted = staffGroupDataAccessor.RemoveStaffFromStaffGroupType(staffId, staffGroupType, from);
-            InformSubscribers(ChangedEventType.Delete, explicitAssignmentOfTypeHierarchyDeleted);
+            InformSubscribers(ChangedEventType.Deleted, explicitAssignmentOfTypeHierarchyDeleted);
         }
 
         public async Task<StaffGroupStaffAssignmentDto> DeleteStaffGroupAssignmentAsync(long id, CancellationToken cancellationToken = default)
@@ -439,7 +436,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
             await TimeAccountCore.CheckIsTimeAccountOpenedInValidityTimePeriodOfWorkingDayAsync(staffGroupStaffAssignmentDto.Staff.Id, staffGroupStaffAssignmentDto.DateFrame.FirstDate, cancellationToken);
 
             var explicitAssignmentOfTypeHierarchyDeleted = staffGroupDataAccessor.DeleteStaffGroupStaffAssignment(id);
-            InformSubscribers(ChangedEventType.Delete, explicitAssignmentOfTypeHierarchyDeleted);
+            InformSubscribers(ChangedEventType.Deleted, explicitAssignmentOfTypeHierarchyDeleted);
 
             return explicitAssignmentOfTypeHierarchyDeleted;
         }
@@ -509,7 +506,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     // starts. Example: assignments starting 10 March and 1 March give the 1 March
                     // one a last date of 9 March. This replaces the DateFrame on the objects the
                     // accessor returned.
-                    assignmentsOfStaffGroupType[i].DateFrame = new DateInterval.DateFrame(
+                    assignmentsOfStaffGroupType[i].DateFrame = new DateFrame(
                         assignmentsOfStaffGroupType[i].DateFrame.FirstDate,
                         ItensoDateUtils.ReduceDay(assignmentsOfStaffGroupType[i - 1].DateFrame.FirstDate));
                 }
@@ -669,7 +666,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
         {
             var result = new List<StaffGroupStaffAssignmentDto>();
 
-            IEnumerable<StaffDto> staff = await StaffCoreBase.GetStaffAsync(isStaffActive: true, cancellationToken);
+            IEnumerable<StaffDto> staff = await StaffCoreBase.GetStaffAsync(staffActivity: true, cancellationToken);
 
             foreach (StaffDto staffMember in staff)
             {
@@ -748,7 +745,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
 
             IList<StaffAssignmentDto> relevantAssignments = GetAllStaffAssignmentsOfStaffGroupForWorkingDays(staffGroupId, maximalDateRangeOfYear);
 
-            IList<long> allStaffIds = await StaffCoreBase.GetIdsOfStaffAsync(isStaffActive: true, cancellationToken);
+            IList<long> allStaffIds = await StaffCoreBase.GetIdsOfStaffAsync(staffActivity: true, cancellationToken);
 
             foreach (var staffId in allStaffIds)
             {

@@ -566,6 +566,91 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
         public Task<IEnumerable<TableInformationConfigurationDto>> GetExtensionForPredefinedTableViewConfigurationAsync(TableType tableType, CancellationToken cancellationToken = default) => throw new TableConfigurationTableTypeIsNotSupportedException();
 
         /// <summary>
+        /// The keys each supported table can show: those of its predefined view.
+        /// </summary>
+        public IEnumerable<TableInformationKey> GetPossibleInformationKeys(TableType tableType) => tableType switch
+        {
+            TableType.StaffGroupList => new[]
+            {
+                TableInformationKey.SGrouping_ShortTermAbsenceList_FirstStaffNumber,
+                TableInformationKey.SGrouping_GroupInformationList_GroupInformationKey,
+                TableInformationKey.SGrouping_LongTermAbsenceList_Id,
+                TableInformationKey.SGrouping_LongTermAbsenceList_Name,
+                TableInformationKey.SGrouping_LongTermAbsenceList_Description,
+                TableInformationKey.SGrouping_ShortTermAbsenceList_ValidFromDate,
+                TableInformationKey.SGrouping_ShortTermAbsenceList_ValidUntilDate,
+                TableInformationKey.SGrouping_ChangeHistoryOfGroupAbsences_LastChangedAt,
+                TableInformationKey.SGrouping_StaffGroupTypeWithoutHierarchyList_Name,
+                TableInformationKey.SGrouping_StaffGroupTypeWithoutHierarchyList_Description,
+            },
+            TableType.StaffGroupSelectionList => new[]
+            {
+                TableInformationKey.SGrouping_Staff_FirstStaffNumber,
+                TableInformationKey.SGrouping_Staff_OtherStaffNumber,
+                TableInformationKey.SGrouping_Staff_ExternalStaffNumber,
+            },
+            TableType.GroupAbsenceList => new[]
+            {
+                TableInformationKey.SGrouping_AbsenceList_FirstGroupInformationKey,
+                TableInformationKey.SGrouping_AbsenceList_OtherGroupInformationsKeys,
+                TableInformationKey.SGrouping_AbsenceList_Name,
+                TableInformationKey.SGrouping_AbsenceList_Description,
+                TableInformationKey.SGrouping_AbsenceList_FirstStaffNumber,
+                TableInformationKey.SGrouping_AbsenceList_OtherStaffNumbers,
+                TableInformationKey.SGrouping_AbsenceList_StaffName,
+                TableInformationKey.SGrouping_AbsenceList_ProfileDefinitionName,
+                TableInformationKey.SGrouping_AbsenceList_MinDurationInMinutes,
+                TableInformationKey.SGrouping_AbsenceList_DailyCapInMinutes,
+            },
+            TableType.ChangeHistoryOfGroupAbsences => new[]
+            {
+                TableInformationKey.GroupHistory_GroupHistoryEntries_Id,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_ExecutionAt,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_GroupName,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_GroupDescription,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_Action,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_AuditingId,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_AuditingPeriod,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_AuditingPeriodUnit,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_ToleranceUp,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_ToleranceDown,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_ToleranceInPercent,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_DisplayStaffProfileDefinitionName,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_UrlaubsabbauProfileDefinitionName,
+                TableInformationKey.GroupHistory_GroupHistoryEntries_MinRestDailyCapReductionProfileDefinitionName,
+            },
+            TableType.StaffGroupTypeWithoutHierarchyList => new[]
+            {
+                TableInformationKey.StaffGroupType_StaffGroupTypeInformation_Id,
+                TableInformationKey.StaffGroupTypeName,
+            },
+            TableType.StaffGroupTypeWithHierarchyList => new[]
+            {
+                TableInformationKey.StaffGroupType_StaffGroupTypeInformation_Id,
+                TableInformationKey.StaffGroupTypeName,
+                TableInformationKey.StaffGroupType_StaffGroupTypeWithHierarchyInformation_StaffGroupTypeHierarchyOrder,
+                TableInformationKey.StaffGroupType_StaffGroupTypeWithHierarchyInformation_StaffGroupTypeParentName,
+            },
+            TableType.StaffGroupTypeHierarchyList => new[]
+            {
+                TableInformationKey.StaffGroupType_StaffGroupTypeHierarchyInformation_StaffGroupTypeHierarchyOrder,
+                TableInformationKey.StaffGroupType_StaffGroupTypeHierarchyInformation_StaffGroupTypeName,
+            },
+            TableType.GroupMandatoryOvertimeList => new[]
+            {
+                TableInformationKey.GroupMandatoryOvertimeList_Date,
+                TableInformationKey.GroupMandatoryOvertimeList_Status,
+                TableInformationKey.GroupMandatoryOvertimeList_StaffNumber,
+                TableInformationKey.GroupMandatoryOvertimeList_StaffName,
+                TableInformationKey.GroupMandatoryOvertimeList_OvertimeInMinutes,
+                TableInformationKey.GroupMandatoryOvertimeStaffGroup,
+                TableInformationKey.GroupMandatoryOvertimeList_ProfileDefinitionName,
+                TableInformationKey.GroupMandatoryOvertimeList_Comment,
+            },
+            _ => throw new TableConfigurationTableTypeIsNotSupportedException(),
+        };
+
+        /// <summary>
         /// This throws for every table type, including the supported ones. A caller must not treat
         /// the exception as proof that the table type is unknown to this module.
         /// </summary>

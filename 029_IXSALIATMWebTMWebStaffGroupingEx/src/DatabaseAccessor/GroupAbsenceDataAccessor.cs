@@ -10,14 +10,12 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor {
     using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
     using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
     using IXSALIA.TMWeb.TMWebDatabaseAccessor;
-    using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.StaffGroupQualificationsDay;
     using IXSALIA.TMWeb.TMWebEntityModel;
     using IXSALIA.TMWeb.TMWebEntityModel.Absence;
     using IXSALIA.TMWeb.TMWebException;
     using IXSALIA.TMWeb.TMWebException.Absence;
     using IXSALIA.TMWeb.TMWebException.GroupAbsence;
     using IXSALIA.TMWeb.TMWebException.StaffGroupManagement;
-    using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor.Interfaces;
     using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model;
 
     public class GroupAbsenceDataAccessor : BaseDataAccessor, IGroupAbsenceDataAccessor {

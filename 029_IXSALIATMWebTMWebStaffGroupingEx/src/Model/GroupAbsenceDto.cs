@@ -35,7 +35,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model
 
         public override AbsenceType GetAbsenceType()
         {
-            return AbsenceType.Group;
+            return AbsenceType.GroupAbsence;
         }
 
         public StaffGroupDto StaffGroup { get; set; }

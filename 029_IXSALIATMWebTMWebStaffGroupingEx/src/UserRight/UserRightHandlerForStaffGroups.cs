@@ -46,7 +46,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.UserRight
 			
 			return staffGroupCore.GetAssignedStaffOfStaffGroupsAsync(
 				staffGroupIds: explicitlyAndImplicitlyAccessableStaffGroupsIds,
-				now: ItensoDateUtils.Now,
+				date: ItensoDateUtils.Now,
 				staffActivity: staffActivity,
 				cancellationToken: cancellationToken);
 		}
@@ -62,7 +62,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.UserRight
 
 			var now = System.DateTime.Now;
 
-			return explicitlyAccessableStaffGroupIds.Select(staffGroupId => staffGroupCore.GetAllImplicitStaffGroupsDownwards(staffGroupId: staffGroupId, now: now)).SelectMany(staffGroups => staffGroups).Distinct(x => x.Id).ToList();
+			return explicitlyAccessableStaffGroupIds.Select(staffGroupId => staffGroupCore.GetAllImplicitStaffGroupsDownwards(staffGroupId: staffGroupId, dateTime: now)).SelectMany(staffGroups => staffGroups).Distinct(x => x.Id).ToList();
 		}
 	}
 }

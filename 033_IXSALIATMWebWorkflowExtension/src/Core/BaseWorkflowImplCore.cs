@@ -73,7 +73,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
 
             // Observers are notified only after the transaction has finished, so they never see a
             // workflow that was rolled back.
-            WorkflowChangedEvent workflowChangedEvent = new WorkflowChangedEvent(ChangedEventType.Create, createdWorkflow);
+            WorkflowChangedEvent workflowChangedEvent = new WorkflowChangedEvent(ChangedEventType.Added, createdWorkflow);
             this.workflowChangeEventAggregator.AggregateWorkflowChangedEvent(workflowChangedEvent);
 
             return createdWorkflow;

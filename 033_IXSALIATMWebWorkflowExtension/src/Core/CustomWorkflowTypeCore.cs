@@ -99,14 +99,14 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
         {
             switch (workflowType)
             {
-                case WorkflowType.TimeBookingSupplement:
-                case WorkflowType.TimeBookingDeletion:
-                case WorkflowType.AbsenceLeave:
-                case WorkflowType.AbsenceOvertimeCompensation:
+                case WorkflowType.SupplementTimeBookings:
+                case WorkflowType.DeleteTimeBookings:
+                case WorkflowType.CreateLeaveAbsence:
+                case WorkflowType.CreateOvertimeCompensationAbsence:
                 {
                     return null;
                 }
-                case WorkflowType.Absence_Custom:
+                case WorkflowType.CreateCustomAbsenceWorkflow:
                 {
                     // Loads the whole custom absence workflow just to read its type id.
                     var customAbsenceDto = await this.customAbsenceWorkflowDataAccessor.GetAsync(workflowId, cancellationToken);

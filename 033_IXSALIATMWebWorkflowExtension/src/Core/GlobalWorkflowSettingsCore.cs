@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
             // active, apart from the global settings.
             if (await this.customWorkflowTypeDataAccessor.IsAtLeastOneCustomAbsenceWorkflowTypeActivatedAsync(cancellationToken))
             {
-                activatedWorkflowTypes = activatedWorkflowTypes.Append(WorkflowType.Absence_Custom);
+                activatedWorkflowTypes = activatedWorkflowTypes.Append(WorkflowType.CreateCustomAbsenceWorkflow);
             }
 
             return activatedWorkflowTypes;
@@ -138,23 +138,23 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
             // A missing settings section counts as disabled rather than failing.
             if (timeBookingWorkflowSettings.Supplement?.IsEnabled ?? false)
             {
-                workflowTypes.Add(WorkflowType.TimeBookingSupplement);
+                workflowTypes.Add(WorkflowType.SupplementTimeBookings);
             }
 
             if (timeBookingWorkflowSettings.Delete?.IsEnabled ?? false)
             {
-                workflowTypes.Add(WorkflowType.TimeBookingDeletion);
+                workflowTypes.Add(WorkflowType.DeleteTimeBookings);
             }
 
             var absenceWorkflowSettings = workflowSettings.Absence;
             if (absenceWorkflowSettings.Leave?.IsEnabled ?? false)
             {
-                workflowTypes.Add(WorkflowType.AbsenceLeave);
+                workflowTypes.Add(WorkflowType.CreateLeaveAbsence);
             }
 
             if (absenceWorkflowSettings.OvertimeCompensation?.IsEnabled ?? false)
             {
-                workflowTypes.Add(WorkflowType.AbsenceOvertimeCompensation);
+                workflowTypes.Add(WorkflowType.CreateOvertimeCompensationAbsence);
             }
 
             // The order is fixed: supplement, deletion, leave, overtime compensation, and custom

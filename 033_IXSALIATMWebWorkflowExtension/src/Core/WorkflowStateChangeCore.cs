@@ -1,8 +1,6 @@
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.TMWeb.DependencyResolving;
 using IXSALIA.TMWeb.Workflow.Extension.DatabaseAccessor;
 using IXSALIA.TMWeb.Workflow.Extension.Model;
-using IXSALIA.TMWeb.Workflow.Extension.Model.Helper;
 using IXSALIA.TMWeb.Workflow.Extension.Model.Lifecycle;
 using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange;
 using IXSALIA.TMWeb.TMWebException.Workflow;
@@ -89,7 +87,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
                     // A failed review always concludes the workflow negatively. This means an
                     // explanation is required by the pre-change check.
                     performStateChange.NewState = WorkflowStateType.Concluded;
-                    performStateChange.ResultType = WorkflowResultType.Negative;
+                    performStateChange.ResultType = WorkflowResultType.Rejected;
                     performStateChange.IsSettingExplanationAsResultReason = true;
                     break;
 
@@ -151,7 +149,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
 
             // A negative result requires an explanation. Only null is rejected here; an empty
             // string passes this check.
-            if (stateChangeInformation.ResultType == WorkflowResultType.Negative && stateChangeInformation.Explanation == null)
+            if (stateChangeInformation.ResultType == WorkflowResultType.Rejected && stateChangeInformation.Explanation == null)
             {
                 throw new MissingExplanationForWorkflowStateChangeException(stateChangeInformation.WorkflowId);
             }
@@ -191,9 +189,9 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
             // then decides which state follows it.
             WorkflowStateType state = reviewType switch
             {
-                ReviewType.Preexamine => WorkflowStateType.Preexamined,
-                ReviewType.Examine => WorkflowStateType.Examined,
-                ReviewType.Approve => WorkflowStateType.Approved,
+                ReviewType.Preexamine => WorkflowStateType.InPreexamination,
+                ReviewType.Examine => WorkflowStateType.InExamination,
+                ReviewType.Approve => WorkflowStateType.InApproval,
                 _ => throw new NotSupportedException($"review type {reviewType} is not supported"),
             };
 

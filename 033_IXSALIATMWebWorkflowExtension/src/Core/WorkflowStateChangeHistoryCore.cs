@@ -1,5 +1,4 @@
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.TMWeb.DependencyResolving;
 using IXSALIA.TMWeb.Workflow.Extension.DatabaseAccessor;
 using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange.History;
 using System.Threading.Tasks;

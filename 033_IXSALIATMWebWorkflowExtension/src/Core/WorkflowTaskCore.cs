@@ -149,13 +149,13 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core
             switch (workflowTaskType)
             {
                 case WorkflowTaskType.Conclude:
-                    return WorkflowStateType.CHECKED;
+                    return WorkflowStateType.InProgress;
                 case WorkflowTaskType.Preexamine:
-                    return WorkflowStateType.PREVIEWED;
+                    return WorkflowStateType.InPreexamination;
                 case WorkflowTaskType.Examine:
-                    return WorkflowStateType.EXAMINED;
+                    return WorkflowStateType.InExamination;
                 case WorkflowTaskType.Approve:
-                    return WorkflowStateType.APPROVED;
+                    return WorkflowStateType.InApproval;
                 default:
                     throw new NotSupportedException($"workflow task type {workflowTaskType} is not supported");
             }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.Library.Utils.Common.Exceptions;
 using IXSALIA.TMWeb.TMWebModel.Workflow;
 using IXSALIA.TMWeb.Workflow.Extension.Model.CustomWorkflowType;
 using IXSALIA.TMWeb.Workflow.Extension.Model.Lifecycle;
@@ -38,9 +37,9 @@ public class WorkflowTypeLifecycleCore : IWorkflowTypeLifecycleCore
         {
             WorkflowType.SupplementTimeBookings => lifecycles.Single(),
             WorkflowType.DeleteTimeBookings => lifecycles.Single(),
-            WorkflowType.Leave => lifecycles.Single(),
-            WorkflowType.OvertimeCompensation => lifecycles.Single(),
-            WorkflowType.CustomAbsence => lifecycles.Single(lifecycle => lifecycle.CustomWorkflowType?.Id == customWorkflowTypeId),
+            WorkflowType.CreateLeaveAbsence => lifecycles.Single(),
+            WorkflowType.CreateOvertimeCompensationAbsence => lifecycles.Single(),
+            WorkflowType.CreateCustomAbsenceWorkflow => lifecycles.Single(lifecycle => lifecycle.CustomWorkflowType?.Id == customWorkflowTypeId),
             _ => throw new ArgumentOutOfRangeException(nameof(workflowType), workflowType, null)
         };
     }
@@ -66,15 +65,15 @@ public class WorkflowTypeLifecycleCore : IWorkflowTypeLifecycleCore
                     lifecycle = this.GenerateLifecycleFromGlobalWorkflowSettings(workflowType, settings);
                     lifecycles.Add(lifecycle);
                     break;
-                case WorkflowType.Leave:
+                case WorkflowType.CreateLeaveAbsence:
                     lifecycle = this.GenerateLifecycleFromGlobalWorkflowSettings(workflowType, settings);
                     lifecycles.Add(lifecycle);
                     break;
-                case WorkflowType.OvertimeCompensation:
+                case WorkflowType.CreateOvertimeCompensationAbsence:
                     lifecycle = this.GenerateLifecycleFromGlobalWorkflowSettings(workflowType, settings);
                     lifecycles.Add(lifecycle);
                     break;
-                case WorkflowType.CustomAbsence:
+                case WorkflowType.CreateCustomAbsenceWorkflow:
                     // Custom absences expand to one lifecycle per custom absence type, so an empty
                     // set of custom types adds nothing for this entry.
                     var customAbsenceWorkflowTypes = await this.customWorkflowTypeCore.GetAllCustomAbsenceWorkflowTypesAsync(cancellationToken);
@@ -109,9 +108,9 @@ public class WorkflowTypeLifecycleCore : IWorkflowTypeLifecycleCore
         {
             WorkflowType.SupplementTimeBookings => GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.TimeBooking?.Supplement),
             WorkflowType.DeleteTimeBookings => GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.TimeBooking?.Delete),
-            WorkflowType.Leave => this.GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.Absence?.Leave),
-            WorkflowType.OvertimeCompensation => this.GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.Absence?.OvertimeCompensation),
-            WorkflowType.CustomAbsence => throw new NotSupportedException($"workflow type {workflowType} is not supported"),
+            WorkflowType.CreateLeaveAbsence => this.GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.Absence?.Leave),
+            WorkflowType.CreateOvertimeCompensationAbsence => this.GenerateLifecycleForCommonConcreteWorkflowSettings(workflowType, settings?.Absence?.OvertimeCompensation),
+            WorkflowType.CreateCustomAbsenceWorkflow => throw new NotSupportedException($"workflow type {workflowType} is not supported"),
             _ => throw new NotSupportedException($"workflow type {workflowType} is not supported")
         };
     }
@@ -127,9 +126,9 @@ public class WorkflowTypeLifecycleCore : IWorkflowTypeLifecycleCore
         var nextIndex = 1;
         foreach (var stateAndIsActivated in new(bool IsActivated, WorkflowStateType State)[]
                  {
-                     (workflowSettings.IsPreexaminationActivated, WorkflowStateType.Preexamination),
-                     (workflowSettings.IsExaminationActivated, WorkflowStateType.Examination),
-                     (workflowSettings.IsApprovalActivated, WorkflowStateType.Approval)
+                     (workflowSettings.IsPreexaminationActivated, WorkflowStateType.InPreexamination),
+                     (workflowSettings.IsExaminationActivated, WorkflowStateType.InExamination),
+                     (workflowSettings.IsApprovalActivated, WorkflowStateType.InApproval)
                  })
         {
             // The tuple is declared as (IsActivated, State), so the deconstruction order must
@@ -142,15 +141,15 @@ public class WorkflowTypeLifecycleCore : IWorkflowTypeLifecycleCore
         // Revision and rejection are always part of the lifecycle regardless of settings, and
         // always come after the three examination steps.
         var closingStepDto = new WorkflowTypeLifecycleStepDto(
-            state: WorkflowStateType.Revision,
-            index: nextIndex++,
-            isActivatedFromGlobalSettings: true
+            state: WorkflowStateType.InProgress,
+            position: nextIndex++,
+            isEnabled: true
         );
         steps.Add(closingStepDto);
         var rejectedStepDto = new WorkflowTypeLifecycleStepDto(
-            state: WorkflowStateType.Rejected,
-            index: nextIndex++,
-            isActivatedFromGlobalSettings: true
+            state: WorkflowStateType.Concluded,
+            position: nextIndex++,
+            isEnabled: true
         );
         steps.Add(rejectedStepDto);
 

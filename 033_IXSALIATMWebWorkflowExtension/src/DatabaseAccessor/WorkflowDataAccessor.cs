@@ -15,7 +15,6 @@ using IXSALIA.TMWeb.TMWebEntityModel.Workflow.Settings;
 using IXSALIA.TMWeb.TMWebException.Workflow;
 using IXSALIA.TMWeb.TMWebModel.Workflow;
 using IXSALIA.TMWeb.Workflow.Extension.Model;
-using IXSALIA.TMWeb.Workflow.Extension.Model.CreateUpdate;
 using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange;
 using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange.History;
 using Itenso.TimePeriod;

@@ -48,7 +48,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core.GroupMandatoryOvertime
       await CheckTimeAccountAsync(createDto, cancellationToken);
 
       var createdMandatoryOvertime = groupMandatoryOvertimeDataAccessor.CreateMandatoryOvertime(createDto);
-      InformObservers(ChangedEventType.Created, createdMandatoryOvertime);
+      InformObservers(ChangedEventType.Added, createdMandatoryOvertime);
 
       return createdMandatoryOvertime;
     }

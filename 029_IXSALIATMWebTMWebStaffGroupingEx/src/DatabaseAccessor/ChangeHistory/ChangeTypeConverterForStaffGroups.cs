@@ -14,16 +14,16 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor.ChangeHist
         {
             switch (changeType)
             {
-                case ChangeType.CreateGroupAbsence:
+                case ChangeType.GroupAbsenceCreate:
                     return GroupAbsenceChangeType.Create;
-                case ChangeType.EditedGroupAbsence:
+                case ChangeType.GroupAbsenceEdited:
                     return GroupAbsenceChangeType.Edit;
-                case ChangeType.DeletedGroupAbsence:
+                case ChangeType.GroupAbsenceDeleted:
                     return GroupAbsenceChangeType.Delete;
 
-                case ChangeType.CreateAbsence:
-                case ChangeType.EditedAbsence:
-                case ChangeType.DeleteAbsence:
+                case ChangeType.StaffAbsenceCreate:
+                case ChangeType.StaffAbsenceEdited:
+                case ChangeType.StaffAbsenceDeleted:
                 case ChangeType.CreateStaffGroup:
                 case ChangeType.EditStaffGroup:
                 case ChangeType.DeleteStaffGroup:
@@ -45,11 +45,11 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor.ChangeHist
             switch (staffAbsenceChangeType)
             {
                 case GroupAbsenceChangeType.Create:
-                    return ChangeType.CreateGroupAbsence;
+                    return ChangeType.GroupAbsenceCreate;
                 case GroupAbsenceChangeType.Edit:
-                    return ChangeType.EditedGroupAbsence;
+                    return ChangeType.GroupAbsenceEdited;
                 case GroupAbsenceChangeType.Delete:
-                    return ChangeType.DeletedGroupAbsence;
+                    return ChangeType.GroupAbsenceDeleted;
                 default:
                     throw new InvalidOperationException($"{nameof(GroupAbsenceChangeType)} {staffAbsenceChangeType.ToString()} cannot be converted to {nameof(ChangeType)}");
             }

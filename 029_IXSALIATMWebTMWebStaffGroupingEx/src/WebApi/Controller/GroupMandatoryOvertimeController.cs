@@ -5,14 +5,11 @@ using System.Threading.Tasks;
 using System.Web.Http;
 
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.TMWeb.Core.Data.Context.Exceptions;
-using IXSALIA.TMWeb.Core.Session.State.Session;
 using IXSALIA.TMWeb.TMWebApi.Authorization;
 using IXSALIA.TMWeb.TMWebApi.BindingModels.ObjectManipulability;
 using IXSALIA.TMWeb.TMWebApi.Controllers;
 using IXSALIA.TMWeb.TMWebApi.Controllers.Utils;
 using IXSALIA.TMWeb.TMWebApi.Features;
-using IXSALIA.TMWeb.TMWebApi.SessionHandler;
 using IXSALIA.TMWeb.TMWebApi.Utils;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model.GroupMandatoryOvertime;
@@ -147,7 +144,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         [HttpGet]
         [Route("")]
         [VerifyFeature(FeatureTypeWebApi.VIEW_MANDATORY_OVERTIME)]
-        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForYear([AccessResource(ResourceType.STAFF_GROUP)] long staffGroupId, int year)
+        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForYear([AccessResource(ResourceType.StaffGroup)] long staffGroupId, int year)
         {
             // The AccessResource attribute on staffGroupId checks access to the staff group before
             // this call. The core is then asked only for that group's entries, while the
@@ -169,7 +166,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         [HttpGet]
         [Route("")]
         [VerifyFeature(FeatureTypeWebApi.VIEW_MANDATORY_OVERTIME)]
-        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForCalenderMonth([AccessResource(ResourceType.STAFF_GROUP)] long staffGroupId,
+        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForCalenderMonth([AccessResource(ResourceType.StaffGroup)] long staffGroupId,
                                                                                                      int year, YearMonth month)
         {
             // Same as the yearly query for one group, narrowed to one calendar month of that year.
@@ -191,7 +188,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         [HttpGet]
         [Route("")]
         [VerifyFeature(FeatureTypeWebApi.VIEW_MANDATORY_OVERTIME)]
-        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForDate([AccessResource(ResourceType.STAFF_GROUP)] long staffGroupId,
+        public IEnumerable<GetGroupMandatoryOvertimeBindingModel> GetForSingleGroupForDate([AccessResource(ResourceType.StaffGroup)] long staffGroupId,
                                                                                             int year, YearMonth month,
                                                                                             int day)
         {

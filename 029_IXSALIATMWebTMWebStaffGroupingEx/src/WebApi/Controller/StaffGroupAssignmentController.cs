@@ -111,7 +111,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{id}/current-assignments")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY_OR_OPTIONAL)]
-        public IList<GetStaffGroupStaffAssignmentBindingModel> GetAllCurrentExplicitStaffGroupAssignmentsOfStaff([AccessResource(ResourceType.STAFF)] long id)
+        public IList<GetStaffGroupStaffAssignmentBindingModel> GetAllCurrentExplicitStaffGroupAssignmentsOfStaff([AccessResource(ResourceType.Staff)] long id)
         {
             // Only current explicit assignments are returned here; the history endpoint below
             // returns all of them.
@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{id}/group-assignments")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY_OR_OPTIONAL)]
-        public IList<GetStaffGroupStaffAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaff([AccessResource(ResourceType.STAFF)] long id)
+        public IList<GetStaffGroupStaffAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaff([AccessResource(ResourceType.Staff)] long id)
         {
             var staffGroupAssignments = staffGroupCore.GetAllExplicitStaffGroupAssignmentsOfStaff(id);
             return GenerateStaffGroupAssignmentBindingModel(staffGroupAssignments);
@@ -142,7 +142,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <exception cref="HttpResponseException"></exception>
         [RouteAttribute("staff/{id}/group-assignments")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY)]
-        public async Task<GetStaffGroupStaffAssignmentBindingModel> PostExplicitStaffGroupAssignmentAsync([FromBody] PostStaffGroupAssignmentBindingModel staffGroupAssignment, [AccessResource(ResourceType.STAFF)] long id, CancellationToken cancellationToken = default)
+        public async Task<GetStaffGroupStaffAssignmentBindingModel> PostExplicitStaffGroupAssignmentAsync([FromBody] PostStaffGroupAssignmentBindingModel staffGroupAssignment, [AccessResource(ResourceType.Staff)] long id, CancellationToken cancellationToken = default)
         {
             // The date frame is built from the start date alone, so the new assignment has no end
             // date. Overlapping assignments are removed by the core, and a null result means the
@@ -171,7 +171,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{staffId}/type-hierarchy/{hierarchyId}/no-assignment")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY)]
-        public async Task PostRemovementFromStaffGroupTypeHierarchyForStaffAsync([FromBody] PostRemovementFromStaffGroupsBindingModel removementFromStaffGroups, [AccessResource(ResourceType.STAFF)] long staffId, long hierarchyId, CancellationToken cancellationToken = default)
+        public async Task PostRemovementFromStaffGroupTypeHierarchyForStaffAsync([FromBody] PostRemovementFromStaffGroupsBindingModel removementFromStaffGroups, [AccessResource(ResourceType.Staff)] long staffId, long hierarchyId, CancellationToken cancellationToken = default)
         {
             // Only the staff id is checked by the access attribute; the hierarchy id is passed on
             // as given. The posted start becomes a whole day, and the core ends any open
@@ -191,7 +191,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{staffId}/group-type/{groupTypeId}/no-assignment")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY)]
-        public async Task PostRemovementFromStaffGroupTypeForStaffAsync([FromBody] PostRemovementFromStaffGroupsBindingModel removementFromStaffGroups, [AccessResource(ResourceType.STAFF)] long staffId, long groupTypeId, CancellationToken cancellationToken = default)
+        public async Task PostRemovementFromStaffGroupTypeForStaffAsync([FromBody] PostRemovementFromStaffGroupsBindingModel removementFromStaffGroups, [AccessResource(ResourceType.Staff)] long staffId, long groupTypeId, CancellationToken cancellationToken = default)
         {
             // Only the staff id is checked by the access attribute; the group type id is passed on
             // as given. The posted start becomes a whole day, and the core ends any open
@@ -207,7 +207,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{id}/hierarchy/{groupTypeHierarchyId}/group-assignments")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY_OR_OPTIONAL)]
-        public IList<GetExplicitStaffGroupAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaffAndHierarchy([AccessResource(ResourceType.STAFF)] long id, long groupTypeHierarchyId)
+        public IList<GetExplicitStaffGroupAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaffAndHierarchy([AccessResource(ResourceType.Staff)] long id, long groupTypeHierarchyId)
         {
             // The hierarchy endpoint returns the explicit binding model, while the group type
             // endpoint below returns only the minimal one.
@@ -223,7 +223,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <returns></returns>
         [RouteAttribute("staff/{id}/group-type/{groupTypeId}/group-assignments")]
         [VerifyFeature(FeatureTypeWebApi.NEW_MANDATORY_OR_OPTIONAL)]
-        public IList<GetMinimalStaffGroupAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaffAndGroupType([AccessResource(ResourceType.STAFF)] long id, long groupTypeId)
+        public IList<GetMinimalStaffGroupAssignmentBindingModel> GetAllExplicitStaffGroupAssignmentsOfStaffAndGroupType([AccessResource(ResourceType.Staff)] long id, long groupTypeId)
         {
             var staffGroupAssignments = staffGroupCore.GetAllExplicitStaffGroupAssignmentsOfStaffInGroupType(id, groupTypeId);
             return GenerateMinimalStaffGroupAssignmentBindingModels(staffGroupAssignments);

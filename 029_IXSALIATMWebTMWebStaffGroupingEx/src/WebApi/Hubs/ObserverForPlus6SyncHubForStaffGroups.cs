@@ -19,7 +19,6 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Hubs
 	using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 	using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
 	using IXSALIA.TMWeb.TMWebDependencyResolving;
-	using IXSALIA.TMWeb.TMWebDependencyResolving.Extensions;
 	using IXSALIA.TMWeb.TMWebModel.Leave;
 	using IXSALIA.TMWeb.TMWebUtils.Concurrency;
 	using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
@@ -56,7 +55,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Hubs
 		{
 			// The work is handed to DefaultTaskScheduler so the publisher is not blocked. Because
 			// it gets CancellationToken.None, it cannot be cancelled.
-			DefaultTaskScheduler.StartNewAsync(action:async () => await OnNextAsync(value, CancellationToken.None),taskDescription:"observer pattern for changed group absences");
+			DefaultTaskScheduler.StartNewAsync(function:async () => await OnNextAsync(value, CancellationToken.None),description:"observer pattern for changed group absences");
 		}
 
 		private async Task OnNextAsync(IEnumerable<GroupAbsenceChangedEvent> value, CancellationToken cancellationToken = default)
@@ -88,7 +87,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Hubs
 
 					// Takes the staff assigned on working days from the earliest first day to the
 					// latest last day of this group's absences.
-					foreach (var singleStaff in staffGroupCore.GetAllStaffAssignmentsOfStaffGroupForWorkingDays(staffGroupId: staffGroupId, dateFrame: new DateFrame(minFirstDayOfGroupAbsence, maxLastDayOfGroupAbsence)).Select(x => x.StaffDto))
+					foreach (var singleStaff in staffGroupCore.GetAllStaffAssignmentsOfStaffGroupForWorkingDays(staffGroupId: staffGroupId, rangeOfWorkingDays: new DateFrame(minFirstDayOfGroupAbsence, maxLastDayOfGroupAbsence)).Select(x => x.StaffDto))
 					{
 						// Staff who belong to several affected groups are sent only once.
 						if (relevantStaff.All(x => x.Id != singleStaff.Id))
@@ -140,7 +139,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Hubs
 
 		void IObserver<IList<StaffGroupStaffAssignmentChangedEvent>>.OnNext(IList<StaffGroupStaffAssignmentChangedEvent> value)
 		{
-			DefaultTaskScheduler.StartNewAsync(action: async () => await OnNextAsync(value, CancellationToken.None), taskDescription: "observer pattern for changed staff group staff assignments");
+			DefaultTaskScheduler.StartNewAsync(function: async () => await OnNextAsync(value, CancellationToken.None), description: "observer pattern for changed staff group staff assignments");
 		}
 
 		private async Task OnNextAsync(IEnumerable<StaffGroupStaffAssignmentChangedEvent> value, CancellationToken cancellationToken = default)

@@ -400,7 +400,7 @@ public class AppCommunicationHandler : IDisposable
         // Today is excluded. With today the 10th, the frame runs from the 9th back to the 3rd.
         var lastWorkingDaysTimeSpan = new DateFrame(today.ReduceDay(), today.ReduceDay(7));
         var workingDaysWithCalculation = await workingDayCalculationComposition.GetEvaluatedWorkingDaysAsync(staffId, lastWorkingDaysTimeSpan,
-            evaluationSettings: null, withOvernightValidation: false, cancellationToken);
+            overallSettings: null, isValidatingWorkingDayDefinitions: false, cancellationToken);
         var appModel = new UpdatedLastTotalTimesAppModel(workingDaysWithCalculation);
 
         foreach (var webSocketAppConnectionOfStaff in webSocketAppConnectionsOfStaff)

@@ -226,13 +226,13 @@ namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.App.Handler
                         continue;
                     }
 
-                    // A batch holding only NotDefined days for this staff sends nothing.
-                    bool staffHasOnlyNotDefinedWorkingDays = evaluatedWorkingDaysOfStaff.All(evaluatedWorkingDay => evaluatedWorkingDay.ChronologicalState == WorkingDayChronologicalStateType.NotDefined);
+                    // A batch holding only Unknown days for this staff sends nothing.
+                    bool staffHasOnlyNotDefinedWorkingDays = evaluatedWorkingDaysOfStaff.All(evaluatedWorkingDay => evaluatedWorkingDay.ChronologicalState == WorkingDayChronologicalStateType.Unknown);
                     if (!staffHasOnlyNotDefinedWorkingDays)
                     {
-                        // Uses the day marked Actual in the batch, or else asks the contract
+                        // Uses the day marked CurrentWorkingDay in the batch, or else asks the contract
                         // analysis for the working day of the current time.
-                        Date? availableToDate = evaluatedWorkingDaysOfStaff.FirstOrDefault(evaluatedWorkingDay => evaluatedWorkingDay.ChronologicalState == WorkingDayChronologicalStateType.Actual)?.Date ?? (await contractAnalysisCore.GetWorkingDayOfTimestampAsync(staffId, DateTime.Now, cancellationToken)).Value;
+                        Date? availableToDate = evaluatedWorkingDaysOfStaff.FirstOrDefault(evaluatedWorkingDay => evaluatedWorkingDay.ChronologicalState == WorkingDayChronologicalStateType.CurrentWorkingDay)?.Date ?? (await contractAnalysisCore.GetWorkingDayOfTimestampAsync(staffId, DateTime.Now, cancellationToken)).Value;
                         // Sends only if that day lies no more than 7 days after the latest
                         // evaluated day; a latest day of the 10th allows up to the 17th.
                         if (availableToDate <= evaluatedWorkingDaysOfStaff.Max(x => x.Date) + TimeSpan.FromDays(7)) //Compute last work times manually in new working days

@@ -13,7 +13,6 @@ using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebException.User;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Assignment;
 using IXSALIA.TMWeb.TMWebStaffRole.Extension.App.Handler;
-using Microsoft.AspNet.Identity;
 
 namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.App.Websocket
 {

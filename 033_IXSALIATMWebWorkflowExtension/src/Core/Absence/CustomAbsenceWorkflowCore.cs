@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.Absence
 
         protected override TMWebModel.Workflow.WorkflowType GetWorkflowType()
         {
-            return TMWebModel.Workflow.WorkflowType.CustomAbsence;
+            return TMWebModel.Workflow.WorkflowType.CreateCustomAbsenceWorkflow;
         }
 
         public async Task<CustomAbsenceWorkflowDto> CreateAsync(CreateCustomAbsenceWorkflowDto createDto, CancellationToken cancellationToken)

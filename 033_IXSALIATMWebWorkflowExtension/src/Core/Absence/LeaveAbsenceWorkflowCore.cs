@@ -51,7 +51,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.Absence
 
         protected override TMWebModel.Workflow.WorkflowType GetWorkflowType()
         {
-            return TMWebModel.Workflow.WorkflowType.LeaveAbsence;
+            return TMWebModel.Workflow.WorkflowType.CreateLeaveAbsence;
         }
 
         private void ValidateCreateDto(CreateLeaveAbsenceWorkflowDto createDto)
@@ -88,11 +88,11 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.Absence
             // at most 5 days for FullDay and 2.5 for HalfDay.
             switch (createDto.DayEvaluation)
             {
-                case LeaveDayAppraisalForWorkflowType.FullDay:
+                case LeaveDayAppraisalForWorkflowType.Full:
                     maximalLeaveDays = createDto.Dates.DateCount;
                     break;
 
-                case LeaveDayAppraisalForWorkflowType.HalfDay:
+                case LeaveDayAppraisalForWorkflowType.Half:
                     // Cast to double so an odd count keeps its half day; integer division would
                     // turn 3 dates into 1 instead of 1.5.
                     maximalLeaveDays = (double)createDto.Dates.DateCount / 2;

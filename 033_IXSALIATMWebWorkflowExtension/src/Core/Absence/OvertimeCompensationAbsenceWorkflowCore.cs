@@ -49,7 +49,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.Absence
 
         protected override TMWebModel.Workflow.WorkflowType GetWorkflowType()
         {
-            return TMWebModel.Workflow.WorkflowType.OvertimeCompensationAbsence;
+            return TMWebModel.Workflow.WorkflowType.CreateOvertimeCompensationAbsence;
         }
 
         private void ValidateCreateDto(CreateOvertimeCompensationWorkflowDto createDto)

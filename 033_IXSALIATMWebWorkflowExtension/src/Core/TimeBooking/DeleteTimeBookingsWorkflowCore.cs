@@ -73,7 +73,7 @@ public class DeleteTimeBookingsWorkflowCore : BaseWorkflowImplCore<DeleteTimeBoo
             // Rejected workflows release their entries; entries held by workflows in any other
             // state, open or finished, are offered no more.
             var deletionWorkflows = (await this.GetAsync(staffId, workingDay, cancellationToken))
-                .Where(workflow => workflow.State != WorkflowStateType.Rejected);
+                .Where(workflow => !(workflow.State == WorkflowStateType.Concluded && workflow.ResultType == WorkflowResultType.Rejected));
             var idsOfTimeBookingsOfConcludedWorkflows = deletionWorkflows.SelectMany(workflow => workflow.TimeBookings)
                 .Select(timeBooking => timeBooking.Id)
                 .ToList();
@@ -82,7 +82,7 @@ public class DeleteTimeBookingsWorkflowCore : BaseWorkflowImplCore<DeleteTimeBoo
             possibleTimeBookings = (await this.getTimeBookingCore.GetTimeBookingsAsync(
                 workingDayDefinition.ValidityTimePeriod,
                 staffId.ToEnumerable(),
-                TimeBookingDeletionStateForFiltering.OnlyNotDeleted,
+                TimeBookingDeletionStateForFiltering.NotDeleted,
                 cancellationToken)).Where(timeBooking => !idsOfTimeBookingsOfConcludedWorkflows.Contains(timeBooking.Id))
                 .ToList();
         }

@@ -89,7 +89,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TimeBooking
         /// </summary>
         protected override WorkflowType GetWorkflowType()
         {
-            return WorkflowType.SUPPLEMENT_TIME_BOOKINGS;
+            return WorkflowType.SupplementTimeBookings;
         }
 
         #endregion
@@ -116,7 +116,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TimeBooking
 
             // Distinct keeps repeated booking types from being tested more than once. Any value
             // outside the defined enum members rejects the whole request.
-            if (!createDto.TimeBookings.Select(timeBooking => timeBooking.BookingType).Distinct().All(bookingType => bookingType.IsDefined()))
+            if (!createDto.TimeBookings.Select(timeBooking => timeBooking.BookingType).Distinct().All(bookingType => EnumUtils.IsDefined(bookingType)))
             {
                 throw new SupplementTimeBookingsWorkflowInvalidException("at least one booking type is invalid");
             }

@@ -98,8 +98,8 @@ public class CustomAbsenceWorkflowDataAccessor : BaseDataAccessor, ICustomAbsenc
         CheckUtils.EnsureNotNull(createDto);
 
         var entity = createDto.ToWorkflowEntity<CustomAbsenceWorkflowEntity>(
-            WorkflowType.CustomAbsence,
-            state: initialState,
+            WorkflowType.CreateCustomAbsenceWorkflow,
+            initialState: initialState,
             firstDate: createDto.Dates.FirstDate.DateTime,
             lastDate: createDto.Dates.LastDate.DateTime);
         // The staff member is always the creator; a request is never filed for another person

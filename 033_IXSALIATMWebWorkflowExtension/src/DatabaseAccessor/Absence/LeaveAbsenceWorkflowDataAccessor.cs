@@ -54,8 +54,8 @@ public class LeaveAbsenceWorkflowDataAccessor : BaseDataAccessor, ILeaveAbsenceW
         CheckUtils.EnsureNotNull(createDto);
 
         var entity = createDto.ToWorkflowEntity<LeaveAbsenceWorkflowEntity>(
-            WorkflowType.LeaveAbsence,
-            state: initialState,
+            WorkflowType.CreateLeaveAbsence,
+            initialState: initialState,
             firstDate: createDto.Dates.FirstDate.DateTime,
             lastDate: createDto.Dates.LastDate.DateTime);
         // The staff member is always the creator, so a leave request is only ever filed for

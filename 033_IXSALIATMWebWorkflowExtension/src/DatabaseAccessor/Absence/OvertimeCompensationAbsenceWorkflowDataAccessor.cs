@@ -58,7 +58,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.DatabaseAccessor.Absence
         {
             CheckUtils.EnsureNotNull(createDto);
             var overtimeCompensationWorkflow = createDto.ToWorkflowEntity<OvertimeCompensationAbsenceWorkflowEntity>(
-                WorkflowType.AbsenceOvertimeCompensation,
+                WorkflowType.CreateOvertimeCompensationAbsence,
                 initialState,
                 createDto.Dates.FirstDate.DateTime,
                 createDto.Dates.LastDate.DateTime);

@@ -28,7 +28,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Model.TimeBooking
         {
             // The workflow spans a single day, so both the first and the last date are the
             // supplement date.
-            var supplementTimeBookingsEntity = ToWorkflowEntity<SupplementTimeBookingsWorkflowEntity>(WorkflowType.TimeBookingSupplement, initialState, SupplementDate.DateTime, SupplementDate.DateTime);
+            var supplementTimeBookingsEntity = ToWorkflowEntity<SupplementTimeBookingsWorkflowEntity>(WorkflowType.SupplementTimeBookings, initialState, SupplementDate.DateTime, SupplementDate.DateTime);
             supplementTimeBookingsEntity.StaffId = StaffId;
             supplementTimeBookingsEntity.SupplementDate = SupplementDate.DateTime;
             // A null booking list becomes an empty list, so the entity never holds null bookings.

@@ -57,7 +57,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller
         [VerifyFeature(FeatureTypeWebApi.AbsenceAssist)]
         public async Task<IEnumerable<GetCustomAbsenceWorkflowTypeBindingModel>> GetEnabledCustomAbsenceWorkflowTypesAsync(CancellationToken cancellationToken = default)
         {
-            CustomWorkflowTypeSettingsDto workflowTypeSettings = await customWorkflowTypeCore.GetAllCustomWorkflowTypeSettingsAsync(cancellationToken);
+            GlobalCustomWorkflowTypeSettingsDto workflowTypeSettings = await customWorkflowTypeCore.GetAllCustomWorkflowTypeSettingsAsync(cancellationToken);
 
             // Settings with IsEnabled false are dropped; the result may be empty.
             return workflowTypeSettings.AbsenceSettings
@@ -161,7 +161,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller
         [VerifyFeature(FeatureTypeWebApi.AbsenceAssist_Settings_View)]
         public async Task<GetCustomWorkflowTypeSettingsBindingModel> GetCustomWorkflowTypeSettingsAsync(CancellationToken cancellationToken = default)
         {
-            CustomWorkflowTypeSettingsDto result = await customWorkflowTypeCore.GetAllCustomWorkflowTypeSettingsAsync(cancellationToken);
+            GlobalCustomWorkflowTypeSettingsDto result = await customWorkflowTypeCore.GetAllCustomWorkflowTypeSettingsAsync(cancellationToken);
 
             return new GetCustomWorkflowTypeSettingsBindingModel(result);
         }
@@ -196,7 +196,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller
                     })
             };
 
-            CustomWorkflowTypeSettingsDto result = await customWorkflowTypeCore.SaveAllCustomWorkflowTypeSettingsAsync(workflowTypeSettingDto, cancellationToken);
+            GlobalCustomWorkflowTypeSettingsDto result = await customWorkflowTypeCore.SaveAllCustomWorkflowTypeSettingsAsync(workflowTypeSettingDto, cancellationToken);
 
             return new GetCustomWorkflowTypeSettingsBindingModel(result);
         }

@@ -62,7 +62,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller
             // without it every workflow type the user's features allow is considered.
             if (workflowTypeToFilter != null)
             {
-                configurationsForWorkflowTaskGeneration = WorkflowFeatureUtils.GenerateConfigurationsForWorkflowTaskGeneration((WorkflowTypeWebApi)workflowTypeToFilter, featureList).ToEnumerable();
+                configurationsForWorkflowTaskGeneration = WorkflowFeatureUtils.GenerateConfigurationsForWorkflowTaskGeneration((TMWebModel.Workflow.WorkflowType)workflowTypeToFilter, featureList).ToEnumerable();
             }
             else
             {

@@ -9,7 +9,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebApi.Hubs.Workflow;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
-using IXSALIA.TMWeb.TMWebCoreInterfaces.ModelContextExecution;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using Microsoft.AspNet.SignalR;
 using System.Threading;

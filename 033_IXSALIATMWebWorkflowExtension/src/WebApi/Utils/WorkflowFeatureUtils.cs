@@ -18,7 +18,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 			switch (taskType) {
 				case WorkflowTaskType.Preexamine:
 					switch (workflowType) {
-						case WorkflowType.Vacation:
+						case WorkflowType.CreateLeaveAbsence:
 							return FeatureTypeWebApi.WorkflowVacationPreexamine;
 						case WorkflowType.Absence:
 							return FeatureTypeWebApi.WorkflowAbsencePreexamine;
@@ -26,7 +26,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 							return FeatureTypeWebApi.WorkflowVacationIncreasePreexamine;
 						case WorkflowType.VacationPending:
 							return FeatureTypeWebApi.WorkflowVacationPendingPreexamine;
-						case WorkflowType.CustomAbsence:
+						case WorkflowType.CreateCustomAbsenceWorkflow:
 							return FeatureTypeWebApi.WorkflowCustomAbsencePreexamine;
 						default:
 							return null;
@@ -34,7 +34,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 
 				case WorkflowTaskType.Examine:
 					switch (workflowType) {
-						case WorkflowType.Vacation:
+						case WorkflowType.CreateLeaveAbsence:
 							return FeatureTypeWebApi.WorkflowVacationExamine;
 						case WorkflowType.Absence:
 							return FeatureTypeWebApi.WorkflowAbsenceExamine;
@@ -42,7 +42,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 							return FeatureTypeWebApi.WorkflowVacationIncreaseExamine;
 						case WorkflowType.VacationPending:
 							return FeatureTypeWebApi.WorkflowVacationPendingExamine;
-						case WorkflowType.CustomAbsence:
+						case WorkflowType.CreateCustomAbsenceWorkflow:
 							return FeatureTypeWebApi.WorkflowCustomAbsenceExamine;
 						default:
 							return null;
@@ -50,7 +50,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 
 				case WorkflowTaskType.Approve:
 					switch (workflowType) {
-						case WorkflowType.Vacation:
+						case WorkflowType.CreateLeaveAbsence:
 							return FeatureTypeWebApi.WorkflowVacationApprove;
 						case WorkflowType.Absence:
 							return FeatureTypeWebApi.WorkflowAbsenceApprove;
@@ -58,7 +58,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 							return FeatureTypeWebApi.WorkflowVacationIncreaseApprove;
 						case WorkflowType.VacationPending:
 							return FeatureTypeWebApi.WorkflowVacationPendingApprove;
-						case WorkflowType.CustomAbsence:
+						case WorkflowType.CreateCustomAbsenceWorkflow:
 							return FeatureTypeWebApi.WorkflowCustomAbsenceApprove;
 						default:
 							return null;
@@ -66,7 +66,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 
 				case WorkflowTaskType.Conclude:
 					switch (workflowType) {
-						case WorkflowType.Vacation:
+						case WorkflowType.CreateLeaveAbsence:
 							return FeatureTypeWebApi.WorkflowVacationConclude;
 						case WorkflowType.Absence:
 							return FeatureTypeWebApi.WorkflowAbsenceConclude;
@@ -74,7 +74,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 							return FeatureTypeWebApi.WorkflowVacationIncreaseConclude;
 						case WorkflowType.VacationPending:
 							return FeatureTypeWebApi.WorkflowVacationPendingConclude;
-						case WorkflowType.CustomAbsence:
+						case WorkflowType.CreateCustomAbsenceWorkflow:
 							return FeatureTypeWebApi.WorkflowCustomAbsenceConclude;
 						default:
 							return null;

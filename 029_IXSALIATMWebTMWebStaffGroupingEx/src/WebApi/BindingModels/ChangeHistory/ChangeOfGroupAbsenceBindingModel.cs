@@ -63,10 +63,10 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.Change
             bindingModel.AbsenceCause = new ChangeBindingModel<AbsenceCauseOfChangeOfAbsenceBindingModel>(new AbsenceCauseOfChangeOfAbsenceBindingModel(dto.NewGroupAbsence.AbsenceCause));
             bindingModel.FirstDay = new ChangeBindingModel<DateTime?>(dto.NewGroupAbsence.FirstDayOfAbsence.DateTime);
             bindingModel.LastDay = new ChangeBindingModel<DateTime?>(dto.NewGroupAbsence.LastDayOfAbsence.DateTime);
-            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>(dto.NewGroupAbsence.CalculationTypeForAbsenceDuration);
+            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>((CalculationForAbsenceDurationTypeWebApi)dto.NewGroupAbsence.CalculationTypeForAbsenceDuration);
             bindingModel.FixedDurationValue = new ChangeBindingModel<TimeSpan?>(dto.NewGroupAbsence.FixedDurationValue);
             bindingModel.IsOnlyValidAtWorkingDays = new ChangeBindingModel<bool?>(dto.NewGroupAbsence.IsOnlyValidAtWorkingDays);
-            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>(dto.NewGroupAbsence.DayEvaluation);
+            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>((AbsenceDayEvaluationTypeWebApi)dto.NewGroupAbsence.DayEvaluation);
         }
 
         private static void FillModelForEditedGroupAbsence(
@@ -78,10 +78,10 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.Change
             bindingModel.AbsenceCause = new ChangeBindingModel<AbsenceCauseOfChangeOfAbsenceBindingModel>(new AbsenceCauseOfChangeOfAbsenceBindingModel(dto.NewGroupAbsence.AbsenceCause), new AbsenceCauseOfChangeOfAbsenceBindingModel(dto.OldGroupAbsence.AbsenceCause));
             bindingModel.FirstDay = new ChangeBindingModel<DateTime?>(dto.NewGroupAbsence.FirstDayOfAbsence.DateTime, dto.OldGroupAbsence.FirstDayOfAbsence.DateTime);
             bindingModel.LastDay = new ChangeBindingModel<DateTime?>(dto.NewGroupAbsence.LastDayOfAbsence.DateTime, dto.OldGroupAbsence.LastDayOfAbsence.DateTime);
-            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>(dto.NewGroupAbsence.CalculationTypeForAbsenceDuration, dto.OldGroupAbsence.CalculationTypeForAbsenceDuration);
+            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>((CalculationForAbsenceDurationTypeWebApi)dto.NewGroupAbsence.CalculationTypeForAbsenceDuration, (CalculationForAbsenceDurationTypeWebApi)dto.OldGroupAbsence.CalculationTypeForAbsenceDuration);
             bindingModel.FixedDurationValue = new ChangeBindingModel<TimeSpan?>(dto.NewGroupAbsence.FixedDurationValue, dto.OldGroupAbsence.FixedDurationValue);
             bindingModel.IsOnlyValidAtWorkingDays = new ChangeBindingModel<bool?>(dto.NewGroupAbsence.IsOnlyValidAtWorkingDays, dto.OldGroupAbsence.IsOnlyValidAtWorkingDays);
-            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>(dto.NewGroupAbsence.DayEvaluation, dto.OldGroupAbsence.DayEvaluation);
+            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>((AbsenceDayEvaluationTypeWebApi)dto.NewGroupAbsence.DayEvaluation, (AbsenceDayEvaluationTypeWebApi)dto.OldGroupAbsence.DayEvaluation);
         }
 
         private static void FillModelForDeletedGroupAbsence(
@@ -93,10 +93,10 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.Change
             bindingModel.AbsenceCause = new ChangeBindingModel<AbsenceCauseOfChangeOfAbsenceBindingModel>(new AbsenceCauseOfChangeOfAbsenceBindingModel(dto.OldGroupAbsence.AbsenceCause));
             bindingModel.FirstDay = new ChangeBindingModel<DateTime?>(dto.OldGroupAbsence.FirstDayOfAbsence.DateTime);
             bindingModel.LastDay = new ChangeBindingModel<DateTime?>(dto.OldGroupAbsence.LastDayOfAbsence.DateTime);
-            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>(dto.OldGroupAbsence.CalculationTypeForAbsenceDuration);
+            bindingModel.CalculationTypeForAbsenceDuration = new ChangeBindingModel<CalculationForAbsenceDurationTypeWebApi?>((CalculationForAbsenceDurationTypeWebApi)dto.OldGroupAbsence.CalculationTypeForAbsenceDuration);
             bindingModel.FixedDurationValue = new ChangeBindingModel<TimeSpan?>(dto.OldGroupAbsence.FixedDurationValue);
             bindingModel.IsOnlyValidAtWorkingDays = new ChangeBindingModel<bool?>(dto.OldGroupAbsence.IsOnlyValidAtWorkingDays);
-            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>(dto.OldGroupAbsence.DayEvaluation);
+            bindingModel.DayEvaluation = new ChangeBindingModel<AbsenceDayEvaluationTypeWebApi?>((AbsenceDayEvaluationTypeWebApi)dto.OldGroupAbsence.DayEvaluation);
         }
 
         private static ChangeTypeWebApi ConvertGroupAbsenceChangeTypeToChangeTypeWebApi(GroupAbsenceChangeType staffAbsenceChangeType)

@@ -14,15 +14,15 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.Change
         {
         }
 
-        [ModelMapping(TableInformationKeyExt.Group_Name)]
+        [ModelMapping(TableInformationKey.ChangeHistoryAbsencesStaffGroupName)]
         [DataMember(Name = "Name")]
         public string Name { get; set; }
 
-        [ModelMapping(TableInformationKeyExt.Group_TypeName)]
+        [ModelMapping(TableInformationKey.ChangeHistoryAbsencesStaffGroupTypeName)]
         [DataMember(Name = "TypeName")]
         public string TypeName { get; set; }
 
-        [ModelMapping(TableInformationKeyExt.Group_Number)]
+        [ModelMapping(TableInformationKey.ChangeHistoryAbsencesStaffGroupNumber)]
         [DataMember]
         public long Number { get; set; }
 

@@ -1,5 +1,4 @@
 using IXSALIA.Library.Utils.Security;
-using IXSALIA.TMWeb.TMWebModel.Account;
 
 namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.App.Model.Account
 {

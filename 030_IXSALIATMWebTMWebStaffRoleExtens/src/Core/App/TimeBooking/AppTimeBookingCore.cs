@@ -66,7 +66,7 @@ namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.Core.App.TimeBooking
 					ClientTimestamp = appTimeBookingToCreate.ClientTimestamp,
 					ServerTimestamp = DateTimeOffset.Now,
 					CalculationTimestamp = appTimeBookingToCreate.RelevantTimestamp,
-					Origin = BookingOriginType.StaffOrderViaApp,
+					Origin = BookingOriginType.App,
 					BookingType = ConvertAppBookingTypeToBookingType(appTimeBookingToCreate.Type),
 					IsStaffCreatorOfBooking = true
 				};
@@ -156,7 +156,7 @@ namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.Core.App.TimeBooking
 			switch (appBookingType)
 			{
 				case AppBookingType.CommonWorkBooking:
-					return BookingType.CommonWork;
+					return BookingType.CommonWorkBooking;
 
 				case AppBookingType.Come:
 					return BookingType.Come;

@@ -72,7 +72,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
             IEnumerable<GetWorkflowsOfTypeForGeneratingTasksConfigurationDto>
                 configurationForWorkflowTypes =
                     WorkflowFeatureUtils.GenerateConfigurationsForWorkflowTaskGeneration(
-                        new[] { WorkflowType.DeleteTimeBookingsWorkflow, WorkflowType.SupplementTimeBookingsWorkflow },
+                        new[] { WorkflowType.DeleteTimeBookings, WorkflowType.SupplementTimeBookings },
                         featuresOfUser);
 
             // Staff-group assignments are loaded once and shared by both workflow types, which
@@ -88,7 +88,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
 
             // Get delete time bookings workflows
             GetWorkflowsOfTypeForGeneratingTasksConfigurationDto configurationForDeleteTimeBookingsWorkflows =
-                configurationForWorkflowTypes.First(x => x.Type == WorkflowType.DeleteTimeBookingsWorkflow);
+                configurationForWorkflowTypes.First(x => x.Type == WorkflowType.DeleteTimeBookings);
 
             IEnumerable<DeleteTimeBookingsWorkflowDto> deleteTimeBookingsWorkflows =
                 await this.GetWorkflowsToDeleteTimeBookings(
@@ -97,7 +97,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
 
             // Get supplement time bookings workflows
             GetWorkflowsOfTypeForGeneratingTasksConfigurationDto configurationForSupplementTimeBookingsWorkflows =
-                configurationForWorkflowTypes.First(x => x.Type == WorkflowType.SupplementTimeBookingsWorkflow);
+                configurationForWorkflowTypes.First(x => x.Type == WorkflowType.SupplementTimeBookings);
 
             IEnumerable<SupplementTimeBookingsWorkflowDto> supplementTimeBookingsWorkflows =
                 await this.GetWorkflowsToSupplementTimeBookings(
@@ -131,7 +131,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
                     ((MinimumDateBindingModel) parameters.WorkingDay).ToItensoDate(), cancellationToken);
 
             // Get workflow lifecycle and configuration for workflow task availability
-            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.DeleteTimeBookingsWorkflow, 0L, cancellationToken);
+            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.DeleteTimeBookings, 0L, cancellationToken);
 
             // GetAsync task availability for each workflow
             foreach (DeleteTimeBookingsWorkflowDto dto in deleteTimeBookingsWorkflows)
@@ -167,7 +167,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
                     ((MinimumDateBindingModel) parameters.WorkingDay).ToItensoDate(), cancellationToken);
 
             // Get workflow lifecycle and configuration for workflow task availability
-            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.DeleteTimeBookingsWorkflow, 0L, cancellationToken);
+            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.DeleteTimeBookings, 0L, cancellationToken);
 
             // GetAsync task availability for each workflow
             foreach (SupplementTimeBookingsWorkflowDto dto in supplementTimeBookingsWorkflows)

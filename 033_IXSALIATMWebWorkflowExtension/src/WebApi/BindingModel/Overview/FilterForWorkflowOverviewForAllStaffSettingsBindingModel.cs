@@ -1,0 +1,6 @@
+namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Overview
+{
+    public class FilterForWorkflowOverviewForAllStaffSettingsBindingModel : BaseFilterForWorkflowOverviewSettingsBindingModel
+    {
+    }
+}
