@@ -165,10 +165,10 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             switch (changedEvent.ChangedEvent)
             {
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
                     return false;
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     return true;
 
                 case ChangedEventType.Deleted:
@@ -225,7 +225,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             ObserverForRecalculation
                 .StartRecalculationOfTimeBalances(
                     staffIds: staffIds,
-                    startRecalculationAt: startRecalculationAt
+                    firstDayOfChanges: startRecalculationAt
                 );
         }
 
@@ -339,13 +339,13 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 // Only a changed sequence start date or a different sequence definition alters the
                 // distribution. Other property edits are ignored. The null-conditional handles a
                 // group with no sequence definition on either side.
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
 
                     // the assigned ShiftSequenceDefinition to the group or the start date of distribution has changed
                     return (changedEvent.Dto.SequenceStartDate != changedEvent.OldDto.SequenceStartDate) ||
                            (changedEvent.Dto.ShiftSequenceDefinition?.Id != changedEvent.OldDto.ShiftSequenceDefinition?.Id);
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     return false;
 
                 case ChangedEventType.Deleted:
@@ -423,7 +423,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     var staffGroupIds = await shiftSequenceDefinitionCore
                         .GetIdsOfStaffGroupsUsingShiftSequenceDefinitionAsync(
                             shiftScheduleId: shiftSequenceDefinition.ShiftScheduleId,
-                            shiftSequenceDefinitionId: shiftSequenceDefinition.Id,
+                            idOfShiftSequenceDefinition: shiftSequenceDefinition.Id,
                             cancellationToken: cancellationToken
                         );
 
@@ -472,7 +472,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             switch (changedEvent.ChangedEvent)
             {
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
 
                     // A definition that belongs to no group before or after the change affects
                     // nobody.
@@ -508,7 +508,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     // unchanged.
                     return false;
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     return false;
 
                 case ChangedEventType.Deleted:
@@ -639,10 +639,10 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             switch (changedEvent.ChangedEvent)
             {
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
                     return true;
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     return false;
 
                 case ChangedEventType.Deleted:
@@ -720,7 +720,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     var staffGroupIds = await shiftScheduleCore
                         .GetIdsOfStaffGroupsUsingDailyShiftScheduleAsync(
                             shiftScheduleId: dailyShiftSchedule.ShiftScheduleId,
-                            dailyShiftScheduleId: dailyShiftSchedule.Id,
+                            idOfDailyShiftSchedule: dailyShiftSchedule.Id,
                             cancellationToken: cancellationToken
                         );
 
@@ -769,7 +769,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             switch (changedEvent.ChangedEvent)
             {
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
 
                     // A schedule that was incomplete before and after cannot have produced or
                     // changed any shifts, so its other edits are ignored.
@@ -800,7 +800,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
                     return false;
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     // Creation is relevant, unlike deletion.
                     return true;
 
@@ -878,7 +878,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     var staffGroupIds = await shiftScheduleCore
                         .GetIdsOfStaffGroupsUsingDailyWorkScheduleAsync(
                             shiftScheduleId: dailyWorkSchedule.ShiftScheduleId,
-                            dailyWorkScheduleId: ((IXSALIA.TMWeb.TMWebModel.Schedules.Day.DailyWorkScheduleDto)dailyWorkSchedule).Id,
+                            idOfDailyWorkSchedule: ((IXSALIA.TMWeb.TMWebModel.Schedules.Day.DailyWorkScheduleDto)dailyWorkSchedule).Id,
                             cancellationToken: cancellationToken
                         );
 
@@ -927,10 +927,10 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             switch (changedEvent.ChangedEvent)
             {
-                case ChangedEventType.PropertyChanged:
+                case ChangedEventType.Edited:
                     return true;
 
-                case ChangedEventType.Created:
+                case ChangedEventType.Added:
                     return true;
 
                 case ChangedEventType.Deleted:

@@ -11,7 +11,6 @@ using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.Configuration;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift.SequenceDefinition.Settings;
 using IXSALIA.TMWeb.TMWebShift.Extension.Core.License;
-using IXSALIA.TMWeb.TMWebShift.Extension.Utils;
 using Itenso.TimePeriod;
 using System;
 using System.Collections.Generic;
@@ -52,7 +51,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         {
             CheckUtils.EnsureNotNull(staffIds, workingDays, relevantContractAssignments, holidays);
 
-            // create and initialize configuration overview with WorkingDayValidityType 'UnknownStaff'
+            // create and initialize configuration overview with WorkingDayValidityType 'Invalid'
             var configurationOverview = ShiftConfigurationEvaluationCoreBase.GenerateEmptyShiftConfigurationOverviewDto(staffIds, workingDays);
 
             // Contracts without a shift schedule are left out here. If none remain, every day
@@ -99,7 +98,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             foreach (ShiftConfigurationOfSingleStaffAndWorkingDayDto currentConfiguration in configurationOverview.Configuration)
             {
                 // With no contract assignments for the staff, or no contract on this day, the day
-                // is marked UnknownStaff.
+                // is marked ContractIsNotAvailable.
                 var contractOfWorkingDayForCurrentStaff = 
                     contractAssignmentsOfStaff
                         .FirstOrDefault(x => x.StaffId == currentConfiguration.StaffId)
@@ -108,7 +107,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 if (contractOfWorkingDayForCurrentStaff == null)
                 {
                     // relevant shift schedule could not be determined (no contract, no shift schedule assigned, or inactive shift schedule)
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.UnknownStaff;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.ContractIsNotAvailable;
                     continue;
                 }
 
@@ -116,7 +115,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 // never need a licence entry.
                 if (!contractOfWorkingDayForCurrentStaff.ShiftScheduleId.HasValue)
                 {
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.UnknownShiftSchedule;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.WorkScheduleForContractIsNotAvailable;
                     continue;
                 }
 
@@ -124,7 +123,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 // expected to return one for every requested id.
                 if (!shiftWorkerStateByStaffId[currentConfiguration.StaffId])
                 {
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.NoShiftWorkerLicence;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.NoShiftWorker;
                     continue;
                 }
 
@@ -147,7 +146,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 if (!idOfAssignedShiftGroup.HasValue)
                 {
                     // staff does currently not have a valid assigment to a shift schedule on the current working day
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidShiftAssignment;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.NoAssignedShiftGroupForShiftSchedule;
                     continue;
                 }
 
@@ -165,7 +164,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
                 if (!isValidAssignedShiftGroup)
                 {
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidShiftConfiguration;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule;
                     continue;
                 }
 
@@ -180,7 +179,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
                 if (!isValidAssignedShiftSequenceDefinition)
                 {
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidShiftConfiguration;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule;
                     continue;
                 }
 
@@ -208,7 +207,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
                 if (!isValidAssignedDailyShiftSchedule)
                 {
-                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidShiftConfiguration;
+                    currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule;
                     continue;
                 }
 
@@ -440,20 +439,20 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     switch (holidaysSettings.IntersectionType)
                     {
                         // The first entry is the start date and the second the end date of the
-                        // booking frame. Exactly matches only when the shift starts on a holiday.
-                        // AtLeast matches if either day is a holiday. NotAtAll matches only when
+                        // booking frame. Start matches only when the shift starts on a holiday.
+                        // StartOrEnd matches if either day is a holiday. End matches only when
                         // the end date is a holiday and the start date is not.
-                        case ShiftCalenderDayIntersectionType.Exactly when isStartDate:
-                        case ShiftCalenderDayIntersectionType.AtLeast:
+                        case ShiftCalenderDayIntersectionType.Start when isStartDate:
+                        case ShiftCalenderDayIntersectionType.StartOrEnd:
                             return holidaysSettings.DailyShiftScheduleId;
 
                         // A match that does not qualify falls through to the next date, so the end
                         // date is still checked.
-                        case ShiftCalenderDayIntersectionType.Exactly:
-                        case ShiftCalenderDayIntersectionType.NotAtAll when isStartDate:
+                        case ShiftCalenderDayIntersectionType.Start:
+                        case ShiftCalenderDayIntersectionType.End when isStartDate:
                             break;
 
-                        case ShiftCalenderDayIntersectionType.NotAtAll:
+                        case ShiftCalenderDayIntersectionType.End:
                             return holidaysSettings.DailyShiftScheduleId;
                         default:
                             throw new NotImplementedException($"not implemented for {holidaysSettings.IntersectionType}");
@@ -498,19 +497,19 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 {
                     switch (weekdaysSettings.IntersectionType)
                     {
-                        // These cases follow the same rules as the holiday check: Exactly looks
-                        // only at the weekday before midnight, and NotAtAll matches only the
-                        // weekday after it. If start and end are on the same weekday, NotAtAll
+                        // These cases follow the same rules as the holiday check: Start looks
+                        // only at the weekday before midnight, and End matches only the
+                        // weekday after it. If start and end are on the same weekday, End
                         // never matches.
-                        case ShiftCalenderDayIntersectionType.Exactly when beforeMidnight:
-                        case ShiftCalenderDayIntersectionType.AtLeast:
+                        case ShiftCalenderDayIntersectionType.Start when beforeMidnight:
+                        case ShiftCalenderDayIntersectionType.StartOrEnd:
                             return weekdaysSettings.DailyShiftScheduleId;
 
-                        case ShiftCalenderDayIntersectionType.Exactly:
-                        case ShiftCalenderDayIntersectionType.NotAtAll when beforeMidnight:
+                        case ShiftCalenderDayIntersectionType.Start:
+                        case ShiftCalenderDayIntersectionType.End when beforeMidnight:
                             break;
 
-                        case ShiftCalenderDayIntersectionType.NotAtAll:
+                        case ShiftCalenderDayIntersectionType.End:
                             return weekdaysSettings.DailyShiftScheduleId;
 
                         default:

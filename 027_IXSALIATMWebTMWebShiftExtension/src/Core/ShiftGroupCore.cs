@@ -68,7 +68,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             SetFlags(getDto);
             // Observers are informed only after the write succeeded, so a failed create or
             // uniqueness check raises no event.
-            InformObservers(ChangedEventType.Insert, getDto);
+            InformObservers(ChangedEventType.Added, getDto);
             return getDto;
         }
 
@@ -110,7 +110,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             // Flags are set on the returned deleted group so subscribers receive it in the same
             // shape as inserts and edits.
             SetFlags(getDto);
-            InformObservers(ChangedEventType.Delete, getDto);
+            InformObservers(ChangedEventType.Deleted, getDto);
             return getDto;
         }
 

@@ -30,7 +30,7 @@ using IXSALIA.TMWeb.TMWebShift.Extension.Model.Schedule.AssignmentInfo;
 using IXSALIA.TMWeb.TMWebShift.Extension.Model.Schedule.DailyShiftSchedule;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebUtils;
-using IXSALIA.TMWeb.TMWebUtils.Services;
+using Concurrency = IXSALIA.TMWeb.TMWebUtils.Concurrency;
 
 namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 {
@@ -136,7 +136,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                 .ExecuteWithTransactionAsync(async () =>
                 {
                     var createdShiftSchedule = await shiftScheduleDataAccessor.CreateAsync(createDto, cancellationToken);
-                    InformObservers(ChangedEventType.CREATE, createdShiftSchedule);
+                    InformObservers(ChangedEventType.Added, createdShiftSchedule);
 
                     // Every new shift schedule starts with one daily work schedule for days off,
                     // with zero allocated time and neither working day nor evaluation flag set.
@@ -159,7 +159,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var deletedShiftSchedule = await shiftScheduleDataAccessor.DeleteSingleAsync(id, cancellationToken);
 
-            InformObservers(ChangedEventType.DELETE, deletedShiftSchedule);
+            InformObservers(ChangedEventType.Deleted, deletedShiftSchedule);
 
             return deletedShiftSchedule;
         }
@@ -368,7 +368,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var createdDailyWorkSchedule = await shiftScheduleDataAccessor.CreateDailyWorkScheduleOfSingleAsync(shiftScheduleId, dailyWorkSchedule, cancellationToken);
 
-            InformObservers(ChangedEventType.CREATE, createdDailyWorkSchedule);
+            InformObservers(ChangedEventType.Added, createdDailyWorkSchedule);
 
             return createdDailyWorkSchedule;
         }
@@ -408,7 +408,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             // Deletion happens only after the removability check above has passed.
             var deletedDailyWorkSchedule = await shiftScheduleDataAccessor.DeleteDailyWorkScheduleOfSingleAsync(shiftScheduleId, dailyWorkScheduleId, cancellationToken);
 
-            InformObservers(ChangedEventType.DELETE, deletedDailyWorkSchedule);
+            InformObservers(ChangedEventType.Deleted, deletedDailyWorkSchedule);
 
             return deletedDailyWorkSchedule;
         }
@@ -562,7 +562,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var createdDailyShiftSchedule = await shiftScheduleDataAccessor.CreateDailyShiftScheduleOfSingleAsync(shiftScheduleId, dailyShiftSchedule, cancellationToken);
 
-            InformObservers(ChangedEventType.CREATE, createdDailyShiftSchedule);
+            InformObservers(ChangedEventType.Added, createdDailyShiftSchedule);
 
             return createdDailyShiftSchedule;
         }
@@ -596,7 +596,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var deletedDailyShiftSchedule = await shiftScheduleDataAccessor.DeleteDailyShiftScheduleOfSingleAsync(shiftScheduleId, dailyShiftScheduleId, cancellationToken);
 
-            InformObservers(ChangedEventType.DELETE, deletedDailyShiftSchedule);
+            InformObservers(ChangedEventType.Deleted, deletedDailyShiftSchedule);
 
             return deletedDailyShiftSchedule;
         }

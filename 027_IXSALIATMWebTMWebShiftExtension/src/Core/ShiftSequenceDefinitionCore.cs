@@ -72,7 +72,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var response = await this.shiftScheduleDataAccessor.CreateShiftSequenceDefinitionOfSingleAsync(shiftScheduleId, shiftSequenceDefinition, cancellationToken);
             // Observers are notified only after the data accessor has returned successfully.
-            this.InformObservers(ChangedEventType.CREATED, response);
+            this.InformObservers(ChangedEventType.Added, response);
 
             return response;
         }
@@ -104,7 +104,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
 
             var response = await this.shiftScheduleDataAccessor.DeleteShiftSequenceDefinitionOfSingleAsync(shiftScheduleId, shiftSequenceDefinitionId, cancellationToken);
             // The deleted definition as returned by the accessor is what observers receive.
-            this.InformObservers(ChangedEventType.DELETED, response);
+            this.InformObservers(ChangedEventType.Deleted, response);
             return response;
         }
 

@@ -21,8 +21,8 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             await Task.CompletedTask;
 
             // Returns a new single-entry list on every call, so a caller may change it without
-            // affecting later calls; the only column added is the working-time recipe.
-            return new List<WorkingDayEvaluationResultColumnDto>() { new WorkingDayEvaluationResultColumnDto { Type = WorkingDayEvaluationResultColumnType.WorkingTimeRecipe } };
+            // affecting later calls; the only column added is the daily shift schedule info.
+            return new List<WorkingDayEvaluationResultColumnDto>() { new WorkingDayEvaluationResultColumnDto { Type = WorkingDayEvaluationResultColumnType.DailyShiftScheduleInfo } };
         }
     }
 }

@@ -9,7 +9,6 @@ using IXSALIA.TMWeb.TMWebException.StaffManagement;
 using IXSALIA.TMWeb.TMWebModel.Shift.License;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.StaffManagement;
-using IXSALIA.TMWeb.TMWebShift.Extension.DatabaseAccessor.Extensions;
 using IXSALIA.TMWeb.TMWebShift.Extension.Model.License;
 
 namespace IXSALIA.TMWeb.TMWebShift.Extension.DatabaseAccessor {

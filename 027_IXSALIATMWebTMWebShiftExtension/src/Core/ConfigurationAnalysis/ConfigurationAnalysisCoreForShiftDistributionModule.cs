@@ -57,7 +57,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.ConfigurationAnalysis
 					var configurationErrorType = new ConfigurationErrorDto<MinimalShiftScheduleDto>()
 					{
 						InvalidObject = shiftSchedule.ToMinimalDto(),
-						ConfigurationError = ConfigurationErrorType.UsedShiftScheduleNotCompletelyConfigured,
+						ConfigurationError = ConfigurationErrorType.ActiveShiftScheduleNotCompletelyConfigured,
 						IsHideable = false
 					};
 					configurationErrors.Add(configurationErrorType);

@@ -1140,6 +1140,130 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core.TableConfiguration
         }
 
         /// <summary>
+        /// The keys a user may choose for one of the eleven predefined tables: the columns of its
+        /// predefined layout. Other table types throw like the other members.
+        /// </summary>
+        public IEnumerable<TableInformationKey> GetPossibleInformationKeys(TableType tableType)
+        {
+            switch (tableType)
+            {
+                case TableType.ShiftSchedulesList:
+                    return new[]
+                    {
+                        TableInformationKey.ShiftScheduleName,
+                        TableInformationKey.ShiftScheduleInformation_TableField01_Identifier,
+                        TableInformationKey.ShiftScheduleInformation_TableField02_Scheduling
+                    };
+                case TableType.DailyWorkSchedulesOfShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration_Net
+                    };
+                case TableType.DailyShiftSchedulesOfShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.CalendarInformation_204_5_Name,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftName,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftSequenceName,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration_Net,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_Order
+                    };
+                case TableType.SelectDailyShiftSchedulesOfShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.CalendarInformation_204_5_Name,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftName,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftSequenceName,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration_Net,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_Order
+                    };
+                case TableType.DailyShiftSchedulesForShiftScheduleVisualizationList:
+                    return new[]
+                    {
+                        TableInformationKey.CalendarInformation_204_5_Name,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftName,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftSequenceName,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration_Net,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_Order
+                    };
+                case TableType.DailyShiftSchedulesForShiftScheduleWithStaffAssignmentVisualizationList:
+                    return new[]
+                    {
+                        TableInformationKey.CalendarInformation_204_5_Name,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftName,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_ShiftSequenceName,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Start,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End_CalendarDayKey,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_End,
+                        TableInformationKey.CalendarInformation_202_NameSet_WeekHour_Duration_Net,
+                        TableInformationKey.DailyShiftSchedule_204_5_Identifier_Order
+                    };
+                case TableType.ShiftSequenceDefinitionsOfShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.ShiftSequenceDefinitionName,
+                        TableInformationKey.ShiftSequenceDefinitionDto_Location,
+                        TableInformationKey.ShiftSequenceDefinitionDto_ShiftGroup,
+                        TableInformationKey.ShiftSequenceDefinitionDto_IsActive
+                    };
+                case TableType.ShiftGroupsOfShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.ShiftGroupName,
+                        TableInformationKey.ShiftGroupsOfShiftSchedule_NameAlternative,
+                        TableInformationKey.ShiftGroupsOfShiftSchedule_Duration,
+                        TableInformationKey.ShiftGroupsOfShiftSchedule_IsBreak,
+                        TableInformationKey.ShiftGroupsOfShiftSchedule_IsBusiness,
+                        TableInformationKey.ShiftGroupsOfShiftSchedule_CanHaveOverlapping
+                    };
+                case TableType.SelectShiftGroupsForShiftGroupAssignmentsList:
+                    return new[]
+                    {
+                        TableInformationKey.SelectShiftGroupsForShiftGroupAssignmentsListName,
+                        TableInformationKey.ShiftGroupDto_NameAlternative,
+                        TableInformationKey.ShiftScheduleGroupIdsDto_SelectedItemsCount
+                    };
+                case TableType.ContractsAssignedToShiftScheduleList:
+                    return new[]
+                    {
+                        TableInformationKey.ContractAssignedToShiftScheduleName,
+                        TableInformationKey.ContractsAssignedToShiftScheduleDto_Identifier,
+                        TableInformationKey.ContractsAssignedToShiftScheduleDto_ValidityPeriod
+                    };
+                case TableType.StaffAssignedToShiftScheduleViaContractList:
+                    return new[]
+                    {
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_Identifier,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_FullName,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_AdditionalShiftRelatedData,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_ValidityPeriod,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_ValidityPeriodForContract,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_ValidityPeriodForGroup,
+                        TableInformationKey.StaffAssignedToShiftScheduleViaContractDto_PriorityNumber
+                    };
+                default:
+                    throw this.GetTableConfigurationTableTypeIsNotSupportedException(tableType);
+            }
+        }
+
+        /// <summary>
         /// Answers only for the eleven predefined tables, and for them always answers true; no path
         /// returns false. Any other value throws instead, including the two shared extension
         /// tables. Callers therefore cannot use it to test whether a table type is known, and the

@@ -28,7 +28,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.Controller
         [Route("")]
         [HttpGet]
         [VerifyFeature(FeatureTypeWebApi.ALLOW_SHIFT_GROUP_MANAGEMENT_READ)]
-        public async Task<IEnumerable<GetShiftGroupAssignmentBindingModel>> GetAssignmentsForShiftScheduleAndStaffAsync([FromUri] long shiftScheduleId, [FromUri, AccessResource(ResourceType.STAFF)] long staffId, CancellationToken cancellationToken = default)
+        public async Task<IEnumerable<GetShiftGroupAssignmentBindingModel>> GetAssignmentsForShiftScheduleAndStaffAsync([FromUri] long shiftScheduleId, [FromUri, AccessResource(ResourceType.Staff)] long staffId, CancellationToken cancellationToken = default)
         {
             var assignments = await shiftGroupAssignmentCore.GetAllForShiftScheduleAndStaffAsync(shiftScheduleId, staffId, cancellationToken);
 

@@ -693,9 +693,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.Controller
             [FromUri][System.ComponentModel.DataAnnotations.Required] long idOfShiftSequenceDefinition,
             CancellationToken cancellationToken = default(CancellationToken))
         {
-            // This endpoint answers removability, but it asks the core for the editability of the
-            // sequence definition.
-            var dto = await shiftSequenceDefinitionCore.GetShiftSequenceDefinitionEditabilityWithReasonsAsync(
+            var dto = await shiftSequenceDefinitionCore.GetShiftSequenceDefinitionRemovabilityWithReasonsAsync(
                 shiftScheduleId,
                 idOfShiftSequenceDefinition,
                 cancellationToken);
@@ -993,9 +991,9 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.Controller
                             // this point passed the IsCompletelyConfigured filter, and that filter
                             // is what lets this step rely on the start date being set.
                             long? idOfAssignedDailyShiftSchedule = shiftConfigurationEvaluationCore.GetAssignedDailyShiftScheduleOfShiftSequence(
-                                shiftSequenceIds: shiftSequenceIds,
-                                startDateOfShiftSequence: shiftGroup.SequenceStartDate.Value,
-                                currentDate: date);
+                                shiftSequence: shiftSequenceIds,
+                                sequenceStartDate: shiftGroup.SequenceStartDate.Value,
+                                relevantDate: date);
 
                             // The rotation id is resolved against this schedule's daily shift
                             // schedules. An unknown or null id gives null here and is handled like
@@ -1020,7 +1018,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.Controller
                                 // the daily shift schedule from the regular rotation for this
                                 // date. When it returns null, the rotation's choice stays.
                                 long? deviantIdOfAssignedDailyShiftSchedule = shiftConfigurationEvaluationCore.GetDeviantAssignedDailyShiftSchedule(
-                                    dateTimeFrame: dailyShiftScheduleDateTimeFrame,
+                                    bookingTimePeriodOfRegularShift: dailyShiftScheduleDateTimeFrame,
                                     holidays: holidaysForTargetPeriod,
                                     shiftSequenceDefinitionSettings: shiftSequenceDefinitionSettingsAsCalculationDto);
 

@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Model.Schedule.Group.Assignment
 			Id = entity.Id;
 
 			// Staff is converted without a null check, unlike ShiftGroup below.
-			Staff = entity.Staff.ToBasicStaffDto();
+			Staff = entity.Staff.ToDto().ToBasicStaffDto();
 
 			// A missing shift group stays null.
 			ShiftGroup = entity.ShiftGroup != null ? new ShiftGroupOfAssignmentDto(entity.ShiftGroup) : null;
