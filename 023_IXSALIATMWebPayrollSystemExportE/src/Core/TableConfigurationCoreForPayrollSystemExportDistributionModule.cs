@@ -515,6 +515,40 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core
 
 
         /// <summary>
+        /// Gets the <see cref="TableInformationKey"/>s of the columns of the default configuration of <paramref name="tableType"/>
+        /// </summary>
+        /// <exception cref="TableConfigurationTableTypeIsNotSupportedException">if an unknown table type : <paramref name="tableType"/></exception>
+        public IEnumerable<TableInformationKey> GetPossibleInformationKeys(TableType tableType)
+        {
+            switch (tableType)
+            {
+                case TableType.DayWageTypeList:
+                case TableType.TimeSpanWageTypeList:
+                    return new[] { TableInformationKey.PayrollSystemExportSortable, TableInformationKey.PayrollSystemExportName, TableInformationKey.PayrollSystemExportNumber };
+
+                case TableType.AssignedDayWageTypesOfExportDefinitionList:
+                case TableType.AssignedTimeSpanWageTypesOfExportDefinitionList:
+                    return new[] { TableInformationKey.PayrollSystemExportSortable, TableInformationKey.PayrollSystemExportName };
+
+                case TableType.ExportDefinitionList:
+                case TableType.SelectableExportDefinitionList:
+                    return new[] { TableInformationKey.PayrollSystemExportExportDefinitionSortable, TableInformationKey.PayrollSystemExportExportDefinitionName };
+
+                case TableType.StaffWithDeviantStaffNumbersForDalugList:
+                    return new[] { TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberPersonnelMasterData, TableInformationKey.StaffWithDeviantStaffNumberForename, TableInformationKey.StaffWithDeviantStaffNumberSurname, TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForDalug };
+
+                case TableType.StaffWithDeviantStaffNumbersForLodasList:
+                    return new[] { TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberPersonnelMasterData, TableInformationKey.StaffWithDeviantStaffNumberForename, TableInformationKey.StaffWithDeviantStaffNumberSurname, TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForLodas };
+
+                case TableType.StaffWithDeviantStaffNumbersForLexwareList:
+                    return new[] { TableInformationKey.PayrollSystemExportStaffWithDeviantStaffNumberPersonnelMasterData, TableInformationKey.StaffWithDeviantStaffNumberForename, TableInformationKey.StaffWithDeviantStaffNumberSurname, TableInformationKey.StaffWithDeviantStaffNumberDeviantStaffNumberForLexware };
+
+                default:
+                    throw this.GetTableConfigurationTableTypeIsNotSupportedException(tableType);
+            }
+        }
+
+        /// <summary>
         /// Get all possible <see cref="TableInformationKey"/>s for a given <see cref="TableType"/>
         /// </summary>
         /// <param name="tableType">the <see cref="TableType"/> to get all possible <see cref="TableInformationKey"/>s</param>

@@ -53,11 +53,11 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor
         {
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     var isDalugConfigurationExisting = await Entities.DalugConfigurations.AnyAsync(cancellationToken);
                     return isDalugConfigurationExisting;
 
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     var isLodasConfigurationExisting = await Entities.LodasConfigurations.AnyAsync(cancellationToken);
                     return isLodasConfigurationExisting;
 
@@ -89,7 +89,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor
         {
             // Rejects values outside the enum before querying, so an unknown number gives a clear
             // message instead of a failed lookup.
-            if (!payrollSystemType.IsDefined())
+            if (!EnumUtils.IsDefined(payrollSystemType))
             {
                 throw new InvalidOperationException($"unknown {nameof(PayrollSystemType)}: {(int)payrollSystemType}");
             }

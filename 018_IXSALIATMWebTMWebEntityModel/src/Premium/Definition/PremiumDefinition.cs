@@ -43,6 +43,15 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Premium.Definition
         public virtual IList<LexwareCalculationComponentEntity> LexwareCalculationComponentEntities { get; set; }
 
         /// <summary>
+        /// Reads the three component collections, so they have to be loaded.
+        /// </summary>
+        [NotMapped]
+        public bool IsUsedInAnyCalculationComponentEntity =>
+            DalugCalculationComponentEntities?.Count > 0
+            || LodasCalculationComponentEntities?.Count > 0
+            || LexwareCalculationComponentEntities?.Count > 0;
+
+        /// <summary>
         /// Takes over everything but the Id and the premium type.
         /// </summary>
         public void ImportDto(PremiumDefinitionDto dto)

@@ -4,5 +4,7 @@ namespace IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType
     {
         Day = 1,
         TimeSpan = 2,
+        Holiday = 3,
+        WorkShiftWageType = 4,
     }
 }

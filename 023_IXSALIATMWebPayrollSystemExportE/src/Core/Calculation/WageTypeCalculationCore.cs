@@ -71,12 +71,12 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                         case ConnectorType.Minus:
                             evaluationResult -= componentEvaluation;
                             break;
-                        case ConnectorType.Maximum:
+                        case ConnectorType.Max:
                             // Maximum and minimum compare the running result with this component
                             // alone, not with the components seen before it.
                             evaluationResult = TimeSpanUtils.Max(evaluationResult, componentEvaluation);
                             break;
-                        case ConnectorType.Minimum:
+                        case ConnectorType.Min:
                             evaluationResult = TimeSpanUtils.Min(evaluationResult, componentEvaluation);
                             break;
                         default:
@@ -117,7 +117,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
             {
                 case ComponentType.TimeSpanCalculationResult:
                     var timeSpanCalculationResultComponent = component.TimeSpanCalculationResultComponent;
-                    if (timeSpanCalculationResultComponent.CalculationResultType == TimeSpanCalculationResultType.OvertimeAccountInitialBalance)
+                    if (timeSpanCalculationResultComponent.CalculationResultType == TimeSpanCalculationResultType.TimeAccountOfFirstDay)
                     {
                         // The initial balance comes only from the earliest dated day, not a sum,
                         // so the month's start balance is used no matter how the input is ordered.
@@ -129,7 +129,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                             timeSpanCalculationResultComponent.CalculationResultType
                         );
                     }
-                    else if (timeSpanCalculationResultComponent.CalculationResultType == TimeSpanCalculationResultType.OvertimeAccountFinalBalance)
+                    else if (timeSpanCalculationResultComponent.CalculationResultType == TimeSpanCalculationResultType.TimeAccountOfLastDay)
                     {
                         // The final balance comes only from the latest dated day, the end-of-day
                         // balance after the month's last change.
@@ -219,72 +219,72 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                 case TimeSpanCalculationResultType.CarryOverWorkingTime:
                     return evaluatedWorkingDay.Evaluation.CarryOverWorkingTime;
 
-                case TimeSpanCalculationResultType.TotalCapturedWorkingTimes:
+                case TimeSpanCalculationResultType.OfficialAbsenceTime:
                     return evaluatedWorkingDay.Evaluation.TotalOfficialAbsenceTime;
 
-                case TimeSpanCalculationResultType.TotalBookedWorkingTimes:
+                case TimeSpanCalculationResultType.BookedWorkingDay:
                     return evaluatedWorkingDay.Evaluation.BookedWorkingDay;
 
-                case TimeSpanCalculationResultType.TotalOvertime:
+                case TimeSpanCalculationResultType.Overtime:
                     return evaluatedWorkingDay.Evaluation.TotalOvertime;
 
-                case TimeSpanCalculationResultType.TotalOvertimeWithConsideringAbsence:
+                case TimeSpanCalculationResultType.OvertimeByConsideringAbsence:
                     return evaluatedWorkingDay.Evaluation.TotalOvertimeByConsideringAbsence;
 
-                case TimeSpanCalculationResultType.TotalBookedBreaks:
+                case TimeSpanCalculationResultType.BookedBreaksTime:
                     return evaluatedWorkingDay.Evaluation.TotalBookedBreaksTime;
 
-                case TimeSpanCalculationResultType.TimeAccountVariableCorrectionTotal:
+                case TimeSpanCalculationResultType.VariableTimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.VariableTimeAccountCorrection;
 
-                case TimeSpanCalculationResultType.TimeAccountFixedCorrectionTotal:
+                case TimeSpanCalculationResultType.FixedTimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.FixedTimeAccountCorrection;
 
-                case TimeSpanCalculationResultType.TimeAccountVariableCorrectionAuto:
+                case TimeSpanCalculationResultType.AutoVariableTimeAccountCorrection:
                     // The automatic corrections may be missing on a day. In that case the day
                     // contributes zero instead of throwing.
                     return evaluatedWorkingDay.Evaluation.CalculatedAutoFixedAndVariableTimeAccountCorrections?.AutoVariableTimeAccountCorrection ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.TimeAccountFixedCorrectionAuto:
+                case TimeSpanCalculationResultType.AutoFixedTimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.CalculatedAutoFixedAndVariableTimeAccountCorrections?.AutoFixedTimeAccountCorrection ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.TimeAccountBalanceCorrectionTotal:
+                case TimeSpanCalculationResultType.HolidayTimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.HolidayTimeAccountCorrection;
 
-                case TimeSpanCalculationResultType.TimeAccountFullCorrectionTotal:
+                case TimeSpanCalculationResultType.TimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.TotalTimeAccountCorrection;
 
-                case TimeSpanCalculationResultType.TimeAccountAutoIncludedOvertimeCorrectionAuto:
+                case TimeSpanCalculationResultType.AutoIncludedOvertimeTimeAccountCorrection:
                     return evaluatedWorkingDay.Evaluation.CalculatedAutoIncludedOvertimeTimeAccountCorrection?.AutoIncludedOvertimeTimeAccountCorrection ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.PremiumOverall:
+                case TimeSpanCalculationResultType.OverallPremium:
                     // A day without a premium evaluation contributes zero premium.
                     return evaluatedWorkingDay.Evaluation.PremiumEvaluation?.OverallPremium ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.PremiumBaseOverall:
+                case TimeSpanCalculationResultType.OverallPremiumBase:
                     return evaluatedWorkingDay.Evaluation.PremiumEvaluation?.OverallPremiumBase ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.TotalMandatoryOvertime:
+                case TimeSpanCalculationResultType.MandatoryOvertime:
                     return evaluatedWorkingDay.Evaluation.TotalMandatoryOvertime;
 
-                case TimeSpanCalculationResultType.TotalReportedWorkingTimes:
+                case TimeSpanCalculationResultType.BookedWorkingTimes:
                     // If no booked working times are present, the day contributes zero.
                     return evaluatedWorkingDay.Evaluation.BookedWorkingTimes?.TotalDuration ?? TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.TotalHolidayTime:
+                case TimeSpanCalculationResultType.CreditedWorkingTimesOnWorkingDayWithHoliday:
                     // Only on holidays does the day's full total time count. On all other days,
                     // including those without a holiday evaluation, it counts as zero.
                     return evaluatedWorkingDay.Evaluation.HolidayEvaluation?.IsAnyHoliday == true
                         ? evaluatedWorkingDay.Evaluation.TotalTime
                         : TimeSpan.Zero;
 
-                case TimeSpanCalculationResultType.OvertimeAccountInitialBalance:
+                case TimeSpanCalculationResultType.TimeAccountOfFirstDay:
                     // The balance before this day is the stored end-of-day balance minus this
                     // day's change. For example, a balance of 10h with a change of +2h gives 8h. A
                     // missing value counts as zero.
                     return (evaluatedWorkingDay.Balance ?? TimeSpan.Zero) - (evaluatedWorkingDay.BalanceChange ?? TimeSpan.Zero);
 
-                case TimeSpanCalculationResultType.OvertimeAccountFinalBalance:
+                case TimeSpanCalculationResultType.TimeAccountOfLastDay:
                     return evaluatedWorkingDay.Balance ?? TimeSpan.Zero;
 
                 default:
@@ -409,10 +409,10 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                         case ConnectorType.Minus:
                             evaluationResult -= componentEvaluation;
                             break;
-                        case ConnectorType.Maximum:
+                        case ConnectorType.Max:
                             evaluationResult = Math.Max(evaluationResult, componentEvaluation);
                             break;
-                        case ConnectorType.Minimum:
+                        case ConnectorType.Min:
                             evaluationResult = Math.Min(evaluationResult, componentEvaluation);
                             break;
                         default:
@@ -503,31 +503,31 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
             {
                 // This reads a duration and turns it into 0 or 1 through
                 // GetDayEvaluationFromTimeSpan.
-                case DayCalculationResultType.CapturedWorkingDaysAppraisal:
+                case DayCalculationResultType.OfficialAbsenceDays:
                     return GetDayEvaluationFromTimeSpan(evaluatedWorkingDay.Evaluation.TotalOfficialAbsenceTime);
 
-                case DayCalculationResultType.BookedWorkingDaysAppraisal:
+                case DayCalculationResultType.OvertimeDays:
                     return GetDayEvaluationFromTimeSpan(evaluatedWorkingDay.Evaluation.TotalOvertime);
 
-                case DayCalculationResultType.MandatoryOvertimeAppraisalInDays:
+                case DayCalculationResultType.WorkingDaysWithMandatoryOvertime:
                     return GetDayEvaluationFromTimeSpan(evaluatedWorkingDay.Evaluation.TotalMandatoryOvertime);
 
                 // The appraisal values are used as stored and can be fractional, for example 0.5
                 // for a half day.
-                case DayCalculationResultType.AppraisalWithHolidaysInDays:
+                case DayCalculationResultType.AllocatedWorkingDays:
                     return evaluatedWorkingDay.Evaluation.AllocatedWorkingDayAppraisalInDays;
 
-                case DayCalculationResultType.AppraisalWithoutHolidaysInDays:
+                case DayCalculationResultType.WorkedDays:
                     return evaluatedWorkingDay.Evaluation.WorkedDayAppraisalInDays;
 
-                case DayCalculationResultType.AllocatedWorkingDaysWithoutTimeBookingAppraisal:
+                case DayCalculationResultType.AllocatedWorkingDaysWithoutTimeBooking:
                     return evaluatedWorkingDay.Evaluation.AllocatedWorkingDaysWithoutTimeBookingAppraisalInDays;
 
-                case DayCalculationResultType.HolidayAppraisal:
+                case DayCalculationResultType.WorkingDayHolidayAppraisals:
                     // If the day has no holiday evaluation, it contributes zero days.
                     return evaluatedWorkingDay.Evaluation.HolidayEvaluation?.GetAppraisalInDays() ?? 0;
 
-                case DayCalculationResultType.HolidayAppraisalWhenHoliday:
+                case DayCalculationResultType.IsHoliday:
                     return evaluatedWorkingDay.Evaluation.HolidayEvaluation.IsAnyHoliday == false
                         ? 0
                         : 1;
@@ -537,17 +537,17 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                         ? 0
                         : 1;
 
-                case DayCalculationResultType.HolidayAppraisalIfNotFullyAbsent:
+                case DayCalculationResultType.WorkingDaysFlippingHolidays:
                     // A day whose appraisal without holidays is zero gets no holiday credit.
                     // Otherwise the holiday's own appraisal in days is used.
-                    return evaluatedWorkingDay.Evaluation.AllocatedWorkingDayAppraisalWithoutHolidays == AllocatedWorkingDayAppraisalType.Zero
+                    return evaluatedWorkingDay.Evaluation.AllocatedWorkingDayAppraisalWithoutHolidays == AllocatedWorkingDayAppraisalType.None
                         ? 0
                         : evaluatedWorkingDay.Evaluation.HolidayEvaluation?.GetAppraisalInDays() ?? 0;
 
-                case DayCalculationResultType.HolidayAppraisalIfNotFullyAbsentWhenHoliday:
+                case DayCalculationResultType.IsWorkingDayFlippingHoliday:
                     // A day whose appraisal without holidays is zero yields 0. Otherwise any
                     // holiday counts as exactly one day, whatever its appraisal.
-                    if (evaluatedWorkingDay.Evaluation.AllocatedWorkingDayAppraisalWithoutHolidays == AllocatedWorkingDayAppraisalType.Zero)
+                    if (evaluatedWorkingDay.Evaluation.AllocatedWorkingDayAppraisalWithoutHolidays == AllocatedWorkingDayAppraisalType.None)
                     {
                         return 0;
                     }
@@ -603,9 +603,9 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                 var absenceDayEvaluationResult = absenceDayEvaluationResults.Single();
                 switch (absenceDayEvaluationResults.Single())
                 {
-                    case AbsenceDayEvaluationResultType.FullAbsenceDay:
+                    case AbsenceDayEvaluationResultType.Full:
                         return 1;
-                    case AbsenceDayEvaluationResultType.HalfAbsenceDay:
+                    case AbsenceDayEvaluationResultType.Half:
                         return 0.5;
                     default:
                         throw new NotSupportedException($"not implemented for {nameof(AbsenceDayEvaluationResultType)} {absenceDayEvaluationResult}");

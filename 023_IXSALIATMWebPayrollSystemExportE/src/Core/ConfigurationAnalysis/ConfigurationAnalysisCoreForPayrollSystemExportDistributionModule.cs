@@ -99,7 +99,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.ConfigurationAnalysis
             IEnumerable<ContractDto> notActiveContracts
         )> GetActiveAndInactiveContractsAsync(CancellationToken cancellationToken = default(CancellationToken))
         {
-            var staffIds = await this.staffCore.GetIdsOfStaffAsync(isActiveStaff: true, cancellationToken);
+            var staffIds = await this.staffCore.GetIdsOfStaffAsync(staffActivity: true, cancellationToken);
             var allContracts = await this.contractCore.GetContractsAsync(cancellationToken);
             // The definitions are taken at the current local time, so the active/inactive split
             // depends on the moment the analysis runs and can change between runs.
@@ -159,7 +159,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.ConfigurationAnalysis
                     {
                         InvalidObject = contract,
                         ConfigurationError = ConfigurationErrorType
-                            .ActiveContractsWithInvalidPayrollSystemExportSettingRePayrollDistributionModule,
+                            .ActiveContractWithInvalidExportSettings,
                         IsHideable = false,
                     };
 
@@ -197,7 +197,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.ConfigurationAnalysis
                         {
                             InvalidObject = contract,
                             ConfigurationError = ConfigurationErrorType
-                                .InactiveContractsWithInvalidExportSettingsRePayrollDistributionModule,
+                                .InactiveContractWithInvalidExportSettings,
                             IsHideable = false,
                         };
 

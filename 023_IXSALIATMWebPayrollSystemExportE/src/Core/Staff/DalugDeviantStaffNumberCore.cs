@@ -7,7 +7,9 @@ using IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Interfaces.St
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Staff;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebException.PayrollSystemExport;
-using IXSALIA.TMWeb.TMWebException.Transaction;
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using IXSALIA.TMWeb.TMWebTransaction;
 
 namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Staff;

@@ -126,7 +126,7 @@ public class ValidateWageTypeCalculationCore : IValidateWageTypeCalculationCore
 
             var connectorType = component.Connector.Value;
 
-            if (!connectorType.IsDefined())
+            if (!EnumUtils.IsDefined(connectorType))
             {
                 throw new WageTypeCalculationTemplateNotValidException($"the connector type is not defined: {(int)connectorType}");
             }
@@ -182,10 +182,10 @@ public class ValidateWageTypeCalculationCore : IValidateWageTypeCalculationCore
     {
         CheckUtils.EnsureNotNull(timeSpanCalculationResultComponent, possibleWageTypeComponents);
 
-        EnsureWageTypeKindForSetWageTypeComponent(WageTypeKind.Time, wageTypeKind);
+        EnsureWageTypeKindForSetWageTypeComponent(WageTypeKind.TimeSpan, wageTypeKind);
 
         // Rejects integers cast to the enum before the allowed-list lookup.
-        if (!timeSpanCalculationResultComponent.CalculationResultType.IsDefined())
+        if (!EnumUtils.IsDefined(timeSpanCalculationResultComponent.CalculationResultType))
         {
             throw new WageTypeCalculationTemplateNotValidException($"the time span calculation type is not defined: {(int)timeSpanCalculationResultComponent.CalculationResultType}");
         }
@@ -207,7 +207,7 @@ public class ValidateWageTypeCalculationCore : IValidateWageTypeCalculationCore
 
         EnsureWageTypeKindForSetWageTypeComponent(WageTypeKind.Day, wageTypeKind);
 
-        if (!dayCalculationResultComponent.CalculationResultType.IsDefined())
+        if (!EnumUtils.IsDefined(dayCalculationResultComponent.CalculationResultType))
         {
             throw new WageTypeCalculationTemplateNotValidException($"the day calculation type is not defined: {(int)dayCalculationResultComponent.CalculationResultType}");
         }

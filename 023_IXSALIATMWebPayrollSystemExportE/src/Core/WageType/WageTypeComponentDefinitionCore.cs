@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
@@ -6,10 +8,7 @@ using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.Wag
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.AbsenceCause;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.DayCalculationResult;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.PremiumDefinition;
-using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.PremiumType;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.TimeSpanCalculationResult;
-using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.TimeTracking;
-using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.WorkShift;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Premium;
@@ -17,10 +16,7 @@ using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.DayCalculationResult;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.PremiumDefinition;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.PremiumType;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.TimeSpanCalculationResult;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.TimeTracking;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.WorkShift;
 
 namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.WageType;
 
@@ -86,7 +82,7 @@ public class WageTypeComponentDefinitionCore : IWageTypeComponentDefinitionCore
         {
             // Except also drops duplicate values and materializes the list, so the filtered result
             // is evaluated only once.
-            timeSpanCalculationResultTypes = timeSpanCalculationResultTypes.Except([TimeSpanCalculationResultType.PremiumDay, TimeSpanCalculationResultType.PremiumNight]).ToList();
+            timeSpanCalculationResultTypes = timeSpanCalculationResultTypes.Except([TimeSpanCalculationResultType.OverallPremium, TimeSpanCalculationResultType.OverallPremiumBase]).ToList();
         }
 
         return timeSpanCalculationResultTypes.Select

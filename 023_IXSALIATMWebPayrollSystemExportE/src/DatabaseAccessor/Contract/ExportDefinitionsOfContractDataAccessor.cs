@@ -52,10 +52,10 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Contract
 
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     exportDefinitionEntity = contractEntity.ContractExportDefinitions.DalugExportDefinition;
                     break;
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     exportDefinitionEntity = contractEntity.ContractExportDefinitions.LodasExportDefinition;
                     break;
                 case PayrollSystemType.Lexware:
@@ -101,11 +101,11 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Contract
 
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     contracts = contracts.Include(contractEntity =>
                         contractEntity.ContractExportDefinitions.DalugExportDefinition);
                     break;
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     contracts = contracts.Include(contractEntity =>
                         contractEntity.ContractExportDefinitions.LodasExportDefinition);
                     break;
@@ -167,11 +167,11 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Contract
 
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     contractEntity.ContractExportDefinitions.DalugExportDefinitionId =
                         setExportDefinitionOfContractDto.ExportDefintionId.Value;
                     break;
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     contractEntity.ContractExportDefinitions.LodasExportDefinitionId =
                         setExportDefinitionOfContractDto.ExportDefintionId.Value;
                     break;
@@ -197,10 +197,10 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Contract
 
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     exists = Entities.DalugExportDefinitionEntities.Any(exportDefinition => exportDefinition.Id == exportDefintionId);
                     break;
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     exists = Entities.LodasExportDefinitionEntities.Any(exportDefinition => exportDefinition.Id == exportDefintionId);
                     break;
                 case PayrollSystemType.Lexware:
@@ -238,10 +238,10 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Contract
 
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     contract.ContractExportDefinitions.DalugExportDefinitionId = null;
                     break;
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     contract.ContractExportDefinitions.LodasExportDefinitionId = null;
                     break;
                 case PayrollSystemType.Lexware:

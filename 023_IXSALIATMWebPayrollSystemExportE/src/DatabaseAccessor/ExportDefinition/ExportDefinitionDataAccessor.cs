@@ -47,14 +47,14 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.ExportDef
             // same common DTO.
             switch (payrollSystemType)
             {
-                case PayrollSystemType.Dalug:
+                case PayrollSystemType.DatevLohnUndGehalt:
                     // The first ToList loads every row so that the DTO constructor runs in memory
                     // rather than inside the LINQ to Entities query.
                     return this.Entities.DalugExportDefinitionEntities
                         .ToList()
                         .Select(entity => new GetCommonExportDefinitionDto(entity))
                         .ToList();
-                case PayrollSystemType.Lodas:
+                case PayrollSystemType.DatevLodas:
                     return this.Entities.LodasExportDefinitionEntities
                         .ToList()
                         .Select(entity => new GetCommonExportDefinitionDto(entity))

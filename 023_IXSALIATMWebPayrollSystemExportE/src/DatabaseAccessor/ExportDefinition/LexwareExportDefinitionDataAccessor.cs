@@ -1,6 +1,4 @@
 using IXSALIA.Library.Utils.Common;
-using IXSALIA.TMWeb.Model.Model.Setting;
-using IXSALIA.TMWeb.Model.Model.WorkTime;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Interfaces.ExportDefinition;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.ExportDefinition.Lexware;
 using IXSALIA.TMWeb.TMWebDatabaseAccessor;

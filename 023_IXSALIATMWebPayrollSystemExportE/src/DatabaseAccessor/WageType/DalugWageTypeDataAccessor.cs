@@ -1,10 +1,10 @@
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Interfaces.WageType;
-using IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Utils;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Dalug;
 using IXSALIA.TMWeb.TMWebDatabaseAccessor;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport.WageType;
+using IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport.WageType.Calculation;
 using IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport.WageType.Calculation.Dalug;
 using IXSALIA.TMWeb.TMWebEntityModel.Premium.Definition;
 using IXSALIA.TMWeb.TMWebException.PayrollSystemExport;

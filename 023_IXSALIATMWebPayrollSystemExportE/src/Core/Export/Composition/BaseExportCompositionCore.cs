@@ -404,7 +404,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
                                      ExportSettingsForStaffAndWorkingDayValidityType
                                          .ContractWithoutExportDefinitionAssigned;
                              break;
-                        case WorkingDayValidityType.NoAssignedContract:
+                        case WorkingDayValidityType.ContractIsNotAvailable:
                             validityType = ExportSettingsForStaffAndWorkingDayValidityType.NoAssignedContract;
                             break;
                         case WorkingDayValidityType.WorkScheduleForContractIsNotAvailable:

@@ -1,7 +1,6 @@
 using System;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Calculation.Specific.Dalug;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.ExportDefinition.Dalug;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.ExportDefinition.Dalug;
 using System.Collections.Generic;
 
 #nullable enable

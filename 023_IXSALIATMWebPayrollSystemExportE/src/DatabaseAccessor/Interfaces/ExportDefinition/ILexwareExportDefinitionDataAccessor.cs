@@ -1,7 +1,6 @@
 using System;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Calculation.Specific.Lexware;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.ExportDefinition.Lexware;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.ExportDefinition.Lexware;
 using System.Collections.Generic;
 
 namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Interfaces.ExportDefinition

@@ -1,7 +1,6 @@
 using System;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Calculation.Specific.Lodas;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.ExportDefinition.Lodas;
-using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.ExportDefinition.Lodas;
 using System.Collections.Generic;
 
 namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.DatabaseAccessor.Interfaces.ExportDefinition

@@ -93,7 +93,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.Export
 
             DalugExportDto dalugExport = await dalugExportCompositionCore.PerformExportCompositionAsync(new ExportStartParametersDto
             {
-                PayrollSystemType = TMWebModel.PayrollSystemExport.PayrollSystemType.Dalug,
+                PayrollSystemType = TMWebModel.PayrollSystemExport.PayrollSystemType.DatevLohnUndGehalt,
                 CalculationMonth = calculationMonth.ToCalculationMonthDto(),
                 Staff = staffSelection,
             }, cancellationToken);

@@ -7,8 +7,6 @@ using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebApi.Controllers;
 using IXSALIA.TMWeb.TMWebApi.Features;
 using IXSALIA.TMWeb.TMWebApi.Utils;
-using IXSALIA.TMWeb.TMWebException.Exceptions.Security;
-using IXSALIA.TMWeb.TMWebModel.Security;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,7 +38,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.Staff
         {
             // Staff the user may access for the view feature form the only scope of this call. The
             // method has no VerifyFeature of its own, so this filter is its whole access control.
-            IEnumerable<StaffDto> allowedToEditStaff = await featureHandler.GetAccessableStaffForFeatureAsync(GetUserId(), PayrollSystemExportFeature.VIEW_DALUG_DEVIANT_STAFF_NUMBER, true, cancellationToken);
+            IEnumerable<StaffDto> allowedToEditStaff = await featureHandler.GetAccessableStaffForFeatureAsync(GetUserId(), FeatureTypeWebApi.MainGui_Administration_PayrollSystemExport_Lexware_DeviantStaffNumbers_View, true, cancellationToken);
 
             // The ids are materialised into a list so they are not projected again for the core
             // query.
@@ -64,7 +62,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.Staff
 
         [Route("set-deviant-numbers")]
         [HttpPost]
-        [VerifyFeature(PayrollSystemExportFeature.EDIT_DALUG_DEVIANT_STAFF_NUMBER)]
+        [VerifyFeature(FeatureTypeWebApi.MainGui_Administration_PayrollSystemExport_Lexware_DeviantStaffNumbers_Edit)]
         public async Task EditStaffWithDeviantStaffNumbersAsync([FromBody][AccessResource]ValueBindingModel<IEnumerable<SetDeviantStaffNumberForDalugBindingModel>> wrappedDevaintStaffNumbersToSet,
             CancellationToken cancellationToken = default(CancellationToken))
         {

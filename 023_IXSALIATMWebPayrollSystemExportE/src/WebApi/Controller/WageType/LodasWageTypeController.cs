@@ -6,6 +6,7 @@ using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.WageType;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.WageType.Lodas;
 using IXSALIA.TMWeb.TMWebApi.Authorization;
 using IXSALIA.TMWeb.TMWebApi.Controllers;
+using IXSALIA.TMWeb.TMWebApi.Features;
 using IXSALIA.TMWeb.TMWebApi.Utils;
 using System.Collections.Generic;
 using System.Linq;
@@ -34,7 +35,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
 
         [HttpGet]
         [Route("")]
-        [VerifyFeature(PayrollSystemExportFeature.VIEW_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemRead)]
         public IEnumerable<GetLodasWageTypeBindingModel> GetWageTypes([FromUri(Name = "kind")]WageTypeKindWebApi? kind = null)
         {
             // The nullable kind is carried through as null when the query has no "kind", so that
@@ -58,7 +59,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
 
         [HttpGet]
         [Route("{id}")]
-        [VerifyFeature(PayrollSystemExportFeature.VIEW_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemRead)]
         public DetailedLodasWageTypeBindingModel GetWageType([FromUri(Name = "id")]long wageTypeId)
         {
             return new DetailedLodasWageTypeBindingModel(lodasWageTypeCore.GetLodasWageType(wageTypeId));
@@ -66,7 +67,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
 
         [HttpPost]
         [Route("")]
-        [VerifyFeature(PayrollSystemExportFeature.EDIT_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemEdit)]
         public GetLodasWageTypeBindingModel CreateWageType([FromBody]CreateLodasWageTypeBindingModel wageTypeToCreate)
         {
             // A missing or unreadable body must fail here, before it is mapped to a DTO.
@@ -77,7 +78,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
 
         [HttpPut]
         [Route("{id}")]
-        [VerifyFeature(PayrollSystemExportFeature.EDIT_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemEdit)]
         public async Task<DetailedLodasWageTypeBindingModel> EditWageTypeAsync([FromBody]EditLodasWageTypeBindingModel editedValues, [FromUri(Name = "id")]long wageTypeId,
             CancellationToken cancellationToken = default(CancellationToken))
         {
@@ -90,7 +91,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
 
         [HttpDelete]
         [Route("{id}")]
-        [VerifyFeature(PayrollSystemExportFeature.EDIT_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemEdit)]
         public GetLodasWageTypeBindingModel DeleteWageType([FromUri(Name = "id")]long wageTypeId)
         {
             // The wage type that was deleted is mapped into the response.

@@ -32,7 +32,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.WageType
         /// </summary>
         [HttpPost]
         [Route("get-possible-wage-type-components")]
-        [VerifyFeature(PayrollSystemExportFeature.EDIT_LODAS_WAGE_TYPE)]
+        [VerifyFeature(FeatureTypeWebApi.ExportPayrollSystemEdit)]
         public async Task<PossibleWageTypeComponentsBindingModel> GetPossibleWageTypeComponentsAsync([FromBody]OptionalValueBindingModel<WageTypeKindWebApi?> wrappedWageTypeKind,
             CancellationToken cancellationToken = default(CancellationToken))
         {

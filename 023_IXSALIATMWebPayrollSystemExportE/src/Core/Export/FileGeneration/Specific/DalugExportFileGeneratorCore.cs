@@ -58,7 +58,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.FileGeneration
 
         protected override UserDocumentType GetUserDocumentTypeForExportFile()
         {
-            return UserDocumentType.DALUG_EXPORT_FILE_GENERATION_USER_DOCUMENT_TYPE;
+            return UserDocumentType.DalugExportFile;
         }
 
         private async Task WriteExportDataViaCsvWriterAsync(DalugExportDto dalugExport, CsvWriter csvWriter)

@@ -123,7 +123,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.FileGeneration
 
         protected override UserDocumentType GetUserDocumentTypeForExportFile()
         {
-            return UserDocumentType.MonthlyCapturingDefinition;
+            return UserDocumentType.LexwareExportFile;
         }
 
         // This class is a private nested class because we need some naming attributes for the CSV generation

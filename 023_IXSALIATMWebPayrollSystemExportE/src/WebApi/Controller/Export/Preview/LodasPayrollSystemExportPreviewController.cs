@@ -110,7 +110,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.Export.P
             // selection.
             LodasExportDto lodasExport = await lodasExportCompositionCore.PerformExportCompositionAsync(
                 new ExportStartParametersDto {
-                    PayrollSystemType = PayrollSystemType.Lodas,
+                    PayrollSystemType = PayrollSystemType.DatevLodas,
                     CalculationMonth = calculationMonth.ToCalculationMonthDto(),
                     Staff = staffSelection
                 }, cancellationToken);

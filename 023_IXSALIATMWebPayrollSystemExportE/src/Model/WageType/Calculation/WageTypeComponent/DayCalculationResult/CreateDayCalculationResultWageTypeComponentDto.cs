@@ -1,0 +1,9 @@
+using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.DayCalculationResult;
+
+namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.WageType.Calculation.WageTypeComponent.DayCalculationResult
+{
+    public class CreateDayCalculationResultWageTypeComponentDto
+    {
+        public DayCalculationResultType CalculationResultType { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Collections.Generic;
+using System.Runtime.Serialization;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.Export.Result;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.ExportDefinition.Lodas;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.WageType.Lodas;
+using IXSALIA.TMWeb.TMWebApi.BindingModels;
+
+namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.Export.Preview
+{
+    /// <summary>
+    /// Preview of a Lodas export: its validity, wage types, export definitions and staff.
+    /// </summary>
+    [DataContract]
+    public class LodasExportPreviewBindingModel
+    {
+        [DataMember(Name = nameof(Validity))]
+        public ExportValidityTypeWebApi Validity { get; set; }
+
+        [DataMember(Name = nameof(CalendarMonth))]
+        public CalendarMonthBindingModel CalendarMonth { get; set; }
+
+        [DataMember(Name = nameof(WageTypes))]
+        public IEnumerable<DetailedLodasWageTypeBindingModel> WageTypes { get; set; }
+
+        [DataMember(Name = nameof(ExportDefinitions))]
+        public IEnumerable<GetLodasExportDefinitionBindingModel> ExportDefinitions { get; set; }
+
+        [DataMember(Name = nameof(EvaluatedStaff))]
+        public IEnumerable<StaffEvaluationOfExportPreviewBindingModel> EvaluatedStaff { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Staff;
+using IXSALIA.TMWeb.TMWebApi.Authorization;
+
+namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.Staff.Dalug
+{
+    /// <summary>
+    /// Sets the Dalug staff number of a staff member; null removes it.
+    /// </summary>
+    [DataContract]
+    public class SetDeviantStaffNumberForDalugBindingModel
+    {
+        [DataMember(Name = nameof(StaffId))]
+        [AccessResource(ResourceType.Staff)]
+        public long StaffId { get; set; }
+
+        [DataMember(Name = nameof(DeviantStaffNumber))]
+        public int? DeviantStaffNumber { get; set; }
+    }
+}
