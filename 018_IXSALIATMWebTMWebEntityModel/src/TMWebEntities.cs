@@ -326,19 +326,19 @@ namespace IXSALIA.TMWeb.TMWebEntityModel
 						//This must be set if user (who) shoudln't deleted
 						.WillCascadeOnDelete(false);
 
-			// The settings require a weekday shift schedule. The database does not remove the
+			// The settings may name a weekday shift schedule (its nullable id). The database does not remove the
 			// settings when that schedule is deleted, so the delete is refused while settings
 			// still reference it.
 			modelBuilder.Entity<ShiftSequenceDefinitionSettingsEntity>()
-						.HasRequired(x => x.WeekdayDailyShiftSchedule)
-						.WithOptional()
+						.HasOptional(x => x.WeekdayDailyShiftSchedule)
+						.WithMany().HasForeignKey(x => x.WeekdayDailyShiftScheduleId)
 						//This must very likely be set if shift sequence definition should unreferenced but shift schedule mustn't deleted (delete not allowed)
 						.WillCascadeOnDelete(false);
 
 			// The holiday shift schedule reference follows the same rule as the weekday one.
 			modelBuilder.Entity<ShiftSequenceDefinitionSettingsEntity>()
-						.HasRequired(x => x.HolidayDailyShiftSchedule)
-						.WithOptional()
+						.HasOptional(x => x.HolidayDailyShiftSchedule)
+						.WithMany().HasForeignKey(x => x.HolidayDailyShiftScheduleId)
 						//This must very likely be set if shift sequence definition should unreferenced but shift schedule mustn't deleted (delete not allowed)
 						.WillCascadeOnDelete(false);
 

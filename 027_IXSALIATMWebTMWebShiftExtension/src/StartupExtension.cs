@@ -56,6 +56,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension
             CheckUtils.EnsureNotNull(resolver);
 
             UnityConfig.LoadDistributionModuleUnityConfig(DistributionModuleLicenseType);
+            SubscribeObservers(UnityConfig.DefaultContainer);
 
             return SetShiftUserLimitAsync(resolver, cancellationToken);
         }
