@@ -1,11 +1,10 @@
 using IXSALIA.TMWeb.TMWebExporter.Model.Evaluation.StaffDataReport.MasterData;
-using IXSALIA.TMWeb.TMWebExporter.Model.Evaluation.StaffDataReport.Leave;
 using IXSALIA.TMWeb.TMWebExporter.Model.Holiday;
 using IXSALIA.TMWeb.TMWebExporter.Model.Result;
 using IXSALIA.TMWeb.TMWebExporter.Model.Result.StaffInfo;
 using System;
 using Itenso.TimePeriod;
-using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.TimeBalanceList;
+using Column = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.TimeBalanceList.Column;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing
 {
@@ -157,9 +156,9 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing
 			switch (overallResultType) {
 				case OverallResultType.Successful:
 					return Properties.Resources.Successful;
-				case OverallResultType.PartlySuccessful:
+				case OverallResultType.PartiallySuccessful:
 					return Properties.Resources.PartlySuccessful;
-				case OverallResultType.Unsuccessful:
+				case OverallResultType.Failed:
 					return Properties.Resources.Unsuccessful;
 				default:
 					throw new System.NotImplementedException (String.Format ("not implemented for {0}", overallResultType));

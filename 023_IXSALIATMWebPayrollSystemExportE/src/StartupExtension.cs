@@ -1,4 +1,7 @@
 using IXSALIA.Library.Utils.Logging;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Execution;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Export.Execution;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Hubs.Export;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebUnityConfig;
@@ -7,6 +10,8 @@ using IXSALIA.TMWeb.TMWebUtils.Concurrency;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Unity;
+using Unity.Injection;
 
 namespace IXSALIA.TMWeb.PayrollSystemExport.Extension;
 
@@ -49,6 +54,17 @@ public static partial class StartupExtension
     private static void UpdateUnityConfiguration()
     {
         UnityConfig.LoadDistributionModuleUnityConfig(DistributionModuleLicenseType);
+        SubscribeObservers(UnityConfig.DefaultContainer);
+    }
+
+    /// <summary>
+    /// The publisher of the export state gets its observers through SubscribeMany (Unity's method injection), as the
+    /// program's start does for the sources of the core.
+    /// </summary>
+    private static void SubscribeObservers(IUnityContainer container)
+    {
+        container.RegisterType<ExportStateChangedEventPublisher>(new InjectionMethod(nameof(ExportStateChangedEventPublisher.SubscribeMany),
+            new ResolvedArrayParameter<IObserver<ExportExecutionStateChangedEvent>>(new ResolvedParameter<ObserverForExportHub>())));
     }
 
     /// <summary>

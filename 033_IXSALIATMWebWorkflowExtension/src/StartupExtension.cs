@@ -6,6 +6,11 @@ using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebUnityConfig;
 using IXSALIA.TMWeb.TMWebUtils;
+using IXSALIA.TMWeb.Workflow.Extension.Core;
+using IXSALIA.TMWeb.Workflow.Extension.Model;
+using IXSALIA.TMWeb.Workflow.Extension.WebApi.Hubs;
+using System;
+using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -34,7 +39,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension {
 			UpdateUsableEntities();
 
 			// The user limit is set before the module's Unity configuration is loaded, because the
-			// load is the last step in UpdateUnityConfiguration.
+			// load follows it in UpdateUnityConfiguration.
 			await UpdateUnityConfiguration(resolver, cancellationToken);
 			UpdateDatabase();
 			logger.Info(string.Format("license for {0} distribution module is valid and loaded", DistributionModuleLicenseType));
@@ -44,6 +49,15 @@ namespace IXSALIA.TMWeb.Workflow.Extension {
 			CheckUtils.EnsureNotNull(resolver);
 			await SetWorkflowUserLimitAsync(resolver, cancellationToken);
 			UnityConfig.LoadDistributionModuleUnityConfig(DistributionModuleLicenseType);
+			SubscribeObservers(resolver);
+		}
+
+		/// <summary>
+		/// The workflow cores share the module's one <see cref="WorkflowChangeEventAggregator" />; its observer pushes the
+		/// added and edited workflows to their creators over the workflow hub.
+		/// </summary>
+		private static void SubscribeObservers(IDependencyResolver resolver) {
+			resolver.Resolve<WorkflowChangeEventAggregator>().SubscribeMany(new IObserver<IEnumerable<WorkflowChangedEvent>>[] { new ObserverForWorkflowHubConnector() });
 		}
 
 		private static async Task SetWorkflowUserLimitAsync(IDependencyResolver resolver, CancellationToken cancellationToken = default) {

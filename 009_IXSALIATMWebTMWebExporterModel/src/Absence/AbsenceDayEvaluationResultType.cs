@@ -6,6 +6,8 @@ namespace IXSALIA.TMWeb.TMWebExporter.Model.Absence
     public enum AbsenceDayEvaluationResultType
     {
         Full = 1,
-        Half = 2
+        Half = 2,
+        NotYetAppraised = 3,
+        PaidAbsence = 4
     }
 }

@@ -12,6 +12,7 @@ using Telerik.Windows.Documents.Spreadsheet.Model;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Evaluation
 {
+	using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
 	public class TelerikCreditedTimeOverviewExporter : BaseEvaluationExporter, ICreditedTimeOverviewExporter
 	{
 		#region public members

@@ -14,6 +14,7 @@ using Telerik.Windows.Documents.Spreadsheet.Model;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Evaluation
 {
+    using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
     /// <summary>
     /// Writes one worksheet with a header row followed by one row per staff member. The columns are
     /// fixed master data groups plus one column per custom master data definition, and each row

@@ -13,6 +13,7 @@ using Telerik.Windows.Documents.Spreadsheet.Model;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Evaluation
 {
+    using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
     public class TelerikStaffLeaveInfoExporter : BaseEvaluationExporter,
         IStaffLeaveInfoExporter
     {

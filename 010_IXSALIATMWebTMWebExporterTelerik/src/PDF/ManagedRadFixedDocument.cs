@@ -97,10 +97,10 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
 
             switch (orientationType)
             {
-                case OrientationType.PORTRAIT:
+                case OrientationType.Portrait:
                     return sizeOnWhichProcessingWillBeBassed;
 
-                case OrientationType.LANDSCAPE:
+                case OrientationType.Landscape:
                     return SizeUtils.Invert(sizeOnWhichProcessingWillBeBassed);
 
                 default:

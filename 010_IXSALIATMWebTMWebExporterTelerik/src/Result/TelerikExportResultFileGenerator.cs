@@ -3,8 +3,6 @@ using IXSALIA.TMWeb.TMWebExporter.Interfaces;
 using IXSALIA.TMWeb.TMWebExporter.Model.Common;
 using IXSALIA.TMWeb.TMWebExporter.Model.Result;
 using IXSALIA.TMWeb.TMWebExporter.Model.Result.StaffInfo;
-using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Exceptions;
-using IXSALIA.TMWeb.TMWebExporter.Utils;
 using Itenso.TimePeriod;
 using System;
 using System.Collections.Generic;
@@ -72,7 +70,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Result
             indexOfLastWrittenRow = SetProblemSummary(content, exportResult, indexOfLastWrittenRow + 2);
             // The error table is written only when the overall result reports problems, even if
             // single staff entries failed.
-            if (exportResult.ErrorTypes.Contains(OverallErrorType.SomeProblems))
+            if (exportResult.ErrorTypes.Contains(OverallErrorType.StaffInfoExecutionFailed))
                 indexOfLastWrittenRow = AddErrorTable(content, exportResult, indexOfLastWrittenRow + 2);
 
             if (IsInformationNeeded(exportResult))

@@ -47,16 +47,16 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.XLSX
 		}
 
 		/// <summary>
-		/// DayTimeFormat writes a fraction of a day and Float writes decimal hours. Any other
+		/// AsTimeSpan writes a fraction of a day and AsDouble writes decimal hours. Any other
 		/// rendering type falls back to the day fraction.
 		/// </summary>
 		public static ICellValue CreateTimeSpanCellValueWithRenderingType (System.TimeSpan? timeSpan, Model.Evaluation.EvaluationExportTimeSpanRenderingType timeSpanRenderingType)
 		{
 			switch (timeSpanRenderingType)
 			{
-				case Model.Evaluation.EvaluationExportTimeSpanRenderingType.DayTimeFormat:
+				case Model.Evaluation.EvaluationExportTimeSpanRenderingType.AsTimeSpan:
 					return CreateTimeSpanCellValue(timeSpan);
-				case Model.Evaluation.EvaluationExportTimeSpanRenderingType.Float:
+				case Model.Evaluation.EvaluationExportTimeSpanRenderingType.AsDouble:
 					return CreateDoubleFromTimespanCellValue(timeSpan);
 				default:
 					return CreateTimeSpanCellValue(timeSpan);

@@ -8,6 +8,8 @@ namespace IXSALIA.TMWeb.TMWebExporter.Model.Calculation.WorkingDay
         PastWorkingDay = 1,
         CurrentWorkingDay = 2,
         ProspectiveWorkingDay = 3,
-        Unknown = 4
+        Unknown = 4,
+        Home = 5,
+        Relevant = 6
     }
 }

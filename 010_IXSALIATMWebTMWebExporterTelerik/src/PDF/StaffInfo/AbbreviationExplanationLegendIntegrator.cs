@@ -17,6 +17,7 @@ using Telerik.Windows.Documents.Fixed.Model.Resources;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
 {
+    using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
     internal class AbbreviationExplanationLegendIntegrator
     {
         private readonly ManagedRadFixedDocumentForStaffInfo document;

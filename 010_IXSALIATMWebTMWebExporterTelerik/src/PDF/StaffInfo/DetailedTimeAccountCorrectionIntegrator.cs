@@ -20,6 +20,7 @@ using Itenso.TimePeriod;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
 {
+using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
 /// <summary>
 /// Adds a table of time-account corrections to a staff info PDF, grouped under bold headings per
 /// correction kind.

@@ -3,8 +3,6 @@ using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.Logging;
 using IXSALIA.TMWeb.TMWebExporter.Model.Common;
 using IXSALIA.TMWeb.TMWebExporter.Model.StaffInfo;
-using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.AdditionalDailyTimeAccounts;
-using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.LeaveBalance;
 using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.TimeBalanceList;
 using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Resources;
 using Telerik.Documents.Core.Fonts;

@@ -16,6 +16,7 @@ using Telerik.Windows.Documents.Spreadsheet.Utilities;
 
 namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
 {
+    using Resources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
     /// <summary>
     /// Integrator für die minimale PDF-Integration der Arbeitszeitkonto- und Abwesenheits-Informationen
     /// </summary>

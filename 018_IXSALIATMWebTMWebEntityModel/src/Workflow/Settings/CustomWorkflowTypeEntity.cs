@@ -16,10 +16,10 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Workflow.Settings
         [StringLength(50)]
         public string Name { get; set; }
 
-        [Required]
         [Column("Settings_Id")]
         public long? SettingsId { get; set; }
 
+        [Required]
         [ForeignKey(nameof(SettingsId))]
         public virtual CustomWorkflowTypeSettingsEntity Settings { get; set; }
     }

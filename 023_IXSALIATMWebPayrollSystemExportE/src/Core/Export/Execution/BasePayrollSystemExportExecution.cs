@@ -12,19 +12,19 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Execution
 {
     /// <summary>
     /// Runs one export of a payroll system: composes it and, when any staff is exported, stores its file for the user.
-    /// Only one run at a time.
+    /// Only one run at a time per payroll system; the run is known to every instance of the execution.
     /// </summary>
     public abstract class BasePayrollSystemExportExecution<TExportDto> : IPayrollSystemExportExecution
         where TExportDto : PayrollSystemExportDto
     {
-        private CancellationTokenSource cancellationTokenSource;
+        private static CancellationTokenSource cancellationTokenSource;
 
         public abstract PayrollSystemType PayrollSystemType { get; }
 
         public async Task<ExportResultDto> ExecuteAsync(ExportStartParametersDto startParameters, long userId)
         {
             var runCancellation = new CancellationTokenSource();
-            if (Interlocked.CompareExchange(ref this.cancellationTokenSource, runCancellation, null) != null)
+            if (Interlocked.CompareExchange(ref cancellationTokenSource, runCancellation, null) != null)
             {
                 throw new InvalidOperationException($"an export for {PayrollSystemType} is already running");
             }
@@ -46,19 +46,19 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Execution
             }
             finally
             {
-                this.cancellationTokenSource = null;
+                cancellationTokenSource = null;
                 runCancellation.Dispose();
             }
         }
 
         public bool IsRunning()
         {
-            return this.cancellationTokenSource != null;
+            return cancellationTokenSource != null;
         }
 
         public void Cancel()
         {
-            this.cancellationTokenSource?.Cancel();
+            cancellationTokenSource?.Cancel();
         }
 
         protected abstract Task<TExportDto> ComposeExportAsync(ExportStartParametersDto startParameters, CancellationToken cancellationToken);

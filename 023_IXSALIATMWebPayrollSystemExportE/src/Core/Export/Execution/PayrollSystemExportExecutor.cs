@@ -7,6 +7,8 @@ using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Export.Executi
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Export.Execution;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Export.Result;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Export.StartParameters;
+using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebException.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebUtils.Concurrency;
 
@@ -37,10 +39,10 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Execution
 
             if (IsRunning())
             {
-                throw new InvalidOperationException("an export is already running");
+                throw new PayrollSystemExportIsRunningException();
             }
 
-            var execution = this.executions.Single(candidate => candidate.PayrollSystemType == startParameters.PayrollSystemType);
+            var executionType = this.executions.Single(candidate => candidate.PayrollSystemType == startParameters.PayrollSystemType).GetType();
 
             DefaultTaskScheduler.StartNewAsync(async () =>
             {
@@ -49,7 +51,11 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Execution
                 ExportResultDto result;
                 try
                 {
-                    result = await execution.ExecuteAsync(startParameters, userId);
+                    // The run outlasts the request that started it, so it composes over a scope of its own.
+                    using (IDependencyResolver resolver = DependencyResolving.GetResolver())
+                    {
+                        result = await ((IPayrollSystemExportExecution)resolver.Resolve(executionType)).ExecuteAsync(startParameters, userId);
+                    }
                 }
                 catch (Exception exception)
                 {

@@ -83,7 +83,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.Ti
         /// <summary>
         /// SingleOrDefault throws if more than one definition has this type.
         /// </summary>
-        public bool TryGetValue(ColumnType columnType, out ColumnDefinition columnDefinition)
+        public bool TryGetColumnDefinition(ColumnType columnType, out ColumnDefinition columnDefinition)
         {
             columnDefinition = dictionary.Keys.SingleOrDefault(c => c.Type == columnType);
 
