@@ -46,6 +46,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension
 
                 UpdateUsableEntities();
                 UpdateUnityConfiguration();
+                SubscribeObservers(resolver);
 
                 logger.Info(string.Format("license for {0} distribution module is valid and loaded", DistributionModuleLicenseType));
             }

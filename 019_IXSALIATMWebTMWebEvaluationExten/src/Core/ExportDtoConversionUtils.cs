@@ -159,7 +159,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                    };
         }
 
-        public static TimeBalanceListDto ToTimeBalanceListDto(TMWebModel.Calculation.TimeBalanceList.TimeBalanceListDto timeBalanceList)
+        public static TimeBalanceListDto ToTimeBalanceListDto(this TMWebModel.Calculation.TimeBalanceList.TimeBalanceListDto timeBalanceList)
         {
             CheckUtils.EnsureNotNull(timeBalanceList);
 
@@ -333,7 +333,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                    };
         }
 
-        public static BasicPremiumDefinitionDto ToBasicPremiumDefinitionDto(TMWebModel.Premium.Definition.PremiumDefinitionDto premiumDefinitionDto)
+        public static BasicPremiumDefinitionDto ToBasicPremiumDefinitionDto(this TMWebModel.Premium.Definition.PremiumDefinitionDto premiumDefinitionDto)
         {
             CheckUtils.EnsureNotNull(premiumDefinitionDto);
 
@@ -511,7 +511,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                    };
         }
 
-        public static BasicAbsenceCauseDto ToBasicAbsenceCause(TMWebModel.Absence.AbsenceCauseDto dto)
+        public static BasicAbsenceCauseDto ToBasicAbsenceCause(this TMWebModel.Absence.AbsenceCauseDto dto)
         {
             CheckUtils.EnsureNotNull(dto);
 
@@ -575,12 +575,12 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
             switch (workingDayValidityType)
             {
                 case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.Valid: return WorkingDayValidityType.Valid;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.NoStaffRelatedWorkingDay: return WorkingDayValidityType.NoStaffRelatedWorkingDay;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.CalculationError: return WorkingDayValidityType.CalculationError;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.ContractIsNotAvailable: return WorkingDayValidityType.ContractIsNotAvailable;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.WorkScheduleForContractIsNotAvailable: return WorkingDayValidityType.WorkScheduleForContractIsNotAvailable;
 
-                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.BookingTimeInvalid: return WorkingDayValidityType.BookingTimeInvalid;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.UnassignedStaffContract: return WorkingDayValidityType.UnassignedStaffContract;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.StaffContractError: return WorkingDayValidityType.StaffContractError;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.NoAssignedShiftGroupForShiftSchedule: return WorkingDayValidityType.NoAssignedShiftGroupForShiftSchedule;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule: return WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayValidityType.NoShiftWorker: return WorkingDayValidityType.NoShiftWorker;
 
                 // All six validity states are mapped one to one. A new state has to be added here
                 // before days carrying it can be exported.
@@ -592,10 +592,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (holidayAppraisal)
             {
-                case TMWebModel.Holiday.HolidayAppraisal.Worktime: return HolidayAppraisalType.Worktime;
-                case TMWebModel.Holiday.HolidayAppraisal.LeaveEntitlement: return HolidayAppraisalType.LeaveEntitlement;
+                case TMWebModel.Holiday.HolidayAppraisal.Full: return HolidayAppraisalType.Full;
+                case TMWebModel.Holiday.HolidayAppraisal.Half: return HolidayAppraisalType.Half;
 
-                // Only the work time and leave entitlement appraisals exist in the export, and
+                // Only the full and half appraisals exist in the export, and
                 // both day and holiday definition conversion depend on this switch.
                 default: throw new NotSupportedException($"not implemented for {holidayAppraisal}");
             }
@@ -617,10 +617,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (dayEvaluation)
             {
-                case TMWebModel.Absence.Evaluation.AbsenceDayEvaluationResultType.Initial: return AbsenceDayEvaluationResultType.Initial;
-                case TMWebModel.Absence.Evaluation.AbsenceDayEvaluationResultType.Final: return AbsenceDayEvaluationResultType.Final;
+                case TMWebModel.Absence.Evaluation.AbsenceDayEvaluationResultType.Full: return AbsenceDayEvaluationResultType.Full;
+                case TMWebModel.Absence.Evaluation.AbsenceDayEvaluationResultType.Half: return AbsenceDayEvaluationResultType.Half;
 
-                // Only initial and final day evaluations are mapped, and any other value fails the
+                // Only full and half day evaluations are mapped, and any other value fails the
                 // absence conversion.
                 default: throw new NotSupportedException($"not implemented for {dayEvaluation}");
             }
@@ -644,10 +644,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
             switch (workingTimeBookingPairValidityType)
             {
                 case TMWebModel.TimeBooking.WorkingTimeBookingPairValidityType.Valid: return WorkingTimeBookingPairValidityType.Valid;
-                case TMWebModel.TimeBooking.WorkingTimeBookingPairValidityType.Invalid: return WorkingTimeBookingPairValidityType.Invalid;
-                case TMWebModel.TimeBooking.WorkingTimeBookingPairValidityType.Incomplete: return WorkingTimeBookingPairValidityType.Incomplete;
+                case TMWebModel.TimeBooking.WorkingTimeBookingPairValidityType.FirstBookingIsMissing: return WorkingTimeBookingPairValidityType.FirstBookingIsMissing;
+                case TMWebModel.TimeBooking.WorkingTimeBookingPairValidityType.SecondBookingIsMissing: return WorkingTimeBookingPairValidityType.SecondBookingIsMissing;
                 
-                // Valid, invalid and incomplete are the only pair states the export knows.
+                // Valid and a missing first or second booking are the only pair states the export knows.
                 default: throw new NotSupportedException($"not implemented for {workingTimeBookingPairValidityType}");
             }
         }
@@ -670,17 +670,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (bookingType)
             {
-                case TMWebModel.BookingType.Business: return BookingType.Business;
-                case TMWebModel.BookingType.Pause: return BookingType.Pause;
-                case TMWebModel.BookingType.Idle: return BookingType.Idle;
-                case TMWebModel.BookingType.Ignore: return BookingType.Ignore;
+                case TMWebModel.BookingType.CommonWorkBooking: return BookingType.CommonWorkBooking;
+                case TMWebModel.BookingType.Come: return BookingType.Come;
+                case TMWebModel.BookingType.Go: return BookingType.Go;
+                case TMWebModel.BookingType.OfficialAbsence: return BookingType.OfficialAbsence;
 
-                // Undefined, idle break and job bookings are rejected just like unknown values,
-                // because the export booking type has no counterpart for them. A day holding such
-                // a booking fails the whole conversion.
-                case TMWebModel.BookingType.Undefined: 
-                case TMWebModel.BookingType.IdleBreak: 
-                case TMWebModel.BookingType.JobBooking:
+                // Every other booking type is rejected, because the export booking type has no
+                // counterpart for it. A day holding such a booking fails the whole conversion.
                 default: throw new NotSupportedException($"not implemented for {bookingType}");
             }
         }
@@ -689,23 +685,23 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (type)
             {
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.UNDERPAY: return WorkingDayEvaluationResultColumnType.UNDERPAY;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_WORKING_TIME: return WorkingDayEvaluationResultColumnType.BOOKED_WORKING_TIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_NET_WORKING_TIME: return WorkingDayEvaluationResultColumnType.BOOKED_NET_WORKING_TIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_INCOMPLETE_WORKING_TIME: return WorkingDayEvaluationResultColumnType.BOOKED_INCOMPLETE_WORKING_TIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.INVALID_TIME_BOOKINGS: return WorkingDayEvaluationResultColumnType.INVALID_TIME_BOOKINGS;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_BREAKS: return WorkingDayEvaluationResultColumnType.BOOKED_BREAKS;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_IDLE: return WorkingDayEvaluationResultColumnType.BOOKED_IDLE;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BOOKED_IDLE_BREAKS: return WorkingDayEvaluationResultColumnType.BOOKED_IDLE_BREAKS;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.OFFICE_DEVIATION: return WorkingDayEvaluationResultColumnType.OFFICE_DEVIATION;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.MANDATORY_OVERTIME: return WorkingDayEvaluationResultColumnType.MANDATORY_OVERTIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TIME_ACCOUNT_CORRECTION: return WorkingDayEvaluationResultColumnType.TIME_ACCOUNT_CORRECTION;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.ABSENCE: return WorkingDayEvaluationResultColumnType.ABSENCE;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DAILY_BALANCE: return WorkingDayEvaluationResultColumnType.DAILY_BALANCE;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DAILY_REFERENCE_TIME: return WorkingDayEvaluationResultColumnType.DAILY_REFERENCE_TIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DAILY_CORE_TIME: return WorkingDayEvaluationResultColumnType.DAILY_CORE_TIME;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DAILY_BANDWIDTH: return WorkingDayEvaluationResultColumnType.DAILY_BANDWIDTH;
-                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DAILY_SHIFT: return WorkingDayEvaluationResultColumnType.DAILY_SHIFT;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TotalBookedWorkingTimes: return WorkingDayEvaluationResultColumnType.TotalBookedWorkingTimes;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TotalBookedWorkingTimesDeduction: return WorkingDayEvaluationResultColumnType.TotalBookedWorkingTimesDeduction;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TotalTimeOfDay: return WorkingDayEvaluationResultColumnType.TotalTimeOfDay;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TotalTimeOfWeek: return WorkingDayEvaluationResultColumnType.TotalTimeOfWeek;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.AllocatedTime: return WorkingDayEvaluationResultColumnType.AllocatedTime;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BookedBreaks: return WorkingDayEvaluationResultColumnType.BookedBreaks;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BreakCorrection: return WorkingDayEvaluationResultColumnType.BreakCorrection;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.Break: return WorkingDayEvaluationResultColumnType.Break;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.WorkingTimesCorrection: return WorkingDayEvaluationResultColumnType.WorkingTimesCorrection;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.AbsenceTime: return WorkingDayEvaluationResultColumnType.AbsenceTime;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.BalanceChangeWithoutTimeAccountCorrection: return WorkingDayEvaluationResultColumnType.BalanceChangeWithoutTimeAccountCorrection;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.TimeAccountCorrection: return WorkingDayEvaluationResultColumnType.TimeAccountCorrection;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.Balance: return WorkingDayEvaluationResultColumnType.Balance;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.OfficialAbsenceTime: return WorkingDayEvaluationResultColumnType.OfficialAbsenceTime;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.MandatoryOvertime: return WorkingDayEvaluationResultColumnType.MandatoryOvertime;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.PremiumDefinition: return WorkingDayEvaluationResultColumnType.PremiumDefinition;
+                case TMWebModel.StaffDataExport.WorkingDayEvaluationResultColumnType.DailyShiftScheduleInfo: return WorkingDayEvaluationResultColumnType.DailyShiftScheduleInfo;
 
                 // Columns are mapped by identical name. A new source column needs both a new
                 // export member and a case here, or the settings conversion throws.
@@ -822,10 +818,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (monthType)
             {
-                case MonthType.YearMonth: return MonthType_Common.YearMonth;
-                case MonthType.InSum: return MonthType_Common.InSum;
+                case MonthType.CalendarMonth: return MonthType_Common.CalendarMonth;
+                case MonthType.EvaluationMonth: return MonthType_Common.EvaluationMonth;
 
-                // Only year-month and in-sum types are mapped. Both range and single-month
+                // Only calendar and evaluation months are mapped. Both range and single-month
                 // conversion throw on anything else.
                 default: throw new NotSupportedException($"not implemented for {monthType}");
             }
@@ -922,11 +918,11 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
             
             switch (contractType.Value)
             {
-                case ContractType.Internal: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.Internal;
-                case ContractType.External: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.External;
-                case ContractType.Intern: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.Intern;
-                case ContractType.Freelancer: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.Freelancer;
-                case ContractType.Temporary: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.Temporary;
+                case ContractType.FullTime: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.FullTime;
+                case ContractType.PartTime: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.PartTime;
+                case ContractType.Apprentice: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.Apprentice;
+                case ContractType.MarginalPartTime: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.MarginalPartTime;
+                case ContractType.TemporaryAssistant: return TMWebExporter.Model.Evaluation.StaffDataReport.MasterData.ContractType.TemporaryAssistant;
 
                 // Five contract types are mapped one to one, and any other value throws.
                 default: throw new NotSupportedException($"not implemented for {contractType.Value}");
@@ -1078,10 +1074,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             switch (chronologicalState)
             {
-                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.Past: return WorkingDayChronologicalStateType.Past;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.PastPartialDay: return WorkingDayChronologicalStateType.PastPartialDay;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.FutureDay: return WorkingDayChronologicalStateType.FutureDay;
-                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.PresentDay: return WorkingDayChronologicalStateType.PresentDay;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.PastWorkingDay: return WorkingDayChronologicalStateType.PastWorkingDay;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.CurrentWorkingDay: return WorkingDayChronologicalStateType.CurrentWorkingDay;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.ProspectiveWorkingDay: return WorkingDayChronologicalStateType.ProspectiveWorkingDay;
+                case TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.Unknown: return WorkingDayChronologicalStateType.Unknown;
 
                 // The four chronological states are mapped one to one, and any other value fails
                 // the day conversion.

@@ -123,7 +123,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
       if (staffInfoResults.Any(staffInfoResult => !staffInfoResult.WasSuccessful))
       {
         // This one type stands for all staff errors, however many staff failed.
-        errorTypes.Add(OverallErrorType.SomeStaffErrors);
+        errorTypes.Add(OverallErrorType.StaffInfoExecutionFailed);
       }
 
       errorTypes.AddDistinctRange(this.overallErrorTypes);
@@ -151,9 +151,9 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
       }
 
       // Every staff entry failing counts as a failed export, even with no export-wide error. For
-      // example, 3 of 3 staff with errors gives Failed, but 1 of 3 gives DoneWithExceptions. With
-      // no staff at all, SomeStaffErrors is never added, so this branch is not reached.
-      var onlyFailedStaffWithoutSpecificErrors = overallErrorTypes.Contains(OverallErrorType.SomeStaffErrors)
+      // example, 3 of 3 staff with errors gives Failed, but 1 of 3 gives PartiallySuccessful. With
+      // no staff at all, StaffInfoExecutionFailed is never added, so this branch is not reached.
+      var onlyFailedStaffWithoutSpecificErrors = overallErrorTypes.Contains(OverallErrorType.StaffInfoExecutionFailed)
                                                  && staffInfoResults.All(staffInfoResult => !staffInfoResult.WasSuccessful);
 
       if (onlyFailedStaffWithoutSpecificErrors)
@@ -161,7 +161,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         return OverallResultType.Failed;
       }
 
-      return OverallResultType.DoneWithExceptions;
+      return OverallResultType.PartiallySuccessful;
     } // CalculateOverallResultType
   } // class ExportResult
 } // namespace

@@ -183,11 +183,11 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
             int minimalWorkingDayDefinitions;
             switch (monthDefinition.State)
             {
-                case MonthChronologicalStateType.CLOSED_CHRONOLOGICAL:
+                case MonthChronologicalStateType.PastMonth:
                     // In a closed month where every working day is formally valid or malus, the
                     // month is valid whatever entries exist. This also holds for a month with no
                     // working day definitions.
-                    if (workingDayDefinitionsOfMonth.All(x => x.Validity == WorkingDayValidityType.FORMALLY_VALID || x.Validity == WorkingDayValidityType.MALUS))
+                    if (workingDayDefinitionsOfMonth.All(x => x.Validity == WorkingDayValidityType.Valid || x.Validity == WorkingDayValidityType.MALUS))
                     {
                         return true;
                     }
@@ -195,7 +195,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                     // Otherwise every working day of the closed month needs a balance entry.
                     minimalWorkingDayDefinitions = workingDayDefinitionsOfMonth.Count();
                     break;
-                case MonthChronologicalStateType.OPEN:
+                case MonthChronologicalStateType.CurrentMonth:
                     // SingleOrDefault throws if more than one definition's validity period
                     // contains the current local time. This makes the result depend on when the
                     // call runs.
@@ -218,7 +218,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                     // current day itself may still be missing.
                     minimalWorkingDayDefinitions = workingDayDefinitionsOfMonth.Count(x => x.Date < currentWorkingDay);
                     break;
-                case MonthChronologicalStateType.OPEN_AS_PROMISED:
+                case MonthChronologicalStateType.ProspectiveMonth:
                     // A month in this state is always valid, since zero entries satisfy the
                     // minimum.
                     minimalWorkingDayDefinitions = 0;

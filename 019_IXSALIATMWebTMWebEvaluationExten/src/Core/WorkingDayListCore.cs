@@ -89,8 +89,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             CheckUtils.EnsureNotNull(workingDays);
 
-            // Only staff flagged to appear on the calculation report are evaluated.
-            var staffIds = await staffCore.GetIdsOfStaffAsync(onlyShowOnCalculationReport: true, cancellationToken: cancellationToken);
+            // Only active staff are evaluated.
+            var staffIds = await staffCore.GetIdsOfStaffAsync(staffActivity: true, cancellationToken: cancellationToken);
             var evaluation = await GenerateForSeveralStaffAsync(staffIds, workingDays, cancellationToken);
 
             return evaluation;
@@ -100,7 +100,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             CheckUtils.EnsureNotNull(calculationMonth);
 
-            var staffIds = await staffCore.GetIdsOfStaffAsync(onlyShowOnCalculationReport: true, cancellationToken: cancellationToken);
+            var staffIds = await staffCore.GetIdsOfStaffAsync(staffActivity: true, cancellationToken: cancellationToken);
             var evaluation = await GenerateForSeveralStaffAsync(staffIds, calculationMonth, cancellationToken);
 
             return evaluation;
@@ -129,8 +129,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
             CheckUtils.EnsureNotNull(workingDays);
 
             // Group membership is taken as of the current moment, not as of the evaluated range.
-            // Only staff flagged for the calculation report are included.
-            var staffIds = await StaffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, ItensoDateUtils.Now, onlyShowOnCalculationReport: true, cancellationToken: cancellationToken);
+            // Only active staff are included.
+            var staffIds = await StaffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, ItensoDateUtils.Now, staffActivity: true, cancellationToken: cancellationToken);
             var evaluation = await GenerateForSeveralStaffAsync(staffIds, workingDays, cancellationToken);
 
             return evaluation;
@@ -140,7 +140,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
         {
             CheckUtils.EnsureNotNull(calculationMonth);
 
-            var staffIds = await StaffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, ItensoDateUtils.Now, onlyShowOnCalculationReport: true, cancellationToken: cancellationToken);
+            var staffIds = await StaffGroupCoreBase.GetIdsOfAssignedStaffOfStaffGroupAsync(staffGroupId, ItensoDateUtils.Now, staffActivity: true, cancellationToken: cancellationToken);
             var evaluation = await GenerateForSeveralStaffAsync(staffIds, calculationMonth, cancellationToken);
 
             return evaluation;
@@ -227,9 +227,9 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                 evaluationsOfSingleStaff.Add(workingDayFazListOfSingleStaff);
             }
 
-            // Only absence causes flagged for the calculation report are listed. Causes found in
+            // Only active absence causes are listed. Causes found in
             // the staff data are still added to the totals by CalculateOverallEvaluation.
-            var absenceCauses = await absenceCauseCore.GetAbsenceCausesAsync(showOnCalculationReport: true, cancellationToken: cancellationToken);
+            var absenceCauses = await absenceCauseCore.GetAbsenceCausesAsync(isActive: true, cancellationToken: cancellationToken);
 
             var overallEvaluation = CalculateOverallEvaluation(evaluationsOfSingleStaff, absenceCauses);
 
@@ -306,8 +306,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                         var wholeDaysEvaluation = dictionary[absenceCause];
 
                         double absenceDays = 0;
-                        absenceDays += wholeDaysEvaluation.Count(x => x == AbsenceDayEvaluationResultType.IsFullyAbsence);
-                        absenceDays += wholeDaysEvaluation.Count(x => x == AbsenceDayEvaluationResultType.IsHalfAbsence) * 0.5;
+                        absenceDays += wholeDaysEvaluation.Count(x => x == AbsenceDayEvaluationResultType.Full);
+                        absenceDays += wholeDaysEvaluation.Count(x => x == AbsenceDayEvaluationResultType.Half) * 0.5;
 
                         // It makes no sense to have an absence day value higher than 1. In this case we mistake full day and half day absences.
                         absenceDays = Math.Min(absenceDays, 1);

@@ -3,7 +3,6 @@
 using System.Collections.Generic;
 
 using IXSALIA.TMWeb.TMWebModel.Staff;
-using IXSALIA.TMWeb.TMWebModel.Calculation.Property;
 using IXSALIA.TMWeb.TMWebModel.Absence;
 #endregion
 

@@ -14,6 +14,8 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay
         FLEX_BLOCK_TIME_RANGES_VIOLATION = 306,
         FLEX_LUNCH_BREAK_TIME_RANGES_VIOLATION = 307,
         EvaluationFailed = 308,
-        Unknown = 309
+        Unknown = 309,
+        MALUS = 310,
+        ExcludedFromEvaluation = 311
     }
 }

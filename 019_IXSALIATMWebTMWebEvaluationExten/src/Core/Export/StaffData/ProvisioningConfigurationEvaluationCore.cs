@@ -78,7 +78,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                     if (mailAddress == null)
                     {
                         logger.Warn("cannot send mail to individual email address, because mail address is not defined");
-                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendDataExportViaMailBecauseNoIndividualEmailAddressIsDefined);
+                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendMailToNotSetIndividualEmailAddress);
                         return;
                     }
 
@@ -93,7 +93,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                     catch (UserEmailAddressIsNotDefinedException)
                     {
                         logger.Warn($"cannot send mail to email address of initiator with user id {initiator}, because no mail address is defined");
-                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendDataExportViaMailBecauseNoMailAddressEmailAddressOfInitiatingUserIsDefined);
+                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendMailToNotSetEmailAddressOfExecutingUser);
                         return;
                     }
 
@@ -107,7 +107,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                     // error. The method returns without logging a warning.
                     if (recipientSettings.IsEmailOnlyInformative)
                     {
-                        exportResult.AddValidityDetailsForStaff(staffId, StaffInfoValidityDetailType.IsEmailOnlyInformative);
+                        exportResult.AddValidityDetailsForStaff(staffId, StaffInfoValidityDetailType.InformativeEmailAddress);
                         return;
                     }
 
@@ -115,7 +115,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                     if (mailAddress == null)
                     {
                         logger.Warn($"cannot send mail to email address of staff with id {staffId}, because no mail address is defined");
-                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendDataExportViaMailBecauseNoIndividualStaffEmailAddressIsDefined);
+                        exportResult.AddOverallErrorType(OverallErrorType.CannotSendMailToNotSetEmailAddressOfSpecificStaff);
                         return;
                     }
 
@@ -165,13 +165,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                     if (recipientSettings.Email == null)
                     {
                         logger.Warn($"skip sending mail with staff data export file to staff with id {currentStaff.Id} (no mail address is configured)");
-                        exportResult.AddErrorTypesForStaff(currentStaff.Id, StaffInfoErrorType.NoEmailAddressOrPhoneNumberIsDefined);
+                        exportResult.AddErrorTypesForStaff(currentStaff.Id, StaffInfoErrorType.MailAddressNotDefined);
                         continue;
                     }
 
                     if (recipientSettings.IsEmailOnlyInformative)
                     {
-                        exportResult.AddValidityDetailsForStaff(currentStaff.Id, StaffInfoValidityDetailType.IsEmailOnlyInformative);
+                        exportResult.AddValidityDetailsForStaff(currentStaff.Id, StaffInfoValidityDetailType.InformativeEmailAddress);
                         continue;
                     }
 
@@ -183,8 +183,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 catch (Exception e)
                 {
                     logger.Error($"cannot send mail for staff data export to staff with id {currentStaff.Id}", e);
-                    exportResult.AddErrorTypesForStaff(currentStaff.Id, StaffInfoErrorType.CannotSendMailForStaffDataExportToStaff);
-                    exportResult.AddOverallErrorType(OverallErrorType.AtLeastOneStaffMemberHasNotReceivedStaffDataExportViaMail);
+                    exportResult.AddErrorTypesForStaff(currentStaff.Id, StaffInfoErrorType.MailCouldNotBeSent);
+                    exportResult.AddOverallErrorType(OverallErrorType.CannotSendMailsBasedOnProvisioningConfiguration);
                 }
             }
         }
@@ -202,7 +202,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 Recipient = mailAddress,
                 Subject = Properties.Resources.MailSubject,
                 Content = mailBody ?? Properties.Resources.DefaultMailContent,
-                TextFormat = MailContentTextFormatType.PlainText
+                TextFormat = MailContentTextFormatType.Plain
             };
             staffDataExportMail.AddAttachment(new MailAttachmentDto(attachmentFileName, attachmentAsStream));
 

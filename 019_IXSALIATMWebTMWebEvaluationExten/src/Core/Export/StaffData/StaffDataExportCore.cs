@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Period;
 using IXSALIA.Library.Utils.Logging;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence;
@@ -259,7 +258,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 {
                     logger.Error("cannot create merged pdf file", e);
 
-                    exportResult.AddOverallErrorType(OverallErrorType.ResultOfZipArchiveAndOrResultFileInFaulty);
+                    exportResult.AddOverallErrorType(OverallErrorType.CannotCreateMergedFile);
                 }
             }
 
@@ -273,7 +272,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
             {
                 logger.Error("cannot send mails based on the provisioning configuration", e);
 
-                exportResult.AddOverallErrorType(OverallErrorType.CannotSendMails);
+                exportResult.AddOverallErrorType(OverallErrorType.CannotSendMailsBasedOnProvisioningConfiguration);
             }
             catch (Exception e)
             {
@@ -489,7 +488,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 catch (Exception e)
                 {
                     logger.Error($"cannot get data for time balance list for staff with id {staff.Id}", e);
-                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.InternalErrorGenerationOfTimeBalanceList);
+                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.GetDataForTimeBalanceListFailed);
                 }
             }
 
@@ -505,7 +504,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 catch (Exception e)
                 {
                     logger.Error($"cannot get data for time account info for staff with id {staff.Id}", e);
-                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.InternalErrorGenerationOfTimeAccountInfo);
+                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.GetDataForTimeAccountInfoFailed);
                 }
             }
 
@@ -519,7 +518,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 catch (Exception e)
                 {
                     logger.Error($"cannot get data for leave info for staff with id {staff.Id}", e);
-                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.InternalErrorGenerationOfLeaveInfo);
+                    exportResult.AddErrorTypesForStaff(staff.Id, StaffInfoErrorType.GetDataForLeaveInfoFailed);
                 }
             }
 
@@ -569,8 +568,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 // type, and anything else becomes a generic internal error.
                 var staffInfoErrorType = e switch
                 {
-                    TimeBalanceListGenerationFailedException _ => StaffInfoErrorType.InternalErrorGenerationOfTimeBalanceList,
-                    TimeAccountOrLeaveInfoGenerationFailedException _ => StaffInfoErrorType.InternalErrorGenerationOfTimeAccountOrLeaveInfo,
+                    TimeBalanceListGenerationFailedException _ => StaffInfoErrorType.TimeBalanceListGenerationFailed,
+                    TimeAccountOrLeaveInfoGenerationFailedException _ => StaffInfoErrorType.TimeAccountAndLeaveInfoGenerationFailed,
                     _ => StaffInfoErrorType.InternalError
                 };
 
@@ -659,7 +658,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 Creator = new TMWebModel.User.UserDto { Id = parameters.Initiator },
                 OriginalName = originalName,
                 FileSize = exportZipFileCreator.ZipFile.Length,
-                Type = UserDocumentType.TimeBalanceListPDFs
+                Type = UserDocumentType.StaffDataExportZipFile
             }, exportZipFileCreator.ZipFile, false, cancellationToken);
         }
 

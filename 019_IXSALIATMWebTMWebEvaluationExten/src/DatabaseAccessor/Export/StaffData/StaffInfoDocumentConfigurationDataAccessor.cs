@@ -48,8 +48,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.DatabaseAccessor.Export.StaffD
                 {
                     FontSizeOfTimeBalanceList = configurationToSet.FontSizeOfTimeBalanceList,
                     FontSizeOutsideOfTimeBalanceList = configurationToSet.FontSizeOutsideOfTimeBalanceList,
-                    OrientationOfPagesWithoutTimeBalanceList = configurationToSet.OrientationOfPagesWithoutTimeBalanceList,
-                    OrientationOfPagesWithTimeBalanceList = configurationToSet.OrientationOfPagesWithTimeBalanceList,
+                    OrientationOfPagesWithoutTimeBalanceList = (TMWebEntityModel.StaffDataExport.OrientationTypeEntity)configurationToSet.OrientationOfPagesWithoutTimeBalanceList,
+                    OrientationOfPagesWithTimeBalanceList = (TMWebEntityModel.StaffDataExport.OrientationTypeEntity)configurationToSet.OrientationOfPagesWithTimeBalanceList,
                     IsShowingAbbreviationExplanation = configurationToSet.IsShowingAbbreviationExplanation,
                     IsShowingDetailedTimeAccountCorrections = configurationToSet.IsShowingDetailedTimeAccountCorrections,
                     PerBookedWorkingTime = configurationToSet.PerBookedWorkingTime?.ToEntity() ?? new TMWebEntityModel.StaffDataExport.InformationPerBookedWorkingTimeEntity()

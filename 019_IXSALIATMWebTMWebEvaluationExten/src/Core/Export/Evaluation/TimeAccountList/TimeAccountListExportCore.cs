@@ -123,15 +123,15 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.TimeAcc
             CancellationToken cancellationToken = default)
         {
             CheckUtils.EnsureNotNull(parameters, timeAccountLists, evaluationExportSelection);
-            // Defaults: no custom fields and compact time rendering unless the parameters ask
+            // Defaults: no custom fields and time span rendering unless the parameters ask
             // otherwise.
             var includingCustomStaffMasterDataDefinitions = Enumerable.Empty<CustomStaffMasterDataDefinitionDto>();
-            var timeSpanRenderingType = EvaluationExportTimeSpanRenderingType.Compact;
-            // Any other parameter type keeps Compact rendering and exports no custom master data
+            var timeSpanRenderingType = EvaluationExportTimeSpanRenderingType.AsTimeSpan;
+            // Any other parameter type keeps time span rendering and exports no custom master data
             // fields.
             if (parameters is TimeAccountListExportParametersDto parametersDto)
             {
-                timeSpanRenderingType = parametersDto.IsTimeSpanRenderingDecimal ? EvaluationExportTimeSpanRenderingType.Decimal : EvaluationExportTimeSpanRenderingType.Compact;
+                timeSpanRenderingType = parametersDto.IsTimeSpanRenderingDecimal ? EvaluationExportTimeSpanRenderingType.AsDouble : EvaluationExportTimeSpanRenderingType.AsTimeSpan;
                 if (!parametersDto.IncludingCustomStaffMasterDataDefinitionIds.Empty())
                 {
                     var definitions = await CustomStaffMasterDataDefinitionCore.GetDefinitionsAsync(cancellationToken);

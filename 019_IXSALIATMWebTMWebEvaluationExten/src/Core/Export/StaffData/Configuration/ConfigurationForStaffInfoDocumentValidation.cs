@@ -4,6 +4,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configur
     using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.Configuration;
     using IXSALIA.TMWeb.TMWebExporter.Interfaces.StaffData;
     using IXSALIA.TMWeb.TMWebExporter.Model.TimeBalanceList;
+    using DocumentSettingsForGettingAmountOfPossibleWorkingDayEvaluationResultsDto = IXSALIA.TMWeb.TMWebExporter.Model.TimeBalanceList.DocumentSettingsForGettingAmountOfPossibleWorkingDayEvaluationResultsDto;
     using IXSALIA.TMWeb.TMWebModel.StaffDataExport;
     using IXSALIA.TMWeb.TMWebException.StaffDataExport;
     using System;

@@ -80,13 +80,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configur
             IList<WorkingDayEvaluationResultColumnDto> result =
                 new List<WorkingDayEvaluationResultColumnDto>();
 
-            // Every column type is offered except WorkTimeDetailType and ValueListDetailType,
+            // Every column type is offered except DailyShiftScheduleInfo and PremiumDefinition,
             // which are left out of the common list; module-specific columns are appended after
             // the common ones.
             var commonAvailableColumns =
                 EnumUtils.GetValues<WorkingDayEvaluationResultColumnType>()
                     .Except(new[]
-                        { WorkingDayEvaluationResultColumnType.WorkTimeDetailType, WorkingDayEvaluationResultColumnType.ValueListDetailType })
+                        { WorkingDayEvaluationResultColumnType.DailyShiftScheduleInfo, WorkingDayEvaluationResultColumnType.PremiumDefinition })
                     .Select(columnType => new WorkingDayEvaluationResultColumnDto
                     {
                         Type = columnType

@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeAccountList.Validation;
 using Newtonsoft.Json;
 
 namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeAccountList {
-    [ValidateMonthListHasUniqueVacationTypes]
-    public class TimeAccountListExportParametersDto : BaseEvaluationExportParametersDto {
+    public partial class TimeAccountListExportParametersDto : BaseEvaluationExportParametersDto {
         /// <summary>
         /// Ids of custom master data definitions to add as export columns; unknown ids are dropped.
         /// </summary>

@@ -7,22 +7,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeAc
     /// Time account list for one month. The decimal flag selects how durations are rendered, and
     /// the ids choose extra custom master data columns.
     /// </summary>
-    public class TimeAccountListExportParametersDto
+    public partial class TimeAccountListExportParametersDto
         : BaseEvaluationExportParametersDto
     {
         public CalculationMonthDto Month
-        {
-            get;
-            set;
-        }
-
-        public bool IsTimeSpanRenderingDecimal
-        {
-            get;
-            set;
-        }
-
-        public IEnumerable<long> IncludingCustomStaffMasterDataDefinitionIds
         {
             get;
             set;

@@ -83,8 +83,8 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.C
 
             this.FontSizeOfTimeBalanceList = entity.FontSizeOfTimeBalanceList;
             this.FontSizeOutsideOfTimeBalanceList = entity.FontSizeOutsideOfTimeBalanceList;
-            this.OrientationOfPagesWithoutTimeBalanceList = entity.OrientationOfPagesWithoutTimeBalanceList;
-            this.OrientationOfPagesWithTimeBalanceList = entity.OrientationOfPagesWithTimeBalanceList;
+            this.OrientationOfPagesWithoutTimeBalanceList = (OrientationType)entity.OrientationOfPagesWithoutTimeBalanceList;
+            this.OrientationOfPagesWithTimeBalanceList = (OrientationType)entity.OrientationOfPagesWithTimeBalanceList;
             this.IsShowingAbbreviationExplanation = entity.IsShowingAbbreviationExplanation;
             this.IsShowingDetailedTimeAccountCorrections = entity.IsShowingDetailedTimeAccountCorrections;
             // May yield null; see FromEntity.

@@ -28,7 +28,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.C
         }
 
         /// <summary>
-        /// SubKey is allowed only on premium duration columns, where it becomes the premium
+        /// SubKey is allowed only on premium definition columns, where it becomes the premium
         /// definition id. A SubKey on any other type throws, so that an invalid column never gets
         /// saved.
         /// </summary>
@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.C
             long? subKey = default(long?);
             if (this.SubKey.HasValue)
             {
-                if (this.Type == WorkingDayEvaluationResultColumnType.PremiumDuration)
+                if (this.Type == WorkingDayEvaluationResultColumnType.PremiumDefinition)
                 {
                     subKey = this.SubKey;
                 }

@@ -6,6 +6,7 @@ using IXSALIA.TMWeb.TMWebApi.Utils;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.CreditedTimesOverview;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.CreditedTimeOverview;
+using PeriodSelection = IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.CreditedTimeOverview.PeriodSelection;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using JetBrains.Annotations;
 

@@ -1,0 +1,15 @@
+namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeBalanceList;
+
+using System.ComponentModel.DataAnnotations;
+
+using IXSALIA.TMWeb.TMWebApi.Authorization;
+
+/// <summary>
+/// Scope is the staff of one staff group, given by StaffGroupId.
+/// </summary>
+public class TimeBalanceListExportParametersForStaffOfStaffGroupBindingModel : BaseTimeBalanceListExportParametersBindingModel
+{
+    [AccessResource(ResourceType.StaffGroup)]
+    [Required]
+    public long StaffGroupId { get; set; }
+}
