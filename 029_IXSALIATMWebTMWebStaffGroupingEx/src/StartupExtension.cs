@@ -51,6 +51,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension
 		private static void UpdateUnityConfiguration()
 		{
 			UnityConfig.LoadDistributionModuleUnityConfig(distributionModuleLicenseType: DistributionModuleLicenseType);
+			SubscribeObservers(UnityConfig.DefaultContainer);
 
 			// The combined configuration loads only if UserRight is already registered as
 			// activated when this runs.

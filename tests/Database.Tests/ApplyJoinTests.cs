@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
+using IXSALIA.TMWeb.TMWebModel.Contract;
+using IXSALIA.TMWeb.TMWebModel.Contract.EvaluationMonth;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Week;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeBalance;
@@ -53,6 +56,23 @@ namespace Database.Tests
 			var user = await scope.Resolve<IUserDataAccessor>().CreateUserAsync(new DetailedUserDto { UserName = "apply" });
 
 			Assert.False(string.IsNullOrEmpty(await scope.Resolve<IAuthorizationDataAccessor>().CreateRememberMeCookieForUserAsync(user.Id, DateTime.UtcNow.AddDays(1))));
+		}
+
+		/// <summary>A UNION ALL of correlated rows and a FirstOrDefault: per staff, the assignments starting in the interval
+		/// and the latest one starting before it.</summary>
+		[Fact]
+		public async Task DeviantMonthDefinition_CountsForTheAssignmentsInTheIntervalAndTheLatestBeforeIt()
+		{
+			var staff = await scope.Resolve<IStaffDataAccessor>().CreateStaffAsync(new CreateStaffDto { StaffNumber = 302, Forename = "Erika", Surname = "Muster" });
+			var contracts = scope.Resolve<IContractDataAccessor>();
+			var deviant = await contracts.CreateContractAsync(new ContractDto { Name = "Vormonat", Number = 302, EvaluationMonthTimeRangeDefinition = new ContractEvaluationMonthTimeRangeDefinitionDto { MonthType = EvaluationMonthType.PreviousCalendarMonth, FirstDayType = FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfMonth } });
+			var plain = await contracts.CreateContractAsync(new ContractDto { Name = "Kalendermonat", Number = 303 });
+			await contracts.CreateContractAssignmentAsync(deviant.ContractId, staff.Id, new Date(2030, 1, 1));
+			await contracts.CreateContractAssignmentAsync(plain.ContractId, staff.Id, new Date(2030, 3, 1));
+
+			Assert.True(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2029, 12, 1), new Date(2030, 1, 31))));
+			Assert.True(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2030, 2, 1), new Date(2030, 2, 28))));
+			Assert.False(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2030, 4, 1), new Date(2030, 4, 30))));
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.ChangeHistory;
 using IXSALIA.TMWeb.TMWebModel.ChangeHistory.ChangeContext;
 
@@ -12,11 +13,17 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
 	{
 		private CurrentChangeContextDto currentChangeContext;
 
+		/// <summary>
+		/// The context set last in the current asynchronous flow: the observers write the entries in background work started
+		/// by the change (in a resolver scope of its own, whose instance has no context set).
+		/// </summary>
+		private static readonly AsyncLocal<CurrentChangeContextDto> currentChangeContextOfFlow = new AsyncLocal<CurrentChangeContextDto>();
+
 		public CurrentChangeContextDto CurrentChangeContext
 		{
 			get
 			{
-				return currentChangeContext;
+				return currentChangeContext ?? currentChangeContextOfFlow.Value;
 			}
 			set
 			{
@@ -34,6 +41,7 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
 
 				// Stores a copy made through the copy constructor.
 				currentChangeContext = new CurrentChangeContextDto(value);
+				currentChangeContextOfFlow.Value = currentChangeContext;
 			}
 		}
 	}

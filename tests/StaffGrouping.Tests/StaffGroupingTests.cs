@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Security.Claims;
+using System.Threading.Tasks;
+using Itenso.TimePeriod;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
+using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
+using IXSALIA.TMWeb.TMWebApi.Hubs.Plus6;
+using IXSALIA.TMWeb.TMWebApi.UserRight;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.MandatoryOvertime;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccount;
+using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebException.Absence;
+using IXSALIA.TMWeb.TMWebException.StaffGroupManagement;
+using IXSALIA.TMWeb.TMWebModel.Calculation;
+using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
+using IXSALIA.TMWeb.TMWebModel.License;
+using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model.GroupMandatoryOvertime;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller;
+using IXSALIA.TMWeb.TMWebUtils;
+using GlobalHost = Microsoft.AspNet.SignalR.GlobalHost;
+using Xunit;
+
+namespace StaffGrouping.Tests
+{
+	/// <summary>The jobs of the staff grouping module as the program resolves them (its containers) over the database it creates.</summary>
+	public class StaffGroupingTests : IClassFixture<StaffGroupingFixture>, IDisposable
+	{
+		private readonly StaffGroupingFixture fixture;
+		private readonly IDependencyResolver resolver = DependencyResolving.GetResolver();
+
+		public StaffGroupingTests(StaffGroupingFixture fixture) => this.fixture = fixture;
+
+		public void Dispose() => resolver.Dispose();
+
+		private T Resolve<T>() => resolver.Resolve<T>();
+
+		/// <summary>The group absence controller of a request of the signed-in administrator.</summary>
+		private GroupAbsenceController GroupAbsences()
+		{
+			var controller = Resolve<GroupAbsenceController>();
+			controller.User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, fixture.UserId.ToString()) }, "test"));
+			return controller;
+		}
+
+		private Task<GetGroupAbsenceBindingModel> PostLeaveAsync(long staffGroupId, int day) => GroupAbsences().PostAbsenceWithDefaultValuesAsync(new PostMinimumGroupAbsenceBindingModel
+		{
+			StaffGroupId = staffGroupId, AbsenceCauseId = fixture.LeaveId, FirstDayOfAbsence = fixture.Monday.AddDays(day).DateTime, LastDayOfAbsence = fixture.Monday.AddDays(day).DateTime
+		});
+
+		/// <summary>Background work of the observers: waits up to 30 seconds for <paramref name="isDone"/>.</summary>
+		private static async Task<T> EventuallyAsync<T>(Func<Task<T>> get, Func<T, bool> isDone)
+		{
+			T value;
+			for (int attempt = 0; !isDone(value = await get()) && attempt < 150; attempt++)
+			{
+				await Task.Delay(200);
+			}
+			return value;
+		}
+
+		[Fact]
+		public void StaffGroupsAreAdministeredInTheTypeHierarchy()
+		{
+			var groups = Resolve<IStaffGroupCore>();
+
+			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, groups.GetAllImplicitStaffGroupsDownwards(fixture.DepartmentId, DateTime.Today).Select(group => group.Id));
+			Assert.Equal(new[] { fixture.DepartmentId }, groups.GetAllPossibleHigherRankedStaffGroups(fixture.TeamId).Select(group => group.Id));
+			Assert.Throws<StaffGroupNumberIsAlreadyUsedException>(() => groups.CreateStaffGroup(new StaffGroupDto(fixture.TeamTypeId) { Name = "Team B", Number = 2 }));
+			Assert.Throws<StaffGroupTypeCannotBeDeletedException>(() => groups.DeleteStaffGroupType(fixture.TeamTypeId));
+		}
+
+		[Fact]
+		public async Task StaffOfATeamIsImplicitlyInItsDepartment()
+		{
+			var groups = Resolve<IStaffGroupCore>();
+
+			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, (await groups.GetAllCurrentImplicitStaffGroupAssignmentsOfStaffAsync(fixture.ErikaId)).Select(assignment => assignment.StaffGroup.Id).OrderBy(id => id));
+			Assert.Empty(await groups.GetAllCurrentImplicitStaffGroupAssignmentsOfStaffAsync(fixture.MaxId));
+		}
+
+		[Fact]
+		public async Task AccessToStaffOfAStaffGroupReachesTheStaffOfItsLowerRankedGroups()
+		{
+			var handler = Resolve<IUserRightHandlerForStaffGroups>();
+
+			Assert.Equal(new[] { fixture.ErikaId }, (await handler.GetAccessableStaffAsync(new[] { fixture.DepartmentId }, null)).Select(staff => staff.Id));
+			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, handler.GetAccessableStaffGroups(new[] { fixture.DepartmentId }).Select(group => group.StaffGroupId).OrderBy(id => id));
+		}
+
+		[Fact]
+		public async Task GroupAbsenceIsCreatedRefusedWhenOverlappingAndKeepsItsGroupUntilDeleted()
+		{
+			var groups = Resolve<IStaffGroupCore>();
+			var team = groups.CreateStaffGroup(new StaffGroupDto(fixture.TeamTypeId) { Name = "Team C", Number = 3 });
+			var absence = await PostLeaveAsync(team.Id, 1);
+
+			await Assert.ThrowsAsync<AbsenceForTimeRangeIsAlreadyExistingException>(() => PostLeaveAsync(team.Id, 1));
+			Assert.Single(await Resolve<IGroupAbsenceCore>().GetAbsencesOfStaffGroupAtDayAsync(team.Id, fixture.Monday.AddDays(1)));
+			await Assert.ThrowsAsync<StaffGroupAbsencesStillExistentException>(() => groups.DeleteStaffGroupAsync(team.Id));
+			await GroupAbsences().DeleteAbsenceAsync(absence.Id);
+			await groups.DeleteStaffGroupAsync(team.Id);
+			Assert.Null(groups.GetAllStaffGroups().SingleOrDefault(group => group.Id == team.Id));
+		}
+
+		[Fact]
+		public async Task GroupAbsenceIsRecordedInTheChangeHistoryAndGetsAReason()
+		{
+			var absence = await PostLeaveAsync(fixture.TeamId, 2);
+			var changes = Resolve<IChangeHistoryForGroupAbsencesCore>();
+
+			var entry = (await EventuallyAsync(() => changes.GetChangeEntriesForGroupAbsencesAsync(), entries => entries.Any(e => e.NewGroupAbsence?.Id == absence.Id))).Single(e => e.NewGroupAbsence?.Id == absence.Id);
+			await changes.SetReasonForChangingAsync(entry.Id, "Betriebsausflug");
+
+			Assert.Equal((GroupAbsenceChangeType.Create, fixture.UserId), (entry.ChangeType, entry.Who.Id));
+			Assert.Equal("Betriebsausflug", (await changes.GetChangeEntriesForGroupAbsencesAsync()).Single(e => e.Id == entry.Id).Why);
+		}
+
+		[Fact]
+		public async Task GroupAbsenceIsCreditedToTheStaffOfTheGroupByTheRecalculation()
+		{
+			await PostLeaveAsync(fixture.DepartmentId, 3);
+			var thursday = new DateFrame(fixture.Monday.AddDays(3), fixture.Monday.AddDays(3));
+
+			var balance = await EventuallyAsync(() => Resolve<ITimeAccountBalanceCore>().GetTimeBalanceForWorkingDaysAsync(fixture.ErikaId, thursday), day => day.SummedEvaluatedAbsenceHours > TimeSpan.Zero);
+
+			Assert.Equal(TimeSpan.FromHours(8), balance.SummedEvaluatedAbsenceHours);
+		}
+
+		[Fact]
+		public async Task Plus6SyncServicesReceiveTheStaffInfoOfTheStaffOfAGroupWithANewAbsence()
+		{
+			var received = new ConcurrentQueue<StaffInfoPlus6SyncServiceDto>();
+			using (GlobalHost.ConnectionManager.Connect<Plus6SyncHub>(new ClaimsPrincipal(new ClaimsIdentity()), (method, args) => received.Enqueue(method == "ReceiveStaffInfoData" ? (StaffInfoPlus6SyncServiceDto)args[0] : null)))
+			{
+				await PostLeaveAsync(fixture.TeamId, 4);
+
+				Assert.Contains(await EventuallyAsync(() => Task.FromResult(received.ToArray()), infos => infos.Any()), info => info?.StaffNumber == 1);
+			}
+		}
+
+		[Fact]
+		public async Task GroupMandatoryOvertimeAppliesToTheStaffOfTheGroupAndItsLowerRankedGroups()
+		{
+			var day = new DateFrame(fixture.Monday.AddDays(7), fixture.Monday.AddDays(7));
+			var overtime = await Resolve<IGroupMandatoryOvertimeCore>().CreateMandatoryOvertimeAsync(new CreateGroupMandatoryOvertimeDto { StaffGroupId = fixture.DepartmentId, WorkingDays = day, StartTime = new Time(16, 0), EndTime = new Time(18, 0), Impact = MandatoryOvertimeImpactType.SuspendBookingTimePeriod });
+
+			Assert.Contains(Resolve<IGroupMandatoryOvertimeCore>().GetMandatoryOvertimes(fixture.DepartmentId, fixture.Monday.Year.ToYear()), x => x.Id == overtime.Id);
+			var forCalculation = await Resolve<IMandatoryOvertimeForCalculationCore>().GetCalculationMandatoryOvertimesAsync(new[] { fixture.ErikaId, fixture.MaxId }, day);
+			Assert.Equal(new[] { (fixture.ErikaId, new Time(16, 0)) }, forCalculation.Select(x => (x.StaffId, x.StartTime)));
+		}
+
+		[Fact]
+		public async Task BookingsOfAStaffGroupAsCostUnitAreThoseOfItsStaff()
+		{
+			var lastMonth = new CalculationMonthDto(new Month(fixture.Monday.DateTime), MonthType.CalendarMonth);
+
+			var bookings = await Resolve<IGetTimeBookingForCostUnitCore>().GetTimeBookingsForStaffOfStaffGroupAsCostUnitAsync(fixture.TeamId, lastMonth);
+
+			Assert.Equal(new[] { fixture.ErikaId, fixture.ErikaId }, bookings.Select(booking => booking.StaffId));
+		}
+
+		[Fact]
+		public async Task StartupLeavesTheModuleOffWithoutValidLicence()
+		{
+			await StartupExtension.ConfigureAsync();
+
+			Assert.False(Activation.AreDistributionModulesActivated(DistributionModuleLicenseType.TMWebStaffGrouping));
+		}
+	}
+}
