@@ -4,6 +4,7 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Restriction;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebModel.License;
+using IXSALIA.TMWeb.TMWebModel.User.UserRight;
 using IXSALIA.TMWeb.TMWebUnityConfig;
 using IXSALIA.TMWeb.TMWebUtils;
 using IXSALIA.TMWeb.Workflow.Extension.Core;
@@ -11,6 +12,7 @@ using IXSALIA.TMWeb.Workflow.Extension.Model;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Hubs;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -71,7 +73,12 @@ namespace IXSALIA.TMWeb.Workflow.Extension {
 			restrictionCore.WorkflowRestrictionHolder.SetLimit(userLimit);
 		}
 
+		/// <summary>
+		/// Makes the workflow rights usable.
+		/// </summary>
 		private static void UpdateUsableEntities() {
+			UsableEntities.UsableRights.UnionWith(EnumUtils.GetValues<UserRightType>()
+				.Where(right => UserRightDto.GetCategoryOfUserRightType(right) == UserRightCategory.Workflows));
 		}
 
 		private static void UpdateDatabase() {

@@ -27,6 +27,7 @@ using IXSALIA.TMWeb.TMWebModel.Workflow;
 using IXSALIA.TMWeb.TMWebModel.Workflow.Absence;
 using IXSALIA.TMWeb.TMWebModel.Workflow.TimeBooking.Supplement;
 using IXSALIA.TMWeb.TMWebUnityConfig;
+using IXSALIA.TMWeb.TMWebModel.User.UserRight;
 using IXSALIA.TMWeb.TMWebUtils;
 using IXSALIA.TMWeb.Workflow.Extension;
 using IXSALIA.TMWeb.Workflow.Extension.Core;
@@ -257,6 +258,14 @@ namespace Workflow.Tests
 			await StartupExtension.ConfigureAsync();
 
 			Assert.False(Activation.AreDistributionModulesActivated(DistributionModuleLicenseType.TMWebWorkflow));
+		}
+
+		[Fact]
+		public void ActivationMakesTheWorkflowRightsUsable()
+		{
+			typeof(StartupExtension).GetMethod("UpdateUsableEntities", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, null);
+
+			Assert.Contains(UserRightType.SeeOwnWorkflowTasks, UsableEntities.UsableRights);
 		}
 	}
 }
