@@ -144,5 +144,13 @@ namespace AppRestrictionAndBoss.Tests
 			Assert.False(Activation.AreDistributionModulesActivated(DistributionModuleLicenseType.TMWebAppRestriction));
 			Assert.Equal(limit, await appRestriction.GetLimitAsync());
 		}
+
+		[Fact]
+		public async Task BossStartupLeavesTheModuleOffWithoutValidLicence()
+		{
+			await IXSALIA.TMWeb.TMWebBoss.Extension.StartupExtension.ConfigureAsync();
+
+			Assert.False(Activation.AreDistributionModulesActivated(DistributionModuleLicenseType.TMWebBoss));
+		}
 	}
 }
