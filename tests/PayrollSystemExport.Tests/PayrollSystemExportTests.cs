@@ -8,7 +8,9 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Configuration;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Export.Composition.Specific;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Configuration.Lodas;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Export.StartParameters;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.Configuration;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.BindingModels.Configuration.Dalug;
@@ -165,6 +167,24 @@ namespace PayrollSystemExport.Tests
 			dalug.SetConfiguration(configuration);
 			var stored = fixture.Controller<DalugPayrollSystemConfigurationController>().GetDalugConfiguration();
 			Assert.Equal((clientNumber, taxConsultantNumber), (stored.ClientNumber, stored.TaxConsultantNumber));
+		}
+
+		[Fact]
+		public void LodasConfigurationReadByItsExportIsStoredOnlyWithinItsRanges()
+		{
+			using (var resolver = DependencyResolving.GetResolver())
+			{
+				var lodas = resolver.Resolve<ILodasConfigurationCore>();
+				Assert.Throws<LodasConfigurationInvalidException>(() => lodas.SetConfiguration(new SetLodasConfigurationDto { ClientNumber = 100000, TaxConsultantNumber = 1234567 }));
+				Assert.Throws<LodasConfigurationInvalidException>(() => lodas.SetConfiguration(new SetLodasConfigurationDto { ClientNumber = 12345, TaxConsultantNumber = 999 }));
+				Assert.Null(lodas.GetConfiguration());
+				lodas.SetConfiguration(new SetLodasConfigurationDto { ClientNumber = 12345, TaxConsultantNumber = 1234567 });
+			}
+			using (var resolver = DependencyResolving.GetResolver())
+			{
+				var stored = resolver.Resolve<ILodasConfigurationCore>().GetConfiguration();
+				Assert.Equal((12345, 1234567), (stored.ClientNumber, stored.TaxConsultantNumber));
+			}
 		}
 
 		[Fact]

@@ -1,0 +1,195 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading.Tasks;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
+using IXSALIA.TMWeb.TMWebCore.ChangeHistory;
+using IXSALIA.TMWeb.TMWebCore.TimeBooking;
+using IXSALIA.TMWeb.TMWebCoreInterfaces;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.ChangeHistory;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.ConfigurationAnalysis;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Information;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.PayrollSystemExport;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Recovery;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.SystemDiagnosis;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Workflow;
+using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebEntityModel;
+using IXSALIA.TMWeb.TMWebEntityModel.RecoveryManagement;
+using IXSALIA.TMWeb.TMWebException.ConfigurationAnalysis;
+using IXSALIA.TMWeb.TMWebException.EvaluationParameter;
+using IXSALIA.TMWeb.TMWebException.License;
+using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.ChangeHistory.ChangeContext;
+using IXSALIA.TMWeb.TMWebModel.ChangeHistory.TimeBooking;
+using IXSALIA.TMWeb.TMWebModel.ConfigurationAnalysis;
+using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;
+using IXSALIA.TMWeb.TMWebModel.Information;
+using IXSALIA.TMWeb.TMWebModel.TestData;
+using IXSALIA.TMWeb.TMWebModel.TimeBooking;
+using IXSALIA.TMWeb.TMWebModel.UserDocument;
+using IXSALIA.TMWeb.TMWebUnityConfig;
+using Unity;
+using Unity.Injection;
+using Xunit;
+
+namespace CoreAreas.Tests
+{
+	/// <summary>The jobs of the core areas that have no route, resolved from the program's containers over the database it creates.</summary>
+	[Collection(CoreAreasCollection.Name)]
+	public class CoreAreasTests : IDisposable
+	{
+		private readonly CoreAreasFixture fixture;
+		private readonly IDependencyResolver resolver = DependencyResolving.GetResolver();
+
+		public CoreAreasTests(CoreAreasFixture fixture) => this.fixture = fixture;
+
+		public void Dispose() => resolver.Dispose();
+
+		private T Resolve<T>() => resolver.Resolve<T>();
+
+		private static async Task<T> PollAsync<T>(Func<Task<T>> read, Func<T, bool> isDone)
+		{
+			var watch = Stopwatch.StartNew();
+			var value = await read();
+			while (!isDone(value) && watch.Elapsed < TimeSpan.FromSeconds(30))
+			{
+				await Task.Delay(100);
+				value = await read();
+			}
+
+			return value;
+		}
+
+		[Fact]
+		public async Task WithoutAValidMainLicenseNoActivationDigitsAreGivenAndNoKeyIsTaken()
+		{
+			// the stand-in certificate verifies no licence (README), so only the path without a licence can run
+			var activation = Resolve<IActivationCore>();
+
+			Assert.Throws<NoValidMainLicenseException>(() => activation.GetPhoneActivationDigits());
+			Assert.Throws<NoValidMainLicenseException>(() => activation.GetEmailActivationDigits());
+			await Assert.ThrowsAsync<NoValidMainLicenseException>(() => activation.SaveEmailActivationKeyAsync("000000000000"));
+			Assert.False(await activation.IsMainLicenseActivatedAsync());
+		}
+
+		[Fact]
+		public async Task SystemDiagnosisRunsInTheBackgroundAndIsStored()
+		{
+			var started = DateTime.Now.AddSeconds(-1);
+			Resolve<ISystemDiagnosisCore>().InitiateSystemDiagnosis(fixture.UserId);
+
+			var stored = await PollAsync(() => Resolve<ISystemDiagnosisPersistanceCore>().GetLatestSystemDiagnosisAsync(), diagnosis => diagnosis?.Creation >= started && !Resolve<ISystemDiagnosisCore>().IsSystemDiagnosisCurrentlyRunning());
+
+			Assert.Equal(fixture.UserId, stored.UserId);
+			Assert.True(stored.Completion >= stored.Creation);
+			Assert.NotEmpty(stored.Categories);
+		}
+
+		[Fact]
+		public async Task TestDataAreStoredAsAZipDocumentOfTheUser()
+		{
+			var today = DateTime.Today.ToItensoDate();
+			await Resolve<ITestDataGenerationCore>().GenerateTestDataAsync(new TestDataGenerationSettingsDto { UserId = fixture.UserId, StartOfLogFiles = today.AddDays(-7), EndOfLogFiles = today, AppPath = fixture.Folder });
+
+			var document = (await Resolve<IUserDocumentCore>().GetUserDocumentsAsync(userId: fixture.UserId)).Single(d => d.Type == UserDocumentType.ZipFileOfTestData);
+			Assert.Equal("Testdaten.zip", document.OriginalName);
+		}
+
+		[Fact]
+		public async Task GlobalEvaluationParametersHoldFromTheFirstDayOfTheirValidityPeriod()
+		{
+			var firstDay = DateTime.Today.AddMonths(1).ToItensoDate();
+			var settings = new GlobalEvaluationParametersSettingsDto(firstDay, new GlobalEvaluationParametersDto { MaximumCreditedHours = TimeSpan.FromHours(9) });
+			var administration = Resolve<IGlobalEvaluationParameterAdministrationCore>();
+			var created = await administration.CreateGlobalEvaluationParametersSettingsAsync(settings);
+			created.GlobalEvaluationParameters.MaximumCreditedHours = TimeSpan.FromHours(7);
+			await administration.EditGlobalEvaluationParametersSettingsAsync(created);
+
+			var parameters = Resolve<IGlobalEvaluationParameterCore>();
+			Assert.Equal(TimeSpan.FromHours(10), (await parameters.GetGlobalEvaluationParametersAsync(firstDay.AddDays(-1))).MaximumCreditedHours);
+			Assert.Equal(TimeSpan.FromHours(7), (await parameters.GetGlobalEvaluationParametersAsync(firstDay)).MaximumCreditedHours);
+			await Assert.ThrowsAsync<GlobalEvaluationParametersSettingsAreAlreadyExistingException>(() => administration.CreateGlobalEvaluationParametersSettingsAsync(settings));
+		}
+
+		[Fact]
+		public async Task ConfigurationAnalysisFindsStaffWithoutContractAndRefusesToHideIt()
+		{
+			var analysis = Resolve<IConfigurationAnalysisCore>();
+			var result = await analysis.PerformAnalysisAsync(fixture.UserId, new ConfigurationAnalysisSettingsDto { IsAnalysingStaffGroupManagement = true, IsAnalysingMissingHolidayDefinitions = true, IsAnalysingMissingAbsenceCauses = true });
+
+			Assert.Contains(result.StaffWithoutAnyContractAssignmentsConfigurationErrors, error => error.InvalidObject.Id == fixture.StaffId && error.ConfigurationError == ConfigurationErrorType.StaffNeverHasAnyContractAssignment);
+			// without the staff grouping module the staff group checks are left out
+			Assert.Null(result.NoDefinedStaffGroupConfigurationError);
+			await Assert.ThrowsAsync<ConfigurationErrorOfAnalysisOfConfigurationAnalysisIsNotHideableException>(() => analysis.SetVisibilityOfSpecificObjectInConfigurationAnalysisAsync(fixture.UserId, ConfigurationAnalysisType.AnalyseStaffWithoutAnyContractAssignments, ConfigurationErrorType.StaffNeverHasAnyContractAssignment, ObjectToHideForConfigurationAnalysisType.Staff, fixture.StaffId, false));
+		}
+
+		[Fact]
+		public async Task RecoveryCreatesThePredefinedAdministratorThenChangesItsPasswordAndConsumesItsRows()
+		{
+			async Task<string> RecoverAsync(params (string Key, string Value)[] rows)
+			{
+				using (var entities = new TMWebEntities())
+				{
+					entities.Recovery.AddRange(rows.Select(row => new Recovery { Key = row.Key, Value = row.Value }));
+					entities.SaveChanges();
+				}
+
+				await Resolve<IRecoveryCore>().DoRecoveryAsync();
+				using (var entities = new TMWebEntities())
+				{
+					Assert.Empty(entities.Recovery);
+					return entities.User.Single(user => user.IsPredefined && user.UserName == "admin2").PasswordHash;
+				}
+			}
+
+			var created = await RecoverAsync(("TmWebUsrn", "admin2"), ("TmWebPwrd", "geheim"));
+			Assert.NotEqual(created, await RecoverAsync(("TmWebPwrd", "neu")));
+			// a user name without a password is refused, and its row is consumed as well
+			await Assert.ThrowsAsync<InvalidOperationException>(() => RecoverAsync(("TmWebUsrn", "admin3")));
+			using (var entities = new TMWebEntities())
+			{
+				Assert.Empty(entities.Recovery);
+			}
+		}
+
+		[Fact]
+		public async Task DeletedBookingIsEnteredInTheChangeHistoryWithTheReasonAndUserOfItsContext()
+		{
+			// as Global.asax SubscribeObservers does
+			UnityConfig.DefaultContainer.RegisterType<TimeBookingCore>(new InjectionMethod(nameof(TimeBookingCore.SubscribeMany), new ResolvedArrayParameter(typeof(IObserver<IList<TimeBookingChangedEvent>>), new ResolvedParameter(typeof(ObserverForChangeHistory)))));
+			Resolve<ICurrentContextForChangeHistory>().CurrentChangeContext = new CurrentChangeContextDto { UserId = fixture.UserId, ReasonOfChange = "vertippt" };
+			var timestamp = new DateTimeOffset(DateTime.Today.AddDays(-3).AddHours(8));
+			var booking = await Resolve<ITimeBookingCore>().CreateTimeBookingAsync(new CreateTimeBookingDto { StaffId = fixture.StaffId, BookingType = BookingType.Come, Origin = BookingOriginType.OnlineWebBooking, ClientTimestamp = timestamp, ServerTimestamp = timestamp, CalculationTimestamp = timestamp });
+
+			await Resolve<ITimeBookingCore>().DeleteTimeBookingAsync(booking.Id);
+
+			var entries = await PollAsync(() => Resolve<IChangeHistoryForBookingsCore>().GetChangeEntriesForTimeBookingsAsync(), found => found.Any());
+			var entry = Assert.Single(entries);
+			Assert.Equal((TimeBookingChangeType.Deleted, booking.Id, "vertippt", fixture.UserId), (entry.ChangeType, entry.OldTimeBooking.Id, entry.Why, entry.Who.Id));
+		}
+
+		[Fact]
+		public async Task SoftwareUpdateInformationIsDueAgainWithinOneToTwoWeeksAndDismissalsAreKeptPerUser()
+		{
+			var information = Resolve<ISoftwareInformationCore>();
+			var today = DateTime.Today.ToItensoDate();
+			await information.SaveCurrentSoftwareUpdateInformationAsync(new SoftwareUpdateInformationDto { LastCheckedDate = today, NextCheckDate = today, Releases = Enumerable.Empty<SoftwareUpdateReleaseInformationDto>() });
+			await information.SetSoftwareUpdateInformationLastDismissedDateAsync(fixture.UserId, today, default);
+
+			var saved = await information.GetCurrentSoftwareUpdateInformationAsync();
+			Assert.InRange(saved.NextCheckDate.Value.DateTime, today.AddDays(7).DateTime, DateTime.Today.AddDays(11));
+			Assert.Equal(today, await information.GetSoftwareUpdateInformationLastDismissedDateAsync(fixture.UserId));
+		}
+
+		[Fact]
+		public async Task WithoutModuleContainersTheDefaultsReportNoPayrollSystemAndRefuseWorkflows()
+		{
+			Assert.False(await Resolve<IPayrollSystemConfigurationCoreBase>().IsAnyPayrollSystemConfiguredAsync());
+			await Assert.ThrowsAsync<WorkflowDistributionModuleIsNotActivatedException>(() => Resolve<IGetWorkflowCoreBase>().GetStaffResourcesOfWorkflowAsync(1));
+		}
+	}
+}
