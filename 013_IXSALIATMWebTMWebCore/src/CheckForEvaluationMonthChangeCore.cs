@@ -68,7 +68,8 @@ namespace IXSALIA.TMWeb.TMWebCore
         bool found = currentMonthOfStaff.TryGetValue(staffId, out var foundMonth);
         // The first check for a staff member always reports a change, because nothing has been
         // remembered yet.
-        bool isFoundMonthChanged = actMonth != foundMonth;
+        // MonthDefinitionDto has no value equality: a month is the same when its first and last days are.
+        bool isFoundMonthChanged = !found || actMonth.FirstDayOfMonth != foundMonth.FirstDayOfMonth || actMonth.LastDayOfMonth != foundMonth.LastDayOfMonth;
         if (!found || isFoundMonthChanged)
         {
           changedEvaluationMonthsOfStaff.Add(new ChangedEvaluationMonthOfStaffEvent

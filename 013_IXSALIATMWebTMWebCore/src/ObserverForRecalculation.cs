@@ -199,7 +199,8 @@ namespace IXSALIA.TMWeb.TMWebCore
       }
       using (IDependencyResolver dependencyResolver = DependencyResolving.GetResolver())
       {
-        foreach (IGrouping<long, StaffAbsenceChangedEvent> groupedEvents in value.GroupBy(x => x.Dto.Staff.Id))
+        // An absence as the data accessor returns it carries the staff id only, not the staff.
+        foreach (IGrouping<long, StaffAbsenceChangedEvent> groupedEvents in value.GroupBy(x => x.Dto.Staff?.Id ?? x.Dto.StaffId))
         {
           long staffId = groupedEvents.Key;
           // The first and last day are tracked together so the leave frame covers every year

@@ -253,7 +253,8 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
                 ContractDto? contractOfLastDayOfMonth = contractAssignments.GetContract(lastDayOfMonth);
 
                 AutoTimeAccountCorrectionSettingsOfContractDto? autoTimeAccountCorrectionSettingsOfContractOfMonth = contractOfLastDayOfMonth?.TimeAccountSettings.AutoTimeAccountCorrectionSettings;
-                if (autoTimeAccountCorrectionSettingsOfContractOfMonth != null)
+                // A disabled correction (a type the contract accepts) creates none.
+                if (autoTimeAccountCorrectionSettingsOfContractOfMonth != null && autoTimeAccountCorrectionSettingsOfContractOfMonth.Type != AutoTimeAccountCorrectionType.Disabled)
                 {
                     switch (autoTimeAccountCorrectionSettingsOfContractOfMonth.Type)
                     {
