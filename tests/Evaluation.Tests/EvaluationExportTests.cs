@@ -4,24 +4,22 @@ using System.Linq;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using Ionic.Zip;
-using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
+using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.CreditedTimesOverview;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.StaffDataReport;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.StaffLeaveInfo;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.TimeAccountList;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.Evaluation.TimeBalanceList;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configuration;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.CreditedTimesOverview;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.StaffDataReport;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.StaffLeaveInfo;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeAccountList;
-using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation.TimeBalanceList;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.Configuration;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Properties;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.CreditedTimeOverview;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.CreditedTimeOverview.PeriodSelection;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.StaffData;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.StaffLeaveInfo;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeAccountList;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeBalanceList;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebModel.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.UserDocument;
@@ -30,8 +28,8 @@ using Xunit;
 namespace Evaluation.Tests
 {
 	/// <summary>
-	/// The evaluation exports (W4-W8) as the queue runs them: each core resolved from the module container stores its file
-	/// with the result file as zip user document of the initiator.
+	/// The evaluation exports (W4-W8) as the program reaches them: the initiate-for-single-staff action of each export controller,
+	/// resolved from the program's container, queues the export, which stores its file with the result file as zip user document of the initiator.
 	/// </summary>
 	[Collection("Evaluation")]
 	public class EvaluationExportTests
@@ -44,21 +42,30 @@ namespace Evaluation.Tests
 
 		private static CalculationMonthDto LastMonth => new CalculationMonthDto(new Month(DateTime.Today.AddMonths(-1)), MonthType.CalendarMonth);
 
+		/// <summary>The initiate-for-single-staff action of the type's export controller; the queue stores the result as user document.</summary>
 		private Task ExportAsync(ExportedEvaluationType type, EvaluationExportFileType fileType)
 		{
+			var lastMonth = LastMonth.ToDateFrameForCalendarMonth();
+			var months = new EvaluationMonthRangeBindingModel { From = new CalendarMonthBindingModel { Year = LastMonth.Year, Month = LastMonth.YearMonth }, To = new CalendarMonthBindingModel { Year = LastMonth.Year, Month = LastMonth.YearMonth } };
 			switch (type)
 			{
 				case ExportedEvaluationType.CreditedTimesOverview:
-					return Resolve<ICreditedTimesOverviewExportCore>().PerformForSingleStaffAsync(new CreditedTimeOverviewExportParametersDto { Initiator = fixture.UserId, FileType = fileType, IncludingCustomStaffMasterDataDefinitionIds = new long[0] }, fixture.StaffId, LastMonth.ToDateFrameForCalendarMonth());
+					fixture.Controller<CreditedTimeOverviewExportController>().InitiateForSingleStaff(new CreditedTimeOverviewExportParametersForSingleStaffBindingModel { StaffId = fixture.StaffId, IncludingCustomStaffMasterDataDefinitionIds = new long[0], PeriodSelection = new PeriodSelectionBindingModel { Type = PeriodSelectionTypeWebApi.Dates, StartDate = new PostDateBindingModel { Year = lastMonth.FirstDate.Year, Month = lastMonth.FirstDate.Month, Day = lastMonth.FirstDate.Day }, EndDate = new PostDateBindingModel { Year = lastMonth.LastDate.Year, Month = lastMonth.LastDate.Month, Day = lastMonth.LastDate.Day } } });
+					break;
 				case ExportedEvaluationType.StaffDataReport:
-					return Resolve<IStaffDataReportExportCore>().PerformForSingleStaffAsync(new StaffDataReportExportParametersDto { Initiator = fixture.UserId, FileType = fileType }, fixture.StaffId);
+					fixture.Controller<StaffDataReportExportController>().InitiateForSingleStaff(new StaffDataReportExportParametersForSingleStaffBindingModel { StaffId = fixture.StaffId, FileType = (EvaluationExportFileTypeWebApi)fileType });
+					break;
 				case ExportedEvaluationType.TimeBalanceList:
-					return Resolve<ITimeBalanceListExportCore>().PerformForSingleStaffAsync(new TimeBalanceListExportParametersDto { Initiator = fixture.UserId, FileType = fileType, CalculationMonths = LastMonth.ToCalculationMonthRange() }, fixture.StaffId);
+					fixture.Controller<TimeBalanceListExportController>().InitiateForSingleStaff(new TimeBalanceListExportParametersForSingleStaffBindingModel { StaffId = fixture.StaffId, FileType = (EvaluationExportFileTypeWebApi)fileType, CalculationMonths = months });
+					break;
 				case ExportedEvaluationType.TimeAccountList:
-					return Resolve<ITimeAccountListExportCore>().PerformForSingleStaffAsync(new TimeAccountListExportParametersDto { Initiator = fixture.UserId, FileType = fileType, Month = LastMonth, IncludingCustomStaffMasterDataDefinitionIds = new long[0] }, fixture.StaffId);
+					fixture.Controller<TimeAccountListExportController>().InitiateForSingleStaff(new TimeAccountListExportParametersForSingleStaffBindingModel { StaffId = fixture.StaffId, IncludingCustomStaffMasterDataDefinitionIds = new long[0], Month = new CalculationMonthBindingModel { Year = LastMonth.Year, Month = LastMonth.YearMonth, Type = MonthSelectionTypeWebApi.CalendarMonth } });
+					break;
 				default:
-					return Resolve<IStaffLeaveInfoExportCore>().PerformForSingleStaffAsync(new StaffLeaveInfoExportParametersDto { Initiator = fixture.UserId, FileType = fileType, Year = new Eq3Year(DateTime.Today.Year), IncludingCustomStaffMasterDataDefinitionIds = new long[0] }, fixture.StaffId);
+					fixture.Controller<StaffLeaveInfoExportController>().InitiateForSingleStaff(new StaffLeaveInfoExportParametersForSingleStaffBindingModel { StaffId = fixture.StaffId, FileType = (EvaluationExportFileTypeWebApi)fileType, Year = DateTime.Today.Year, IncludingCustomStaffMasterDataDefinitionIds = new long[0] });
+					break;
 			}
+			return Task.CompletedTask;
 		}
 
 		[Theory]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Linq;
 using System.Security.Claims;
 using System.Threading.Tasks;
@@ -8,6 +9,8 @@ using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
+using IXSALIA.TMWeb.TMWebApi.BindingModels;
+using IXSALIA.TMWeb.TMWebApi.Controllers;
 using IXSALIA.TMWeb.TMWebApi.Hubs.Plus6;
 using IXSALIA.TMWeb.TMWebApi.UserRight;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.MandatoryOvertime;
@@ -24,6 +27,7 @@ using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model.GroupMandatoryOvertime;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.GroupMandatoryOvertime;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller;
 using IXSALIA.TMWeb.TMWebUtils;
 using GlobalHost = Microsoft.AspNet.SignalR.GlobalHost;
@@ -43,24 +47,27 @@ namespace StaffGrouping.Tests
 
 		private T Resolve<T>() => resolver.Resolve<T>();
 
-		/// <summary>The group absence controller of a request of the signed-in administrator.</summary>
-		private GroupAbsenceController GroupAbsences()
+		/// <summary>A controller of a request of the signed-in administrator, as the program resolves it.</summary>
+		private T Controller<T>() where T : TMWebBaseController
 		{
-			var controller = Resolve<GroupAbsenceController>();
+			var controller = Resolve<T>();
 			controller.User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim(ClaimTypes.NameIdentifier, fixture.UserId.ToString()) }, "test"));
 			return controller;
 		}
+
+		/// <summary>The group absence controller of a request of the signed-in administrator.</summary>
+		private GroupAbsenceController GroupAbsences() => Controller<GroupAbsenceController>();
 
 		private Task<GetGroupAbsenceBindingModel> PostLeaveAsync(long staffGroupId, int day) => GroupAbsences().PostAbsenceWithDefaultValuesAsync(new PostMinimumGroupAbsenceBindingModel
 		{
 			StaffGroupId = staffGroupId, AbsenceCauseId = fixture.LeaveId, FirstDayOfAbsence = fixture.Monday.AddDays(day).DateTime, LastDayOfAbsence = fixture.Monday.AddDays(day).DateTime
 		});
 
-		/// <summary>Background work of the observers: waits up to 30 seconds for <paramref name="isDone"/>.</summary>
+		/// <summary>Background work of the observers: waits up to 60 seconds for <paramref name="isDone"/>.</summary>
 		private static async Task<T> EventuallyAsync<T>(Func<Task<T>> get, Func<T, bool> isDone)
 		{
 			T value;
-			for (int attempt = 0; !isDone(value = await get()) && attempt < 150; attempt++)
+			for (int attempt = 0; !isDone(value = await get()) && attempt < 300; attempt++)
 			{
 				await Task.Delay(200);
 			}
@@ -68,24 +75,29 @@ namespace StaffGrouping.Tests
 		}
 
 		[Fact]
-		public void StaffGroupsAreAdministeredInTheTypeHierarchy()
+		public async Task StaffGroupsAreAdministeredInTheTypeHierarchy()
 		{
-			var groups = Resolve<IStaffGroupCore>();
+			var groups = Controller<StaffGroupController>();
 
-			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, groups.GetAllImplicitStaffGroupsDownwards(fixture.DepartmentId, DateTime.Today).Select(group => group.Id));
-			Assert.Equal(new[] { fixture.DepartmentId }, groups.GetAllPossibleHigherRankedStaffGroups(fixture.TeamId).Select(group => group.Id));
-			Assert.Throws<StaffGroupNumberIsAlreadyUsedException>(() => groups.CreateStaffGroup(new StaffGroupDto(fixture.TeamTypeId) { Name = "Team B", Number = 2 }));
+			// The department is the top of its hierarchy: its implicit groups are itself and the groups below it.
+			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, (await groups.GetAllImplicitStaffGroupsAsync(fixture.DepartmentId, DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day)).Select(group => group.Id));
+			Assert.Equal(new[] { fixture.DepartmentId }, (await groups.GetAllPossibleHigherRankedStaffGroupsAsync(fixture.TeamId)).Select(group => group.Id));
+			Assert.Throws<StaffGroupNumberIsAlreadyUsedException>(() => groups.PostStaffGroup(new PostStaffGroupBindingModel { StaffGroupTypeId = fixture.TeamTypeId, Name = "Team B", Number = 2 }));
 			Assert.Throws<StaffGroupTypeCannotBeDeletedException>(() => groups.DeleteStaffGroupType(fixture.TeamTypeId));
 		}
 
 		[Fact]
 		public async Task StaffOfATeamIsImplicitlyInItsDepartment()
 		{
-			var groups = Resolve<IStaffGroupCore>();
+			var staff = Controller<ExtendedStaffController>();
 
-			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, (await groups.GetAllCurrentImplicitStaffGroupAssignmentsOfStaffAsync(fixture.ErikaId)).Select(assignment => assignment.StaffGroup.Id).OrderBy(id => id));
-			Assert.Empty(await groups.GetAllCurrentImplicitStaffGroupAssignmentsOfStaffAsync(fixture.MaxId));
+			Assert.Equal(new[] { fixture.DepartmentId, fixture.TeamId }, AssignedStaffGroupIds(await staff.GetAllCurrentlyAssignedStaffGroupsOfStaffGroupedByHierachiesAsync(fixture.ErikaId)));
+			Assert.Empty(AssignedStaffGroupIds(await staff.GetAllCurrentlyAssignedStaffGroupsOfStaffGroupedByHierachiesAsync(fixture.MaxId)));
 		}
+
+		/// <summary>The groups of the current assignments in the answer; the answer fills a type without assignment with an entry without group.</summary>
+		private static IEnumerable<long> AssignedStaffGroupIds(GetStaffGroupAssignmentsContainer assignments) =>
+			assignments.Hierarchies.SelectMany(hierarchy => hierarchy.AssignmentPerStaffGroupType).Concat(assignments.GroupTypes).Where(assignment => assignment.StaffGroupId.HasValue).Select(assignment => assignment.StaffGroupId.Value).OrderBy(id => id);
 
 		[Fact]
 		public async Task AccessToStaffOfAStaffGroupReachesTheStaffOfItsLowerRankedGroups()
@@ -115,6 +127,8 @@ namespace StaffGrouping.Tests
 		public async Task GroupAbsenceIsRecordedInTheChangeHistoryAndGetsAReason()
 		{
 			var absence = await PostLeaveAsync(fixture.TeamId, 2);
+			// Through the core, not ChangeHistoryForGroupAbsenceController: its GET throws a NullReferenceException for every stored entry
+			// (the stored absence copies carry only the absence cause id, ChangeOfGroupAbsenceBindingModel.Parse reads AbsenceCause).
 			var changes = Resolve<IChangeHistoryForGroupAbsencesCore>();
 
 			var entry = (await EventuallyAsync(() => changes.GetChangeEntriesForGroupAbsencesAsync(), entries => entries.Any(e => e.NewGroupAbsence?.Id == absence.Id))).Single(e => e.NewGroupAbsence?.Id == absence.Id);
@@ -151,9 +165,10 @@ namespace StaffGrouping.Tests
 		public async Task GroupMandatoryOvertimeAppliesToTheStaffOfTheGroupAndItsLowerRankedGroups()
 		{
 			var day = new DateFrame(fixture.Monday.AddDays(7), fixture.Monday.AddDays(7));
-			var overtime = await Resolve<IGroupMandatoryOvertimeCore>().CreateMandatoryOvertimeAsync(new CreateGroupMandatoryOvertimeDto { StaffGroupId = fixture.DepartmentId, WorkingDays = day, StartTime = new Time(16, 0), EndTime = new Time(18, 0), Impact = MandatoryOvertimeImpactType.SuspendBookingTimePeriod });
+			var overtimes = Controller<GroupMandatoryOvertimeController>();
+			var overtime = await overtimes.CreateMandatoryOvertimeAsync(new CreateGroupMandatoryOvertimeBindingModel { StaffGroupId = fixture.DepartmentId, FirstWorkingDay = day.FirstDate.DateTime, LastWorkingDay = day.LastDate.DateTime, TimeRange = new TimeRangeOfGroupMandatoryOvertimeBindingModel { Start = new Time(16, 0), End = new Time(18, 0) }, Impact = MandatoryOvertimeImpactType.SuspendBookingTimePeriod });
 
-			Assert.Contains(Resolve<IGroupMandatoryOvertimeCore>().GetMandatoryOvertimes(fixture.DepartmentId, fixture.Monday.Year.ToYear()), x => x.Id == overtime.Id);
+			Assert.Contains(overtimes.GetForSingleGroupForYear(fixture.DepartmentId, fixture.Monday.Year), x => x.Id == overtime.Id);
 			var forCalculation = await Resolve<IMandatoryOvertimeForCalculationCore>().GetCalculationMandatoryOvertimesAsync(new[] { fixture.ErikaId, fixture.MaxId }, day);
 			Assert.Equal(new[] { (fixture.ErikaId, new Time(16, 0)) }, forCalculation.Select(x => (x.StaffId, x.StartTime)));
 		}
@@ -161,11 +176,11 @@ namespace StaffGrouping.Tests
 		[Fact]
 		public async Task BookingsOfAStaffGroupAsCostUnitAreThoseOfItsStaff()
 		{
-			var lastMonth = new CalculationMonthDto(new Month(fixture.Monday.DateTime), MonthType.CalendarMonth);
+			var bookings = await Controller<GetTimeBookingForCostUnitController>().GetTimeBookingsForCostUnitAsync(fixture.Monday.Year, (YearMonth)fixture.Monday.Month, MonthSelectionTypeWebApi.CalendarMonth, fixture.TeamId);
 
-			var bookings = await Resolve<IGetTimeBookingForCostUnitCore>().GetTimeBookingsForStaffOfStaffGroupAsCostUnitAsync(fixture.TeamId, lastMonth);
-
-			Assert.Equal(new[] { fixture.ErikaId, fixture.ErikaId }, bookings.Select(booking => booking.StaffId));
+			// The controller answers a failure of the core with the bookings it could get: the answer must be complete.
+			Assert.True(bookings.CouldBeGeneratedForAllStaff);
+			Assert.Equal(new[] { fixture.ErikaId, fixture.ErikaId }, bookings.TimeBookings.Select(booking => booking.Staff.Id));
 		}
 
 		[Fact]

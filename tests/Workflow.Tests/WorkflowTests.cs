@@ -7,6 +7,7 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebApi.Hubs;
 using IXSALIA.TMWeb.TMWebApi.Hubs.Workflow;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
@@ -40,8 +41,10 @@ using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange;
 using IXSALIA.TMWeb.Workflow.Extension.Model.Task;
 using IXSALIA.TMWeb.Workflow.Extension.Model.TimeBooking;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel;
+using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.CustomWorkflowType;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Settings;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Delete;
+using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Supplement;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Hubs;
@@ -147,20 +150,20 @@ namespace Workflow.Tests
 		[Fact]
 		public async Task CustomAbsenceTypeIsListedEditedAndRequestedAndThenNoLongerEditable()
 		{
-			var types = Resolve<ICustomWorkflowTypeCore>();
-			var type = await types.CreateCustomAbsenceWorkflowTypeAsync(new CreateCustomAbsenceWorkflowTypeDto { Name = "Dienstreise" }, default);
-			Assert.Contains(await types.GetAllCustomAbsenceWorkflowTypesAsync(default), listed => listed.Id == type.Id && listed.Name == "Dienstreise");
-			Assert.True(await types.IsCustomAbsenceWorkflowTypeEditableAsync(type.Id, default));
+			var types = Controller<CustomWorkflowTypeController>();
+			var type = await types.PostCustomAbsenceWorkflowTypesAsync(new BaseCustomWorkflowTypeBindingModel { Name = "Dienstreise" });
+			Assert.Contains(await types.GetCustomAbsenceWorkflowTypesAsync(), listed => listed.Id == type.Id && listed.Name == "Dienstreise");
+			Assert.True((await types.PostIsCustomAbsenceWorkflowTypeEditableAsync(type.Id)).IsManipulable);
 			type.Name = "Dienstgang";
-			Assert.Equal("Dienstgang", (await types.SaveSingleCustomAbsenceWorkflowTypeAsync(type.Id, type, default)).Name);
+			Assert.Equal("Dienstgang", (await types.SaveCustomAbsenceWorkflowTypeAsync(type.Id, type)).Name);
 
 			var requests = Resolve<ICustomAbsenceWorkflowCore>();
 			var request = await requests.CreateAsync(new CreateCustomAbsenceWorkflowDto { CreatorId = fixture.StaffId, Started = DateTimeOffset.Now, Dates = new DateFrame(new Date(DateTime.Today.AddDays(3))), CustomWorkflowTypeId = type.Id }, default);
 
 			Assert.Equal(WorkflowStateType.InProgress, request.State);
 			Assert.Equal(type.Id, (await requests.GetAsync(request.Id, default)).CustomWorkflowType.Id);
-			Assert.False(await types.IsCustomAbsenceWorkflowTypeEditableAsync(type.Id, default));
-			await Assert.ThrowsAsync<CustomWorkflowTypeCanNotBeEditedException>(() => types.SaveSingleCustomAbsenceWorkflowTypeAsync(type.Id, type, default));
+			Assert.False((await types.PostIsCustomAbsenceWorkflowTypeEditableAsync(type.Id)).IsManipulable);
+			await Assert.ThrowsAsync<CustomWorkflowTypeCanNotBeEditedException>(() => types.SaveCustomAbsenceWorkflowTypeAsync(type.Id, type));
 		}
 
 		[Fact]
@@ -189,17 +192,16 @@ namespace Workflow.Tests
 		[Fact]
 		public async Task SupplementRequestIsRejectedOnlyWithAReasonAndNotReviewedWithoutAReviewStep()
 		{
-			var supplements = Resolve<ISupplementTimeBookingsWorkflowCore>();
-			var created = await supplements.CreateAsync(new CreateSupplementTimeBookingsWorkflowDto { CreatorId = fixture.StaffId, StaffId = fixture.StaffId, Started = DateTimeOffset.Now, SupplementDate = fixture.BookedDay, TimeBookings = new[] { new TimeBookingOfWorkflowToSupplementDto { Timestamp = new DateTimeOffset(fixture.BookedDay.DateTime.AddHours(12)), BookingType = SupplementedBookingType.Go } } });
-			Assert.Contains(await supplements.GetAsync(fixture.StaffId, fixture.BookedDay), workflow => workflow.Id == created.Id);
+			var controller = Controller<SupplementTimeBookingWorkflowController>();
+			var created = await controller.CreateAsync(new CreateSupplementTimeBookingsWorkflowBindingModel { SupplementDate = new PostDateBindingModel { Year = fixture.BookedDay.Year, Month = fixture.BookedDay.Month, Day = fixture.BookedDay.Day }, TimeBookings = new[] { new TimeBookingOfWorkflowToSupplementBindingModel { Timestamp = new DateTimeOffset(fixture.BookedDay.DateTime.AddHours(12)), BookingType = SupplementedBookingTypeWebApi.Go } } });
+			Assert.Contains(await Resolve<ISupplementTimeBookingsWorkflowCore>().GetAsync(fixture.StaffId, fixture.BookedDay), workflow => workflow.Id == created.Id);
 
-			var stateChanges = Resolve<IWorkflowStateChangeCore>();
-			await Assert.ThrowsAsync<WorkflowStateChangeViolatesAgainstLifecycleException>(() => stateChanges.ReviewAsync(new PerformWorkflowReviewDto { WorkflowId = created.Id, Issuer = fixture.StaffId, ResultType = WorkflowReviewResultType.Successful, ReviewType = ReviewType.Approve }));
-			await Assert.ThrowsAsync<MissingExplanationForWorkflowStateChangeException>(() => stateChanges.ConcludeAsync(new PerformWorkflowConclusionDto { WorkflowId = created.Id, Issuer = fixture.StaffId, ResultType = WorkflowResultType.Rejected }));
-			Assert.Equal(WorkflowStateType.InProgress, (await supplements.GetAsync(created.Id)).State);
-			await stateChanges.ConcludeAsync(new PerformWorkflowConclusionDto { WorkflowId = created.Id, Issuer = fixture.StaffId, ResultType = WorkflowResultType.Rejected, Reason = "war da" });
-			var rejected = await supplements.GetAsync(created.Id);
-			Assert.Equal((WorkflowStateType.Concluded, WorkflowResultType.Rejected, "war da"), (rejected.State, rejected.ResultType.Value, rejected.ResultReason));
+			await Assert.ThrowsAsync<WorkflowStateChangeViolatesAgainstLifecycleException>(() => controller.ApproveWorkflowAsync(created.Id, new PerformWorkflowReviewBindingModel { ResultType = WorkflowReviewResultTypeWebApi.Successful }));
+			await Assert.ThrowsAsync<MissingExplanationForWorkflowStateChangeException>(() => controller.ConcludeWorkflowAsync(created.Id, new PerformWorkflowConclusionBindingModel { ResultType = WorkflowResultType.Rejected }));
+			Assert.Equal(WorkflowStateTypeWebApi.InProgress, (await controller.GetSingleAsync(created.Id)).State);
+			await controller.ConcludeWorkflowAsync(created.Id, new PerformWorkflowConclusionBindingModel { ResultType = WorkflowResultType.Rejected, Reason = "war da" });
+			var rejected = await controller.GetSingleAsync(created.Id);
+			Assert.Equal((WorkflowStateTypeWebApi.Concluded, WorkflowResultTypeWebApi.Rejected, "war da"), (rejected.State, rejected.ResultType.Value, rejected.ResultReason));
 		}
 
 		[Fact]
