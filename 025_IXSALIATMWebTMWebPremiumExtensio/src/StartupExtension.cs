@@ -1,13 +1,21 @@
 using IXSALIA.Library.Utils.Logging;
+using IXSALIA.TMWeb.TMWebPremium.Extension.Core;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebModel.License;
+using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebUnityConfig;
 using IXSALIA.TMWeb.TMWebUtils;
 
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+
+using Unity;
+using Unity.Injection;
 
 namespace IXSALIA.TMWeb.TMWebPremium.Extension
 {
@@ -57,6 +65,23 @@ namespace IXSALIA.TMWeb.TMWebPremium.Extension
             // Loads the Unity registrations for this module's licence type, which is how the
             // premium services become resolvable.
             UnityConfig.LoadDistributionModuleUnityConfig(DistributionModuleLicenseType);
+            SubscribeObservers(UnityConfig.DefaultContainer);
+        }
+
+        /// <summary>
+        /// The premium regulation core built by the container gets the observers of its changes through SubscribeMany
+        /// (Unity's method injection), as the program does for the cores of the base program at its start. The module's
+        /// container maps the observer type to the program's recalculation observer.
+        /// </summary>
+        private static void SubscribeObservers(IUnityContainer container)
+        {
+            container.RegisterType<PremiumRegulationCore>(SubscribeMany<PremiumRegulationCore>(nameof(PremiumRegulationCore.SubscribeMany), typeof(IObserver<IEnumerable<PremiumRegulationChangedEvent>>)));
+        }
+
+        private static InjectionMethod SubscribeMany<TSource>(string methodName, params Type[] observerTypes)
+        {
+            Type observerArrayType = typeof(TSource).GetMethod(methodName).GetParameters().Single().ParameterType;
+            return new InjectionMethod(methodName, new ResolvedArrayParameter(observerArrayType.GetElementType(), observerTypes.Select(observerType => (object)new ResolvedParameter(observerType)).ToArray()));
         }
 
         private static void AddDatabaseConfiguration()

@@ -106,13 +106,18 @@ namespace Microsoft.AspNet.SignalR.Infrastructure
 				return new ClientProxy(() => Of(connection => connection.UserId == userId));
 			}
 
+			public object Client(string connectionId)
+			{
+				return new ClientProxy(() => Of(connection => connections.TryGetValue(connectionId, out var client) && client == connection));
+			}
+
 			private IEnumerable<HubConnection> Of(Func<HubConnection, bool> predicate)
 			{
 				return connections.Values.Where(connection => connection.HubType == hubType && predicate(connection)).ToList();
 			}
 		}
 
-		private class ClientProxy : DynamicObject
+		private class ClientProxy : DynamicObject, IClientProxy
 		{
 			private readonly Func<IEnumerable<HubConnection>> receivers;
 
@@ -123,13 +128,18 @@ namespace Microsoft.AspNet.SignalR.Infrastructure
 
 			public override bool TryInvokeMember(InvokeMemberBinder binder, object[] args, out object result)
 			{
+				result = Invoke(binder.Name, args);
+				return true;
+			}
+
+			public Task Invoke(string method, params object[] args)
+			{
 				foreach (var connection in receivers())
 				{
-					connection.Receive(binder.Name, args);
+					connection.Receive(method, args);
 				}
 
-				result = Task.CompletedTask;
-				return true;
+				return Task.CompletedTask;
 			}
 		}
 	}

@@ -1,5 +1,7 @@
-// Stands in for Microsoft.AspNet.SignalR.IHubContext and Hubs.IHubConnectionContext<T> (SignalR 2 server, not served):
-// the clients of one hub, all of them or those of one user; a method called on them (dynamic) is sent to each.
+// Stands in for Microsoft.AspNet.SignalR.IHubContext, Hubs.IHubConnectionContext<T> and Hubs.IClientProxy (SignalR 2 server,
+// not served): the clients of one hub, all of them, those of one user or one connection; a method called on them (dynamic, or
+// by name with Invoke) is sent to each.
+using System.Threading.Tasks;
 using Microsoft.AspNet.SignalR.Hubs;
 
 namespace Microsoft.AspNet.SignalR
@@ -17,5 +19,12 @@ namespace Microsoft.AspNet.SignalR.Hubs
 		T All { get; }
 
 		T User(string userId);
+
+		T Client(string connectionId);
+	}
+
+	public interface IClientProxy
+	{
+		Task Invoke(string method, params object[] args);
 	}
 }

@@ -11,6 +11,7 @@ using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Absence;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.TimeBalance;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.User;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Assignment;
@@ -105,6 +106,28 @@ namespace Database.Tests
 			Assert.True(await roles.HasUserAdministratorRoleAssignedAsync(user.Id));
 			Assert.Equal(1, (await roles.GetAllRolesAsync()).Count);
 			await Assert.ThrowsAsync<UserNameAlreadyTakenException>(() => users.CreateUserAsync(new DetailedUserDto { UserName = "jane" }));
+		}
+
+		[Fact]
+		public async Task TimeBalances_OfTwoWritersAtOnce_AreAllWritten()
+		{
+			var staffIds = new[] { (await CreateStaffAsync(105)).Id, (await CreateStaffAsync(106)).Id };
+
+			// Each writer on its own thread with its own request scope (context, connection), as the background
+			// recalculations write: each update reads the stored entries, then writes them in one transaction.
+			await Task.WhenAll(staffIds.Select(staffId => Task.Run(async () =>
+			{
+				for (var day = 1; day <= 20; day++)
+				{
+					using (var writer = UnityConfig.DefaultContainer.CreateChildContainer())
+					{
+						await writer.Resolve<ITimeBalanceDataAccessor>().UpdateTimeBalanceEntriesAsync(new[] { new TimeBalanceEntryDto(staffId, new Date(2024, 4, day)) { Balance = TimeSpan.FromHours(day) } });
+					}
+				}
+			})));
+
+			var balances = await Resolve<ITimeBalanceDataAccessor>().GetBalanceAsync(staffIds, new Date(2024, 4, 20));
+			Assert.Equal(new TimeSpan?[] { TimeSpan.FromHours(20), TimeSpan.FromHours(20) }, balances.Values);
 		}
 
 		[Fact]

@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using Ionic.Zip;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccountCorrection;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configuration;
@@ -19,11 +24,24 @@ using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evalua
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.StaffLeaveInfo;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeAccountList;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeBalanceList;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.StaffData;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.StaffData.Configuration;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.Evaluation;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.StaffData;
+using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.TimeBalanceList;
+using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
+using IXSALIA.TMWeb.TMWebModel.Contract;
+using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection;
+using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.UserDocument;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
+using PdfSharp.Pdf.IO;
 using Xunit;
+using PdfResources = IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Properties.Resources;
 
 namespace Evaluation.Tests
 {
@@ -96,6 +114,69 @@ namespace Evaluation.Tests
 			{
 				Assert.Equal($"{Resources.ResultFileNameWithoutExtension}.csv", zip.EntryFileNames.Single());
 			}
+		}
+
+		private static IEnumerable<string> Texts(CObject content) => content is CString text ? new[] { text.Value } : content is COperator op ? op.Operands.SelectMany(Texts) : content is CSequence sequence ? sequence.SelectMany(Texts) : Enumerable.Empty<string>();
+
+		/// <summary>The texts the pages of each PDF of the staff data export of last month (W10) with the given sections show, by file name.</summary>
+		private async Task<IDictionary<string, List<string>>> StaffDataExportAsync(SelectedEvaluationsOfStaffDataExportBindingModel evaluations)
+		{
+			var document = await fixture.NewUserDocumentAsync(() => fixture.Controller<StaffDataExportController>().InitiateForAllStaffAsync(new StaffDataExportParametersForAllStaffBindingModel { Evaluations = evaluations, ProvisioningConfiguration = new ProvisioningConfigurationBindingModel() }), UserDocumentType.StaffDataExportZipFile);
+			Assert.DoesNotContain(Resources.PrefixForNotSuccessfulGeneration, document.OriginalName);
+			using (var zip = ZipFile.Read(await Resolve<IUserDocumentCore>().GetUserDocumentFileContentAsync(document.Id)))
+			{
+				return zip.Entries.Where(entry => entry.FileName.EndsWith(".pdf")).ToDictionary(entry => entry.FileName, entry =>
+				{
+					var pdf = new MemoryStream();
+					entry.Extract(pdf);
+					return PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Cast<PdfSharp.Pdf.PdfPage>().SelectMany(page => Texts(ContentReader.ReadContent(page))).ToList();
+				});
+			}
+		}
+
+		private static SelectCalculationMonthForEvaluationBindingModel LastMonthSelection => new SelectCalculationMonthForEvaluationBindingModel { CalculationMonth = new CalculationMonthBindingModel { Year = LastMonth.Year, Month = LastMonth.YearMonth, Type = MonthSelectionTypeWebApi.CalendarMonth } };
+
+		/// <summary>W10 with only the time account information: the month definition of the selected month is found, so every staff gets a PDF.</summary>
+		[Fact]
+		public async Task StaffDataExportOfTimeAccountInformationGivesEveryStaffAPdf()
+		{
+			var pdfs = await StaffDataExportAsync(new SelectedEvaluationsOfStaffDataExportBindingModel { TimeAccountInformation = LastMonthSelection });
+
+			Assert.Equal((await Resolve<IStaffCore>().GetStaffAsync()).Count(), pdfs.Count);
+			Assert.All(pdfs.Values, texts => Assert.Contains(PdfResources.HeaderTimeAccountTrend, texts));
+		}
+
+		/// <summary>X4: a booked past day of the reported month prints its day total and balance, and its correction is listed.</summary>
+		[Fact]
+		public async Task StaffInfoPdfShowsTheValuesAndCorrectionsOfThePastDays()
+		{
+			var staffId = (await Resolve<IStaffCore>().CreateStaffAsync(new CreateStaffDto { StaffNumber = 42, Forename = "Paula", Surname = "Probe" })).Id;
+			var firstDay = LastMonth.ToDateFrameForCalendarMonth().FirstDate;
+			var contracts = Resolve<IContractCore>();
+			await contracts.CreateContractAssignmentAsync(new ContractAssignmentDataDto { StaffId = staffId, ContractId = (await contracts.GetContractOfStaffAsync(fixture.StaffId, firstDay)).ContractId, StartOfAssignment = firstDay });
+			var day = firstDay.DateTime.AddDays(7);
+			while (day.DayOfWeek != DayOfWeek.Tuesday) day = day.AddDays(1);
+			foreach (var (type, hour) in new[] { (BookingType.Come, 7), (BookingType.Go, 17) })
+			{
+				var timestamp = new DateTimeOffset(day.AddHours(hour));
+				await Resolve<ITimeBookingCore>().CreateTimeBookingAsync(new CreateTimeBookingDto { StaffId = staffId, BookingType = type, Origin = BookingOriginType.OnlineWebBooking, ClientTimestamp = timestamp, ServerTimestamp = timestamp, CalculationTimestamp = timestamp });
+			}
+			await Resolve<ITimeAccountCorrectionCore>().CreateVariableTimeAccountCorrectionAsync(new VariableTimeAccountCorrectionDto { StaffId = staffId, WorkingDay = new Date(day), CreditedHours = TimeSpan.FromHours(1), Comment = "Probekorrektur" });
+			var configuration = fixture.Controller<ConfigurationForStaffInfoDocumentController>();
+			var shown = configuration.GetConfigurationForStaffInfoDocument();
+			shown.IsShowingDetailedTimeAccountCorrections = true;
+			shown.WorkingDayEvaluationResultColumns = new[] { WorkingDayEvaluationResultColumnTypeWebApi.TotalTimeOfDay, WorkingDayEvaluationResultColumnTypeWebApi.Balance }.Select((type, index) => new WorkingDayEvaluationResultColumnWithIndexBindingModel { Type = type, Index = index }).ToList();
+			configuration.EditConfigurationForStaffInfoDocument(shown);
+
+			var pdfs = await StaffDataExportAsync(new SelectedEvaluationsOfStaffDataExportBindingModel { TimeBalanceList = LastMonthSelection, TimeAccountInformation = LastMonthSelection, LeaveInformation = new SelectYearForEvaluationBindingModel { Year = LastMonth.Year } });
+
+			var evaluated = (await Resolve<ITimeBalanceListCore>().GenerateTimeBalanceListsAsync(new[] { staffId }, LastMonth)).Single().Month.Weeks.SelectMany(week => week.Days).Single(x => x.Date == new Date(day)).EvaluatedWorkingDay;
+			Assert.All(pdfs.Values, pdf => Assert.Empty(new[] { PdfResources.HeaderTimeAccountTrend, PdfResources.HeaderLeaveInformation }.Except(pdf)));
+			var texts = pdfs.Single(pdf => pdf.Key.Contains("Probe")).Value;
+			var row = texts.SkipWhile(text => text != day.ToString("dd.MM.yy")).Skip(1).TakeWhile(text => !Regex.IsMatch(text, @"^\d\d\.\d\d\.\d\d$")).ToList();
+			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Evaluation.TotalTime), row);
+			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Balance.Value), row);
+			Assert.Contains("Probekorrektur", texts);
 		}
 
 		[Fact]

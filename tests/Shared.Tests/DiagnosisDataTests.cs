@@ -10,6 +10,8 @@ using IXSALIA.TMWeb.Shared.DiagnosisData;
 using IXSALIA.TMWeb.Shared.DiagnosisData.Model;
 using IXSALIA.TMWeb.Shared.Installation;
 using Itenso.TimePeriod;
+using log4net;
+using log4net.Config;
 using Microsoft.Win32;
 using Xunit;
 
@@ -102,6 +104,38 @@ namespace Shared.Tests
 				// SystemInfo.txt comes from WMI, which Mono does not implement.
 				Assert.Equal(new[] { "config/Backend/Log4Net.config", "log/Backend/backend20240101.log", "log/Backend/backend20240107.log", "log/TCM/tcm20240105.log" },
 					zipFile.Entries.Select(e => e.FileName).Where(n => n != "SystemInfo.txt").OrderBy(n => n, StringComparer.Ordinal));
+			}
+		}
+
+		[Fact]
+		public async Task GenerateDiagnosisDataZipFile_PacksTheProgramsLogFilesFromItsFolder()
+		{
+			// log4net, configured by the program's Log4Net.config, writes today's log under this process's folder; it is moved to the backend's.
+			var config = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TMWebApi.Log4Net.config");
+			var repository = LogManager.CreateRepository("Backend-" + Guid.NewGuid());
+			XmlConfigurator.Configure(repository, new FileInfo(config));
+			LogManager.GetLogger(repository.Name, "test").Info("written by log4net");
+			repository.Shutdown();
+			var today = $"App_Data/Logs/TMWeb.{DateTime.Today:yyyy-MM-dd}.log";
+			var yesterday = Write($"Backend/App_Data/Logs/TMWeb.{DateTime.Today.AddDays(-1):yyyy-MM-dd}.log", "yesterday");
+			File.Move(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, today), Path.Combine(dir.FullName, "Backend", today));
+			File.Copy(config, Path.Combine(dir.FullName, "Backend", "Log4Net.config"));
+			Write("Backend/Web.config", "<configuration />");
+			var zip = new FileInfo(Path.Combine(dir.FullName, "diagnosis.zip"));
+
+			await new TMWebDiagnosisDataGenerator().GenerateDiagnosisDataZipFileAsync(new DiagnosisDataZipFileGenerationSettingsDto
+			{
+				DateFilter = new DateFrame(new Date(DateTime.Today.AddDays(-1)), new Date(DateTime.Today)),
+				BackendPath = new DirectoryInfo(Path.Combine(dir.FullName, "Backend")),
+				ZipFilePath = zip
+			}, CancellationToken.None);
+
+			using (var zipFile = ZipFile.Read(zip.FullName))
+			using (var reader = new StreamReader(zipFile["log/Backend/" + Path.GetFileName(today)].OpenReader()))
+			{
+				Assert.Equal(new[] { "config/Backend/Log4Net.config", "config/Backend/obfuscated.Web.config", "log/Backend/" + Path.GetFileName(yesterday), "log/Backend/" + Path.GetFileName(today) },
+					zipFile.Entries.Select(e => e.FileName).OrderBy(n => n, StringComparer.Ordinal));
+				Assert.Contains("written by log4net", reader.ReadToEnd());
 			}
 		}
 

@@ -10,6 +10,7 @@ using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
+using IXSALIA.TMWeb.TMWebApi.BindingModels.ChangeHistory;
 using IXSALIA.TMWeb.TMWebApi.Controllers;
 using IXSALIA.TMWeb.TMWebApi.Hubs.Plus6;
 using IXSALIA.TMWeb.TMWebApi.UserRight;
@@ -27,6 +28,7 @@ using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model.GroupMandatoryOvertime;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels;
+using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.ChangeHistory;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.BindingModels.GroupMandatoryOvertime;
 using IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller;
 using IXSALIA.TMWeb.TMWebUtils;
@@ -124,18 +126,24 @@ namespace StaffGrouping.Tests
 		}
 
 		[Fact]
-		public async Task GroupAbsenceIsRecordedInTheChangeHistoryAndGetsAReason()
+		public async Task GroupAbsenceChangesAreListedWithCauseValuesAuthorAndReason()
 		{
 			var absence = await PostLeaveAsync(fixture.TeamId, 2);
-			// Through the core, not ChangeHistoryForGroupAbsenceController: its GET throws a NullReferenceException for every stored entry
-			// (the stored absence copies carry only the absence cause id, ChangeOfGroupAbsenceBindingModel.Parse reads AbsenceCause).
-			var changes = Resolve<IChangeHistoryForGroupAbsencesCore>();
+			var day = absence.FirstDayOfAbsence;
+			await GroupAbsences().PutEditAbsenceWithReasonAsync(absence.Id, new PutGroupAbsenceBindingModel { Id = absence.Id, StaffGroupId = fixture.TeamId, AbsenceCauseId = fixture.LeaveId, FirstDayOfAbsence = day, LastDayOfAbsence = day.AddDays(1), CalculationTypeForAbsenceDuration = absence.CalculationTypeForAbsenceDuration, DayEvaluation = absence.DayEvaluation }, "verlängert");
+			await GroupAbsences().DeleteAbsenceAsync(absence.Id, "abgesagt");
+			var history = Controller<ChangeHistoryForGroupAbsenceController>();
+			Func<Task<ChangeOfGroupAbsenceBindingModel[]>> getChangesAsync = async () => (await history.GetChangesOfStaffAbsencesInTimeRangeAsync(DateTime.Today, DateTime.Today.AddDays(1))).Where(change => change.FirstDay.NewValue == day).OrderBy(change => change.Id).ToArray();
 
-			var entry = (await EventuallyAsync(() => changes.GetChangeEntriesForGroupAbsencesAsync(), entries => entries.Any(e => e.NewGroupAbsence?.Id == absence.Id))).Single(e => e.NewGroupAbsence?.Id == absence.Id);
-			await changes.SetReasonForChangingAsync(entry.Id, "Betriebsausflug");
+			var created = (await EventuallyAsync(getChangesAsync, changes => changes.Length == 3)).First();
+			await history.PutReasonForChangeOfStaffAbsenceAsync(created.Id, new ReasonForChangeBindingModel("Betriebsausflug"));
 
-			Assert.Equal((GroupAbsenceChangeType.Create, fixture.UserId), (entry.ChangeType, entry.Who.Id));
-			Assert.Equal("Betriebsausflug", (await changes.GetChangeEntriesForGroupAbsencesAsync()).Single(e => e.Id == entry.Id).Why);
+			Assert.Equal(new[]
+			{
+				(ChangeTypeWebApi.CreateGroupAbsence, "Urlaub", (string)null, (DateTime?)day, (DateTime?)null, "admin", "Betriebsausflug"),
+				(ChangeTypeWebApi.EditGroupAbsence, "Urlaub", "Urlaub", day.AddDays(1), day, "admin", "verlängert"),
+				(ChangeTypeWebApi.DeleteGroupAbsence, "Urlaub", null, day.AddDays(1), null, "admin", "abgesagt")
+			}, (await getChangesAsync()).Select(change => (change.Type, change.AbsenceCause.NewValue.Name, change.AbsenceCause.OldValue?.Name, change.LastDay.NewValue, change.LastDay.OldValue, change.UserName, change.Reason.Reason)));
 		}
 
 		[Fact]

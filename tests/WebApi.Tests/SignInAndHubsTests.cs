@@ -10,16 +10,24 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
+using IXSALIA.TMWeb.Plus6Utils;
 using IXSALIA.TMWeb.Plus6Utils.Plus6SyncInfo;
 using IXSALIA.TMWeb.Plus6Utils.SyncManager;
 using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
 using IXSALIA.TMWeb.TMWebApi;
 using IXSALIA.TMWeb.TMWebApi.Hubs;
+using IXSALIA.TMWeb.TMWebApi.Hubs.Plus6;
 using IXSALIA.TMWeb.TMWebApi.Hubs.Workflow;
 using IXSALIA.TMWeb.TMWebApi.SignIn;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
+using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.Migrations;
 using IXSALIA.TMWeb.TMWebException.Plus6;
+using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.Staff.MasterData;
+using IXSALIA.TMWeb.TMWebUnityConfig;
 using Microsoft.AspNet.SignalR;
 using SqlServer.Sqlite;
 using Unity;
@@ -166,6 +174,54 @@ namespace WebApi.Tests
 
 			await serving;
 			Assert.Equal(expected, reason);
+		}
+
+		/// <summary>A sync service connecting to the Plus6 sync hub is connected for api/info/plus6-sync, answers the status request and the full
+		/// sync of the two staff with a transponder; of its bookings, the one of a known staff member is booked, the one of an unknown becomes a trouble
+		/// booking; once it disconnects none is connected.</summary>
+		[Fact]
+		public async Task Plus6SyncServiceConnectsThroughTheHub()
+		{
+			using (var resolver = DependencyResolving.GetResolver())
+			{
+				var staffCore = resolver.Resolve<IStaffCore>();
+				foreach (var number in new[] { 61, 62 })
+				{
+					var staffId = (await staffCore.CreateStaffAsync(new CreateStaffDto { StaffNumber = number, Forename = "Max", Surname = "Muster" })).Id;
+					await staffCore.EditCommonStaffMasterDataAsync(staffId, new CommonStaffMasterDataDto { StaffNumber = number, Forename = "Max", Surname = "Muster", IdentificationToken = number * 10 });
+				}
+			}
+
+			var config = new HttpConfiguration { DependencyResolver = new UnityWebApiDependencyResolver(UnityConfig.DefaultContainer.CreateChildContainer()) };
+			WebApiConfig.Register(config);
+			using var invoker = new HttpMessageInvoker(new HttpServer(config));
+			async Task<string> GetPlus6SyncInfoAsync() => await (await invoker.SendAsync(new HttpRequestMessage(HttpMethod.Get, "http://127.0.0.1/api/info/plus6-sync"), CancellationToken.None)).Content.ReadAsStringAsync();
+			var hub = new Plus6SyncHub();
+			TMWebToPlus6SyncDataDto syncData = null;
+
+			using (GlobalHost.ConnectionManager.Connect<Plus6SyncHub>(null, (method, args) =>
+			{
+				if (method == "GetStatus")
+				{
+					hub.ReportStatus((Guid)args[0], new Plus6SyncServiceStatusDto { IsAbleToAccessPlus6Database = true });
+					return;
+				}
+
+				syncData = (TMWebToPlus6SyncDataDto)args[1];
+				hub.ReportFullSyncResult((Guid)args[0], FullSyncResultType.Successful);
+			}))
+			{
+				Assert.Contains("\"ConnectionStatus\":1", await GetPlus6SyncInfoAsync());
+				Assert.True((await UnityConfig.DefaultContainer.Resolve<IPlus6SyncServiceConnectionHandler>().GetStatusOfConnectedSyncServicesAsync()).Single().IsAbleToAccessPlus6Database);
+				await UnityConfig.DefaultContainer.Resolve<IPlus6SyncManager>().InitiateFullSyncAsync();
+				await hub.ReceiveTimeBookingsAsync(new[] { 61, 99 }.Select(number => new TimeBookingPlus6SyncServiceDto { StaffNumber = number, MediaId = number * 10, BookingTimestamp = new DateTime(2024, 3, 11, 8, 0, 0), BookingType = BookingTypePlus6SyncService.Come, TerminalId = 1 }));
+			}
+
+			Assert.Contains("\"ConnectionStatus\":2", await GetPlus6SyncInfoAsync());
+			Assert.Equal(new[] { "Muster, Max/61/610", "Muster, Max/62/620" }, syncData.StaffData.Select(staff => $"{staff.DisplayName}/{staff.StaffId}/{staff.MediaId}"));
+			using var entities = new TMWebEntities();
+			Assert.Equal(new[] { "61/Come" }, entities.TimeBooking.Where(booking => booking.Origin == BookingOriginType.Plus6).AsEnumerable().Select(booking => $"{booking.Staff.StaffNumber}/{booking.BookingType}"));
+			Assert.Equal(new[] { "99/StaffIsUnknown" }, entities.TroublePlus6Bookings.AsEnumerable().Select(booking => $"{booking.StaffNumber}/{booking.TroubleType}"));
 		}
 	}
 }

@@ -167,6 +167,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
 
             var timeBalanceListDto = new TimeBalanceListDto
                                      {
+                                         StaffId = timeBalanceList.Staff.Id,
                                          Month = new TMWebExporter.Model.TimeBalanceList.MonthOfTimeBalanceListDto
                                                  {
                                                      Year = monthOfTimeBalanceListDto.Definition.Year.ToYear(),

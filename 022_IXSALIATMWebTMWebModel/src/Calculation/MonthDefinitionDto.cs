@@ -51,5 +51,14 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation
         {
             return new CalculationMonthDto(Year, Month, MonthType.EvaluationMonth);
         }
+
+        /// <summary>
+        /// True when the month definition is named after the calculation month's year and month;
+        /// the month type is not part of a month definition.
+        /// </summary>
+        public bool Equals(CalculationMonthDto calculationMonth)
+        {
+            return calculationMonth != null && Year == calculationMonth.Year && Month == calculationMonth.YearMonth;
+        }
     }
 }

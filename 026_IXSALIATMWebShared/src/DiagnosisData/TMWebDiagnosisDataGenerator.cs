@@ -436,9 +436,18 @@ namespace IXSALIA.TMWeb.Shared.DiagnosisData
                 // get file appender settings
                 var backendFileAppenderSettings = Log4NetUtils.GetFileAppenderSettingsOfLog4NetRepository(dummyLog4NetRepoName);
 
+                // log4net resolves a relative log file path against this process's folder, the program of the
+                // configuration against its own folder, which holds the configuration file
+                var processFolder = log4net.Util.SystemInfo.ConvertToFullPath(".") + Path.DirectorySeparatorChar;
+
                 // get log file paths by file appender settings
                 foreach(var fileAppenderSettings in backendFileAppenderSettings)
                 {
+                    var logFileDirectory = fileAppenderSettings.LogFileDirectory.FullName + Path.DirectorySeparatorChar;
+                    if(logFileDirectory.StartsWith(processFolder))
+                    {
+                        fileAppenderSettings.LogFileDirectory = new DirectoryInfo(Path.Combine(logConfigurationFile.DirectoryName, logFileDirectory.Substring(processFolder.Length)));
+                    }
                     var logFiles = GetLogFiles(fileAppenderSettings, dateFilter);
                     result.AddRange(logFiles);
                 }

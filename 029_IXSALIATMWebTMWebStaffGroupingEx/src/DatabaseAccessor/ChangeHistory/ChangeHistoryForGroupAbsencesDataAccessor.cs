@@ -105,11 +105,18 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor.ChangeHist
                 var entityForGroupAbsenceForChangeHistory = Entities.GroupAbsencesForChangeHistory
                     .Where(x => x.Id == changeEntry.Id);
 
-                return ChangeHistoryEntryForGroupAbsenceDto.Parse(changeEntryForGroupAbsence,
+                var dto = ChangeHistoryEntryForGroupAbsenceDto.Parse(changeEntryForGroupAbsence,
                     staffGroup,
                     staffGroupTypeName,
                     entityForGroupAbsenceForChangeHistory.AsEnumerable().SingleOrDefault(x => x.IsOldValue),
                     entityForGroupAbsenceForChangeHistory.AsEnumerable().SingleOrDefault(x => !x.IsOldValue));
+
+                // The copies keep only the id of their absence cause; the cause is read by it.
+                foreach (var groupAbsence in new[] { dto.OldGroupAbsence, dto.NewGroupAbsence }.Where(x => x != null))
+                {
+                    groupAbsence.AbsenceCause = Entities.AbsenceCause.SingleOrDefault(x => x.Id == groupAbsence.AbsenceCauseId)?.ToMinimumAbsenceCauseDto();
+                }
+                return dto;
             }
             throw new InvalidOperationException();
         }
