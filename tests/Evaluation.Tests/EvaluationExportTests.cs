@@ -8,6 +8,7 @@ using Itenso.TimePeriod;
 using Ionic.Zip;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
@@ -30,6 +31,7 @@ using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.Evaluatio
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.StaffData;
 using IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.TimeBalanceList;
 using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Absence;
 using IXSALIA.TMWeb.TMWebModel.Calculation;
 using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.Contract;
@@ -161,6 +163,8 @@ namespace Evaluation.Tests
 				var timestamp = new DateTimeOffset(day.AddHours(hour));
 				await Resolve<ITimeBookingCore>().CreateTimeBookingAsync(new CreateTimeBookingDto { StaffId = staffId, BookingType = type, Origin = BookingOriginType.OnlineWebBooking, ClientTimestamp = timestamp, ServerTimestamp = timestamp, CalculationTimestamp = timestamp });
 			}
+			var leave = (await Resolve<IAbsenceCauseCore>().CreateDefaultAbsenceCausesAsync(new[] { new CreateDefaultAbsenceCauseDto { AbsenceCauseType = AbsenceCauseType.Leave, Name = "Probeurlaub", Abbreviation = "PU" } })).Single();
+			await Resolve<IStaffAbsenceCore>().CreateAbsenceAsync(new StaffAbsenceDto(leave.Id, staffId) { FirstDayOfAbsence = new Date(day.AddDays(1)), LastDayOfAbsence = new Date(day.AddDays(1)), DayEvaluation = AbsenceDayEvaluationType.Full, CalculationTypeForAbsenceDuration = CalculationForAbsenceDurationType.RemainingAllocatedTime });
 			await Resolve<ITimeAccountCorrectionCore>().CreateVariableTimeAccountCorrectionAsync(new VariableTimeAccountCorrectionDto { StaffId = staffId, WorkingDay = new Date(day), CreditedHours = TimeSpan.FromHours(1), Comment = "Probekorrektur" });
 			var configuration = fixture.Controller<ConfigurationForStaffInfoDocumentController>();
 			var shown = configuration.GetConfigurationForStaffInfoDocument();
@@ -177,6 +181,7 @@ namespace Evaluation.Tests
 			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Evaluation.TotalTime), row);
 			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Balance.Value), row);
 			Assert.Contains("Probekorrektur", texts);
+			Assert.Contains("PU", texts);
 		}
 
 		[Fact]

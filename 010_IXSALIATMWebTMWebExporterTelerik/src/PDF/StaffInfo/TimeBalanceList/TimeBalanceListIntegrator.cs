@@ -623,8 +623,8 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.Ti
 			{
 				CheckUtils.EnsureNotNull(evaluatedAbsence);
 
-				// Upper case marks an absence not yet appraised, lower case a paid absence. Any
-				// other evaluation throws, which stops the export.
+				// Upper case marks a full-day absence, lower case a half-day one. Any other
+				// evaluation throws, which stops the export.
 				switch (evaluatedAbsence.DayEvaluation)
 				{
 					case AbsenceDayEvaluationResultType.NotYetAppraised:
