@@ -436,8 +436,8 @@ namespace IXSALIA.TMWeb.Shared.DiagnosisData
                 // get file appender settings
                 var backendFileAppenderSettings = Log4NetUtils.GetFileAppenderSettingsOfLog4NetRepository(dummyLog4NetRepoName);
 
-                // log4net resolves a relative log file path against this process's folder, the program of the
-                // configuration against its own folder, which holds the configuration file
+                // log4net resolves a relative log file path against this process's folder; the backend resolves it
+                // against its own folder, the one that holds the configuration file
                 var processFolder = log4net.Util.SystemInfo.ConvertToFullPath(".") + Path.DirectorySeparatorChar;
 
                 // get log file paths by file appender settings
