@@ -148,14 +148,16 @@ namespace Evaluation.Tests
 			Assert.All(pdfs.Values, texts => Assert.Contains(PdfResources.HeaderTimeAccountTrend, texts));
 		}
 
-		/// <summary>X4: a booked past day of the reported month prints its day total and balance, and its correction is listed.</summary>
+		/// <summary>X4: a booked past day of the reported month prints its day total and balance, and its correction is listed; a correction of a
+		/// neighbouring month's day shown in the first (or last) week is not.</summary>
 		[Fact]
 		public async Task StaffInfoPdfShowsTheValuesAndCorrectionsOfThePastDays()
 		{
 			var staffId = (await Resolve<IStaffCore>().CreateStaffAsync(new CreateStaffDto { StaffNumber = 42, Forename = "Paula", Surname = "Probe" })).Id;
 			var firstDay = LastMonth.ToDateFrameForCalendarMonth().FirstDate;
+			var mondayOfFirstWeek = firstDay.DateTime.AddDays(-((int)firstDay.DateTime.DayOfWeek + 6) % 7);
 			var contracts = Resolve<IContractCore>();
-			await contracts.CreateContractAssignmentAsync(new ContractAssignmentDataDto { StaffId = staffId, ContractId = (await contracts.GetContractOfStaffAsync(fixture.StaffId, firstDay)).ContractId, StartOfAssignment = firstDay });
+			await contracts.CreateContractAssignmentAsync(new ContractAssignmentDataDto { StaffId = staffId, ContractId = (await contracts.GetContractOfStaffAsync(fixture.StaffId, firstDay)).ContractId, StartOfAssignment = new Date(mondayOfFirstWeek) });
 			var day = firstDay.DateTime.AddDays(7);
 			while (day.DayOfWeek != DayOfWeek.Tuesday) day = day.AddDays(1);
 			foreach (var (type, hour) in new[] { (BookingType.Come, 7), (BookingType.Go, 17) })
@@ -166,6 +168,8 @@ namespace Evaluation.Tests
 			var leave = (await Resolve<IAbsenceCauseCore>().CreateDefaultAbsenceCausesAsync(new[] { new CreateDefaultAbsenceCauseDto { AbsenceCauseType = AbsenceCauseType.Leave, Name = "Probeurlaub", Abbreviation = "PU" } })).Single();
 			await Resolve<IStaffAbsenceCore>().CreateAbsenceAsync(new StaffAbsenceDto(leave.Id, staffId) { FirstDayOfAbsence = new Date(day.AddDays(1)), LastDayOfAbsence = new Date(day.AddDays(1)), DayEvaluation = AbsenceDayEvaluationType.Full, CalculationTypeForAbsenceDuration = CalculationForAbsenceDurationType.RemainingAllocatedTime });
 			await Resolve<ITimeAccountCorrectionCore>().CreateVariableTimeAccountCorrectionAsync(new VariableTimeAccountCorrectionDto { StaffId = staffId, WorkingDay = new Date(day), CreditedHours = TimeSpan.FromHours(1), Comment = "Probekorrektur" });
+			var neighbour = mondayOfFirstWeek != firstDay.DateTime ? mondayOfFirstWeek : LastMonth.ToDateFrameForCalendarMonth().LastDate.DateTime.AddDays(1);
+			await Resolve<ITimeAccountCorrectionCore>().CreateVariableTimeAccountCorrectionAsync(new VariableTimeAccountCorrectionDto { StaffId = staffId, WorkingDay = new Date(neighbour), CreditedHours = TimeSpan.FromMinutes(45), Comment = "Nachbarkorrektur" });
 			var configuration = fixture.Controller<ConfigurationForStaffInfoDocumentController>();
 			var shown = configuration.GetConfigurationForStaffInfoDocument();
 			shown.IsShowingDetailedTimeAccountCorrections = true;
@@ -181,6 +185,7 @@ namespace Evaluation.Tests
 			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Evaluation.TotalTime), row);
 			Assert.Contains(FormatUtils.FormatTimeSpanToHourMinuteString(evaluated.Balance.Value), row);
 			Assert.Contains("Probekorrektur", texts);
+			Assert.DoesNotContain("Nachbarkorrektur", texts);
 			Assert.Contains("PU", texts);
 		}
 

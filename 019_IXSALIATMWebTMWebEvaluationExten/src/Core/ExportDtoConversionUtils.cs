@@ -226,7 +226,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                          {
                              Date = day.Date,
                              Validity = ToWorkingDayValidityType(day.EvaluatedWorkingDay.Validity),
-                             ChronologicalState = ToWorkingDayChronologicalStateType(day.EvaluatedWorkingDay.ChronologicalState),
+                             ChronologicalState = day.IsRelevant && day.EvaluatedWorkingDay.ChronologicalState == TMWebModel.Calculation.WorkingDay.WorkingDayChronologicalStateType.PastWorkingDay ? WorkingDayChronologicalStateType.Home : ToWorkingDayChronologicalStateType(day.EvaluatedWorkingDay.ChronologicalState),
                              IsRelevant = day.IsRelevant,
                              TimeBookingPairs = day.TimeBookingPairs.Select(ToTimeBookingPairOfTimeBalanceListDto).ToList()
                          };

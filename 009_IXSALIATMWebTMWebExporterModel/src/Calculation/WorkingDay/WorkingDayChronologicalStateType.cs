@@ -3,7 +3,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.Model.Calculation.WorkingDay
     /// <summary>
     /// Unknown covers days that cannot be placed in time. Home (the days whose time account
     /// corrections are listed) and Relevant (the days whose times, balance and premiums are
-    /// printed) name the past working days, whose evaluation is complete.
+    /// printed) name the past working days of the reported month, whose evaluation is complete.
     /// </summary>
     public enum WorkingDayChronologicalStateType
     {
@@ -11,7 +11,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.Model.Calculation.WorkingDay
         CurrentWorkingDay = 2,
         ProspectiveWorkingDay = 3,
         Unknown = 4,
-        Home = PastWorkingDay,
-        Relevant = PastWorkingDay
+        Home = 5,
+        Relevant = Home
     }
 }
