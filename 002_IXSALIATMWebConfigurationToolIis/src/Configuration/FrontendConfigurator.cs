@@ -40,10 +40,18 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
                 var httpProtocolNode = GetOrCreateHttpProtocolNode(systemWebServerNode, webConfigDocument);
                 var customHeaders = GetOrCreateCustomHeadersNode(httpProtocolNode, webConfigDocument);
 
-                // If customHeaders already holds a Cache-Control entry with another value, a
-                // second entry is appended beside it rather than replacing it.
-                var cacheControlNode = CreateCacheControlNode(webConfigDocument);
-                customHeaders.AppendChild(cacheControlNode);
+                // If customHeaders already holds a Cache-Control entry with another value, its
+                // value is set to no-cache rather than appending a second entry.
+                var existingElement = customHeaders.SelectSingleNode("add[@name='Cache-Control']") as XmlElement;
+                if (existingElement != null)
+                {
+                    existingElement.SetAttribute("value", "no-cache");
+                }
+                else
+                {
+                    var cacheControlNode = CreateCacheControlNode(webConfigDocument);
+                    customHeaders.AppendChild(cacheControlNode);
+                }
 
                 webConfigDocument.Save(webConfigFileName);
             }
