@@ -54,13 +54,16 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Utils
             // Exited is raised only when EnableRaisingEvents is set before the process ends.
             process.EnableRaisingEvents = true;
             // If the process has already exited before the handler is attached, Exited may never
-            // fire and the task never completes.
+            // fire, so HasExited is checked after attaching.
             process.Exited += (sender, args) => tcs.TrySetResult(null);
+            if (process.HasExited)
+            {
+                tcs.TrySetResult(null);
+            }
             if (cancellationToken != default(CancellationToken))
             {
-                // SetCanceled throws if the task already completed, so cancelling after exit
-                // raises an exception from the callback.
-                cancellationToken.Register(tcs.SetCanceled);
+                // The task may already have completed, so cancellation only tries to cancel it.
+                cancellationToken.Register(() => tcs.TrySetCanceled());
             }
 
             return tcs.Task;
