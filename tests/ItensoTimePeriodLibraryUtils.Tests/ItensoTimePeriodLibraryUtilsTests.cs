@@ -130,6 +130,17 @@ namespace ItensoTimePeriodLibraryUtils.Tests
 			Assert.Equal("22:00 - 02:00", night.ToString());
 		}
 
+		/// <summary>A night booking time from 22:00 to 06:00 holds a flexitime that lies wholly after midnight, as well as one wholly before it.</summary>
+		[Fact]
+		public void ClockTimeFrameBeyondMidnightHasInsideEitherSideOfMidnight()
+		{
+			var night = new ClockTimeFrame(new Time(22), new Time(6));
+
+			Assert.True(night.HasInside(new ClockTimeFrame(new Time(1), new Time(5))));
+			Assert.True(night.HasInside(new ClockTimeFrame(new Time(22, 30), new Time(23, 30))));
+			Assert.False(night.HasInside(new ClockTimeFrame(new Time(5), new Time(7))));
+		}
+
 		/// <summary>Clock times keep 24:00 as the end of a day; anything beyond a day is refused.</summary>
 		[Fact]
 		public void ToTimeKeepsTwentyFourHoursAndRejectsMore()

@@ -96,10 +96,10 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Clock
             }
             else
             {
-                // to midnight
+                // wholly before midnight or wholly after midnight
                 if (other.Start <= other.End)
                 {
-                    return (other.Start >= this.Start);
+                    return (other.Start >= this.Start) || (other.End <= this.End);
                 }
                 else
                 {
