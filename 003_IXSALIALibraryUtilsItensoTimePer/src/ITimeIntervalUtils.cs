@@ -10,10 +10,10 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils
 		/// from whichever interval lies inside the other for each edge.
 		/// </summary>
 		public static ITimeInterval GetIntersection(this ITimeInterval timeInterval, ITimeInterval otherTimeInterval) {
-			// An open edge on this interval always wins; otherwise the other interval's edge is
-			// taken.
-			var intersectionStartEdge = timeInterval.StartEdge == IntervalEdge.Open ? IntervalEdge.Open : otherTimeInterval.StartEdge;
-			var intersectionEndEdge = timeInterval.EndEdge == IntervalEdge.Open ? IntervalEdge.Open : otherTimeInterval.EndEdge;
+			// Each edge comes from the interval supplying that bound; when both bounds coincide,
+			// an open edge wins.
+			var intersectionStartEdge = timeInterval.StartInterval > otherTimeInterval.StartInterval ? timeInterval.StartEdge : timeInterval.StartInterval < otherTimeInterval.StartInterval ? otherTimeInterval.StartEdge : (timeInterval.StartEdge == IntervalEdge.Open ? IntervalEdge.Open : otherTimeInterval.StartEdge);
+			var intersectionEndEdge = timeInterval.EndInterval < otherTimeInterval.EndInterval ? timeInterval.EndEdge : timeInterval.EndInterval > otherTimeInterval.EndInterval ? otherTimeInterval.EndEdge : (timeInterval.EndEdge == IntervalEdge.Open ? IntervalEdge.Open : otherTimeInterval.EndEdge);
 			switch (timeInterval.GetRelation(otherTimeInterval)) {
 			case PeriodRelation.After:
 			case PeriodRelation.StartTouching:
