@@ -59,5 +59,23 @@ namespace Plus6Utils.Tests
 
 			Assert.Equal(ReasonForDisconnectedPlus6SyncServiceType.Indeterminate, reason);
 		}
+
+		/// <summary>A backend that accepts the connection but never answers runs into the five second timeout, which gives Indeterminate too.</summary>
+		[Fact]
+		public async Task SilentBackendGivesIndeterminate()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			try
+			{
+				var reason = await new Plus6SyncInfoClient(new Uri($"http://127.0.0.1:{((IPEndPoint)listener.LocalEndpoint).Port}/")).GetReasonForDisconnectedPlus6SyncService();
+
+				Assert.Equal(ReasonForDisconnectedPlus6SyncServiceType.Indeterminate, reason);
+			}
+			finally
+			{
+				listener.Stop();
+			}
+		}
 	}
 }

@@ -54,8 +54,12 @@ namespace IXSALIA.TMWeb.Plus6Utils.Plus6SyncInfo
                     return (ReasonForDisconnectedPlus6SyncServiceType) wex.Status;
                 }
 
-                // Used when the failure carries no WebException, for example a timeout or
-                // cancellation.
+                // Used when the failure carries no WebException.
+                return ReasonForDisconnectedPlus6SyncServiceType.Indeterminate;
+            }
+            catch (TaskCanceledException e) when (!cancellationToken.IsCancellationRequested)
+            {
+                logger.Debug("plus6 sync info request to Calvemex Web backend timed out", e);
                 return ReasonForDisconnectedPlus6SyncServiceType.Indeterminate;
             }
 
