@@ -27,6 +27,7 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Websocket
 		private readonly IEq3TaskQueue taskQueue = Eq3TaskQueue.Create<Plus7WebsocketConnection>(minQueuedTasksBeforeStartNewThread: 1);
 		private readonly object messageCounterLocker = new object();
 		private readonly CancellationTokenSource receiveCancellationTokenSource = new CancellationTokenSource();
+		private readonly SemaphoreSlim sendSemaphore = new SemaphoreSlim(1, 1);
 
 		private bool isClosed;
 		private int transactionIdCounter;
@@ -109,7 +110,15 @@ namespace IXSALIA.TMWeb.Plus7SyncServiceConnection.Websocket
 			{
 				CancellationToken linkedCancellationToken = cancellationTokenSource.Token;
 
-				await webSocket.SendAsync(messageBytes, WebSocketMessageType.Text, endOfMessage: true, linkedCancellationToken);
+				await sendSemaphore.WaitAsync(linkedCancellationToken);
+				try
+				{
+					await webSocket.SendAsync(messageBytes, WebSocketMessageType.Text, endOfMessage: true, linkedCancellationToken);
+				}
+				finally
+				{
+					sendSemaphore.Release();
+				}
 			}
 		}
 
