@@ -46,6 +46,9 @@ namespace IXSALIA.Utils.SqlServer
         [DllImport("advapi32.dll", CharSet = CharSet.Unicode, EntryPoint = "RegOpenKeyEx")]
         public static extern int RegOpenKeyEx(UIntPtr hKey, string subKey, uint options, int sam, out UIntPtr phkResult);
 
+        [DllImport("advapi32.dll", EntryPoint = "RegCloseKey")]
+        private static extern int RegCloseKey(UIntPtr hKey);
+
 
         [DllImport("advapi32.dll", SetLastError = true, EntryPoint = "RegQueryValueEx")]
         public static extern int RegQueryValueEx(UIntPtr hKey, string lpValueName, int lpReserved, out uint lpType, IntPtr lpData, ref uint lpcbData);
@@ -301,6 +304,8 @@ namespace IXSALIA.Utils.SqlServer
                                           KEY_QUERY_VALUE | key, out hKey);
                 if (i == 0)
                 {   // open succeeded
+                    try
+                    {
                     uint iLength = 0;
                     uint iType;
                     // The first query passes no buffer and only fills iLength with the size
@@ -345,6 +350,11 @@ namespace IXSALIA.Utils.SqlServer
 
                     instances = new string[list.Count];
                     list.CopyTo(instances);
+                    }
+                    finally
+                    {
+                        RegCloseKey(hKey);
+                    }
                 }
             }
             catch(Exception e)
@@ -430,6 +440,8 @@ namespace IXSALIA.Utils.SqlServer
                 i = SqlServerRegistryUtils.RegOpenKeyEx(HKEY_LOCAL_MACHINE, registrySubkey, 0, KEY_QUERY_VALUE | wowKey, out hKey);
                 if (i == 0)
                 {   // open succeeded
+                    try
+                    {
                     uint iLength = 0;
                     uint iType;
                     SqlServerRegistryUtils.RegQueryValueEx(hKey, key, 0, out iType, IntPtr.Zero, ref iLength);
@@ -479,6 +491,11 @@ namespace IXSALIA.Utils.SqlServer
 
                     instances = new string[list.Count];
                     list.CopyTo(instances);
+                    }
+                    finally
+                    {
+                        RegCloseKey(hKey);
+                    }
                 }
             }
             catch (Exception e)
