@@ -60,6 +60,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         {
             // The new editor gets only the margins; a page size set earlier through
             // SetPageOrientation is not carried over and must be set again.
+            editor?.Dispose();
             editor = GetInitializedContentEditor();
         }
         /// <summary>
@@ -228,6 +229,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         {
             // Headers and footers are added to the pages only here, right before export, so they
             // see the final page count and layout.
+            RefreshContenteditor();
             IntegrateHeaderAndFooter();
 
             MemoryStream documentStream = new MemoryStream();
