@@ -37,7 +37,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             {
                 // A skipped absence gets no evaluation entry and adds nothing to the running
                 // credit.
-                if (!isConsideringInformativeAbsences && absence.AbsenceCause.IsOnlyInformational)
+                if (!isConsideringInformativeAbsences && (absence.AbsenceCause?.IsOnlyInformational ?? false))
                     continue;
 
                 var dayEvaluationOfAbsence = this.CalculateAbsenceDayEvaluationResultType(absence, calculationBase.IsDaySeenAsWorkingDay, calculationBase.AreTimeBookingsAvailableOnWorkingDay, calculationBase.HolidayEvaluation, isUniqueAbsenceDay);
