@@ -864,7 +864,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             var filtedEvaluatedWorkingDaysOfSelectedMonths = evaluatedWorkingDaysOfSelectedMonths.Where(evaluatedWorkingDay => selectedMonthsAsDateFrame.Contains(evaluatedWorkingDay.Date)).ToList();
 
             // Absences are built once for all staff from the selected months only. Each staff
-            // member's organizer below receives this full list.
+            // member's organizer below receives only that member's absences.
             IEnumerable<EvaluatedAbsenceForProcessingDto> absences = GenerateEvaluatedAbsencesForProcessing(filtedEvaluatedWorkingDaysOfSelectedMonths, staffDtos);
 
             IList<AbsenceOrganizerForStaffDto> organizerForStaff = new List<AbsenceOrganizerForStaffDto>();
@@ -876,7 +876,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                 IEnumerable<EvaluatedWorkingDayDto> evaluatedWorkingDaysOfSingleStaffFiltered = evaluatedWorkingDaysOfSingleStaff.Where(evaluatedWorkingDay => selectedMonthsAsDateFrame.Contains(evaluatedWorkingDay.Date)).ToList();
                 StaffDto staffDto = staffDtos.First(staff => staff.Id == staffId);
 
-                evaluatedAbsencesOfSingleStaff.AddRange(absences);
+                evaluatedAbsencesOfSingleStaff.AddRange(absences.Where(evaluatedAbsenceForProcessing => evaluatedAbsenceForProcessing.Staff.Id == staffId));
 
 
                 LeaveInformationOfAbsenceOrganizerMonthOfStaffDto leaveInformationOfPreviousMonth = null;
@@ -926,11 +926,14 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                         {
                             // Links the day's absence to its processing DTO by absence id and
                             // type. If none is found, which can happen for absences seen only on
-                            // invalid days, the key is null and the dictionary indexer throws.
-                            var absence = absences.FirstOrDefault(evaluatedAbsenceForProcessing => evaluatedAbsenceForProcessing.AbsenceCalculationBaseSource.AbsenceId == evaluatedAbsence.Absence.Id 
+                            // invalid days, the absence is skipped for that day.
+                            var absence = evaluatedAbsencesOfSingleStaff.FirstOrDefault(evaluatedAbsenceForProcessing => evaluatedAbsenceForProcessing.AbsenceCalculationBaseSource.AbsenceId == evaluatedAbsence.Absence.Id 
                                                                                                             && evaluatedAbsenceForProcessing.AbsenceCalculationBaseSource.Type == ConvertAbsenceTypeToAbsenceCalculationBaseSourceType(evaluatedAbsence.Absence.GetAbsenceType()));
 
-                            absenceDayEvaluationResultPerEvaluatedAbsence[absence] = evaluatedAbsence.DayEvaluation;
+                            if (absence != null)
+                            {
+                                absenceDayEvaluationResultPerEvaluatedAbsence[absence] = evaluatedAbsence.DayEvaluation;
+                            }
                         }
 
                         absenceOrganizerWorkingDays.Add(new AbsenceOrganizerWorkingDayDto()
@@ -982,16 +985,14 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
             // Ids are sequential from 1 and are unique only within a single call.
             long evaluatedAbsenceId = 1;
             // Only valid days are read. Evaluation is dereferenced without a null check, so every
-            // valid day must carry an evaluation. After Distinct, each absence appears once with
-            // the CreditedHours and DayEvaluation of its first occurrence.
+            // valid day must carry an evaluation. After Distinct, each absence appears once per
+            // staff member with the CreditedHours and DayEvaluation of its first occurrence.
             foreach (var evaluatedAbsenceOfStaff in evaluatedWorkingDays
                                                         .Where(evaluatedWorkingDay => evaluatedWorkingDay.IsValid)
                                                         .SelectMany(evaluatedWorkingDay => evaluatedWorkingDay.Evaluation.AbsenceEvaluation.EvaluatedAbsences)
-                                                        .Distinct(new EvaluatedAbsenceEqualityComparer())
-                                                        .ToList()
                                                         .ToLookup(x => x.StaffId))
             {
-                foreach (var evaluatedAbsence in evaluatedAbsenceOfStaff)
+                foreach (var evaluatedAbsence in evaluatedAbsenceOfStaff.Distinct(new EvaluatedAbsenceEqualityComparer()))
                 {
                     var staff = staffDtos.First(x => x.Id == evaluatedAbsenceOfStaff.Key);
                     AbsenceCalculationBaseSourceType type = ConvertAbsenceTypeToAbsenceCalculationBaseSourceType(evaluatedAbsence.Absence.GetAbsenceType());
