@@ -462,10 +462,13 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
                 CalculateAdjustedBookedWorkingTimeResultOfTimeBookingPair<TimeBookingPairDtoT, TimeBookingDtoT>(timeBookingPair, newBookedWorkingTimeAdjustments);
 
-                // Pairs with no adjustments at all have no overview, so they add nothing to the
-                // collection of checked frames.
+                // Pairs with no adjustments at all have no overview, so their unadjusted frame is
+                // added to the collection of checked frames.
                 if (timeBookingPair.AdjustedBookedWorkingTime?.WorkingTimeAfterAdjustments is ITimeFrame timeFrameOfAdjustedBookedWorkingTimeAfterRasterAdjustments) {
                     checkedBookedWorkingTimes.Add(timeFrameOfAdjustedBookedWorkingTimeAfterRasterAdjustments);
+                }
+                else {
+                    checkedBookedWorkingTimes.Add(adjustedBookedWorkingTime);
                 }
             }
         }
