@@ -5,10 +5,12 @@ using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.TMWebCore.Restriction;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Absence;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Calculation;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Leave;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Holiday;
@@ -31,6 +33,7 @@ using IXSALIA.TMWeb.TMWebModel.Holiday.Definition;
 using IXSALIA.TMWeb.TMWebModel.Holiday.Region;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebUnityConfig;
 using Unity;
 using Xunit;
@@ -66,6 +69,20 @@ namespace Core.Tests
 			var evaluation = (await Resolve<IWorkingDayCalculationCompositionCore>().GetEvaluatedWorkingDaysAsync(fixture.StaffId, fixture.BookedDay)).Evaluation;
 
 			Assert.Equal(new[] { TimeSpan.FromHours(8.5), TimeSpan.FromHours(8), TimeSpan.FromHours(0.5) }, new[] { evaluation.TotalTime, evaluation.AllocatedTime, evaluation.CarryOverWorkingTime });
+		}
+
+		[Fact]
+		public void BookedBreakSumsItsOverlapsWithAllBookingTimeFrames()
+		{
+			var day = fixture.BookedDay;
+			CalculationTimeBookingDto Booking(BookingType type, double hours) => new CalculationTimeBookingDto { BookingType = type, CalculationTimestamp = new DateTimeOffset(day.DateTime.AddHours(hours)) };
+			var pairs = new[] { new CalculationTimeBookingPairDto(Booking(BookingType.Come, 8), Booking(BookingType.Go, 12), day), new CalculationTimeBookingPairDto(Booking(BookingType.Come, 13), Booking(BookingType.Go, 17), day) };
+			// the break from 12:00 to 13:00 lies half in each booking time frame
+			var bookingTimeFrames = new[] { new TimeFrame(day.DateTime.AddHours(7), day.DateTime.AddHours(12.5)), new TimeFrame(day.DateTime.AddHours(12.5), day.DateTime.AddHours(18)) };
+
+			var bookedBreak = Resolve<IBreakCalculationCore>().CalculateBookedBreaks(pairs, day, bookingTimeFrames).First(b => b.IsComplete);
+
+			Assert.Equal(TimeSpan.FromHours(1), bookedBreak.Duration);
 		}
 
 		[Fact]

@@ -67,10 +67,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                         };
 
                         if (bookedBreak.IsComplete) {
-                            // Each assignment overwrites the previous one, so only the
-                            // intersection with the last time frame remains.
+                            // The intersections with all time frames are summed up.
                             foreach (var timeFram in bookingTimeFrames) {
-                                bookedBreak.Duration = timeFram.GetDurationOfIntersection(bookedBreak.ToTimeFrame());
+                                bookedBreak.Duration += timeFram.GetDurationOfIntersection(bookedBreak.ToTimeFrame());
                             }
 
                         } else {
