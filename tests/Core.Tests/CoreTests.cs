@@ -6,6 +6,7 @@ using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval.Enumeration;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.TMWebCore.Restriction;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
@@ -31,6 +32,8 @@ using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Holiday;
 using IXSALIA.TMWeb.TMWebModel.Holiday.Definition;
 using IXSALIA.TMWeb.TMWebModel.Holiday.Region;
+using IXSALIA.TMWeb.TMWebModel.Schedules.Day.WorkingTimePeriod;
+using IXSALIA.TMWeb.TMWebModel.Schedules.Day.WorkingTimePeriod.Violation;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
@@ -83,6 +86,21 @@ namespace Core.Tests
 			var bookedBreak = Resolve<IBreakCalculationCore>().CalculateBookedBreaks(pairs, day, bookingTimeFrames).First(b => b.IsComplete);
 
 			Assert.Equal(TimeSpan.FromHours(1), bookedBreak.Duration);
+		}
+
+		[Fact]
+		public void FlexitimeViolationIsRoundedWhenAWorkingTimePeriodHasNoFlexitime()
+		{
+			DateTime At(double hours) => fixture.BookedDay.DateTime.AddHours(hours);
+			var periods = new WorkingTimePeriodsForWorkingDayDto(new[] {
+				new SingleWorkingTimePeriodsForWorkingDayDto { FlexitimePeriod = null, BookingTimePeriod = new TimeFrame(At(5), At(20)), IsValid = true },
+				new SingleWorkingTimePeriodsForWorkingDayDto { FlexitimePeriod = new TimeFrame(At(7), At(18)), BookingTimePeriod = new TimeFrame(At(5), At(20)), IsValid = true } });
+			var violations = new WorkingTimePeriodViolationDto { ViolationPeriods = new[] { new TimeFrame(At(6.75), At(7)) } };
+			var settings = new FlexitimePeriodViolationSettingsDto { ViolationPunishmentApproach = ViolationPunishmentApproachType.Rounding, RoundingSettings = new RoundingSettingsDto { RoundDownToMinuteStep = 15 } };
+
+			var roundings = Resolve<IWorkingTimePeriodCalculationCore>().CalculateWorkingTimesRoundingsDueToFlexitimePeriodViolations(periods, new TimeFrameEnumeration(new[] { new TimeFrame(At(6.75), At(16)) }), violations, RoundingBaseType.WorkingTimePeriod, settings);
+
+			Assert.NotEmpty(roundings);
 		}
 
 		[Fact]

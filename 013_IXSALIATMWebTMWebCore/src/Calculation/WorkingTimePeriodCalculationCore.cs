@@ -490,7 +490,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             }
 
             IEnumerable<ITimeFrame> specifiedFlexitimeTimeFrames =
-                workingTimePeriodsOfWorkingDay.Select(x => x.FlexitimePeriod)
+                workingTimePeriodsOfWorkingDay.Where(x => x.IsFlexitimePeriodDefined).Select(x => x.FlexitimePeriod)
 
                     // ensure, that the logic for rounding starts with definedFlexitimePeriods[first] and
                     // ends it definedFlexitimePeriods[end] to improve handling for decreasing of rounding
