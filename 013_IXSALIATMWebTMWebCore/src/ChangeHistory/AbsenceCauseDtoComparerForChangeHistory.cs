@@ -37,9 +37,9 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
 		{
 			// GetHashCode expects a non-null cause; the ordinal string hashes match the ordinal ==
 			// used in Equals.
-			int hashOfAbbreviation = StringComparer.Ordinal.GetHashCode(absenceCause.Abbreviation);
+			int hashOfAbbreviation = absenceCause.Abbreviation == null ? 0 : StringComparer.Ordinal.GetHashCode(absenceCause.Abbreviation);
 
-			int hashOfName = StringComparer.Ordinal.GetHashCode(absenceCause.Name);
+			int hashOfName = absenceCause.Name == null ? 0 : StringComparer.Ordinal.GetHashCode(absenceCause.Name);
 
 			int resultingHash = 13;
 
