@@ -52,8 +52,8 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
                 return 0;
             }
 
-            int hashOfAbsenceCauseName = StringComparer.Ordinal.GetHashCode((absence.AbsenceCause ?? new MinimumAbsenceCauseDto()).Name);
-            int hashOfAbsenceCauseAbbreviation = StringComparer.Ordinal.GetHashCode((absence.AbsenceCause ?? new MinimumAbsenceCauseDto()).Abbreviation);
+            int hashOfAbsenceCauseName = StringComparer.Ordinal.GetHashCode((absence.AbsenceCause ?? new MinimumAbsenceCauseDto()).Name ?? string.Empty);
+            int hashOfAbsenceCauseAbbreviation = StringComparer.Ordinal.GetHashCode((absence.AbsenceCause ?? new MinimumAbsenceCauseDto()).Abbreviation ?? string.Empty);
 
             int resultingHash = 13;
 
