@@ -39,12 +39,27 @@ namespace IXSALIA.TMWeb.TMWebCore.ChangeHistory
         }
 
         /// <summary>
-        /// Uses reference hashing, so equal bookings from different instances can hash differently.
-        /// Only Equals is meant to decide here.
+        /// Hashes the same fields that Equals compares, so equal bookings hash alike.
         /// </summary>
         public int GetHashCode(TimeBookingDto timeBooking)
         {
-            return timeBooking.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + HashOf(timeBooking.BookingType);
+                hash = hash * 31 + HashOf(timeBooking.RelevantTimestamp);
+                hash = hash * 31 + HashOf(timeBooking.ClientTimestamp);
+                hash = hash * 31 + HashOf(timeBooking.ServerTimestamp);
+                hash = hash * 31 + HashOf(timeBooking.Origin);
+                hash = hash * 31 + HashOf(timeBooking.Staff?.Id);
+                hash = hash * 31 + HashOf(timeBooking.TerminalId);
+                return hash;
+            }
+        }
+
+        private static int HashOf(object value)
+        {
+            return value == null ? 0 : value.GetHashCode();
         }
         #endregion // Methods
     }
