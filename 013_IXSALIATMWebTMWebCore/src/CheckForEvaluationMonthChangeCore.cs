@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -22,10 +23,10 @@ namespace IXSALIA.TMWeb.TMWebCore
   {
     /// <summary>
     /// This is static, so all instances share the remembered months for the lifetime of the
-    /// process; it is a plain Dictionary with no locking.
+    /// process; it is a ConcurrentDictionary, so it may be read and written from parallel calls.
     /// </summary>
     private static readonly IDictionary<long, MonthDefinitionDto> currentMonthOfStaff =
-      new Dictionary<long, MonthDefinitionDto>();
+      new ConcurrentDictionary<long, MonthDefinitionDto>();
 
     private readonly IContractAnalysisCore contractAnalysisCore;
     private readonly IList<IObserver<IEnumerable<ChangedEvaluationMonthOfStaffEvent>>> observers =
