@@ -111,8 +111,8 @@ namespace IXSALIA.TMWeb.TMWebCore {
         }
 
         /// <summary>
-        /// Synchronized locks this instance, so concurrent checks on it do not race when reading
-        /// and writing the shared cache.
+        /// Synchronized locks this instance, and the shared cache is locked itself, so concurrent
+        /// checks on any instance do not race when reading and writing the shared cache.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
         private IEnumerable<ChangedWorkingDayOfStaffEvent> GetChangedWorkingDayOfStaffEvents(
@@ -120,22 +120,24 @@ namespace IXSALIA.TMWeb.TMWebCore {
             CheckUtils.EnsureNotNull(currentWorkingDayDefinitionsOfAllStaff);
             IList<ChangedWorkingDayOfStaffEvent> changedWorkingDayOfStaffEvents =
                 new List<ChangedWorkingDayOfStaffEvent>();
-            foreach (WorkingDayDefinitionDto currentWorkingDayDefinition in currentWorkingDayDefinitionsOfAllStaff) {
-                long staffId = currentWorkingDayDefinition.StaffId;
-                Date? currentWorkingDay = GetCurrentWorkingDayFromWorkingDayDefinition(currentWorkingDayDefinition);
-                // A staff id seen for the first time always yields an event, even when its working
-                // day is null; the first run after start reports every active staff member.
-                bool hasValueForStaff = currentWorkingDaysOfStaff.TryGetValue(staffId, out Date? cachedWorkingDay);
-                // Nullable equality: two nulls count as unchanged, and a switch between a date and
-                // null counts as a change.
-                if (!hasValueForStaff || currentWorkingDay != cachedWorkingDay) {
-                    changedWorkingDayOfStaffEvents.Add(new ChangedWorkingDayOfStaffEvent {
-                        StaffId = staffId,
-                        CurrentWorkingDay = currentWorkingDay
-                    });
-                    // The cache is updated only for changed entries; staff no longer returned keep
-                    // their old entry.
-                    currentWorkingDaysOfStaff[staffId] = currentWorkingDay;
+            lock (currentWorkingDaysOfStaff) {
+                foreach (WorkingDayDefinitionDto currentWorkingDayDefinition in currentWorkingDayDefinitionsOfAllStaff) {
+                    long staffId = currentWorkingDayDefinition.StaffId;
+                    Date? currentWorkingDay = GetCurrentWorkingDayFromWorkingDayDefinition(currentWorkingDayDefinition);
+                    // A staff id seen for the first time always yields an event, even when its working
+                    // day is null; the first run after start reports every active staff member.
+                    bool hasValueForStaff = currentWorkingDaysOfStaff.TryGetValue(staffId, out Date? cachedWorkingDay);
+                    // Nullable equality: two nulls count as unchanged, and a switch between a date and
+                    // null counts as a change.
+                    if (!hasValueForStaff || currentWorkingDay != cachedWorkingDay) {
+                        changedWorkingDayOfStaffEvents.Add(new ChangedWorkingDayOfStaffEvent {
+                            StaffId = staffId,
+                            CurrentWorkingDay = currentWorkingDay
+                        });
+                        // The cache is updated only for changed entries; staff no longer returned keep
+                        // their old entry.
+                        currentWorkingDaysOfStaff[staffId] = currentWorkingDay;
+                    }
                 }
             }
 
