@@ -752,14 +752,14 @@ namespace IXSALIA.TMWeb.TMWebCore
                             firstDateOfMonth = possibleDatesOfEvaluationMonth.FirstDate;
                             lastDateOfMonth = possibleDatesOfEvaluationMonth.LastDate;
 
-                            // Calendar months compare against date boundaries. The last date means
-                            // its midnight start, so a time later on that day already counts as in
-                            // the past.
+                            // Calendar months compare against date boundaries. The month ends at
+                            // the midnight after its last date, so any time on that day still
+                            // counts as current.
                             if (now < firstDateOfMonth.DateTime)
                             {
                                 monthState = MonthChronologicalStateType.ProspectiveMonth;
                             }
-                            else if (now > lastDateOfMonth.DateTime)
+                            else if (now >= lastDateOfMonth.AddDays(1).DateTime)
                             {
                                 monthState = MonthChronologicalStateType.PastMonth;
                             }
