@@ -642,7 +642,7 @@ namespace IXSALIA.TMWeb.TMWebCore
                      // date keeps the new contract from reaching past one day. It is skipped when
                      // some contract already applies on the next date, because the assignment that
                      // starts it already bounds the new one.
-                     if (assignmentsOfStaff.GetContract(nextDate) == null)
+                     if (assignmentsOfStaff.GetContract(nextDate) == null && !doesNextDateContainAssignments)
                      {
                          await CreateNoContractAssignmentOfStaffAsync(new ContractAssignmentDataDto
                          {
@@ -935,12 +935,13 @@ namespace IXSALIA.TMWeb.TMWebCore
 
         /// <summary>
         /// The result keeps today's month and day and subtracts two years from the year. For
-        /// example, day 15 of month 3 in year Y gives day 15 of month 3 in year Y - 2.
+        /// example, day 15 of month 3 in year Y gives day 15 of month 3 in year Y - 2. A day that
+        /// does not exist in that month, such as 29 February, is limited to the month's last day.
         /// </summary>
         private Date GetEarliestAssignmentDate()
         {
             var yearsBackFromNow = ItensoDateUtils.Now;
-            return new Date(yearsBackFromNow.Year - 2, yearsBackFromNow.Month, yearsBackFromNow.Day);
+            return new Date(yearsBackFromNow.Year - 2, yearsBackFromNow.Month, Math.Min(yearsBackFromNow.Day, DateTime.DaysInMonth(yearsBackFromNow.Year - 2, yearsBackFromNow.Month)));
         }
 
         /// <summary>

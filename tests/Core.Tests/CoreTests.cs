@@ -149,6 +149,21 @@ namespace Core.Tests
 		}
 
 		[Fact]
+		public async Task SingleDayContractGoesOnADayWithoutContractBeforeANoContractAssignment()
+		{
+			var contracts = Resolve<IContractCore>();
+			var day = fixture.AssignedFrom.AddDays(-10);
+			// the single day leaves a no-contract assignment on the next day; without the day's own assignment that one stays
+			await contracts.AssignContractForSingleDateAsync(fixture.StaffId, fixture.ContractId, day);
+			await contracts.DeleteContractAssignmentAsync((await contracts.GetContractAssignmentsOfStaffAsync(fixture.StaffId)).ContractAssignments.Single(x => x.StartOfAssignment == day).Id);
+
+			await contracts.AssignContractForSingleDateAsync(fixture.StaffId, fixture.ContractId, day);
+
+			Assert.Equal(fixture.ContractId, (await contracts.GetContractOfStaffAsync(fixture.StaffId, day))?.ContractId);
+			Assert.Null(await contracts.GetContractOfStaffAsync(fixture.StaffId, day.AddDays(1)));
+		}
+
+		[Fact]
 		public async Task PredefinedHolidaysFallOnTheirDatesInTheRegion()
 		{
 			var holidays = Resolve<IHolidayCore>();
