@@ -333,22 +333,26 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 				return false;
 			}
 
-			// The holiday date is resolved once, in the year of the earliest closing date among
-			// these staff. For example, closings on 2022-03-31 and 2023-06-30 give year 2022.
-			// Every staff member is then tested against that one date.
-			Date minDateOfAnyTimeAccountClosing =
-				timeAccountSettingsWithClosings.Select(timeAccountSettings => timeAccountSettings.ClosingDate.Value).Min();
-			Date holidayDefinitionDate = GetDateForHolidayDefinitionInYear(dateDefinition, minDateOfAnyTimeAccountClosing.Year);
-
+			// The holiday date is resolved for every relevant year from the staff member's first
+			// assignment year up to their closing year, and each such date is tested.
 			foreach (TimeAccountSettingsDto timeAccountSettings in timeAccountSettingsWithClosings)
 			{
 				// Keys of the assignment dictionary are the staff ids passed to the settings
 				// query. The lookup assumes settings come back only for those staff.
 				Date firstAssignmentDateOfHolidayRegion = firstAssignmentDateOfHolidayRegionAndStaff[timeAccountSettings.StaffId];
-				if (holidayDefinitionDate >= firstAssignmentDateOfHolidayRegion &&
-					timeAccountSettings.IsTimeAccountAtDateClosed(holidayDefinitionDate))
+				int lastYearToCheck = timeAccountSettings.ClosingDate.Value.Year;
+				if (dateDefinition.LastRelevantYear != null && dateDefinition.LastRelevantYear < lastYearToCheck)
 				{
-					return true;
+					lastYearToCheck = (int)dateDefinition.LastRelevantYear;
+				}
+				for (int year = Math.Max(dateDefinition.FirstRelevantYear, firstAssignmentDateOfHolidayRegion.Year); year <= lastYearToCheck; year++)
+				{
+					Date holidayDefinitionDate = GetDateForHolidayDefinitionInYear(dateDefinition, year);
+					if (holidayDefinitionDate >= firstAssignmentDateOfHolidayRegion &&
+						timeAccountSettings.IsTimeAccountAtDateClosed(holidayDefinitionDate))
+					{
+						return true;
+					}
 				}
 			}
 
@@ -1070,8 +1074,10 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 
 		/// <summary>
 		/// Validates an end-year-only edit against the latest closing date across all time
-		/// accounts, with no staff or region filter. No closing date, or a closing in an earlier
-		/// year than the new end year, allows it. A null end year counts as int.MaxValue.
+		/// accounts, with no staff or region filter. No closing date allows it. An extended end
+		/// year is rejected if a closing reaches the holiday in the first added year; otherwise a
+		/// closing in an earlier year than the new end year allows it. A null end year counts as
+		/// int.MaxValue.
 		/// </summary>
 		private void CheckForLastRelevantYearOfEditedHolidayDefinition(
 			HolidayDefinitionDto oldHolidayDefinition, HolidayDefinitionDto newHolidayDefinition)
@@ -1107,6 +1113,20 @@ namespace IXSALIA.TMWeb.TMWebCore.Holiday
 
 			int firstRelevantYearOfOriginalHolidayDefinition =
 				oldHolidayDefinition.DateDefinition.FirstRelevantYear;
+
+			int? lastRelevantYearOfOriginalHolidayDefinition = oldHolidayDefinition.DateDefinition.LastRelevantYear;
+			if (lastRelevantYearOfOriginalHolidayDefinition != null
+				&& lastRelevantYearOfEditedHolidayDefinition > lastRelevantYearOfOriginalHolidayDefinition)
+			{
+				if (latestClosingDate.Value
+					>= GetDateForHolidayDefinitionInYear(
+						newHolidayDefinition,
+						lastRelevantYearOfOriginalHolidayDefinition.Value + 1))
+				{
+					throw new HolidayCannotBeManipulatedBecauseUsageInClosedTimeAccountTimeRangeException();
+				}
+				return;
+			}
 
 			if (latestClosingDate.Value.Year < lastRelevantYearOfEditedHolidayDefinition)
 			{
