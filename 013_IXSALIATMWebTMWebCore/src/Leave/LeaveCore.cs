@@ -260,7 +260,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Leave
         {
             CheckUtils.EnsureNotNull(staffIds, years);
 
-            return await this.RecalculateStaffLeaveInformationAsync(staffIds, years.FirstYear, years.LastYear, true, true, cancellationToken);
+            return await this.RecalculateStaffLeaveInformationAsync(staffIds, years.FirstYear, years.LastYear, isCalculatingStaffLeaveEntitlement, isCalculatingStaffLeaveUsage, cancellationToken);
         }
 
         public async Task<IEnumerable<StaffLeaveInformationDto>> RecalculateStaffLeaveInformationUntilYearAsync(IEnumerable<long> staffIds, Eq3Year latestYear, bool isCalculatingStaffLeaveEntitlement = true, bool isCalculatingStaffLeaveUsage = true,
