@@ -237,9 +237,9 @@ namespace IXSALIA.TMWeb.TMWebCore
 
         private MimeMessage GenerateMimeMessageToSend(MailDto mail, MailConfigurationDto mailConfiguration)
         {
-            // Without attachments the body is always plain text, whatever text format the mail
-            // asks for.
-            var simpleBody = new TextPart(TextFormat.Text) { Text = mail.Content };
+            // Without attachments the body is a single part, in Html when the mail asks for it
+            // and in plain text otherwise.
+            var simpleBody = new TextPart(mail.TextFormat == MailContentTextFormatType.HTML ? TextFormat.Html : TextFormat.Text) { Text = mail.Content };
 
             MimeEntity body;
 
