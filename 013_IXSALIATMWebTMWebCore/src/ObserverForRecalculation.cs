@@ -83,7 +83,7 @@ namespace IXSALIA.TMWeb.TMWebCore
       }
 
       // get affected staff
-      IEnumerable<long> staffIds = value.Select(changedEvent => changedEvent.StaffId).ToList();
+      IEnumerable<long> staffIds = value.Select(changedEvent => changedEvent.StaffId).Distinct().ToList();
 
       // get first date of changes (one day before the earliest day of changes)
       Date? earliestStart = value
@@ -163,6 +163,16 @@ namespace IXSALIA.TMWeb.TMWebCore
             if (firstDayOfChangesForTimeBooking.HasValue)
             {
               firstDayOfChanges = firstDayOfChanges.Min(firstDayOfChangesForTimeBooking.Value);
+            }
+            if (timeBookingChangedEvent.ChangedEvent == ChangedEventType.Edited)
+            {
+              // the previous working day of an edited booking is affected as well
+              Date? oldWorkingDayOfTimeBooking =
+                await contractAnalysisCore.GetWorkingDayOfTimestampAsync(staffId, timeBookingChangedEvent.OldDto.CalculationTimestamp.DateTime, cancellationToken);
+              if (oldWorkingDayOfTimeBooking.HasValue)
+              {
+                firstDayOfChanges = firstDayOfChanges.Min(oldWorkingDayOfTimeBooking.Value);
+              }
             }
           }
           // If every event of this staff member was skipped or had no working day, the sentinel is
@@ -777,7 +787,7 @@ namespace IXSALIA.TMWeb.TMWebCore
           {
             // For changed events the old first date also counts. If the period is moved later, the
             // days between the old and new start are recalculated as well.
-            Date? firstDayOfChangesBasedOnPast = mandatoryOvertimeChangedEventsOfStaff.Min(mandatoryOvertimeChangedEvent => mandatoryOvertimeChangedEvent.OldDto.WorkingDays.FirstDate);
+            Date? firstDayOfChangesBasedOnPast = mandatoryOvertimeChangedEventsOfStaff.Where(x => x.ChangedEvent == ChangedEventType.Edited).Min(mandatoryOvertimeChangedEvent => mandatoryOvertimeChangedEvent.OldDto.WorkingDays.FirstDate);
             firstDayOfChange = ItensoDateUtils.Min(firstDayOfChange, firstDayOfChangesBasedOnPast.Value);
           }
           firstDayOfChangesForStaff[staffId] = firstDayOfChange;
@@ -805,7 +815,9 @@ namespace IXSALIA.TMWeb.TMWebCore
         return;
       }
       IEnumerable<long> staffIds = value
-        .Select(changedEvent => changedEvent.Dto.StaffId);
+        .Select(changedEvent => changedEvent.Dto.StaffId)
+        .Distinct()
+        .ToList();
       // All staff in this notification start at the same, overall earliest assignment start.
       Date earliestStart = value
         .Select(changedEvent => changedEvent.Dto.Start)

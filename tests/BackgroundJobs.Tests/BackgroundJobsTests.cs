@@ -28,6 +28,7 @@ using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebModel.ErrorHistory;
 using IXSALIA.TMWeb.TMWebModel.ErrorHistory.Entries.CyclicClosingOfTimeAccounts;
 using IXSALIA.TMWeb.TMWebModel.Import;
+using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking.Plus7;
@@ -90,6 +91,24 @@ namespace BackgroundJobs.Tests
 
 				Assert.Equal(TimeSpan.FromHours(8), balance.SummedEvaluatedAbsenceHours);
 			}
+		}
+
+		[Fact]
+		public async Task EditedMandatoryOvertimeNotifiedWithAnAddedOneIsRecalculated()
+		{
+			long staffId = await fixture.NewStaffAsync(resolver);
+			var staff = new StaffDto { Id = staffId };
+			var day = LastDayOfLastMonth;
+			IObserver<IEnumerable<MandatoryOvertimeChangedEvent>> observer = new ObserverForRecalculation();
+
+			observer.OnNext(new[]
+			{
+				new MandatoryOvertimeChangedEvent(new MandatoryOvertimeDto { Staff = staff, WorkingDays = new DateFrame(day, day) }, new MandatoryOvertimeDto { Staff = staff, WorkingDays = new DateFrame(day.AddDays(-1), day.AddDays(-1)) }),
+				new MandatoryOvertimeChangedEvent(ChangedEventType.Added, new MandatoryOvertimeDto { Staff = staff, WorkingDays = new DateFrame(day, day) }),
+			});
+
+			var balance = await PollAsync(() => Resolve<ITimeAccountBalanceCore>().GetTimeBalanceForWorkingDaysAsync(staffId, new DateFrame(day, day)), b => b.AreAnyTimeBalancesAvailable);
+			Assert.True(balance.AreAnyTimeBalancesAvailable);
 		}
 
 		[Fact]

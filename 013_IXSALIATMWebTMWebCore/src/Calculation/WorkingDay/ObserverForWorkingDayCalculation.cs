@@ -71,6 +71,16 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                             idsOfRelevantStaff.Add(staffId);
                             relevantWorkingDays.Add(workingDayOfTimestamp.Value);
                         }
+                        if (changedEvent.ChangedEvent == ChangedEventType.Edited)
+                        {
+                            // the previous working day of an edited booking is affected as well
+                            Date? oldWorkingDayOfTimestamp = await contractAnalysisCore.GetWorkingDayOfTimestampAsync(staffId, changedEvent.OldDto.CalculationTimestamp.DateTime, cancellationToken);
+                            if (oldWorkingDayOfTimestamp != null)
+                            {
+                                idsOfRelevantStaff.Add(staffId);
+                                relevantWorkingDays.Add(oldWorkingDayOfTimestamp.Value);
+                            }
+                        }
                     }
                 }
                 if (idsOfRelevantStaff.Any())
