@@ -13,6 +13,7 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.Information;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Recovery;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.Role;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.SystemDiagnosis;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Workflow;
@@ -22,6 +23,7 @@ using IXSALIA.TMWeb.TMWebEntityModel.RecoveryManagement;
 using IXSALIA.TMWeb.TMWebException.ConfigurationAnalysis;
 using IXSALIA.TMWeb.TMWebException.EvaluationParameter;
 using IXSALIA.TMWeb.TMWebException.License;
+using IXSALIA.TMWeb.TMWebException.Role;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.ChangeHistory.ChangeContext;
 using IXSALIA.TMWeb.TMWebModel.ChangeHistory.TimeBooking;
@@ -154,6 +156,16 @@ namespace CoreAreas.Tests
 			{
 				Assert.Empty(entities.Recovery);
 			}
+		}
+
+		[Fact]
+		public async Task PredefinedRoleIsRefusedForEditingEvenWithItsFlagCleared()
+		{
+			var roles = Resolve<IRoleCore>();
+			var administrator = await roles.GetPredefinedAdministrativeRoleAsync();
+			administrator.Predefined = false;
+
+			await Assert.ThrowsAsync<RoleIsNotChangeableException>(() => roles.EditRoleAsync(administrator));
 		}
 
 		[Fact]

@@ -110,9 +110,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Role
         {
             CheckUtils.EnsureNotNull(role);
 
-            // The changeable check runs first, so a predefined role is rejected before any further
-            // lookup.
-            CheckIsRoleChangeable(role);
+            // The changeable check runs first against the stored role, so a predefined role is
+            // rejected before any further lookup.
+            await CheckIsRoleChangeableAsync(role.Id, cancellationToken);
             UsableEntities.CheckIsAccessToStaffResourceGrantedTypeUsable(role.UsableAccessRightType);
             // Applies only when this role is the default role for staff. It fails if restricting
             // to own staff is not usable at all, whatever this role's own type is.
