@@ -134,6 +134,18 @@ namespace AppRestrictionAndBoss.Tests
 		}
 
 		[Fact]
+		public async Task StaffListPrintDefaultHoldsTheColumnsOfItsViewDefault()
+		{
+			var tableConfiguration = Resolve<ITableConfigurationCore>();
+
+			var view = await tableConfiguration.GetPredefinedTableViewConfigurationAsync(TableType.StaffList);
+			var print = await tableConfiguration.GetPredefinedTablePrintConfigurationAsync(TableType.StaffList);
+
+			Assert.Equal(TableType.StaffList, print.Table);
+			Assert.Equal(view.InformationConfiguration.Select(c => c.InformationDescription.Definition.Key), print.InformationConfiguration.Select(c => c.InformationDescription.Definition.Key));
+		}
+
+		[Fact]
 		public async Task AppRestrictionStartupLeavesTheModuleOffWithoutValidLicence()
 		{
 			var appRestriction = Resolve<IRestrictionCore>().AppRestrictionHolder;

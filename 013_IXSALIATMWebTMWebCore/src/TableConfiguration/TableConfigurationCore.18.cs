@@ -65,10 +65,16 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 
         private async Task<TablePrintConfigurationDto> GetDefaultPrintTableConfigurationForStaffListAsync(CancellationToken cancellationToken = default)
         {
-            // The print default for the staff list reuses the view default. The double cast goes
-            // through the shared TableConfigurationDto base, since the view DTO is not cast
-            // directly to the print DTO.
-            var tablePrintConfiguration = (TablePrintConfigurationDto)(TableConfigurationDto)await GetDefaultTableViewConfigurationForStaffListAsync(cancellationToken);
+            // The print default for the staff list reuses the view default. Its table type, sort
+            // status and columns are copied into a new print DTO, since the view DTO is not a
+            // print DTO.
+            var tableViewConfiguration = await GetDefaultTableViewConfigurationForStaffListAsync(cancellationToken);
+            var tablePrintConfiguration = new TablePrintConfigurationDto
+                                              {
+                                                  Table = tableViewConfiguration.Table,
+                                                  SortStatus = tableViewConfiguration.SortStatus,
+                                                  InformationConfiguration = tableViewConfiguration.InformationConfiguration
+                                              };
             return tablePrintConfiguration;
         }
 
