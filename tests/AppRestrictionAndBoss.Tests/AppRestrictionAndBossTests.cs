@@ -146,6 +146,18 @@ namespace AppRestrictionAndBoss.Tests
 		}
 
 		[Fact]
+		public void AdjustmentInsertsMissingColumnsAfterTheirPredecessorOfAnotherKey()
+		{
+			TableInformationConfigurationDto Column(TableInformationKey key, long subKey, int position) => new TableInformationConfigurationDto { InformationDescription = new TableInformationDescriptionDto { Definition = new TableInformationDefinitionDto { Key = key, SubKey = subKey } }, Position = position, Visible = true };
+			var predefined = new TableViewConfigurationDto { SortStatus = new TableSortStatusDto { Sortable = true }, InformationConfiguration = { Column(TableInformationKey.Staff_STAFF_IDENTNO, 1, 0), Column(TableInformationKey.Staff_STAFF_NAME, 0, 1), Column(TableInformationKey.Staff_STAFF_IDENTNO, 2, 2) } };
+			var own = new TableViewConfigurationDto { SortStatus = new TableSortStatusDto { Sortable = true }, InformationConfiguration = { Column(TableInformationKey.Staff_STAFF_IDENTNO, 1, 0) } };
+
+			Assert.True(Resolve<ITableConfigurationCore>().AdjustTableConfiguration(own, predefined));
+
+			Assert.Equal(predefined.InformationConfiguration.Select(c => (c.InformationDescription.Definition.Key, c.InformationDescription.Definition.SubKey, c.Position)), own.InformationConfiguration.Select(c => (c.InformationDescription.Definition.Key, c.InformationDescription.Definition.SubKey, c.Position)));
+		}
+
+		[Fact]
 		public async Task AppRestrictionStartupLeavesTheModuleOffWithoutValidLicence()
 		{
 			var appRestriction = Resolve<IRestrictionCore>().AppRestrictionHolder;

@@ -61,9 +61,9 @@ namespace IXSALIA.TMWeb.TMWebCore.TableConfiguration
 
             var insertionNecessary = false;
 
-            // Grouping by Key only changes the visiting order to key-by-key. Each predefined entry
-            // is still checked on its own Key and SubKey.
-            foreach (var informationConfigurationGroup in predefinedTableConfiguration.InformationConfiguration.GroupBy(x => x.InformationDescription.Definition.Key))
+            // Each predefined entry forms its own group, so entries are visited in list order.
+            // Each predefined entry is checked on its own Key and SubKey.
+            foreach (var informationConfigurationGroup in predefinedTableConfiguration.InformationConfiguration.Select(x => new[] { x }))
             {
                 foreach (var predefinedTableInformationConfiguration in informationConfigurationGroup)
                 {
