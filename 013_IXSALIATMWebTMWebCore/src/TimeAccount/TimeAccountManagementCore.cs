@@ -1050,13 +1050,13 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccount
 		}
 
 		/// <summary>
-		/// Two years before today, keeping the same month and day. On 29 February this builds 29
-		/// February of a non-leap year.
+		/// Two years before today, keeping the same month and day. On 29 February this gives 28
+		/// February when that year is not a leap year.
 		/// </summary>
 		private Date GetEarliestOpeningDate()
 		{
 			Date today = ItensoDateUtils.Now;
-			return new Date(today.Year - 2, today.Month, today.Day);
+			return today.DateTime.AddYears(-2).ToItensoDate();
 		}
 
 		#endregion
