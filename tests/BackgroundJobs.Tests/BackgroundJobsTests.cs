@@ -20,8 +20,10 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.Import;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Import.Conversion;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccount;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccountCorrection;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TroubleBooking;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebException.TimeAccount;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Absence;
 using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
@@ -31,6 +33,7 @@ using IXSALIA.TMWeb.TMWebModel.Import;
 using IXSALIA.TMWeb.TMWebModel.MandatoryOvertime;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection.Auto;
+using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking.Plus7;
 using IXSALIA.TMWeb.TMWebModel.TroubleBooking;
 using IXSALIA.TMWeb.TMWebModel.TroubleBooking.Plus7;
@@ -174,6 +177,20 @@ namespace BackgroundJobs.Tests
 			var entry = (await Resolve<IErrorHistoryCore>().GetErrorEntriesAsync()).Single(e => e.Type == ErrorTypeOfErrorHistoryType.CannotCloseTimeAccountsDueToFaultyConfiguration);
 			var details = await Resolve<IErrorHistoryCore>().GetCannotCloseTimeAccountsDueToFaultyConfigurationErrorEntryAsync(entry.Id);
 			Assert.Equal((uncalculated, closingDate), (details.Staff.Single().Id, details.ClosingDate));
+		}
+
+		[Fact]
+		public async Task BookingInAClosedTimeAccountIsNotMovedToAnOpenDay()
+		{
+			long staffId = await fixture.NewStaffAsync(resolver);
+			var timestamp = new DateTimeOffset(BackgroundJobsFixture.FirstDayOfMonth(-2).DateTime.AddHours(8));
+			var bookings = Resolve<ITimeBookingCore>();
+			var booking = await bookings.CreateTimeBookingAsync(new CreateTimeBookingDto { StaffId = staffId, BookingType = BookingType.Come, Origin = BookingOriginType.OnlineWebBooking, ClientTimestamp = timestamp, ServerTimestamp = timestamp, CalculationTimestamp = timestamp });
+			await Resolve<ITimeAccountBalanceCalculationCore>().CalculateTimeBalanceForSingleStaffAsync(staffId);
+			await Resolve<ITimeAccountManagementCore>().CloseTimeAccountOfSingleStaffForDateAsync(staffId, LastDayOfLastMonth);
+
+			await Assert.ThrowsAsync<DataCannotBeEditedInClosedTimeAccountTimeRangeException>(() => bookings.EditTimeBookingAsync(new EditTimeBookingDto { Id = booking.Id, StaffId = staffId, BookingType = BookingType.Come, Origin = BookingOriginType.OnlineWebBooking, CalculationTimestamp = new DateTimeOffset(DateTime.Today.AddHours(8)) }));
+			Assert.Equal(timestamp, (await Resolve<IGetTimeBookingCore>().GetTimeBookingAsync(booking.Id)).CalculationTimestamp);
 		}
 
 		[Fact]

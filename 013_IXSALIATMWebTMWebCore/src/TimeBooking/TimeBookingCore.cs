@@ -194,6 +194,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
             }
 
             await CheckIsTimeAccountOfStaffOpenedAtTimeStampAsync(oldTimeBooking.StaffId, timeBookingToEdit.CalculationTimestamp.DateTime, cancellationToken);
+            await CheckIsTimeAccountOfStaffOpenedAtTimeStampAsync(oldTimeBooking.StaffId, oldTimeBooking.CalculationTimestamp.DateTime, cancellationToken);
 
             TimeBookingDto editedTimeBooking = await timeBookingDataAccessor.EditTimeBookingAsync(timeBookingToEdit, cancellationToken);
             // Edit and "edited" flag are two separate calls outside a transaction. If the second
