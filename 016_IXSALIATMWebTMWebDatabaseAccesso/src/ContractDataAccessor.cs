@@ -242,13 +242,13 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         public Task<bool> IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(IDateFrame interval, CancellationToken cancellationToken = default)
         {
             // For each staff member, collects the contracts of assignments that affect the
-            // interval: every assignment starting after the interval's first date and before its
+            // interval: every assignment starting after the interval's first date and on or before its
             // last date, plus the latest assignment starting on or before the last date but
             // strictly before the first date, which is the one still in force when the interval
             // begins. DiffSeconds(a, b) is positive when b is later than a.
             IQueryable<Contract> contractsOfLastContractAssignments = Entities.ContractAssignments
                 .GroupBy(x => x.StaffId)
-                .SelectMany(x => x.Where(y => DbFunctions.DiffSeconds(y.StartOfAssignment, interval.LastDate.DateTime) > 0 && DbFunctions.DiffSeconds(y.StartOfAssignment, interval.FirstDate.DateTime) <= 0)
+                .SelectMany(x => x.Where(y => DbFunctions.DiffSeconds(y.StartOfAssignment, interval.LastDate.DateTime) >= 0 && DbFunctions.DiffSeconds(y.StartOfAssignment, interval.FirstDate.DateTime) <= 0)
                     .Concat(new[] { x.Where(y => DbFunctions.DiffSeconds(y.StartOfAssignment, interval.LastDate.DateTime) >= 0).OrderByDescending(y => y.StartOfAssignment).FirstOrDefault(y => DbFunctions.DiffSeconds(y.StartOfAssignment, interval.FirstDate.DateTime) > 0) }))
                 .Select(x => x.Contract)
                 .Distinct();
