@@ -226,7 +226,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 				await Entities.SaveChangesAsync(cancellationToken);
 				// Replace widget configuration
 				// Delete existing widgetConfiguration
-				foreach (var widgetConfiguration in widgetEntity.Configuration)
+				foreach (var widgetConfiguration in widgetEntity.Configuration.ToList())
 				{
 					// Configurations are deleted and rebuilt rather than matched by id, so ids
 					// sent back in the DTO are set again on brand-new rows.
