@@ -343,6 +343,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             Dictionary<long, long> idsOfDailyWorkScheduleNumbers = new Dictionary<long, long>();
                             foreach (ImportDailyWorkScheduleDto dailyWorkScheduleToImport in weeklyWorkScheduleToImport.DailyWorkSchedules)
                             {
+                                DailyWorkScheduleOfWeeklyWorkSchedule dailyWorkSchedule = null;
                                 try
                                 {
                                     DbSet<DailyWorkScheduleOfWeeklyWorkSchedule> dailyWorkScheduleDbSet = Entities.DailyWorkSchedulesOfWeeklyWorkSchedules;
@@ -374,7 +375,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                     };
 
 
-                                    DailyWorkScheduleOfWeeklyWorkSchedule dailyWorkSchedule = dailyWorkScheduleDbSet.Add(dailyWorkScheduleOfWeeklyWorkSchedule);
+                                    dailyWorkSchedule = dailyWorkScheduleDbSet.Add(dailyWorkScheduleOfWeeklyWorkSchedule);
                                     await Entities.SaveChangesAsync(cancellationToken);
                                     // This is added only after a successful save. A daily schedule
                                     // that failed has no entry, so any weekday that refers to it
@@ -383,9 +384,21 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                 }
                                 catch (Exception e)
                                 {
-                                    // On failure the Added entity is not removed from the context.
-                                    // Later saves in this transaction will try to write it again.
+                                    // On failure the Added entity is removed from the context, so
+                                    // later saves in this transaction do not try to write it again.
                                     logger.Error("could not create daily work schedule during import", e);
+
+                                    if (dailyWorkSchedule != null)
+                                    {
+                                        try
+                                        {
+                                            Entities.DailyWorkSchedulesOfWeeklyWorkSchedules.Remove(dailyWorkSchedule);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            logger.Error("cannot delete non importable daily work schedule from db context", ex);
+                                        }
+                                    }
 
                                     nonImportableDailyWorkSchedules.Add(
                                         new NonImportableDailyWorkScheduleDto
@@ -781,11 +794,12 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                             if(SupportedLimits.IsEvaluationDateSupported(currentCorrection.WorkingDay))
                             {
+                                FixedTimeAccountCorrection addedCorrection = null;
                                 try
                                 {
-                                    // If the save fails, the Added entity stays in the context, so
-                                    // the following saves fail as well.
-                                    Entities.FixedTimeAccountCorrections.Add(new FixedTimeAccountCorrection
+                                    // If the save fails, the Added entity is removed from the
+                                    // context, so the following saves are not affected.
+                                    addedCorrection = Entities.FixedTimeAccountCorrections.Add(new FixedTimeAccountCorrection
                                     {
                                         Comment = currentCorrection.Comment,
                                         WorkingDay = currentCorrection.WorkingDay.DateTime,
@@ -797,6 +811,17 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                 catch (Exception e)
                                 {
                                     logger.Error($"Could not import variable time account correction for staff number {currentCorrection.StaffNumber}", e);
+                                    if (addedCorrection != null)
+                                    {
+                                        try
+                                        {
+                                            Entities.FixedTimeAccountCorrections.Remove(addedCorrection);
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            logger.Error("cannot delete non importable fixed time account correction from db context", ex);
+                                        }
+                                    }
                                     nonImportableVariableTimeAccountCorrections.Add(
                                         new NonImportableFixedTimeAccountCorrectionDto(currentCorrection)
                                         {
@@ -898,6 +923,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             // Y+1 afterwards would create a second row for that year instead of
                             // extending the one made here.
                             StaffLeaveInformation leaveOfLastYearThatCanBeUpdated = null;
+                            StaffLeaveInformation createdLeaveOfNextYear = null;
                             // save inherited leave hours (i.e. taken over leave hours) from another leave information object to current leave information object
                             // and save inherited leave hours (i.e. taken over leave hours) to last leave information
                             if (leaveOfYearToImportOfCurrentStaff.TakenOverLeave > 0)
@@ -923,6 +949,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                     leaveOfLastYearThatCanBeUpdated = new StaffLeaveInformation();
                                     Entities.StaffLeaveInformation.Add(leaveOfLastYearThatCanBeUpdated);
                                     importedStaffLeaveInformationEntites.Add(leaveOfLastYearThatCanBeUpdated);
+                                    createdLeaveOfNextYear = leaveOfLastYearThatCanBeUpdated;
                                 }
 
                                 // save leave hours that will be taken over to next year
@@ -959,7 +986,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                                     BasicLeaveEntitlement = leaveOfYearToImportOfCurrentStaff.BasicLeaveEntitlement,
                                     AdditionalLeaveEntitlement = leaveOfYearToImportOfCurrentStaff.AdditionalLeaveEntitlement,
                                     IsBasicLeaveEntitlementSetByUser = leaveOfYearToImportOfCurrentStaff.IsBasicLeaveEntitlementSetByUser,
-                                    InheritedLeaveEntitlement = leaveOfLastYearThatCanBeUpdated?.StaffLeaveUsage.TakenOverLeave ?? 0,
+                                    InheritedLeaveEntitlement = 0,
                                     TotalLeaveEntitlement = null
                                 },
                                 StaffLeaveUsage = new StaffLeaveUsage
@@ -978,14 +1005,33 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                             try
                             {
                                 // Each year is saved on its own, so the next (older) year can find
-                                // this row by query. On failure the entities stay in the context
-                                // and in the imported list. Every later SaveChanges in the
-                                // transaction will try to save them again.
+                                // this row by query. On failure the rows added for this year are
+                                // removed from the context and from the imported list, so later
+                                // saves in the transaction do not try to save them again.
                                 await Entities.SaveChangesAsync(cancellationToken);
                             }
                             catch (Exception e)
                             {
                                 logger.Error("cannot import staff leave information", e);
+
+                                importedStaffLeaveInformationEntites.Remove(leaveInformationOfYearEntity);
+                                if (createdLeaveOfNextYear != null)
+                                {
+                                    importedStaffLeaveInformationEntites.Remove(createdLeaveOfNextYear);
+                                }
+
+                                try
+                                {
+                                    Entities.StaffLeaveInformation.Remove(leaveInformationOfYearEntity);
+                                    if (createdLeaveOfNextYear != null)
+                                    {
+                                        Entities.StaffLeaveInformation.Remove(createdLeaveOfNextYear);
+                                    }
+                                }
+                                catch (Exception ex)
+                                {
+                                    logger.Error("cannot delete non importable staff leave information from db context", ex);
+                                }
 
                                 nonImportableStaffLeaveInformation.Add(new NonImportableStaffLeaveInformationDto(leaveOfYearToImportOfCurrentStaff)
                                 {
