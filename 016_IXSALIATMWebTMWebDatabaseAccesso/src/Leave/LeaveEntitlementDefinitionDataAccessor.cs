@@ -158,11 +158,9 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Leave
 
       // The duplicate query runs before the range checks, so a non-positive number can still fail
       // as already used rather than as invalid.
-      if (!isEdit)
       {  
-        // The number must be unique only on create. On edit this check is skipped, so an edit can
-        // give a rule a number another rule already uses.
-        if (Entities.LeaveEntitlementDefinitions.Any(x => x.Number == leaveEntitlementDefinition.Number))
+        // The number must be unique. On edit the rule being edited is not counted against itself.
+        if (Entities.LeaveEntitlementDefinitions.Any(x => x.Number == leaveEntitlementDefinition.Number && (!isEdit || x.Id != leaveEntitlementDefinition.Id)))
         {
           throw new NumberIsAlreadyUsedException();
         }
