@@ -633,7 +633,10 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                         // Import of valueDtos in StaffMasterData is not a option, because of problems like stack overflows, because the masterData values of the master data would be remapped on master data dtoSide and masterData values
                         // would saved two times (see deep copy via serialization used by UnitOfWork that exports model objects in dtos)
                         var newCustomStaffMasterDataValues = miscStaffMasterData.CustomStaffMasterDataValues?.Select(customValue => new CustomStaffMasterDataValue(customValue)).ToList();
-                        staffEntity.MasterData.CustomStaffMasterDataValues.AddRange(newCustomStaffMasterDataValues);
+                        if (newCustomStaffMasterDataValues != null)
+                        {
+                            staffEntity.MasterData.CustomStaffMasterDataValues.AddRange(newCustomStaffMasterDataValues);
+                        }
 
                         await this.Entities.SaveChangesAsync(cancellationToken);
 
