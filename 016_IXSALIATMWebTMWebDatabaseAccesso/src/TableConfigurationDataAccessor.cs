@@ -108,8 +108,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 
                 savedUserTableViewConfiguration.InformationConfiguration.Clear();
                 // Each entry looks up or creates its description while the loop runs, so two
-                // entries with the same key and subkey in one request each get a separate new,
-                // unsaved description.
+                // entries with the same key and subkey in one request share one description.
                 foreach (var tableInformation in tableConfiguration.TableViewConfiguration.InformationConfiguration
                     .Select(tableInformationConfigurationDto =>
                         new TableInformationConfiguration
@@ -330,11 +329,14 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             long subKey)
         {
             // SingleOrDefault throws if two descriptions share a key and subkey, so that pair must
-            // stay unique. A description that does not exist yet is returned new and unattached,
-            // and it is inserted only when it is reached from a saved entity.
-            return Entities.TableInformationDescription.SingleOrDefault(t =>
+            // stay unique. A description that does not exist yet is added to the context, so later
+            // lookups before the save reuse it.
+            return Entities.TableInformationDescription.Local.SingleOrDefault(t =>
                        t.Key == tableInformationKey && t.SubKey == subKey) ??
-                   new TableInformationDescription(tableInformationKey, subKey);
+                   Entities.TableInformationDescription.SingleOrDefault(t =>
+                       t.Key == tableInformationKey && t.SubKey == subKey) ??
+                   Entities.TableInformationDescription.Add(
+                       new TableInformationDescription(tableInformationKey, subKey));
         }
 
         public async Task<TableInformationDescriptionDto> GetTableInformationDescriptionAsync(
