@@ -86,9 +86,9 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             userEntity.IsPredefined = userDto.IsPredefined;
             userEntity.IsLdapUser = userDto.IsLdapUser;
 
-            // A newly created entity has no Staff yet, so this branch only runs if Staff was set
-            // on it before this point; StaffId alone does not link a staff record here.
-            if (userEntity.Staff != null && userEntity.Staff.Id != userDto.StaffId)
+            // The staff with the given StaffId is linked when it exists; an unknown StaffId links
+            // no staff record here.
+            if (userEntity.Staff == null || userEntity.Staff.Id != userDto.StaffId)
             {
                 // Staff not loaded
                 Staff staffEntity = await Entities.Staff.FirstOrDefaultAsync(s => s.Id == userDto.StaffId, cancellationToken);
@@ -388,6 +388,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                 userAsEntity.UserName = userAsDto.UserName;
 
                 // Replace claims.
+                Entities.Set<IXSALIA.TMWeb.TMWebEntityModel.Claim>().RemoveRange(userAsEntity.Claims.ToList());
                 userAsEntity.Claims = userAsDto.Claims.Select(c => new IXSALIA.TMWeb.TMWebEntityModel.Claim
                 {
                     Id = c.Id,
@@ -401,6 +402,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                 userAsEntity.EmailAddressSourceType = userAsDto.EmailAddressSourceType;
 
                 // Replace logins
+                Entities.Set<Login>().RemoveRange(userAsEntity.Logins.ToList());
                 userAsEntity.Logins = userAsDto.Logins.Select(l => new Login
                 {
                     User = userAsEntity,
@@ -411,10 +413,9 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
                 userAsEntity.PhoneNumber = userAsDto.PhoneNumber;
                 userAsEntity.PhoneNumberConfirmed = userAsDto.PhoneNumberConfirmed;
 
-                // The staff link is only switched when a staff is already linked and its id
-                // differs; a user without staff gets no staff here, and an unknown StaffId leaves
-                // the current staff in place.
-                if (userAsEntity.Staff != null && userAsEntity.Staff.Id != userAsDto.StaffId)
+                // The staff link is switched when no staff is linked or its id differs; an
+                // unknown StaffId leaves the current staff in place.
+                if (userAsEntity.Staff == null || userAsEntity.Staff.Id != userAsDto.StaffId)
                 {
                     // Load staff from database
                     var staffEntity = await Entities.Staff.FirstOrDefaultAsync(s => s.Id == userAsDto.StaffId, cancellationTokena);
