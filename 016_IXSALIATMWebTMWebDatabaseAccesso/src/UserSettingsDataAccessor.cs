@@ -35,7 +35,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         }
         public async Task<EvaluationDateDto> GetLastSavedEvaluationDateAsync(long userId, CancellationToken cancellationToken = default)
         {
-            // For a user without settings, the new entity is added to the context but not saved,
+            // For a user without settings, the new entity is neither added to the context nor saved,
             // so the result shows its default values.
             var userSettings = await GetUserSettingsEntityAsync(userId, true, cancellationToken);
             var resultingEvaulationDateDto = new EvaluationDateDto()
@@ -52,14 +52,13 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
 			{
                 query = query.AsNoTracking();
 			}
-            // Null is not an error: a new UserSettings is added to the context instead. It is
-            // stored only when a later SaveChanges runs, and that happens even when asNoTracking
-            // is true.
+            // Null is not an error: a new UserSettings is created instead. It is added to the
+            // context only when asNoTracking is false, and stored when a later SaveChanges runs.
             var userSettings = await query.FirstOrDefaultAsync(u => u.UserId == userId, cancellationToken);
             if (userSettings is null)
 			{
                 userSettings = new UserSettings(userId);
-                Entities.UserSettings.Add(userSettings);
+                if (!asNoTracking) Entities.UserSettings.Add(userSettings);
             }
             return userSettings;
         }
