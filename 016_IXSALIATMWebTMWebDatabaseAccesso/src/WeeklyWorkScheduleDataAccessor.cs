@@ -231,7 +231,8 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
         {
             // This throws rather than returning null, so callers never have to check for a missing
             // schedule.
-            var weeklyWorkScheduleAsEntity = await GetWeeklyWorkScheduleQueryable(asNoTracking, true).FirstOrDefaultAsync(x => x.Id == weeklyWorkScheduleId, cancellationToken);
+            var queryable = GetWeeklyWorkScheduleQueryable(includeDailyWorkSchedules: true, includeMiscProperties: true);
+            var weeklyWorkScheduleAsEntity = await (asNoTracking ? queryable.AsNoTracking() : queryable).FirstOrDefaultAsync(x => x.Id == weeklyWorkScheduleId, cancellationToken);
 
             if (weeklyWorkScheduleAsEntity == null)
             {
