@@ -60,7 +60,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations {
                         Bookable = c.Boolean(nullable: false),
                         EvacuationAreaEntity_Id = c.Long(),
                         OrganizationEntity_Id = c.Long(nullable: false),
-                        LocationTypeEntity_Id = c.Long(nullable: false),
+                        LocationTypeEntity_Id = c.Int(nullable: false),
                         PersonsTookPlaceIn_Id = c.Long(nullable: false),
                         ExpositionEntity_Id = c.Int(nullable: false),
                     })
