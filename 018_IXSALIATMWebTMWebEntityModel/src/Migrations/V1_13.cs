@@ -156,7 +156,6 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
                         HolidayRegionId = c.Long(),
                     })
                 .PrimaryKey(t => t.ShiftScheduleId)
-                .ForeignKey("dbo.DailyShiftSchedule", t => t.ShiftScheduleId)
                 .ForeignKey("dbo.HolidayRegion", t => t.HolidayRegionId)
                 .ForeignKey("dbo.ShiftSchedule", t => t.ShiftScheduleId)
                 .Index(t => t.ShiftScheduleId)
@@ -195,7 +194,6 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
             // constraint still references.
             DropForeignKey("dbo.ShiftSequenceDefinitionSettings", "ShiftScheduleId", "dbo.ShiftSchedule");
             DropForeignKey("dbo.ShiftSequenceDefinitionSettings", "HolidayRegionId", "dbo.HolidayRegion");
-            DropForeignKey("dbo.ShiftSequenceDefinitionSettings", "ShiftScheduleId", "dbo.DailyShiftSchedule");
             DropForeignKey("dbo.ShiftSequenceItem", "ShiftSequenceDefinitionId", "dbo.ShiftSequenceDefinition");
             DropForeignKey("dbo.ShiftSequenceDefinition", "ShiftScheduleId", "dbo.ShiftSchedule");
             DropForeignKey("dbo.ShiftGroup", "ShiftSequenceDefinitionId", "dbo.ShiftSequenceDefinition");
