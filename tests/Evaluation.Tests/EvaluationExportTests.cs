@@ -14,6 +14,7 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configuration;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.StaffDataExport.Configuration;
@@ -146,6 +147,19 @@ namespace Evaluation.Tests
 
 			Assert.Equal((await Resolve<IStaffCore>().GetStaffAsync()).Count(), pdfs.Count);
 			Assert.All(pdfs.Values, texts => Assert.Contains(PdfResources.HeaderTimeAccountTrend, texts));
+		}
+
+		/// <summary>Two staff of the same name each keep their own export file.</summary>
+		[Fact]
+		public async Task StaffOfTheSameNameKeepTheirOwnExportFiles()
+		{
+			using var creator = new ExportZipFileCreator();
+
+			await creator.AddExportFileForStaffAsync(new MemoryStream(new byte[] { 1 }), new StaffDto { Id = 1, Forename = "Max", Surname = "Muster" });
+			await creator.AddExportFileForStaffAsync(new MemoryStream(new byte[] { 2 }), new StaffDto { Id = 2, Forename = "Max", Surname = "Muster" });
+
+			Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(creator.GetExportFileForStaff(1).FullName));
+			Assert.Equal(new byte[] { 2 }, File.ReadAllBytes(creator.GetExportFileForStaff(2).FullName));
 		}
 
 		/// <summary>X4: a booked past day of the reported month prints its day total and balance, and its correction is listed; a correction of a

@@ -83,6 +83,9 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export
 
             string staffFileNameRepresentation = GetStaffFileNameRepresentation(correspondingStaff);
             string exportFileName = $"{Properties.Resources.StaffInfoFor} {staffFileNameRepresentation} - {GetCreationDateAsString()}.{exportFileExtension}";
+            string exportFilePath = GetFullPathOfFile(FileUtils.ReplaceInvalidFileNameCharsOfFileName(exportFileName, replaceChar: ' '));
+            if (filesForStaff.Any(entry => entry.Key != correspondingStaff.Id && string.Equals(entry.Value.FullName, exportFilePath, StringComparison.OrdinalIgnoreCase)))
+                exportFileName = $"{Properties.Resources.StaffInfoFor} {staffFileNameRepresentation} ({correspondingStaff.Id}) - {GetCreationDateAsString()}.{exportFileExtension}";
             FileInfo exportedFileInfo = await SaveFileAsync(fileContentAsStream, exportFileName, cancellationToken);
 
             // A repeated staff id replaces the earlier entry.
