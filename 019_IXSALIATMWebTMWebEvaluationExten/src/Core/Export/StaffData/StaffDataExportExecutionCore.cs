@@ -172,12 +172,35 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
         /// </summary>
         public IDisposable Subscribe(IObserver<StaffDataExportExecutionStateChangedEvent> observer)
         {
-            if (!observers.Contains(observer))
+            lock (observers)
             {
-                observers.Add(observer);
+                if (!observers.Contains(observer))
+                {
+                    observers.Add(observer);
+                }
             }
 
-            return new Unsubscriber<StaffDataExportExecutionStateChangedEvent>(observers, observer);
+            return new LockedUnsubscriber(observers, new Unsubscriber<StaffDataExportExecutionStateChangedEvent>(observers, observer));
+        }
+
+        private sealed class LockedUnsubscriber : IDisposable
+        {
+            private readonly object gate;
+            private readonly IDisposable inner;
+
+            public LockedUnsubscriber(object gate, IDisposable inner)
+            {
+                this.gate = gate;
+                this.inner = inner;
+            }
+
+            public void Dispose()
+            {
+                lock (gate)
+                {
+                    inner.Dispose();
+                }
+            }
         }
 
         /// <summary>
@@ -186,7 +209,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
         /// </summary>
         private void InformObservers(long exportExecutionId, StaffDataExportExecutionStateType newState)
         {
-            foreach (IObserver<StaffDataExportExecutionStateChangedEvent> observer in observers)
+            List<IObserver<StaffDataExportExecutionStateChangedEvent>> currentObservers;
+            lock (observers)
+            {
+                currentObservers = new List<IObserver<StaffDataExportExecutionStateChangedEvent>>(observers);
+            }
+
+            foreach (IObserver<StaffDataExportExecutionStateChangedEvent> observer in currentObservers)
             {
                 string taskTag = "observer pattern for staff data export execution state changes";
                 DefaultTaskScheduler.StartNew(
