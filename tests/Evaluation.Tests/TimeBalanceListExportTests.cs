@@ -12,12 +12,16 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.Properties;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels.Export.Evaluation.TimeBalanceList;
 using IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller.Export.Evaluation;
 using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Calculation;
+using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
+using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
@@ -86,6 +90,24 @@ namespace Evaluation.Tests
 			Assert.StartsWith("Summe ", Cell(month, "Datum"));
 			Assert.Equal(8 * fixture.WorkingDaysOfLastMonth, Hours(Cell(month, "Soll")));
 			Assert.Equal(Hours(Cell(bookedDay, "Ist Tag")) - 8 * fixture.WorkingDaysOfLastMonth, Hours(Cell(month, "Saldoänderung ohne Korrektur")), 3);
+		}
+
+		/// <summary>The month's working time correction is the month's correction due to working time period violations, not its deduction.</summary>
+		[Fact]
+		public void MonthShowsItsWorkingTimeCorrection()
+		{
+			var definition = new MonthDefinitionDto { Year = 2024, Month = YearMonth.March };
+			var evaluatedMonth = new EvaluatedMonthDto(definition)
+			{
+				Validity = WorkingDayValidityType.Valid,
+				Evaluation = new EvaluatedMonthResultDto { TotalBookedWorkingTimesDeduction = TimeSpan.FromMinutes(45), TotalWorkingTimesCorrectionDueToWorkingTimePeriodViolations = TimeSpan.FromMinutes(10) }
+			};
+			var timeBalanceList = new IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList.TimeBalanceListDto(new StaffDto { Id = 1 }, new IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList.MonthOfTimeBalanceListDto(definition, evaluatedMonth, new IXSALIA.TMWeb.TMWebModel.Calculation.TimeBalanceList.WeekOfTimeBalanceListDto[0]));
+
+			var month = timeBalanceList.ToTimeBalanceListDto().Month;
+
+			Assert.Equal(TimeSpan.FromMinutes(10), month.WorkingTimesCorrection);
+			Assert.Equal(TimeSpan.FromMinutes(45), month.TotalBookedWorkingTimesDeduction);
 		}
 	}
 }

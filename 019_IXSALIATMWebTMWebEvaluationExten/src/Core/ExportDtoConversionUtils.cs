@@ -196,7 +196,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core
                 monthOfTimeBalance.TotalBookedWorkingTimesDeduction = timeBalanceList.Month.EvaluatedMonth.Evaluation.TotalBookedWorkingTimesDeduction;
                 monthOfTimeBalance.TotalBreaksTime = timeBalanceList.Month.EvaluatedMonth.Evaluation.TotalBreaksTime;
                 monthOfTimeBalance.TotalTime = timeBalanceList.Month.EvaluatedMonth.Evaluation.TotalTime;
-                monthOfTimeBalance.WorkingTimesCorrection = timeBalanceList.Month.EvaluatedMonth.Evaluation.TotalBookedWorkingTimesDeduction;
+                monthOfTimeBalance.WorkingTimesCorrection = timeBalanceList.Month.EvaluatedMonth.Evaluation.TotalWorkingTimesCorrectionDueToWorkingTimePeriodViolations;
                 // The month premium uses the summed-evaluation overload. A day uses the per-day
                 // overload further down, and both produce the same export type.
                 monthOfTimeBalance.PremiumEvaluation = timeBalanceList.Month.EvaluatedMonth.Evaluation.PremiumEvaluation != null
