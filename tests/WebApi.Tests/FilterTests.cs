@@ -18,7 +18,10 @@ using IXSALIA.TMWeb.TMWebApi.SignIn;
 using IXSALIA.TMWeb.TMWebApi.UserRight;
 using IXSALIA.TMWeb.TMWebCoreInterfaces;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Restriction;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.Core;
+using IXSALIA.TMWeb.TMWebEvaluation.Extension.Model;
 using IXSALIA.TMWeb.TMWebException.StaffManagement;
+using IXSALIA.TMWeb.TMWebModel.Calculation.Month;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.Staff.StaffGroup;
 using IXSALIA.TMWeb.TMWebModel.User;
@@ -46,7 +49,7 @@ namespace WebApi.Tests
 
 	public class FilterTests
 	{
-		/// <summary>User 1 may see the working day list of the staff of staff group 10 (staff 5); user 2 has no rights.</summary>
+		/// <summary>User 1 may see the working day list and the time balances of the staff of staff group 10 (staff 5); user 2 has no rights.</summary>
 		private class FeatureCore : IFeatureCore
 		{
 			public Task<UserRightsWithAccessableStaffResources> GetUsableFeaturesAsync(long userId, CancellationToken cancellationToken = default)
@@ -55,6 +58,7 @@ namespace WebApi.Tests
 				if (userId == 1)
 				{
 					usableFeatures.Add(UserRightType.SeeWorkingDayList, new List<StaffAccessRightDto> { new StaffAccessRightDto { Type = StaffAccessRightType.StaffOfStaffGroups, Ids = new long[] { 10 } } });
+					usableFeatures.Add(UserRightType.SeeTimeBalances, new List<StaffAccessRightDto> { new StaffAccessRightDto { Type = StaffAccessRightType.StaffOfStaffGroups, Ids = new long[] { 10 } } });
 				}
 
 				return Task.FromResult(usableFeatures);
@@ -88,6 +92,12 @@ namespace WebApi.Tests
 				IsStaffLimitReached ? throw new StaffLimitReachedException() : Task.CompletedTask;
 		}
 
+		private class TimeAccountTrendCore : ITimeAccountTrendCore
+		{
+			public Task<TimeAccountTrendDto> GenerateTimeAccountTrendAsync(long staffId, CalculationMonthRangeDto calculationMonths, CancellationToken cancellationToken = default) =>
+				Task.FromResult(new TimeAccountTrendDto { StaffId = staffId });
+		}
+
 		private static readonly RestrictionCore restrictionCore = new RestrictionCore();
 
 		private static async Task<(HttpStatusCode, string)> SendAsync(HttpRequestMessage request, long? userId)
@@ -96,6 +106,7 @@ namespace WebApi.Tests
 				.RegisterInstance<IFeatureCore>(new FeatureCore())
 				.RegisterInstance<IUserRightHandlerForStaffGroups>(new UserRightHandlerForStaffGroups())
 				.RegisterInstance<IRestrictionCore>(restrictionCore)
+				.RegisterInstance<ITimeAccountTrendCore>(new TimeAccountTrendCore())
 				.RegisterType<IFeatureHandler, FeatureHandler>();
 			var config = new HttpConfiguration { DependencyResolver = new UnityWebApiDependencyResolver(container) };
 			WebApiConfig.Register(config);
@@ -119,6 +130,25 @@ namespace WebApi.Tests
 			var request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1/api/filter-test/working-day-list")
 			{
 				Content = new StringContent($"{{\"StaffSelection\":{{\"StaffId\":{staffId}}},\"TimeFrameSelection\":{{\"Year\":2024}}}}", Encoding.UTF8, "application/json")
+			};
+
+			var (status, content) = await SendAsync(request, userId);
+
+			Assert.Equal(expectedStatus, status);
+			Assert.Contains(expectedContent, content);
+		}
+
+		/// <summary>The time account trend action verifies the feature and the staff of its settings itself.</summary>
+		[Theory]
+		[InlineData(2L, 5, HttpStatusCode.Forbidden, "UserCannotUseFeatureException")]
+		[InlineData(1L, 7, HttpStatusCode.Forbidden, "UserIsNotAuthorizedToAdministrateOtherResourcesException")]
+		[InlineData(1L, 5, HttpStatusCode.OK, "\"StaffId\":5")]
+		public async Task TimeAccountTrendChecksUserFeatureAndStaff(long userId, long staffId, HttpStatusCode expectedStatus, string expectedContent)
+		{
+			restrictionCore.IsStaffLimitReached = false;
+			var request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1/api/time-account-trend/generate-time-account-trend")
+			{
+				Content = new StringContent($"{{\"StaffId\":{staffId},\"Months\":{{\"From\":{{\"Year\":2024,\"Month\":1}},\"To\":{{\"Year\":2024,\"Month\":2}}}}}}", Encoding.UTF8, "application/json")
 			};
 
 			var (status, content) = await SendAsync(request, userId);

@@ -1,3 +1,4 @@
+using IXSALIA.TMWeb.TMWebApi.Authorization;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using System.Runtime.Serialization;
 using System.ComponentModel.DataAnnotations;
@@ -19,6 +20,7 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.BindingModels
         /// binds as 0.
         /// </summary>
         [Required]
+        [AccessResource(ResourceType.Staff)]
         [DataMember(Name = nameof(StaffId))]
         public long StaffId { get; set; }
 

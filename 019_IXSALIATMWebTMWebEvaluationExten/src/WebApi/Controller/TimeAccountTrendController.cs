@@ -25,13 +25,13 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.WebApi.Controller
         [HttpPost]
         [Route("generate-time-account-trend")]
         [CheckRestrictions]
-        public async Task<TimeAccountTrendBindingModel> GenerateTimeAccountTrendAsync([FromBody][Required] TimeAccountTrendSettingsBindingModel settings, CancellationToken cancellationToken = default(CancellationToken))
+        [VerifyFeature(FeatureTypeWebApi.BsmTimeAccountTrend)]
+        public async Task<TimeAccountTrendBindingModel> GenerateTimeAccountTrendAsync([FromBody][Required][AccessResource] TimeAccountTrendSettingsBindingModel settings, CancellationToken cancellationToken = default(CancellationToken))
         {
             return await this.GenerateTimeAccountTrendAsync(settings.StaffId, settings.Months.ToCalculationMonthRangeDto(), cancellationToken);
         }
 
-        [VerifyFeature(FeatureTypeWebApi.BsmTimeAccountTrend)]
-        private async Task<TimeAccountTrendBindingModel> GenerateTimeAccountTrendAsync([AccessResource(ResourceType.Staff)]long staffId, CalculationMonthRangeDto calculationMonths, CancellationToken cancellationToken = default(CancellationToken))
+        private async Task<TimeAccountTrendBindingModel> GenerateTimeAccountTrendAsync(long staffId, CalculationMonthRangeDto calculationMonths, CancellationToken cancellationToken = default(CancellationToken))
         {
             var timeAccountTrend = await this.timeAccountTrendCore.GenerateTimeAccountTrendAsync(staffId, calculationMonths, cancellationToken);
 
