@@ -310,7 +310,7 @@ namespace IXSALIA.TMWeb.TMWebException {
 		/// This explicit 3000 starts the mail block. The holiday and general members continue from
 		/// here, so HolidayRegionNotFoundException = 3014.
 		/// </summary>
-		[EnumMember( Value = "AuthenticationFailed" )]
+		[EnumMember( Value = "MAI_AuthenticationFailed" )]
 		MAI_AuthenticationFailedException = 3000,
 
 		[EnumMember( Value = "NoRecipientMailAddressSet" )]
