@@ -25,7 +25,7 @@ namespace IXSALIA.TMWeb.TMWebLdap
             {
                 // Runs the synchronous bind on a pool thread so the timeout in the caller can stop
                 // waiting for it.
-                return TestLdapConnectionAsync(domain, port);
+                return TestLdapConnectionAsync(domain, port, TimeSpan.FromSeconds(timeoutSeconds));
             });
 
             // True only when the connection test finishes before the delay; a cancelled token
@@ -190,7 +190,7 @@ namespace IXSALIA.TMWeb.TMWebLdap
             return string.Format("LDAP://{0}:{1}", domain, port);
         }
 
-        private Task<bool> TestLdapConnectionAsync(string domain, int port)
+        private Task<bool> TestLdapConnectionAsync(string domain, int port, TimeSpan timeout)
         {
             //bind and disconnect immediately to test connection (inspired by https://stackoverflow.com/questions/32437218/c-sharp-ldap-authentication-credential-validation)
             try
@@ -200,7 +200,7 @@ namespace IXSALIA.TMWeb.TMWebLdap
                     // Anonymous bind checks reachability without needing credentials.
                     AuthType = AuthType.Anonymous,
                     AutoBind = false,
-                    Timeout = new TimeSpan(0, 0, 0, 0, 1) // one millisecond
+                    Timeout = timeout
                 };
 
                 connection.Bind();
