@@ -45,7 +45,12 @@ namespace IXSALIA.TMWeb.TMWebModel.Converter {
         /// The object value.
         /// </returns>
         public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer) {
-            // Any token other than an object throws InvalidOperationException below.
+            // A null token reads as null; any other token that is not an object throws
+            // InvalidOperationException below.
+            if (reader.TokenType == JsonToken.Null) {
+                return null;
+            }
+
             if (reader.TokenType == JsonToken.StartObject) {
                 JObject jsonObject = JObject.Load(reader);
 
