@@ -134,6 +134,15 @@ namespace Import.Tests
 		}
 
 		[Fact]
+		public void ALeaveFileOfTheNextYearWithoutRowsIsIgnored()
+		{
+			var export = Export();
+			export[$"UR_{(StartMonth.Year + 1) % 100:00}.xml"] = "<staffLeave></staffLeave>";
+
+			Assert.Equal(30.0, Convert(Zip(export)).ImportData.StaffLeave.Single().BasicLeaveEntitlement);
+		}
+
+		[Fact]
 		public void ConversionReportsWhatTheProgramCannotTakeOver()
 		{
 			var result = Convert(Zip(Export()));

@@ -116,6 +116,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
                 // stay zero.
                 xmlFileName = XmlFileName + (year.Year + 1).ToString().Substring(2, 2) + ".xml";
                 if (File.Exists(Path.GetTempPath() + xmlFileName))
+                try
                 {
                     using (var dataSet = new DataSet("staffLeave"))
                     {
@@ -145,6 +146,10 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
                             }
                         }
                     }
+                }
+                catch (Exception e)
+                {
+                    logger.Error("Xml staffLeave file " + xmlFileName + " could not be read.", e);
                 }
             }
 
