@@ -108,9 +108,9 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
         {
             if (importDailyWorkSchedules == null)
             {
-                // The cache is assigned before reading, so if the file or the "row" table is
-                // missing the exception escapes and later calls return the empty list.
-                importDailyWorkSchedules = new List<CalveMex5DailyWorkSchedule>();
+                // The cache is assigned only after reading, so if the file or the "row" table is
+                // missing the exception escapes and a later call reads the file again.
+                var schedules = new List<CalveMex5DailyWorkSchedule>();
 
                 using (var dataSet = new DataSet("dailyWorkSchedule"))
                 {
@@ -221,13 +221,14 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
                                  dailyWorkSchedule.RoundingGoArt == 2 ||
                                  dailyWorkSchedule.RoundingGoArt == 3);
 
-                            importDailyWorkSchedules.Add(dailyWorkSchedule);
+                            schedules.Add(dailyWorkSchedule);
                         }
                         catch (Exception e)
                         {
                             logger.Error("xml format error", e);
                         }
                     }
+                    importDailyWorkSchedules = schedules;
                 }
             }
 

@@ -109,13 +109,13 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
             // read at most once per cycle.
             if (importWeeklyWorkSchedules == null)
             {
-                importWeeklyWorkSchedules = new List<CalveMex5WeeklyWorkSchedule>();
+                var schedules = new List<CalveMex5WeeklyWorkSchedule>();
 
                 using (var dataSet = new DataSet("weeklyWorkSchedule"))
                 {
                     // Opening or parsing the file sits outside the try block, so a missing or
-                    // malformed file throws to the caller. The cache has already been set to an
-                    // empty list at that point, so later calls return that empty list.
+                    // malformed file throws to the caller. The cache is not set in that case, so
+                    // a later call reads the file again.
                     using (var reader = System.Xml.XmlReader.Create(Path.GetTempPath() + XmlFileName, new System.Xml.XmlReaderSettings()))
                     {
                         dataSet.ReadXml(reader, XmlReadMode.Auto);
@@ -149,13 +149,14 @@ namespace IXSALIA.TMWeb.TMWebModel.Import.Conversion.CalveMex5
                                 WithTransitTime = Convert.ToInt64(row["wegezeit"]) != 0
                             };
 
-                            importWeeklyWorkSchedules.Add(newWSet);
+                            schedules.Add(newWSet);
                         }
                     }
                     catch (Exception ex)
                     {
                         logger.Error("xml format error", ex);
                     }
+                    importWeeklyWorkSchedules = schedules;
                 }
             }
             return importWeeklyWorkSchedules;
