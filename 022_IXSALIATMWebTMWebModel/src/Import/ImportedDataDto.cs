@@ -92,6 +92,11 @@ namespace IXSALIA.TMWeb.TMWebModel.Import
                 IsAnyTimeBookingImported = importedData.IsAnyTimeBookingImported;
             }
 
+            if (false == IsAnyTimeAccountCorrectionImported)
+            {
+                IsAnyTimeAccountCorrectionImported = importedData.IsAnyTimeAccountCorrectionImported;
+            }
+
             if (false == IsAnyWeeklyWorkScheduleImported)
             {
                 IsAnyWeeklyWorkScheduleImported = importedData.IsAnyWeeklyWorkScheduleImported;
@@ -126,6 +131,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Import
             // the list.
             return this.IsAnyStaffImported
                    || this.IsAnyTimeBookingImported
+                   || this.IsAnyTimeAccountCorrectionImported
                    || this.IsAnyWeeklyWorkScheduleImported
                    || this.IsAnyContractImported
                    || this.IsAnyContractAssignmentImported
