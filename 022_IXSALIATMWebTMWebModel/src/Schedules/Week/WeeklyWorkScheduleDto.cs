@@ -232,7 +232,11 @@ namespace IXSALIA.TMWeb.TMWebModel.Schedules.Week
 
         public void AddDailyWorkSchedules()
         {
-            var dailyWorkSchedulesToAdd = dailyWorkSchedules.Where(x => x != null);
+            var dailyWorkSchedulesToAdd = new[]
+            {
+                MondayWorkSchedule, TuesdayWorkSchedule, WednesdayWorkSchedule, ThursdayWorkSchedule,
+                FridayWorkSchedule, SaturdayWorkSchedule, SundayWorkSchedule
+            }.Where(x => x != null).ToList();
             AddDailyWorkSchedules(dailyWorkSchedulesToAdd);
         }
 
