@@ -17,6 +17,7 @@ namespace IXSALIA.TMWeb.TMWebModel.UserTableConfig
 			TableType = dto.TableType;
 			Key = dto.Key;
 			Value = dto.Value;
+			RawValue = dto.RawValue;
 		}
 
 		public long UserId { get; set; }
