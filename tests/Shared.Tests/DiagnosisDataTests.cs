@@ -55,7 +55,7 @@ namespace Shared.Tests
 				"<add key=\"Mail.Password\" value=\"p1\" /><add key=\"Mail.Host\" value=\"host1\" /></appSettings></configuration>");
 			Write("Backend/User.config", "<appSettings><add key=\"Ldap.Password\" value=\"p2\" /></appSettings>");
 			Write("Backend/ConnectionStrings.config", "<connectionStrings><add name=\"DefaultConnection\" " +
-				"connectionString=\"Data Source=.;Initial Catalog=TM;User ID=sa;Password=p3\" /></connectionStrings>");
+				"connectionString=\"Data Source=.;Initial Catalog=TM;User ID=sa;Password=p3\" /><add name=\"Other\" connectionString=\"Data Source=.; pwd=p5\" /></connectionStrings>");
 			Write("Backend/ChronosWorkerService.config", "<appSettings>\n  <add key=\"RabbitMq.Password\" value=\"p4\"/>\n</appSettings>");
 			Write("Backend/Other.config", "<x value=\"plain\" />");
 			Write("Backend/obfuscated.Web.config", "<x />");
@@ -67,7 +67,7 @@ namespace Shared.Tests
 			Assert.Equal(new[] { "Other.config", "obfuscated.ChronosWorkerService.config", "obfuscated.ConnectionStrings.config", "obfuscated.User.config", "obfuscated.Web.config" },
 				files.Keys.OrderBy(k => k, StringComparer.Ordinal));
 			var all = string.Join("\n", files.Values);
-			Assert.DoesNotContain(new[] { "k1", "p1", "p2", "p3", "p4" }, secret => all.Contains("\"" + secret + "\"") || all.Contains("=" + secret));
+			Assert.DoesNotContain(new[] { "k1", "p1", "p2", "p3", "p4", "p5" }, secret => all.Contains("\"" + secret + "\"") || all.Contains("=" + secret));
 			Assert.Contains("value=\"host1\"", files["obfuscated.Web.config"]);
 			Assert.Contains("connectionString=\"Data Source=.;Initial Catalog=TM;User ID=sa;Password=[obfuscated];\"", files["obfuscated.ConnectionStrings.config"]);
 			Assert.Equal("<x value=\"plain\" />", files["Other.config"]);
@@ -80,7 +80,8 @@ namespace Shared.Tests
 		{
 			var backendLog = WriteLog4NetConfig("Backend", "backend");
 			var tcmLog = WriteLog4NetConfig("Install", "tcm");
-			foreach (var day in new[] { "20231231", "20240101", "20240107", "20240108", "NoDate12" })
+			// "" is the current log file, without a date suffix.
+			foreach (var day in new[] { "20231231", "20240101", "20240107", "20240108", "NoDate12", "" })
 			{
 				Write(backendLog + day + ".log", day);
 			}

@@ -512,9 +512,10 @@ namespace IXSALIA.TMWeb.Shared.DiagnosisData
                     // trailing one.
                     var fileNameWithoutFileExtension = fileName.Replace(fileAppenderSettings.LogFileExtension, string.Empty);
 
-                    // Substring throws when the remaining name is shorter than the date pattern;
-                    // that exception ends the scan of this whole source.
-                    if (!DateTime.TryParseExact(
+                    // Names shorter than the date pattern are skipped like names without a
+                    // parsable date.
+                    if (fileNameWithoutFileExtension.Length < fileAppenderSettings.DatePattern.Length ||
+                        !DateTime.TryParseExact(
                         fileNameWithoutFileExtension.Substring(fileNameWithoutFileExtension.Length -
                                                                fileAppenderSettings.DatePattern.Length),
                         fileAppenderSettings.DatePattern, null, System.Globalization.DateTimeStyles.None,
@@ -699,7 +700,8 @@ namespace IXSALIA.TMWeb.Shared.DiagnosisData
 
                 var keyValuePair = new KeyValuePair<string, string>(connectionStringKeyValuePair.First(), connectionStringKeyValuePair.Last());
                 string value;
-                if(keyValuePair.Key == "Password")
+                if(string.Equals(keyValuePair.Key.Trim(), "Password", StringComparison.OrdinalIgnoreCase) ||
+                   string.Equals(keyValuePair.Key.Trim(), "Pwd", StringComparison.OrdinalIgnoreCase))
                 {
                     value = replacedValueForObfuscatedConfigValue;
                     logger.Info("obfuscated key " + keyValuePair.Key + " of connection string");
