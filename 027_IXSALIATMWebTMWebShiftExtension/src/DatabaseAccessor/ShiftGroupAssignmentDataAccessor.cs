@@ -227,7 +227,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.DatabaseAccessor
             // StaffId before the rows are loaded. Only afterwards is each DateTime turned into an
             // Itenso Date.
             return (await Entities.ShiftGroupAssignments.AsNoTracking()
-                .Include(shiftGroupAssignmentEntity => shiftGroupAssignmentEntity.Staff.IsActive)
+                .Include(shiftGroupAssignmentEntity => shiftGroupAssignmentEntity.Staff)
                 .Include(shiftGroupAssignmentEntity => shiftGroupAssignmentEntity.ShiftGroup)
                 .Where(shiftGroupAssignmentEntity =>
                     shiftGroupAssignmentEntity.ShiftScheduleId == shiftScheduleId &&
