@@ -146,6 +146,15 @@ namespace Shift.Tests
 		}
 
 		[Fact]
+		public async Task SequenceSettingsRefuseADailyShiftScheduleOfAnotherSchedule()
+		{
+			var (scheduleId, _, _, _) = await CreateScheduleAsync(3);
+			var (_, _, otherEarlyShiftId, _) = await CreateScheduleAsync(4);
+
+			await Assert.ThrowsAsync<DailyShiftScheduleNotFoundException>(() => Resolve<ShiftScheduleController>().SetSequenceDefinitionSettingsAsync(scheduleId, new SetShiftSequenceDefinitionSettingsBindingModel { Weekdays = new ShiftSequenceDefinitionWeekdaySettingsBindingModel { Saturday = true, DailyShiftScheduleId = otherEarlyShiftId } }));
+		}
+
+		[Fact]
 		public async Task StaffIsAssignedToAShiftGroup()
 		{
 			var (scheduleId, groupId, _, _) = await CreateScheduleAsync(10);

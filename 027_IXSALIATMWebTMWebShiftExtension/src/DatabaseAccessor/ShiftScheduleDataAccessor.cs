@@ -1467,12 +1467,14 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.DatabaseAccessor
                 .Select(nullableId => nullableId.Value)
                 .ToList();
 
+            long owningShiftScheduleId = shiftScheduleEntity.Id;
             foreach (long referencedDailyShiftScheduleId in referencedDailyShiftScheduleIds)
             {
-                // AllAsync with a not-equal test is true when no row has the id, including when
-                // the table is empty. That case means the reference is missing.
+                // AllAsync with a not-equal test is true when no row of this shift schedule has the
+                // id, including when the table is empty. That case means the reference is missing.
                 if (await this.Entities.DailyShiftSchedules.AllAsync(
-                        dailyShiftSchedule => dailyShiftSchedule.Id != referencedDailyShiftScheduleId,
+                        dailyShiftSchedule => dailyShiftSchedule.Id != referencedDailyShiftScheduleId
+                            || dailyShiftSchedule.ShiftScheduleId != owningShiftScheduleId,
                         cancellationToken))
                 {
                     throw new DailyShiftScheduleNotFoundException(referencedDailyShiftScheduleId);
