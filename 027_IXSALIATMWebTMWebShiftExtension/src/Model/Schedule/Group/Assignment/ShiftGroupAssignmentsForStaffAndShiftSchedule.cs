@@ -89,10 +89,11 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Model.Schedule.Group.Assignment
 					continue;
 
 				Date assignmentDate = assignment.Key;
-				// The last assignment has no end, so only its start date is yielded.
+				// The last assignment has no end, so every day from its start to the end of the frame is yielded.
 				if (index == applicableShiftGroupAssignments.Count - 1)
 				{
-					yield return assignmentDate;
+					for (Date currentPotentialDate = assignmentDate; maximalDates.Contains(currentPotentialDate); currentPotentialDate = currentPotentialDate.AddDay())
+						yield return currentPotentialDate;
 
 					continue;
 				}
