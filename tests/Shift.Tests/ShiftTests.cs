@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.TMWeb.TMWebApi.Authorization;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 using IXSALIA.TMWeb.TMWebApi.BindingModels.TimeModelCalendar;
 using IXSALIA.TMWeb.TMWebApi.Controllers.TimeModelCalendar;
@@ -167,6 +169,16 @@ namespace Shift.Tests
 			Assert.Equal(groupId, (await controller.GetAssignmentsForShiftScheduleAndStaffAsync(scheduleId, staffId)).Single().ShiftGroup.Id);
 			Assert.Equal(assignment.Id, (await controller.GetSingleAssignmentAsync(assignment.Id)).Id);
 			await Assert.ThrowsAsync<ShiftGroupAssignmentAlreadyExistingException>(() => AssignAsync(staffId, scheduleId, groupId));
+		}
+
+		[Fact]
+		public void AssigningForASingleDateChecksTheAccessToTheStaff()
+		{
+			var parameter = typeof(ShiftGroupAssignmentController).GetMethod(nameof(ShiftGroupAssignmentController.AssignForSingleDateAsync)).GetParameters()[0];
+
+			var resources = parameter.GetCustomAttribute<AccessResourceAttribute>().GetResources(new AssignForSingleDateParametersBindingModel { StaffId = 10 });
+
+			Assert.Equal(new KeyValuePair<ResourceType, long>(ResourceType.Staff, 10), Assert.Single(resources));
 		}
 
 		[Fact]

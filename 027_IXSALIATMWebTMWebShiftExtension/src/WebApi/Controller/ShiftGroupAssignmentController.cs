@@ -86,7 +86,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.Controller
         [Route("assign-for-single-date")]
         [HttpPost]
         [VerifyFeature(FeatureTypeWebApi.ALLOW_SHIFT_GROUP_MANAGEMENT_MANAGE)]
-        public async Task AssignForSingleDateAsync([FromBody] AssignForSingleDateParametersBindingModel parameters, CancellationToken cancellationToken = default)
+        public async Task AssignForSingleDateAsync([FromBody, AccessResource] AssignForSingleDateParametersBindingModel parameters, CancellationToken cancellationToken = default)
         {
             CheckUtilsForAspNet.EnsureNotNull(parameters);
 

@@ -1,5 +1,6 @@
 using System.ComponentModel.DataAnnotations;
 using System.Runtime.Serialization;
+using IXSALIA.TMWeb.TMWebApi.Authorization;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 
 namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.BindingModel.Schedule.GroupAssignment
@@ -11,6 +12,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.WebApi.BindingModel.Schedule.GroupA
     public class AssignForSingleDateParametersBindingModel
     {
         [Required]
+        [AccessResource(ResourceType.Staff)]
         [DataMember(Name = nameof(StaffId))]
         public long StaffId { get; set; }
 
