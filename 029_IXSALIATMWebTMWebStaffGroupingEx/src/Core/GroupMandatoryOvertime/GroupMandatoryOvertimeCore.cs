@@ -207,12 +207,18 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core.GroupMandatoryOvertime
       var assignedStaffOfStaffGroup
         = staffGroupCore.GetAssignedStaffOfStaffGroupInDateRange(createDto.StaffGroupId,
                                                                  createDto.WorkingDays);
-      // The collected staff ids are not passed on; the check below uses only the group id and the
-      // first working day.
+      // Each assigned staff member is checked on every working day on which they are assigned to
+      // the group.
       var staffIds = assignedStaffOfStaffGroup.SelectMany(kvp => kvp.Value)
                                               .Distinct()
                                               .ToList();
-      await timeAccountManagementCore.CheckIsTimeAccountOpenedInValidityTimePeriodOfWorkingDayAsync(createDto.StaffGroupId, createDto.WorkingDays.FirstDate, cancellationToken);
+      foreach (var kvp in assignedStaffOfStaffGroup)
+      {
+        foreach (var staffId in kvp.Value)
+        {
+          await timeAccountManagementCore.CheckIsTimeAccountOpenedInValidityTimePeriodOfWorkingDayAsync(staffId, kvp.Key, cancellationToken);
+        }
+      }
     }
 
     /// <summary>
