@@ -95,7 +95,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
                     );
             // Each assignment is queried over its own date frame, so a staff member with several
             // assignments in the month is queried once per assignment and overlapping frames can
-            // return the same absence more than once.
+            // return the same absence more than once; such an absence is added only once.
             foreach (var staffAssignment in staffAssignments)
             {
                 IEnumerable<StaffAbsenceDto> absencesForStaff =
@@ -109,7 +109,9 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
 
                 // AddRange on IList comes from the utility extensions; an assignment with no
                 // absences adds nothing.
-                absences.AddRange(absencesForStaff);
+                absences.AddRange(absencesForStaff
+                    .Where(a => !absences.Any(existing => existing.Id == a.Id))
+                    .ToList());
             }
             return absences;
         }
