@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor.ChangeHist
         private MinimumStaffGroupDto GetMinimumStaffGroup(long staffGroupId, out string staffGroupTypeName)
         {
             var staffGroup = Entities.StaffGroup.SingleOrDefault(x => x.Id == staffGroupId);
-            var staffGroupType = Entities.StaffGroupType.SingleOrDefault(x => x.Id == staffGroup.StaffGroupTypeId);
+            var staffGroupType = staffGroup == null ? null : Entities.StaffGroupType.SingleOrDefault(x => x.Id == staffGroup.StaffGroupTypeId);
             staffGroupTypeName = staffGroupType?.Name;
             return staffGroup == null ? null : new MinimumStaffGroupDto()
             {
