@@ -216,12 +216,12 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.DatabaseAccessor
 
         /// <summary>
         /// Finds links in which the group is either the higher-ranked or the lower-ranked side.
-        /// StaffGroupId is set to the requested id in both cases, not to the stored one.
+        /// StaffGroupId is set to the stored higher-ranked id in both cases.
         /// </summary>
         public IEnumerable<StaffGroupAssignmentWithLowerRankedDto> GetStaffGroupAssignmentsWithInvolvedStaffGroup(long staffGroupId) {
             IEnumerable<StaffGroupAssignmentWithLowerRankedDto> hierarchyEntries = Entities.HigherRankedStaffGroupAssignment.Where(x => x.StaffGroupId == staffGroupId || x.LowerRankedStaffGroupId == staffGroupId).ToArray().Select(x => new StaffGroupAssignmentWithLowerRankedDto(new Date(x.Start), new Date(DateTime.MaxValue)) {
                 Id = x.Id,
-                StaffGroupId = staffGroupId,//leadership staff group id
+                StaffGroupId = x.StaffGroupId,//leadership staff group id
                 LowerRankedStaffGroupId = x.LowerRankedStaffGroupId,
             });
             return hierarchyEntries;
