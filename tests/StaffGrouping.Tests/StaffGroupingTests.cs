@@ -7,6 +7,7 @@ using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.TimeInterval;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.Plus6Utils.SyncServiceModel;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
@@ -100,6 +101,20 @@ namespace StaffGrouping.Tests
 		/// <summary>The groups of the current assignments in the answer; the answer fills a type without assignment with an entry without group.</summary>
 		private static IEnumerable<long> AssignedStaffGroupIds(GetStaffGroupAssignmentsContainer assignments) =>
 			assignments.Hierarchies.SelectMany(hierarchy => hierarchy.AssignmentPerStaffGroupType).Concat(assignments.GroupTypes).Where(assignment => assignment.StaffGroupId.HasValue).Select(assignment => assignment.StaffGroupId.Value).OrderBy(id => id);
+
+		[Fact]
+		public void HigherRankedGroupsOfAnIntervalAreThoseInForceInItInAnyListOrder()
+		{
+			var january = new StaffGroupAssignmentDto(new Date(2024, 1, 1), new Date(DateTime.MaxValue)) { StaffGroupId = 1 };
+			var march = new StaffGroupAssignmentDto(new Date(2024, 3, 1), new Date(DateTime.MaxValue)) { StaffGroupId = 2 };
+
+			foreach (var order in new[] { new List<StaffGroupAssignmentDto> { january, march }, new List<StaffGroupAssignmentDto> { march, january } })
+			{
+				var history = new HigherRankedStaffGroupHistoryDto { HigherRankedStaffGroupAssignments = order };
+				Assert.Equal(new long?[] { 2 }, history.GetHigherRankedStaffGroups(new TimeFrame(new DateTime(2024, 3, 1), new DateTime(2024, 3, 15))).Select(assignment => assignment.StaffGroupId));
+				Assert.Equal(new long?[] { 2, 1 }, history.GetHigherRankedStaffGroups(new TimeFrame(new DateTime(2024, 2, 15), new DateTime(2024, 3, 15))).Select(assignment => assignment.StaffGroupId));
+			}
+		}
 
 		[Fact]
 		public async Task AccessToStaffOfAStaffGroupReachesTheStaffOfItsLowerRankedGroups()

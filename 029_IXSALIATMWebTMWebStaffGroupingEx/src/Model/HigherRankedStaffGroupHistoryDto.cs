@@ -73,7 +73,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model
                     }
 
                     // The assignment in force at the start is searched among all assignments, and
-                    // the latest start before the interval start replaces it in the loop below.
+                    // the latest start on or before the interval start replaces it in the loop below.
                     var assignmentWithClosestDateToStart = this.HigherRankedStaffGroupAssignments.FirstOrDefault(a => a.DateFrame.FirstDate <= (interval.Start.Date).ToItensoDate());
 
                     if (assignmentWithClosestDateToStart != null)
@@ -81,15 +81,19 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Model
                         foreach (var assignment in assignmentsLowerOrEqualThanEnd)
                         {
                             if (assignment.DateFrame.FirstDate > assignmentWithClosestDateToStart.DateFrame.FirstDate &&
-                                assignment.DateFrame.FirstDate < interval.Start.ToItensoDate())
+                                assignment.DateFrame.FirstDate <= interval.Start.ToItensoDate())
                             {
                                 assignmentWithClosestDateToStart = assignment;
                             }
                         }
 
                         // This is added after the assignments inside the interval, so it is last
-                        // in the result rather than in date order.
-                        returnedAssignments.Add(assignmentWithClosestDateToStart);
+                        // in the result rather than in date order; one starting on the interval
+                        // start is already among them.
+                        if (assignmentWithClosestDateToStart.DateFrame.FirstDate < interval.Start.ToItensoDate())
+                        {
+                            returnedAssignments.Add(assignmentWithClosestDateToStart);
+                        }
                     }
                 }
             }
