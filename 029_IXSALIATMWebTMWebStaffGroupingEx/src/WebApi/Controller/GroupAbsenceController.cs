@@ -291,8 +291,9 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <param name="cancellationToken"></param>
         /// <returns><see cref="ObjectManipulabilityBindingModel" />.</returns>
         [Route("{id}/check-is-editable")]
+        [VerifyFeature(FeatureTypeWebApi.Absences_StaffGroup_GetAll)]
         public async Task<ObjectManipulabilityBindingModel> PostStaffAbsenceEditabilityWithReasonsAsync(
-            [FromUri] [Required] long id, CancellationToken cancellationToken = default) =>
+            [FromUri] [Required] [AccessResource(ResourceType.StaffGroupAbsence)] long id, CancellationToken cancellationToken = default) =>
             new ObjectManipulabilityBindingModel(await
                 groupAbsenceCore.GetGroupAbsenceEditabilityWithReasonsAsync(id, cancellationToken));
 
@@ -303,8 +304,9 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.WebApi.Controller
         /// <param name="cancellationToken"></param>
         /// <returns><see cref="ObjectManipulabilityBindingModel" />.</returns>
         [Route("{id}/check-is-deletable")]
+        [VerifyFeature(FeatureTypeWebApi.Absences_StaffGroup_GetAll)]
         public async Task<ObjectManipulabilityBindingModel> PostIsStaffAbsenceDeletableAsync(
-            [FromUri] [Required] long id, CancellationToken cancellationToken = default) =>
+            [FromUri] [Required] [AccessResource(ResourceType.StaffGroupAbsence)] long id, CancellationToken cancellationToken = default) =>
             new ObjectManipulabilityBindingModel(await
                 groupAbsenceCore.GetGroupAbsenceRemovabilityWithReasonsAsync(id, cancellationToken));
 
