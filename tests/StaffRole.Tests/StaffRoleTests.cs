@@ -158,6 +158,19 @@ namespace StaffRole.Tests
 			Assert.Contains(AppMessageType.UpdatedStaffLeaveInformation, app.Received);
 		}
 
+		/// <summary>E3: a connected app of a user without staff member gets the API information, and connecting succeeds.</summary>
+		[Fact]
+		public async Task ConnectedAppOfAUserWithoutStaffGetsTheApiInformation()
+		{
+			var handler = Resolve<AppCommunicationHandler>();
+			var app = new AppConnection(fixture.UserWithoutRoleId);
+
+			await handler.AddWebSocketAppConnectionAsync(app);
+			handler.RemoveWebSocketAppConnection(app);
+
+			Assert.Equal(new[] { AppMessageType.ApiInformation }, app.Received.ToArray());
+		}
+
 		/// <summary>E3: the core's observer for the app (the module's) pushes a changed user to the user's connected app only.</summary>
 		[Fact]
 		public async Task ObserverPushesAChangedUserToItsConnectedApp()

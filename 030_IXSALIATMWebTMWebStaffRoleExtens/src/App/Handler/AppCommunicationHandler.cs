@@ -432,9 +432,9 @@ public class AppCommunicationHandler : IDisposable
         var staff = await staffCore.GetStaffFromUserIdAsync(webSocketAppConnection.UserId, cancellationToken);
         // The staff result may be null for a user without staff. Leave, time account and working
         // time messages are only sent when a staff exists.
-        await SendUpdateMessageForStaffDtoAsync(staff!, cancellationToken);
         if (staff != null)
         {
+            await SendUpdateMessageForStaffDtoAsync(staff, cancellationToken);
             var leaveCore = dependencyResolver.Resolve<ILeaveCore>();
             var currentWorkingDayDefinition =
                 await dependencyResolver.Resolve<IContractAnalysisCore>()
