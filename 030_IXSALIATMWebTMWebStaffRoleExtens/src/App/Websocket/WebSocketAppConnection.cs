@@ -222,6 +222,16 @@ namespace IXSALIA.TMWeb.TMWebStaffRole.Extension.App.Websocket
 					// Cancellation comes from CloseAsync and ends the loop quietly.
 					break;
 				}
+				catch (WebSocketException ex)
+				{
+					logger.Error($"receiving from web socket connection with id {Id} failed", ex);
+					break;
+				}
+
+				if (receiveResult.MessageType == WebSocketMessageType.Close)
+				{
+					break;
+				}
 
 				string rawMessage = Encoding.UTF8.GetString(buffer.Array, 0, receiveResult.Count);
 
