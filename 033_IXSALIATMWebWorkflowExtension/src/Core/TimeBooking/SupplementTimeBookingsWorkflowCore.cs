@@ -142,10 +142,10 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TimeBooking
 
             // The working day is resolved through the contract analysis. An invalid definition
             // stops validation before any booking is compared with its validity period.
-            WorkingDayDefinitionDto workingDayDefinitionDto = await contractAnalysisCore.GetWorkingDayDefinitionAsync(createDto.CreatorId, createDto.SupplementDate, cancellationToken);
+            WorkingDayDefinitionDto workingDayDefinitionDto = await contractAnalysisCore.GetWorkingDayDefinitionAsync(createDto.StaffId, createDto.SupplementDate, cancellationToken);
             if (!workingDayDefinitionDto.IsValid)
             {
-                throw new SupplementTimeBookingsWorkflowInvalidException($"the working day to supplement time bookings {createDto.SupplementDate} of staff with id {createDto.CreatorId} is not valid");
+                throw new SupplementTimeBookingsWorkflowInvalidException($"the working day to supplement time bookings {createDto.SupplementDate} of staff with id {createDto.StaffId} is not valid");
             }
 
             ITimeFrame workingDayValidityTimePeriod = workingDayDefinitionDto.ValidityTimePeriod;
@@ -156,7 +156,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.Core.TimeBooking
                 // day being supplemented.
                 if (!workingDayValidityTimePeriod.HasInside(timeBooking.Timestamp.DateTime))
                 {
-                    throw new SupplementTimeBookingsWorkflowInvalidException($"time booking to supplement with timestamp {timeBooking.Timestamp} of staff with id {createDto.CreatorId} is not on working day {createDto.SupplementDate}");
+                    throw new SupplementTimeBookingsWorkflowInvalidException($"time booking to supplement with timestamp {timeBooking.Timestamp} of staff with id {createDto.StaffId} is not on working day {createDto.SupplementDate}");
                 }
             }
         }
