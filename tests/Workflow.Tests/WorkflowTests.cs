@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.IO;
 using System.Linq;
 using System.Security.Claims;
@@ -41,6 +42,7 @@ using IXSALIA.TMWeb.Workflow.Extension.Model.StateChange;
 using IXSALIA.TMWeb.Workflow.Extension.Model.Task;
 using IXSALIA.TMWeb.Workflow.Extension.Model.TimeBooking;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel;
+using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Absence.Custom;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.CustomWorkflowType;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Settings;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Delete;
@@ -164,6 +166,15 @@ namespace Workflow.Tests
 			Assert.Equal(type.Id, (await requests.GetAsync(request.Id, default)).CustomWorkflowType.Id);
 			Assert.False((await types.PostIsCustomAbsenceWorkflowTypeEditableAsync(type.Id)).IsManipulable);
 			await Assert.ThrowsAsync<CustomWorkflowTypeCanNotBeEditedException>(() => types.SaveCustomAbsenceWorkflowTypeAsync(type.Id, type));
+		}
+
+		[Fact]
+		public void CustomAbsenceRequestIsValidWithUpTo168Hours()
+		{
+			var context = new ValidationContext(new CreateCustomAbsenceWorkflowBindingModel()) { MemberName = nameof(CreateCustomAbsenceWorkflowBindingModel.NumberOfHours) };
+
+			Assert.True(Validator.TryValidateProperty(TimeSpan.FromHours(168), context, new List<ValidationResult>()));
+			Assert.False(Validator.TryValidateProperty(TimeSpan.FromHours(169), context, new List<ValidationResult>()));
 		}
 
 		[Fact]

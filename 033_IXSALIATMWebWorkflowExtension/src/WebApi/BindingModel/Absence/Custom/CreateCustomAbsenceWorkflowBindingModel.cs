@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Absence.Custom
         /// Allows zero up to 168 hours, which is seven days of 24 hours. A null value skips the
         /// check.
         /// </summary>
-        [Range(typeof(TimeSpan), "00:00:00", "168:00:00")]
+        [Range(typeof(TimeSpan), "00:00:00", "7.00:00:00")]
         public Nullable<TimeSpan> NumberOfHours { get; set; }
 
         /// <summary>
