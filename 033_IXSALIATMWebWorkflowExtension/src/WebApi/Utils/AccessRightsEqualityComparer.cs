@@ -1,16 +1,18 @@
 using System.Collections.Generic;
+using System.Linq;
 using IXSALIA.Library.Utils.Common;
 using IXSALIA.TMWeb.TMWebApi.BindingModels;
 
 namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Utils {
 	/// <summary>
-	/// Two access-right sets count as equal when their hash codes match, so any collision also
-	/// counts as equality.
+	/// Two access-right sets count as equal when All, Self, Group and the staff group ids in order
+	/// match; a null id list counts as empty.
 	/// </summary>
 	public class AccessRightsEqualityComparer : EqualityComparer<AccessableResourcesBindingModel> {
 		public override bool Equals(AccessableResourcesBindingModel first, AccessableResourcesBindingModel second) {
 			CheckUtils.EnsureNotNull(first, second);
-			return GetHashCode(first) == GetHashCode(second);
+			return first.All.Equals(second.All) && first.Self.Equals(second.Self) && first.Group.Equals(second.Group)
+				&& (first.StaffGroupIds ?? Enumerable.Empty<long>()).SequenceEqual(second.StaffGroupIds ?? Enumerable.Empty<long>());
 		}
 		/// <summary>
 		/// Combines All, Self, Group and each staff group id in order, so the same ids in another
