@@ -74,5 +74,16 @@ namespace Database.Tests
 			Assert.True(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2030, 2, 1), new Date(2030, 2, 28))));
 			Assert.False(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2030, 4, 1), new Date(2030, 4, 30))));
 		}
+
+		[Fact]
+		public async Task DeviantMonthDefinition_CountsForAnAssignmentStartingOnTheLastDayOfTheInterval()
+		{
+			var staff = await scope.Resolve<IStaffDataAccessor>().CreateStaffAsync(new CreateStaffDto { StaffNumber = 303, Forename = "Erika", Surname = "Muster" });
+			var contracts = scope.Resolve<IContractDataAccessor>();
+			var deviant = await contracts.CreateContractAsync(new ContractDto { Name = "Vormonat ab Monatsende", Number = 304, EvaluationMonthTimeRangeDefinition = new ContractEvaluationMonthTimeRangeDefinitionDto { MonthType = EvaluationMonthType.PreviousCalendarMonth, FirstDayType = FirstDayOfEvaluationMonthTimeRangeType.FirstDayOfMonth } });
+			await contracts.CreateContractAssignmentAsync(deviant.ContractId, staff.Id, new Date(2031, 1, 31));
+
+			Assert.True(await contracts.IsDeviantMonthDefinitionConfiguredForAnyStaffAsync(new DateFrame(new Date(2031, 1, 1), new Date(2031, 1, 31))));
+		}
 	}
 }

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.DateInterval;
+using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Year;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Absence;
 using IXSALIA.TMWeb.TMWebException.StaffManagement;
@@ -10,7 +11,11 @@ using IXSALIA.TMWeb.TMWebException.User;
 using IXSALIA.TMWeb.TMWebModel;
 using IXSALIA.TMWeb.TMWebModel.Absence;
 using IXSALIA.TMWeb.TMWebModel.Contract;
+using IXSALIA.TMWeb.TMWebModel.Dashboard;
+using IXSALIA.TMWeb.TMWebModel.Import;
 using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.Staff.MasterData;
+using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
 using IXSALIA.TMWeb.TMWebModel.TimeBalance;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.User;
@@ -46,6 +51,16 @@ namespace Database.Tests
 
 			Assert.Equal((created.Id, "Muster", true), (found.Id, found.Surname, found.IsActive));
 			await Assert.ThrowsAsync<StaffNumberAlreadyTakenException>(() => CreateStaffAsync(101));
+		}
+
+		[Fact]
+		public async Task MiscMasterData_IsEditedWithoutCustomValues()
+		{
+			var staff = await CreateStaffAsync(107);
+
+			var misc = await Resolve<IStaffDataAccessor>().EditMiscStaffMasterDataAsync(staff.Id, new MiscStaffMasterDataDto { Occupation = "Buchhaltung", CustomStaffMasterDataValues = null });
+
+			Assert.Equal("Buchhaltung", misc.Occupation);
 		}
 
 		[Fact]
@@ -95,6 +110,20 @@ namespace Database.Tests
 		}
 
 		[Fact]
+		public async Task ImportedLeave_InheritsOnlyTheTakenOverLeaveOfThePreviousYear()
+		{
+			await CreateStaffAsync(108);
+
+			var result = await Resolve<IImportDataAccessor>().ImportStaffLeaveAsync(new[]
+			{
+				new ImportStaffLeaveDto { StaffNumber = 108, Year = new Eq3Year(2025), BasicLeaveEntitlement = 30, TakenOverLeave = 5 },
+				new ImportStaffLeaveDto { StaffNumber = 108, Year = new Eq3Year(2026), BasicLeaveEntitlement = 30, TakenOverLeave = 3 }
+			});
+
+			Assert.Equal(new[] { "2025: 0", "2026: 5", "2027: 3" }, result.ImportedData.ImportedStaffLeaveInformation.OrderBy(l => l.Year.Value).Select(l => $"{l.Year.Value}: {l.StaffLeaveEntitlement.InheritedLeaveEntitlement}"));
+		}
+
+		[Fact]
 		public async Task User_GetsTheSeededAdministratorRole()
 		{
 			var users = Resolve<IUserDataAccessor>();
@@ -106,6 +135,49 @@ namespace Database.Tests
 			Assert.True(await roles.HasUserAdministratorRoleAssignedAsync(user.Id));
 			Assert.Equal(1, (await roles.GetAllRolesAsync()).Count);
 			await Assert.ThrowsAsync<UserNameAlreadyTakenException>(() => users.CreateUserAsync(new DetailedUserDto { UserName = "jane" }));
+		}
+
+		[Fact]
+		public async Task User_WithoutStaff_IsLinkedToTheStaffOfTheEdit()
+		{
+			var staff = await CreateStaffAsync(109);
+			var users = Resolve<IUserDataAccessor>();
+			var user = await users.CreateUserAsync(new DetailedUserDto { UserName = "link" });
+			user.Staff = new StaffWithEmailDto { Id = staff.Id };
+
+			Assert.Equal(staff.Id, (await users.EditUserAsync(user)).StaffId);
+		}
+
+		[Fact]
+		public async Task Dashboard_WidgetWithConfiguration_IsEdited()
+		{
+			var user = await Resolve<IUserDataAccessor>().CreateUserAsync(new DetailedUserDto { UserName = "dashboard" });
+			var widget = new WidgetDto { WidgetType = "clock" };
+			widget.Configuration.Add(new WidgetConfigurationDto { Id = "title", Value = "Uhr" });
+			var dashboard = new DashboardDto(user.Id);
+			dashboard.Widgets.Add(widget);
+			var created = await Resolve<IDashboardDataAccessor>().CreateDashboardAsync(dashboard);
+			widget.Id = created.Widgets[0].Id;
+			widget.Configuration[0].Value = "Zeit";
+
+			using (var request = UnityConfig.DefaultContainer.CreateChildContainer())
+			{
+				var edited = await request.Resolve<IDashboardDataAccessor>().EditDashboardAsync(created.Id, dashboard);
+
+				Assert.Equal("Zeit", edited.Widgets.Single().Configuration.Single().Value);
+			}
+		}
+
+		[Fact]
+		public async Task TableViewConfiguration_SortedByANewColumnOfItsList_IsSaved()
+		{
+			var user = await Resolve<IUserDataAccessor>().CreateUserAsync(new DetailedUserDto { UserName = "table" });
+			TableInformationDescriptionDto Column() => new TableInformationDescriptionDto { Definition = new TableInformationDefinitionDto { Key = TableInformationKey.UserUserName, SubKey = 4711 } };
+			var configuration = new TableViewConfigurationDto { Table = TableType.UserList, SortStatus = new TableSortStatusDto { Sortable = true, SortedTableInformation = Column() }, InformationConfiguration = new[] { new TableInformationConfigurationDto { InformationDescription = Column(), Visible = true } }.ToList() };
+
+			var saved = await Resolve<ITableConfigurationDataAccessor>().SaveTableViewConfigurationOfUserAsync(new UserTableViewConfigurationDto { UserId = user.Id, TableViewConfiguration = configuration });
+
+			Assert.Equal(4711, saved.TableViewConfiguration.InformationConfiguration.Single().InformationDescription.Definition.SubKey);
 		}
 
 		[Fact]
