@@ -204,10 +204,10 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData
                 // download was asked for.
                 if (staffIds.Count() > 1)
                 {
-                    var deleteFilesOfMergedFile = parameters.ProvisioningConfiguration.ProvideAsOnlyOneCombinedPdfFileForDownload;
-                    var deleteFilesOfStaff = !parameters.ProvisioningConfiguration.ProvideAsOnlyOneCombinedPdfFileForDownload;
+                    var deleteFilesOfStaff = parameters.ProvisioningConfiguration.ProvideAsOnlyOneCombinedPdfFileForDownload;
+                    var deleteFilesOfMergedFile = !parameters.ProvisioningConfiguration.ProvideAsOnlyOneCombinedPdfFileForDownload;
 
-                    exportZipFileCreator.DeleteFiles(deleteFilesOfMergedFile, deleteFilesOfStaff, true);
+                    exportZipFileCreator.DeleteFiles(deleteFilesOfStaff, deleteFilesOfMergedFile, true);
                 }
 
                 // The zip is written only after the result file is saved and the unwanted PDFs are
