@@ -9,8 +9,8 @@ using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport;
 namespace IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport
 {
     /// <summary>
-    /// One row selects the active payroll system; a null PayrollSystemEntityId leaves the
-    /// configuration without a chosen system.
+    /// One row selects the active payroll system; a null PayrollSystem (column PayrollSystem_Id)
+    /// leaves the configuration without a chosen system.
     /// </summary>
     [Table("PayrollSystemConfiguration")]
     public class PayrollSystemConfigurationEntity
@@ -19,8 +19,8 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.PayrollSystemExport
 
         public PayrollSystemTypeEntity PayrollSystem { get; set; }
         /// <summary>
-        /// Nullable, so the relationship to PayrollSystemTypeEntity is optional and deleting a type
-        /// need not cascade here.
+        /// Not the foreign key: the optional link to PayrollSystemTypeEntity is kept through
+        /// PayrollSystem in column PayrollSystem_Id. Nothing reads or writes this value.
         /// </summary>
         public long? PayrollSystemEntityId { get; set; }
     }
