@@ -46,7 +46,7 @@ namespace IXSALIA.TMWeb.TMWebModel.Staff.Activity
         }
 
 
-        // prepare setting staff activity error types are taken as well #4785
+        // prepare setting staff activity error types are taken as well
 
         public void ImportPreparationForSettingStaffActivityResultDto(PreparationForSettingStaffActivityResultDto dto)
         {
