@@ -38,12 +38,12 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             // For a user without settings, the new entity is neither added to the context nor saved,
             // so the result shows its default values.
             var userSettings = await GetUserSettingsEntityAsync(userId, true, cancellationToken);
-            var resultingEvaulationDateDto = new EvaluationDateDto()
+            var resultingEvaluationDateDto = new EvaluationDateDto()
             {
                 Date = userSettings.LastSavedEvaluationDate.ToItensoDate(),
                 EvaluationDateType = userSettings.LastSavedEvaluationDateType
             };
-            return resultingEvaulationDateDto;
+            return resultingEvaluationDateDto;
         }
         private async Task<UserSettings> GetUserSettingsEntityAsync(long userId, bool asNoTracking, CancellationToken cancellationToken = default)
 		{

@@ -218,7 +218,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Absence
         /// Throws AbsenceCauseNotFoundException when the id does not exist, and otherwise does
         /// nothing.
         /// </summary>
-        public static void CheckIsAbseneCauseExisting(this TMWebEntities entities, long absenceCauseId)
+        public static void CheckIsAbsenceCauseExisting(this TMWebEntities entities, long absenceCauseId)
         {
             var isAbsenceCauseExisting = entities.IsAbsenceCauseExisting(absenceCauseId);
 

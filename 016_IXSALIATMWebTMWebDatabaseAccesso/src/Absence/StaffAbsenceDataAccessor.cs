@@ -26,7 +26,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Absence {
             // Only absences of active staff are listed here, while the cause query below reads
             // StaffAbsences and so includes every staff member.
             return (await Entities.StaffAbsencesOfActiveStaff.AsNoTracking().ToListAsync(cancellationToken))
-                .Select(staffAbsenceEntitiy => staffAbsenceEntitiy.ToDto()).ToList();
+                .Select(staffAbsenceEntity => staffAbsenceEntity.ToDto()).ToList();
         }
 
 
@@ -102,7 +102,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Absence {
                 await Entities.SaveChangesAsync(cancellationToken);
             } catch {
                 await Entities.CheckIsStaffExistingAsync(absenceWithEditedValues.StaffId, cancellationToken);
-                Entities.CheckIsAbseneCauseExisting(absenceWithEditedValues.AbsenceCauseId);
+                Entities.CheckIsAbsenceCauseExisting(absenceWithEditedValues.AbsenceCauseId);
                 throw;
             }
 

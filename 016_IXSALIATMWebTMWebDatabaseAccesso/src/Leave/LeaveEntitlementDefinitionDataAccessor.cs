@@ -52,14 +52,14 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.Leave
       IEnumerable<LeaveEntitlementDefinition> leaveEntitlementDefinitionsAsEntities = await Entities.LeaveEntitlementDefinitions.AsNoTracking().ToListAsync(cancellationToken);
       
       List<long> leaveEntitlementDefinitionIds = leaveEntitlementDefinitionsAsEntities.Select(x => x.Id).ToList();
-      IDictionary<long, bool> usageofLeaveEntitlementDefinitions = await AreLeaveEntitlementDefinitionsUsedAsync(leaveEntitlementDefinitionIds, cancellationToken);
+      IDictionary<long, bool> usageOfLeaveEntitlementDefinitions = await AreLeaveEntitlementDefinitionsUsedAsync(leaveEntitlementDefinitionIds, cancellationToken);
       
       foreach (LeaveEntitlementDefinition leaveEntitlementDefinitionAsEntity in leaveEntitlementDefinitionsAsEntities)
       {
         IEnumerable<LeaveEntitlementDefinitionMatrixEntry> matrixEntries = await Entities.LeaveEntitlementDefinitionMatrixEntries.AsNoTracking().Where(x => x.DefinitionId == leaveEntitlementDefinitionAsEntity.Id).ToListAsync(cancellationToken);
         // The indexer is safe here because the usage map was built from exactly these entity ids.
         // Matrix rows are still queried once per definition inside the loop.
-        leaveEntitlementDefinitions.Add(leaveEntitlementDefinitionAsEntity.ToDto(matrixEntries, usageofLeaveEntitlementDefinitions[leaveEntitlementDefinitionAsEntity.Id]));
+        leaveEntitlementDefinitions.Add(leaveEntitlementDefinitionAsEntity.ToDto(matrixEntries, usageOfLeaveEntitlementDefinitions[leaveEntitlementDefinitionAsEntity.Id]));
       }
       return leaveEntitlementDefinitions;
     }

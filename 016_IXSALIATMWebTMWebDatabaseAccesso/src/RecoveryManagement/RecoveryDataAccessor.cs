@@ -67,7 +67,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.RecoveryManagement
                 if (password != null) {
                     // Entries are cleared before returning, so each recovery request is handed out
                     // once.
-                    await RemoveAllRecoveryEntiresAsync(cancellationToken);
+                    await RemoveAllRecoveryEntriesAsync(cancellationToken);
 
                     return new PredefinedAdministrativeUserRecoveryDto()
                     {
@@ -82,7 +82,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.RecoveryManagement
 
             // Invalid entries are also cleared, so the same error is not raised on every later
             // call.
-            await RemoveAllRecoveryEntiresAsync(cancellationToken);
+            await RemoveAllRecoveryEntriesAsync(cancellationToken);
 
             // Only the keys are written into the message, never the values.
             string recoveryListAsString = JsonConvert.SerializeObject(recoveryEntries.Select(entry => entry.Key));
@@ -96,7 +96,7 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor.RecoveryManagement
         ///</summary>
         ///<param name="cancellationToken">The optional token used to cancel the operation.</param>
         ///<returns>Returns the task.</returns>
-        private async Task RemoveAllRecoveryEntiresAsync(CancellationToken cancellationToken = default)
+        private async Task RemoveAllRecoveryEntriesAsync(CancellationToken cancellationToken = default)
         {
             // A failure is logged and not rethrown, so the caller still returns or throws its own
             // result even if the entries remain.
