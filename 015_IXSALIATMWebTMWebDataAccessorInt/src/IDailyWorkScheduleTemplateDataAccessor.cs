@@ -53,9 +53,9 @@ namespace IXSALIA.TMWeb.TMWebDataAccessorInterfaces
         /// <summary>
         /// Prüft, ob eine Tagesarbeitszeitvorlage mit der angegebenen Id existiert.
         /// </summary>
-        /// <param name="dailyWorkScheduleTemnplateId">Die Id der Tagesarbeitszeitvorlage.</param>
+        /// <param name="dailyWorkScheduleTemplateId">Die Id der Tagesarbeitszeitvorlage.</param>
         /// <param name="cancellationToken">Das Cancellation Token.</param>
         /// <returns><c>true</c>, wenn eine Tagesarbeitszeitvorlage existiert; <c>false</c> sonst.</returns>
-        Task<bool> IsDailyWorkScheduleTemplateExistingAsync(long dailyWorkScheduleTemnplateId, CancellationToken cancellationToken = default);
+        Task<bool> IsDailyWorkScheduleTemplateExistingAsync(long dailyWorkScheduleTemplateId, CancellationToken cancellationToken = default);
     }
 }

@@ -91,9 +91,9 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             return await GenerateTransactionHandlerWrapper(IsolationLevel.ReadCommitted).ExecuteWithTransactionAsync(asyncDailyWorkScheduleTemplateDelete);
         }
 
-        public Task<bool> IsDailyWorkScheduleTemplateExistingAsync(long dailyWorkScheduleTemnplateId, CancellationToken cancellationToken = default)
+        public Task<bool> IsDailyWorkScheduleTemplateExistingAsync(long dailyWorkScheduleTemplateId, CancellationToken cancellationToken = default)
         {
-            return Entities.DailyWorkScheduleTemplates.AnyAsync(x => x.Id == dailyWorkScheduleTemnplateId, cancellationToken);
+            return Entities.DailyWorkScheduleTemplates.AnyAsync(x => x.Id == dailyWorkScheduleTemplateId, cancellationToken);
         }
 
         /// <summary>
