@@ -38,10 +38,10 @@ namespace IXSALIA.TMWeb.TMWebLdap
         {
             try
             {
-                string ladpPath = CreateLdapPath(domain, port);
+                string ldapPath = CreateLdapPath(domain, port);
                 string loginUser = CreateUserFullId(userName, domain);
 
-                DirectorySearcher searcher = new DirectorySearcher(new DirectoryEntry(ladpPath, loginUser, password, AuthenticationTypes.Secure));
+                DirectorySearcher searcher = new DirectorySearcher(new DirectoryEntry(ldapPath, loginUser, password, AuthenticationTypes.Secure));
                 // The bind happens lazily on the first search; bad credentials surface here as
                 // DirectoryServicesCOMException, which maps to false. Other exceptions propagate.
                 searcher.FindOne();
