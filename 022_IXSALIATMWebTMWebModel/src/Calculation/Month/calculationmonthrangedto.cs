@@ -94,9 +94,9 @@ namespace IXSALIA.TMWeb.TMWebModel.Calculation.Month
 		/// Throws when the inclusive month count exceeds the given limit; a count equal to the
 		/// limit passes.
 		/// </summary>
-		public void Check(int maximalAmounfOfMonths)
+		public void Check(int maximalAmountOfMonths)
 		{
-			if (this.GetCalculationMonths().Count() > maximalAmounfOfMonths)
+			if (this.GetCalculationMonths().Count() > maximalAmountOfMonths)
 			{
 				throw new MonthRangeIsTooWideException();
 			}
