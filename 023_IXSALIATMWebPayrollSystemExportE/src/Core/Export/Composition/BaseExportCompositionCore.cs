@@ -133,7 +133,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
             else
             {
                 // With no month definitions nothing is loaded, and every staff member then needs a
-                // month definition at step 299.
+                // month definition in GetStaffToCalculate.
                 evaluatedWorkingDays = Enumerable.Empty<EvaluatedWorkingDayDto>();
                 calculationBases = Enumerable.Empty<WorkingDayCalculationBaseDto>();
             }
@@ -349,7 +349,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
             foreach (long staffId in staffIds)
             {
                 // Each staff id must have exactly one month definition. A staff member missing
-                // from the dictionary returned at step 95 makes Single throw here.
+                // from the dictionary of GetMonthDefinitionsAsDictionaryAsync makes Single throw here.
                 MonthDefinitionDto monthDefinition =
                     monthDefinitions.Single(currentMonthDefinition => currentMonthDefinition.StaffId == staffId);
 
@@ -360,7 +360,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
                 {
                     // Single throws unless there is exactly one evaluated day for this staff and
                     // date. Every day of the month definition must have been evaluated, and the
-                    // filtering at step 114 must not leave duplicates.
+                    // filtering in FilterForRelevantEvaluatedWorkingDays must not leave duplicates.
                     EvaluatedWorkingDayDto evaluatedWorkingDay = evaluatedWorkingDays.Single(calculationBase =>
                         calculationBase.StaffId == staffId && calculationBase.WorkingDayDefinition.Date == date);
 
