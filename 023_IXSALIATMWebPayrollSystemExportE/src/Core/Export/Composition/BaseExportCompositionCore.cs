@@ -353,7 +353,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
                 MonthDefinitionDto monthDefinition =
                     monthDefinitions.Single(currentMonthDefinition => currentMonthDefinition.StaffId == staffId);
 
-                IList<WorkingDayOfStaffForExportCalculationBaseDto> workingDayss =
+                IList<WorkingDayOfStaffForExportCalculationBaseDto> workingDays =
                     new List<WorkingDayOfStaffForExportCalculationBaseDto>();
 
                 foreach (Date date in monthDefinition.ToDateFrame())
@@ -361,8 +361,8 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
                     // Single throws unless there is exactly one evaluated day for this staff and
                     // date. Every day of the month definition must have been evaluated, and the
                     // filtering in FilterForRelevantEvaluatedWorkingDays must not leave duplicates.
-                    EvaluatedWorkingDayDto evaluatedWorkingDay = evaluatedWorkingDays.Single(calculationBase =>
-                        calculationBase.StaffId == staffId && calculationBase.WorkingDayDefinition.Date == date);
+                    EvaluatedWorkingDayDto evaluatedWorkingDay = evaluatedWorkingDays.Single(evaluatedDay =>
+                        evaluatedDay.StaffId == staffId && evaluatedDay.WorkingDayDefinition.Date == date);
 
                     // Calculation bases are not filtered by month, but each staff and date pair
                     // must still be unique, or Single throws.
@@ -439,13 +439,13 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
                             Validity = validityType
                         };
 
-                    workingDayss.Add(workingDayOfStaff);
+                    workingDays.Add(workingDayOfStaff);
                 }
 
                 var staff = new StaffForExportCalculationBaseDto
                 {
                     Id = staffId,
-                    WorkingDays = workingDayss,
+                    WorkingDays = workingDays,
                     MonthDefinition = monthDefinition
                 };
 
