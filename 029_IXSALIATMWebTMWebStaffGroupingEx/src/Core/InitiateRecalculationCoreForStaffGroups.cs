@@ -37,36 +37,36 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       using (IDependencyResolver resolver = DependencyResolving.GetResolver())
       {
         IStaffGroupCore service = resolver.Resolve<IStaffGroupCore>();
-        Dictionary<long, Date> dictionary1 = new Dictionary<long, Date>();
-        Dictionary<long, IYearFrame> dictionary2 = new Dictionary<long, IYearFrame>();
+        Dictionary<long, Date> firstAbsenceDayByStaffId = new Dictionary<long, Date>();
+        Dictionary<long, IYearFrame> yearFrameByStaffId = new Dictionary<long, IYearFrame>();
         foreach (GroupAbsenceChangedEvent absenceChangedEvent in (IEnumerable<GroupAbsenceChangedEvent>) value)
         {
           GroupAbsenceDto dto = absenceChangedEvent.Dto;
           foreach (long key in ((IEnumerable<StaffAssignmentDto>) ((IStaffGroupCoreBase) service).GetAllStaffAssignmentsOfStaffGroupForWorkingDays(dto.StaffGroupId, dto.DateFrame)).Select<StaffAssignmentDto, long>((Func<StaffAssignmentDto, long>) (x => x.StaffDto.Id)).Distinct<long>())
           {
             // MaxValue seeds the minimum so the first absence always replaces it.
-            if (!dictionary1.ContainsKey(key))
-              dictionary1[key] = new Date(DateTime.MaxValue);
+            if (!firstAbsenceDayByStaffId.ContainsKey(key))
+              firstAbsenceDayByStaffId[key] = new Date(DateTime.MaxValue);
             // Time balances are recalculated from the earliest first absence day seen for this
             // staff across all events.
-            dictionary1[key] = ItensoDateUtils.Min(dictionary1[key], dto.FirstDayOfAbsence);
-            if (!dictionary2.ContainsKey(key))
+            firstAbsenceDayByStaffId[key] = ItensoDateUtils.Min(firstAbsenceDayByStaffId[key], dto.FirstDayOfAbsence);
+            if (!yearFrameByStaffId.ContainsKey(key))
             {
-              dictionary2[key] = (IYearFrame) new YearFrame(dto.FirstDayOfAbsence.Year, dto.LastDayOfAbsence.Year);
+              yearFrameByStaffId[key] = (IYearFrame) new YearFrame(dto.FirstDayOfAbsence.Year, dto.LastDayOfAbsence.Year);
             }
             else
             {
               // Widens the year frame to cover every absence of this staff, e.g. 2021–2021 merged
               // with an absence 2020–2022 gives 2020–2022.
-              IYearFrame yearFrame = dictionary2[key];
-              Eq3Year eq3Year1 = (Eq3Year) Eq3YearUtils.ToYear(Math.Min(yearFrame.FirstYear.Value, dto.FirstDayOfAbsence.Year));
-              Eq3Year eq3Year2 = (Eq3Year) Eq3YearUtils.ToYear(Math.Max(yearFrame.LastYear.Value, dto.LastDayOfAbsence.Year));
-              dictionary2[key] = (IYearFrame) new YearFrame(eq3Year1, eq3Year2);
+              IYearFrame yearFrame = yearFrameByStaffId[key];
+              Eq3Year firstYear = (Eq3Year) Eq3YearUtils.ToYear(Math.Min(yearFrame.FirstYear.Value, dto.FirstDayOfAbsence.Year));
+              Eq3Year lastYear = (Eq3Year) Eq3YearUtils.ToYear(Math.Max(yearFrame.LastYear.Value, dto.LastDayOfAbsence.Year));
+              yearFrameByStaffId[key] = (IYearFrame) new YearFrame(firstYear, lastYear);
             }
           }
         }
-        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) dictionary1);
-        ObserverForRecalculation.StartRecalculationOfLeaveInformation((IDictionary<long, IYearFrame>) dictionary2);
+        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) firstAbsenceDayByStaffId);
+        ObserverForRecalculation.StartRecalculationOfLeaveInformation((IDictionary<long, IYearFrame>) yearFrameByStaffId);
       }
     }
 
@@ -117,7 +117,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       // from throwing on an empty sequence.
       if (changedEvents == null || changedEvents.Empty<GroupMandatoryOvertimeChangedEvent>())
         return;
-      List<long> list = changedEvents.Select<GroupMandatoryOvertimeChangedEvent, long>((Func<GroupMandatoryOvertimeChangedEvent, long>) (changedEvent => changedEvent.Dto.StaffGroup.StaffGroupId)).Distinct<long>().ToList<long>();
+      List<long> staffGroupIds = changedEvents.Select<GroupMandatoryOvertimeChangedEvent, long>((Func<GroupMandatoryOvertimeChangedEvent, long>) (changedEvent => changedEvent.Dto.StaffGroup.StaffGroupId)).Distinct<long>().ToList<long>();
       Date firstDate = changedEvents.Min<GroupMandatoryOvertimeChangedEvent, Date>((Func<GroupMandatoryOvertimeChangedEvent, Date>) (changedEvent => changedEvent.Dto.WorkingDays.FirstDate));
       Date lastDate = changedEvents.Max<GroupMandatoryOvertimeChangedEvent, Date>((Func<GroupMandatoryOvertimeChangedEvent, Date>) (changedEvent => changedEvent.Dto.WorkingDays.LastDate));
       // One frame spans from the earliest first working day to the latest last working day of all
@@ -126,17 +126,17 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       using (IDependencyResolver resolver = DependencyResolving.GetResolver())
       {
         IStaffGroupCore service = resolver.Resolve<IStaffGroupCore>();
-        List<long> longList = new List<long>();
-        foreach (long staffGroupId in list)
+        List<long> affectedStaffIds = new List<long>();
+        foreach (long staffGroupId in staffGroupIds)
         {
-          IEnumerable<long> collection = service.GetAssignedStaffOfStaffGroupInDateRange(staffGroupId, relevantWorkingDays).Values.SelectMany<IList<long>, long>((Func<IList<long>, IEnumerable<long>>) (assignedStaffOfDate => (IEnumerable<long>) assignedStaffOfDate)).Distinct<long>();
+          IEnumerable<long> assignedStaffIds = service.GetAssignedStaffOfStaffGroupInDateRange(staffGroupId, relevantWorkingDays).Values.SelectMany<IList<long>, long>((Func<IList<long>, IEnumerable<long>>) (assignedStaffOfDate => (IEnumerable<long>) assignedStaffOfDate)).Distinct<long>();
           // A staff member in several groups is added more than once here; the Distinct below
           // removes the duplicates.
-          IListUtils.AddRange<long>((IList<long>) longList, collection);
+          IListUtils.AddRange<long>((IList<long>) affectedStaffIds, assignedStaffIds);
         }
         // Every affected staff member recalculates from the same date, the first day of the
         // combined frame. Leave information is not recalculated for overtime changes.
-        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) longList.Distinct<long>().ToDictionary<long, long, Date>((Func<long, long>) (staffId => staffId), (Func<long, Date>) (staffId => relevantWorkingDays.FirstDate)));
+        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) affectedStaffIds.Distinct<long>().ToDictionary<long, long, Date>((Func<long, long>) (staffId => staffId), (Func<long, Date>) (staffId => relevantWorkingDays.FirstDate)));
       }
     }
   }
