@@ -59,8 +59,8 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
               // Widens the year frame to cover every absence of this staff, e.g. 2021–2021 merged
               // with an absence 2020–2022 gives 2020–2022.
               IYearFrame yearFrame = yearFrameByStaffId[key];
-              Eq3Year firstYear = (Eq3Year) Eq3YearUtils.ToYear(Math.Min(yearFrame.FirstYear.Value, dto.FirstDayOfAbsence.Year));
-              Eq3Year lastYear = (Eq3Year) Eq3YearUtils.ToYear(Math.Max(yearFrame.LastYear.Value, dto.LastDayOfAbsence.Year));
+              Eq3Year firstYear = Eq3YearUtils.ToYear(Math.Min(yearFrame.FirstYear.Value, dto.FirstDayOfAbsence.Year));
+              Eq3Year lastYear = Eq3YearUtils.ToYear(Math.Max(yearFrame.LastYear.Value, dto.LastDayOfAbsence.Year));
               yearFrameByStaffId[key] = (IYearFrame) new YearFrame(firstYear, lastYear);
             }
           }
