@@ -300,16 +300,16 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.WebApi.Controller.Export
                         // Shuffles the holiday wage types and keeps 1 to Count of them. With no
                         // holiday types, Next(1, 1) returns 1 and Take on an empty list yields
                         // nothing.
-                        List<PayrollSystemExport.Extension.Model.WageType.Dalug.DalugWageTypeDto> selected1 = holidayDalugWageType.OrderBy(dalugWageType => random.Next()).Take(random.Next(1, holidayDalugWageType.Count() + 1)).ToList();
+                        List<PayrollSystemExport.Extension.Model.WageType.Dalug.DalugWageTypeDto> selectedHolidayWageTypes = holidayDalugWageType.OrderBy(dalugWageType => random.Next()).Take(random.Next(1, holidayDalugWageType.Count() + 1)).ToList();
 
                         // Filters the day kind. Its values go into the day count evaluation.
                         List<PayrollSystemExport.Extension.Model.WageType.Dalug.DalugWageTypeDto> dayDalugWageType = dalugWageTypes.Where(dalugWageType => dalugWageType.Kind == TMWebModel.PayrollSystemExport.WageType.WageTypeKind.Day).ToList();
-                        List<PayrollSystemExport.Extension.Model.WageType.Dalug.DalugWageTypeDto> selected2 = dayDalugWageType.OrderBy(dalugWageType => random.Next()).Take(random.Next(1, dayDalugWageType.Count() + 1)).ToList();
+                        List<PayrollSystemExport.Extension.Model.WageType.Dalug.DalugWageTypeDto> selectedDayWageTypes = dayDalugWageType.OrderBy(dalugWageType => random.Next()).Take(random.Next(1, dayDalugWageType.Count() + 1)).ToList();
 
                         monthlyCapturingDefinitionOfStaff = new CalculatedMonthlyCapturingDefinitionOfStaffBindingModel
                         {
-                            TimeSpanWageTypeEvaluation = selected1.Select(dalugWageType => new GetKeyValuePairBindingModel<long, TimeSpan>() { Key = dalugWageType.Id, Value = random.Next() % 4 == 3 ? TimeSpan.Zero : TimeSpan.FromMinutes(random.Next(0, 43200)) }).ToList(),
-                            DayWageTypeEvaluation = selected2.Select(dalugWageType => new GetKeyValuePairBindingModel<long, double> () { Key = dalugWageType.Id, Value = random.Next() % 4 == 3 ? 0 : random.Next(0, 60) / 2d }).ToList(),
+                            TimeSpanWageTypeEvaluation = selectedHolidayWageTypes.Select(dalugWageType => new GetKeyValuePairBindingModel<long, TimeSpan>() { Key = dalugWageType.Id, Value = random.Next() % 4 == 3 ? TimeSpan.Zero : TimeSpan.FromMinutes(random.Next(0, 43200)) }).ToList(),
+                            DayWageTypeEvaluation = selectedDayWageTypes.Select(dalugWageType => new GetKeyValuePairBindingModel<long, double> () { Key = dalugWageType.Id, Value = random.Next() % 4 == 3 ? 0 : random.Next(0, 60) / 2d }).ToList(),
                         };
                     }
                     else
