@@ -171,13 +171,12 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.DatabaseAccessor
         {
             // This loads tracked and with the deletion includes (contracts, settings targets,
             // group assignments), so Remove acts on a fully loaded graph.
-            ShiftScheduleEntity entityToDelete = await this.GetEntityAsync(
+            ShiftScheduleEntity entity = await this.GetEntityAsync(
                 id,
                 includeDependentObjects: true,
                 includeObjectsForDeletion: true,
                 asNoTracking: false,
                 cancellationToken);
-            ShiftScheduleEntity entity = entityToDelete;
             // The DTO is built before removal, while the tracked entity still holds all its loaded
             // relations.
             ShiftScheduleDto dto = new ShiftScheduleDto(entity);
