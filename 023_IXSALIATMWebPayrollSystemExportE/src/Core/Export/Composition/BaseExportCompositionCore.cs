@@ -118,12 +118,9 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Export.Composition
 
             if (relevantWorkingDaysFromMonthDefinitions != null)
             {
-                (IEnumerable<EvaluatedWorkingDayDto> evaluatedWorkingDaysTemp, IEnumerable<WorkingDayCalculationBaseDto> calculationBasesTemp) =
+                (evaluatedWorkingDays, calculationBases) =
                     await WorkingDayCalculationCompositionCore.GetEvaluatedWorkingDaysWithCalculationBasesAsync(
                         staffIds, relevantWorkingDaysFromMonthDefinitions, cancellationToken: cancellationToken);
-
-                evaluatedWorkingDays = evaluatedWorkingDaysTemp;
-                calculationBases = calculationBasesTemp;
 
                 // The combined frame can hold days outside a given person's own month. This step
                 // keeps only the days inside that person's month, so the per-date lookup below
