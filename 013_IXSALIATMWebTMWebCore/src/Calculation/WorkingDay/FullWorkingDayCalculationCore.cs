@@ -243,7 +243,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             evaluatedWorkingDay.Evaluation.FixedTimeAccountCorrection = this.timeAccountCorrectionCalculationCore.CalculateTotalFixedTimeAccountCorrection(calculationBase.FixedTimeAccountCorrection, calculationBase.BalanceOfPreviousWorkingDay);
             evaluatedWorkingDay.Evaluation.CalculatedMandatoryOvertimeDefinitions = this.mandatoryOvertimeCalculationCore.CalculateMandatoryOvertimeDefinitions(calculationBase.MandatoryOvertimes, calculationBase.ValidityTimePeriod);
             evaluatedWorkingDay.Evaluation.IsTotalTimeEvaluated = this.workingDayCalculationCore.CalculateIsTotalTimeEvaluated(calculationBase.WorkingDayDefinition.RelevantWorkSchedule, calculationBase.IsMandatoryOvertimeUsedOnNonWorkingDay);
-            // Unlike line 202, RelevantWorkSchedule is read here without a null check, so a valid
+            // Unlike for WorkingTimePeriods above, RelevantWorkSchedule is read here without a null check, so a valid
             // day needs a work schedule.
             evaluatedWorkingDay.Evaluation.MaximumCreditedHoursCalculationSettings = this.workingDayCalculationCore.CalculateMaximumCreditedHoursCalculationSettings(calculationBase.WorkingDayDefinition.RelevantWorkSchedule.MaximumCreditedHoursSettings, calculationBase.GlobalEvaluationParameters);
         }
@@ -392,7 +392,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             }
 
             // Attendance pairs are built from the raw bookings again, separately from the work
-            // pairs, and are not changed by the adjustment at line 281.
+            // pairs, and are not changed by CalculateAdjustmentsForTimeBookingPairs above.
             evaluatedWorkingDay.Evaluation.AttendanceTimeBookingPairs =
                 timeBookingPairCalculationCore.CalculateBookedAttendanceTimeBookingPairs(
                     calculationBase.TimeBookings, evaluatedWorkingDay.Date);
@@ -910,7 +910,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
                 reasonOfInvalidity: evaluatedWorkingDay.Validity,
                 isConsideringTimeAccountCorrection: true);
 
-            // The same change without corrections, which line 713 adds up for the following days
+            // The same change without corrections, which CalculateAutoTimeAccountCorrection adds up for the following days
             // of the month.
             evaluatedWorkingDay.BalanceChangeWithoutTimeAccountCorrection = this.timeBalanceCalculationCore.CalculateBalanceChange(
                 totalTime: evaluatedWorkingDay.Evaluation?.TotalTime ?? TimeSpan.Zero,
