@@ -87,21 +87,21 @@ public class PredefinedUserCore : IPredefinedUserCore
     }
 
     byte[] salt;
-    byte[] buffer2;
+    byte[] derivedKey;
 
     // Rfc2898DeriveBytes draws a random 16-byte salt and runs 1000 PBKDF2 iterations, so the same
     // password gives a different hash each time.
     using (var bytes = new Rfc2898DeriveBytes(password, 16, 1000))
     {
       salt = bytes.Salt;
-      buffer2 = bytes.GetBytes(32);
+      derivedKey = bytes.GetBytes(32);
     }
 
     // Layout is 1 + 16 + 32 = 49 bytes: byte 0 stays zero, bytes 1-16 hold the salt, and bytes
     // 17-48 hold the derived key.
     var dst = new byte[49];
     Buffer.BlockCopy(salt, 0, dst, 1, 16);
-    Buffer.BlockCopy(buffer2, 0, dst, 17, 32);
+    Buffer.BlockCopy(derivedKey, 0, dst, 17, 32);
 
     return Convert.ToBase64String(dst);
   }

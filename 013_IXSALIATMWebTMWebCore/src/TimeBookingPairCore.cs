@@ -320,10 +320,10 @@ public class TimeBookingPairCore : ITimeBookingPairCore
         
             // Grouping on the boolean flag gives at most two groups. SingleOrDefault therefore
             // finds at most one match per key, and null stands for a missing group.
-            var timeBooningsGroupedByDeleteFlag = timeBookingsForDay.GroupBy(timeBooking => timeBooking.IsDeleted)
+            var timeBookingsGroupedByDeleteFlag = timeBookingsForDay.GroupBy(timeBooking => timeBooking.IsDeleted)
                                                                     .ToList();
             var timeBookingsNotDeleted =
-                (timeBooningsGroupedByDeleteFlag.SingleOrDefault(x => !x.Key) ?? Enumerable.Empty<TimeBookingDto>())
+                (timeBookingsGroupedByDeleteFlag.SingleOrDefault(x => !x.Key) ?? Enumerable.Empty<TimeBookingDto>())
                .ToList();
             // Pairs are built only from non-deleted bookings. The adjustment step below, however,
             // receives all bookings of the day, including deleted ones.
@@ -370,7 +370,7 @@ public class TimeBookingPairCore : ITimeBookingPairCore
             allTimeBookingPairs.AddRange(timeBookingPairs);
             // Deleted bookings are collected only for days that have at least one booking and at
             // least one valid definition.
-            deletedTimeBookings.AddRange(timeBooningsGroupedByDeleteFlag.SingleOrDefault(x => x.Key) ??
+            deletedTimeBookings.AddRange(timeBookingsGroupedByDeleteFlag.SingleOrDefault(x => x.Key) ??
                                          Enumerable.Empty<TimeBookingDto>());
         }
 

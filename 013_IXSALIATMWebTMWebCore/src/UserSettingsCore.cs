@@ -14,9 +14,9 @@ namespace IXSALIA.TMWeb.TMWebCore
     {
         private readonly IUserSettingsDataAccessor userSettingsDataAccessor;
 
-        public UserSettingsCore(IUserSettingsDataAccessor userSettingsDataAcessor)
+        public UserSettingsCore(IUserSettingsDataAccessor userSettingsDataAccessor)
         {
-            this.userSettingsDataAccessor = userSettingsDataAcessor;
+            this.userSettingsDataAccessor = userSettingsDataAccessor;
         }
 
         public Task SetLastEvaluationDateAsync(EvaluationDateDto lastEvaluationDate, long userId, CancellationToken cancellationToken = default)

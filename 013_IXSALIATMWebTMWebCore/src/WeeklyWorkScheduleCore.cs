@@ -435,8 +435,8 @@ namespace IXSALIA.TMWeb.TMWebCore
 
 			// Id 0 belongs to no stored schedule, so the uniqueness check compares against every
 			// existing schedule.
-			const long workSchedueIdToIgnore = 0L;
-			if (await weeklyWorkScheduleDataAccessor.IsNumberForWeeklyWorkScheduleAlreadyUsedAsync(weeklyWorkSchedule.Number, workSchedueIdToIgnore, cancellationToken))
+			const long workScheduleIdToIgnore = 0L;
+			if (await weeklyWorkScheduleDataAccessor.IsNumberForWeeklyWorkScheduleAlreadyUsedAsync(weeklyWorkSchedule.Number, workScheduleIdToIgnore, cancellationToken))
 				throw new WeeklyWorkScheduleNumberIsInvalidException();
 		}
 

@@ -50,11 +50,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                 // timestamped at the adjusted working-time start when one exists.
                 if (bookingsOfBreak.Any()) {
                     if (timeBookingPair.First != null) {
-                        CalculationTimeBookingDto first1 = timeBookingPair.First;
+                        CalculationTimeBookingDto lastBookingOfBreak = timeBookingPair.First;
                         if (timeBookingPair.AdjustedBookedWorkingTime != null && timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments != null) {
-                            first1.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.StartInterval;
+                            lastBookingOfBreak.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.StartInterval;
                         }
-                        bookingsOfBreak.Add(first1);
+                        bookingsOfBreak.Add(lastBookingOfBreak);
                         CalculationTimeBookingDto first = timeBookingPair.First;
                         if (timeBookingPair.AdjustedBookedWorkingTime != null && timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments != null) {
                             first.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.StartInterval;
@@ -68,8 +68,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
 
                         if (bookedBreak.IsComplete) {
                             // The intersections with all time frames are summed up.
-                            foreach (var timeFram in bookingTimeFrames) {
-                                bookedBreak.Duration += timeFram.GetDurationOfIntersection(bookedBreak.ToTimeFrame());
+                            foreach (var timeFrame in bookingTimeFrames) {
+                                bookedBreak.Duration += timeFrame.GetDurationOfIntersection(bookedBreak.ToTimeFrame());
                             }
 
                         } else {
@@ -81,11 +81,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                         // starts the next candidate break.
                         bookingsOfBreak.Clear();
                         if (timeBookingPair.Second != null) {
-                            CalculationTimeBookingDto second1 = timeBookingPair.Second;
+                            CalculationTimeBookingDto second = timeBookingPair.Second;
                             if (timeBookingPair.AdjustedBookedWorkingTime != null && timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments != null) {
-                                second1.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.EndInterval;
+                                second.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.EndInterval;
                             }
-                            bookingsOfBreak.Add(second1);
+                            bookingsOfBreak.Add(second);
                         }
 
                         continue;
@@ -97,11 +97,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation {
                 }
 
                 if (timeBookingPair.Second != null) {
-                    CalculationTimeBookingDto second1 = timeBookingPair.Second;
+                    CalculationTimeBookingDto second = timeBookingPair.Second;
                     if (timeBookingPair.AdjustedBookedWorkingTime != null && timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments != null) {
-                        second1.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.EndInterval;
+                        second.CalculationTimestamp = timeBookingPair.AdjustedBookedWorkingTime.WorkingTimeAfterAdjustments.EndInterval;
                     }
-                    bookingsOfBreak.Add(second1);
+                    bookingsOfBreak.Add(second);
                 }
             }
 

@@ -313,7 +313,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
                 creditedTimes = creditedTimes.Negate();
             }
 
-            var auitoIncludedOvertimeTimeAccountCorrection = new CalculatedAutoIncludedOvertimeTimeAccountCorrectionDto()
+            var calculatedAutoIncludedOvertimeTimeAccountCorrection = new CalculatedAutoIncludedOvertimeTimeAccountCorrectionDto()
             {
                 Id = autoIncludedOvertimeTimeAccountCorrection.Id,
                 StaffId = autoIncludedOvertimeTimeAccountCorrection.StaffId,
@@ -324,8 +324,8 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
             return new CalculatedAutoIncludedOvertimeTimeAccountCorrectionsDto()
             {
-                AutoIncludedOvertimeTimeAccountCorrection = auitoIncludedOvertimeTimeAccountCorrection?.CreditedTimes ?? TimeSpan.Zero,
-                CalculatedCorrection = auitoIncludedOvertimeTimeAccountCorrection
+                AutoIncludedOvertimeTimeAccountCorrection = calculatedAutoIncludedOvertimeTimeAccountCorrection?.CreditedTimes ?? TimeSpan.Zero,
+                CalculatedCorrection = calculatedAutoIncludedOvertimeTimeAccountCorrection
             };
         }
 

@@ -793,7 +793,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             ITimeFrameEnumeration intersections = workingTimes.GetIntersections(workingTimesCorrectionPeriod);
 
             // evaluate all overlapring times to be able to undo rounding 
-            ITimeFrameEnumeration overlapringTimes = workingTimes.GetOverlappingPeriods(workingTimesCorrectionPeriod);
+            ITimeFrameEnumeration overlappingTimes = workingTimes.GetOverlappingPeriods(workingTimesCorrectionPeriod);
 
             // refine remaining working times
             ITimeFrameEnumeration remainingWorkingTimes = timeFrameSubstractor.SubtractTimeFrames(workingTimes, intersections);
@@ -820,7 +820,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
 
             return new WorkingTimesRoundingDueToPeriodViolationDto
             {
-                Before = overlapringTimes,
+                Before = overlappingTimes,
                 After = reducedWorkingTimes,
                 RoundedWorkingTimes = intersections,
                 ReducedWorkingTimes = intersections.TotalDuration

@@ -732,14 +732,14 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
         private static CoreTimeIrregularityDto GeneratesCoreTimeIrregularities(
             Date workingDay,
             long staffId,
-            WorkingTimePeriodViolationDto coreTmePeriodViolations,
+            WorkingTimePeriodViolationDto coreTimePeriodViolations,
             AbsenceEvaluationOfWorkingDayDto absenceEvaluation,
             bool areAllTimeBookingPairsValid
         )
         {
             // Core-time violations are suppressed while any booking pair is invalid, so an
             // incomplete pair is not also reported as a core-time breach.
-            if (!coreTmePeriodViolations.AreViolationsExisting || !areAllTimeBookingPairsValid)
+            if (!coreTimePeriodViolations.AreViolationsExisting || !areAllTimeBookingPairsValid)
             {
                 return null;
             }
@@ -748,7 +748,7 @@ namespace IXSALIA.TMWeb.TMWebCore.IrregularityReport
             {
                 StaffId = staffId,
                 WorkingDay = workingDay,
-                ViolationDuration = coreTmePeriodViolations.TotalViolation,
+                ViolationDuration = coreTimePeriodViolations.TotalViolation,
                 AbsenceEvaluations = absenceEvaluation.EvaluatedAbsences
             };
         }

@@ -332,9 +332,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Leave
             }
 
             var yearFrameToRecalculate = new YearFrame(earliestYearToRecalculate, latestYearToRecalculate);
-            var staffLeaveInformationToRecalulcate = await this.GetStaffLeaveInformationAsync(staffIds, yearFrameToRecalculate, cancellationToken);
+            var staffLeaveInformationToRecalculate = await this.GetStaffLeaveInformationAsync(staffIds, yearFrameToRecalculate, cancellationToken);
 
-            var recalculatedStaffLeaveInformation = await this.CalculateStaffLeaveInformationAsync(staffLeaveInformationToRecalulcate, isCalculatingStaffLeaveEntitlement, isCalculatingStaffLeaveUsage, cancellationToken);
+            var recalculatedStaffLeaveInformation = await this.CalculateStaffLeaveInformationAsync(staffLeaveInformationToRecalculate, isCalculatingStaffLeaveEntitlement, isCalculatingStaffLeaveUsage, cancellationToken);
             recalculatedStaffLeaveInformation = await this.staffLeaveInformationDataAccessor.UpdateStaffLeaveInformationAsync(recalculatedStaffLeaveInformation, cancellationToken);
 
             this.InformObserversAboutUpdatedStaffLeaveInformation(recalculatedStaffLeaveInformation);

@@ -222,12 +222,12 @@ namespace IXSALIA.TMWeb.TMWebCore.TroubleBooking
 
             // This relies on TroubleType having a value whenever IsTroubleFree is false. Each
             // entry reads like "InvalidUid = 3", and entries are joined by commas.
-            IEnumerable<string> trouleTypesCounted = analysedTimeBookingsWithTrouble
+            IEnumerable<string> troubleTypeCounts = analysedTimeBookingsWithTrouble
                 .Select(analysedPlus7TimeBooking => analysedPlus7TimeBooking.TroubleType!.Value)
                 .GroupBy(x => x)
                 .Select(x => $"{x.Key.GetNameOfValue()} = {x.Count()}");
 
-            string troubleTypesCounted = string.Join(",", trouleTypesCounted);
+            string troubleTypesCounted = string.Join(",", troubleTypeCounts);
             
             logger.Warn($"{NumberOfTimeBookingsWithTrouble} analysed plus7 time booking(s) " +
                         $"has/have trouble types ({troubleTypesCounted})");

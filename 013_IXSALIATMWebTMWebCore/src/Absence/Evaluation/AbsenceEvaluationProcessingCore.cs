@@ -714,9 +714,9 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
                     dayOfAbsenceEvaluationForMonth.AllocatedTime = workingDayCalculationCore.CalculateAllocatedTimeOfWorkingDay(relevantWorkSchedule.AllocatedTime, allocatedTimeRatioAppraisalType);
                     dayOfAbsenceEvaluationForMonth.IsWorkingDay = relevantWorkSchedule.IsWorkingDay;
-                    if (holidayAppraisals.TryGetValue(date, out var holidayAppraisals1))
+                    if (holidayAppraisals.TryGetValue(date, out var holidayAppraisalsOfDate))
                     {
-                        dayOfAbsenceEvaluationForMonth.HolidayAppraisals = holidayAppraisals1;
+                        dayOfAbsenceEvaluationForMonth.HolidayAppraisals = holidayAppraisalsOfDate;
                     }
                     else
                     {
@@ -861,11 +861,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
             // Earlier days from January onward were loaded only for leave balances, so they are
             // excluded from the displayed absences.
-            var filtedEvaluatedWorkingDaysOfSelectedMonths = evaluatedWorkingDaysOfSelectedMonths.Where(evaluatedWorkingDay => selectedMonthsAsDateFrame.Contains(evaluatedWorkingDay.Date)).ToList();
+            var filteredEvaluatedWorkingDaysOfSelectedMonths = evaluatedWorkingDaysOfSelectedMonths.Where(evaluatedWorkingDay => selectedMonthsAsDateFrame.Contains(evaluatedWorkingDay.Date)).ToList();
 
             // Absences are built once for all staff from the selected months only. Each staff
             // member's organizer below receives only that member's absences.
-            IEnumerable<EvaluatedAbsenceForProcessingDto> absences = GenerateEvaluatedAbsencesForProcessing(filtedEvaluatedWorkingDaysOfSelectedMonths, staffDtos);
+            IEnumerable<EvaluatedAbsenceForProcessingDto> absences = GenerateEvaluatedAbsencesForProcessing(filteredEvaluatedWorkingDaysOfSelectedMonths, staffDtos);
 
             IList<AbsenceOrganizerForStaffDto> organizerForStaff = new List<AbsenceOrganizerForStaffDto>();
             foreach (var evaluatedWorkingDaysOfSingleStaff in evaluatedWorkingDaysOfSelectedMonths.ToLookup(evaluatedWorkingDay => evaluatedWorkingDay.StaffId))
@@ -880,7 +880,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
 
 
                 LeaveInformationOfAbsenceOrganizerMonthOfStaffDto leaveInformationOfPreviousMonth = null;
-                IDictionary<CalendarMonthDto, IEnumerable<EvaluatedWorkingDayDto>> groupedEvaluatedWorkingDaysOfSngleStaffByMonth
+                IDictionary<CalendarMonthDto, IEnumerable<EvaluatedWorkingDayDto>> groupedEvaluatedWorkingDaysOfSingleStaffByMonth
                     = evaluatedWorkingDaysOfSingleStaff
                         .ToLookup(evaluatedWorkingDay => new CalendarMonthDto(evaluatedWorkingDay.Date))
                         .ToDictionary(groupedEvaluatedWorkingDaysByMonth => groupedEvaluatedWorkingDaysByMonth.Key,
@@ -893,7 +893,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Absence.Evaluation
                 {
                     // The indexer throws if the staff member has no evaluated day in a selected
                     // month.
-                    IEnumerable<EvaluatedWorkingDayDto> evaluatedWorkingDaysOfMonth = groupedEvaluatedWorkingDaysOfSngleStaffByMonth[month];
+                    IEnumerable<EvaluatedWorkingDayDto> evaluatedWorkingDaysOfMonth = groupedEvaluatedWorkingDaysOfSingleStaffByMonth[month];
                     // Leave balance is computed from scratch for the first selected month and
                     // again at each January. Otherwise it carries over from the previous month.
                     if (leaveInformationOfPreviousMonth == null || month.YearMonth == YearMonth.January)

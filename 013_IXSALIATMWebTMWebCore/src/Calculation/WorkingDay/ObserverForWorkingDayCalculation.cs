@@ -155,11 +155,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation.WorkingDay
             return new Unsubscriber<IEnumerable<CalculatedEvaluatedWorkingDayEvent>>(observers, observer);
         }
 
-        private void InformObservers(IEnumerable<EvaluatedWorkingDayDto> calculatedEvaluatedWorkings)
+        private void InformObservers(IEnumerable<EvaluatedWorkingDayDto> calculatedEvaluatedWorkingDays)
         {
             // The events are materialised once, so every observer gets the same list rather than a
             // lazily re-evaluated query.
-            IEnumerable<CalculatedEvaluatedWorkingDayEvent> calculatedEvaluatedWorkingDayEvents = calculatedEvaluatedWorkings.Select(x =>
+            IEnumerable<CalculatedEvaluatedWorkingDayEvent> calculatedEvaluatedWorkingDayEvents = calculatedEvaluatedWorkingDays.Select(x =>
                                                                                                   new CalculatedEvaluatedWorkingDayEvent(x)).ToList();
             foreach (IObserver<IEnumerable<CalculatedEvaluatedWorkingDayEvent>> observer in observers)
             {
