@@ -91,11 +91,11 @@ namespace IXSALIA.TMWeb.TMWebCore.Calculation
             // Berücksichtigung von Teiltagsabwesenheiten bei Feiertagen am vollen Arbeitstag
             // z.B. Besonderer Anlass von 1 Std.  
             // Um auf die geforderte Arbeitszeit des Arbeitszeitmodells zu kommen, wird 6Std. gutgeschrieben
-            // #4433 Wenn allocatedTimeOfWorkSchedule == 0, dann Nutze die evaluatedAbsenceHours für die Berechnung.
+            // Wenn allocatedTimeOfWorkSchedule == 0, dann Nutze die creditedTimeForAbsencesAndHolidays für die Berechnung.
             TimeSpan correctionTimeSpan = !allocatedTimeOfWorkSchedule.Equals(TimeSpan.Zero) ? allocatedTimeOfWorkSchedule : creditedTimeForAbsencesAndHolidays ?? allocatedTimeOfWorkSchedule;
             switch (workingDayHolidayAppraisal)
             {
-                // Unreachable, since NotAppraised already returned null above; kept so every enum
+                // Unreachable, since None already returned null above; kept so every enum
                 // value is handled.
                 case WorkingDayHolidayAppraisalType.None:
                     throw new NotSupportedException();
