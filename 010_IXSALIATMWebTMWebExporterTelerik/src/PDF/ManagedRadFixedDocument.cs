@@ -56,7 +56,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         /// <summary>
         /// refreshes the content editor for additional content when the reference object can be corrupt and containing outdated references
         /// </summary>
-        protected void RefreshContenteditor()
+        protected void RefreshContentEditor()
         {
             // The new editor gets only the margins; a page size set earlier through
             // SetPageOrientation is not carried over and must be set again.
@@ -94,15 +94,15 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         /// <returns></returns>
         public static Size GetPageSizeForOrientationType(OrientationType orientationType)
         {
-            Size sizeOnWhichProcessingWillBeBassed = PaperTypeConverter.ToSize(paperType);
+            Size sizeOnWhichProcessingWillBeBased = PaperTypeConverter.ToSize(paperType);
 
             switch (orientationType)
             {
                 case OrientationType.Portrait:
-                    return sizeOnWhichProcessingWillBeBassed;
+                    return sizeOnWhichProcessingWillBeBased;
 
                 case OrientationType.Landscape:
-                    return SizeUtils.Invert(sizeOnWhichProcessingWillBeBassed);
+                    return SizeUtils.Invert(sizeOnWhichProcessingWillBeBased);
 
                 default:
                     // Only portrait and landscape are supported; any other orientation value
@@ -229,7 +229,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         {
             // Headers and footers are added to the pages only here, right before export, so they
             // see the final page count and layout.
-            RefreshContenteditor();
+            RefreshContentEditor();
             IntegrateHeaderAndFooter();
 
             MemoryStream documentStream = new MemoryStream();

@@ -74,7 +74,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
             CheckUtils.EnsureNotNull(staffInfoExportSettings);
 
             MonthOfTimeBalanceListDto month = staffInfoExportSettings.TimeBalanceList.Month;
-            return staffInfoExportSettings.AbsenceCauses.Any() || IsHolidayAppearedInMonth(month) || IsMandetoryOvertime(month);
+            return staffInfoExportSettings.AbsenceCauses.Any() || IsHolidayAppearedInMonth(month) || IsMandatoryOvertime(month);
         }
 
         private Table GetExplanationLegend(StaffInfoExportSettingsDto staffInfoExportSettings)
@@ -175,7 +175,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
                 tableContent.Add(Resources.AbbreviationExplanationLegend_EntryHolidays);
             }
 
-            if (IsMandetoryOvertime(staffInfoExportSettings.TimeBalanceList.Month))
+            if (IsMandatoryOvertime(staffInfoExportSettings.TimeBalanceList.Month))
             {
                 tableContent.Add(Resources.AbbreviationExplanationLegend_EntryMendetoryOvertime);
             }
@@ -215,7 +215,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
                 .Any();
         }
 
-        private bool IsMandetoryOvertime(MonthOfTimeBalanceListDto month)
+        private bool IsMandatoryOvertime(MonthOfTimeBalanceListDto month)
         {
             // Only a positive overtime value counts, so zero and negative values add no entry.
             return month.MandatoryOvertime > TimeSpan.Zero;

@@ -136,45 +136,45 @@ internal class DetailedTimeAccountCorrectionIntegrator
 		CheckUtils.EnsureNotNull(staffInfoExportSettings, staffInfoExportSettings.TimeAccountCorrections);
 		// The filtered set decides which sections appear, so a category whose corrections are all
 		// on non-Home days gets no heading at all.
-		TimeAccountCorrectionsDto relevantRelevantTimeAccountCorrections = GetRelevantRelevantTimeAccountCorrections(staffInfoExportSettings);
+		TimeAccountCorrectionsDto relevantTimeAccountCorrections = GetRelevantTimeAccountCorrections(staffInfoExportSettings);
 		List<string[]> list = new List<string[]>();
 		// Sections are appended in a fixed order: variable, fixed, holiday, premium, auto
 		// variable, auto fixed, auto included overtime. Each section is one heading row followed
 		// by its data rows.
-		if (relevantRelevantTimeAccountCorrections.VariableTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.VariableTimeAccountCorrections.Any())
 		{
-			list.AddRange(GetVariableTimeAccountCorrectionContent(relevantRelevantTimeAccountCorrections.VariableTimeAccountCorrections));
+			list.AddRange(GetVariableTimeAccountCorrectionContent(relevantTimeAccountCorrections.VariableTimeAccountCorrections));
 		}
-		if (relevantRelevantTimeAccountCorrections.FixedTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.FixedTimeAccountCorrections.Any())
 		{
-			list.AddRange(GetFixedTimeAccountCorrectionContent(relevantRelevantTimeAccountCorrections.FixedTimeAccountCorrections));
+			list.AddRange(GetFixedTimeAccountCorrectionContent(relevantTimeAccountCorrections.FixedTimeAccountCorrections));
 		}
-		if (relevantRelevantTimeAccountCorrections.HolidayTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.HolidayTimeAccountCorrections.Any())
 		{
 			// The holiday and premium builders take the whole settings object instead of the
 			// filtered list.
 			list.AddRange(GetHolidayTimeAccountCorrectionContent(staffInfoExportSettings));
 		}
-		if (relevantRelevantTimeAccountCorrections.PremiumTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.PremiumTimeAccountCorrections.Any())
 		{
 			list.AddRange(GetPremiumTimeAccountCorrectionContent(staffInfoExportSettings));
 		}
-		if (relevantRelevantTimeAccountCorrections.AutoVariableTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.AutoVariableTimeAccountCorrections.Any())
 		{
-			list.AddRange(GetAutoVariableTimeAccountCorrectionContent(relevantRelevantTimeAccountCorrections.AutoVariableTimeAccountCorrections));
+			list.AddRange(GetAutoVariableTimeAccountCorrectionContent(relevantTimeAccountCorrections.AutoVariableTimeAccountCorrections));
 		}
-		if (relevantRelevantTimeAccountCorrections.AutoFixedTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.AutoFixedTimeAccountCorrections.Any())
 		{
-			list.AddRange(GetAutoFixedTimeAccountCorrectionContent(relevantRelevantTimeAccountCorrections.AutoFixedTimeAccountCorrections));
+			list.AddRange(GetAutoFixedTimeAccountCorrectionContent(relevantTimeAccountCorrections.AutoFixedTimeAccountCorrections));
 		}
-		if (relevantRelevantTimeAccountCorrections.AutoIncludedOvertimeTimeAccountCorrections.Any())
+		if (relevantTimeAccountCorrections.AutoIncludedOvertimeTimeAccountCorrections.Any())
 		{
-			list.AddRange(GetAutoIncludedOvertimeTimeAccountCorrectionContent(relevantRelevantTimeAccountCorrections.AutoIncludedOvertimeTimeAccountCorrections));
+			list.AddRange(GetAutoIncludedOvertimeTimeAccountCorrectionContent(relevantTimeAccountCorrections.AutoIncludedOvertimeTimeAccountCorrections));
 		}
 		return list;
 	}
 
-	private TimeAccountCorrectionsDto GetRelevantRelevantTimeAccountCorrections(StaffInfoExportSettingsDto staffInfoExportSettings)
+	private TimeAccountCorrectionsDto GetRelevantTimeAccountCorrections(StaffInfoExportSettingsDto staffInfoExportSettings)
 	{
 		CheckUtils.EnsureNotNull(staffInfoExportSettings);
 		MonthOfTimeBalanceListDto month = staffInfoExportSettings.TimeBalanceList.Month;

@@ -109,7 +109,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
                     var timeAccountAndLeaveIntegrator = new TimeAccountAndLeaveIntegrator(this, staffInfoExportSettings.Configuration);
                     timeAccountAndLeaveIntegrator.Integrate(staffInfoExportSettings);
                     // Runs only when the time account and leave section was integrated.
-                    RefreshContenteditor();
+                    RefreshContentEditor();
                 }
                 catch (Exception e)
                 {
@@ -197,7 +197,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
             var block = GetBlockWithName(remainingWidth, GetStaffNameForHeader());
             if (block == null)
             {
-                block = GetBlockWithName(remainingWidth, GetStaffNameWithCuttedFornameForHeader());
+                block = GetBlockWithName(remainingWidth, GetStaffNameWithCuttedForenameForHeader());
                 if (block == null)
                 {
                     block = GetBlockWithName(remainingWidth, GetCuttedNameForHeader());
@@ -211,9 +211,9 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
             }
             // Centred on the page rather than in the gap between logo and date, shifted right by
             // headerSpacing.
-            var xCoordiante = pageWidth / 2 - block.DesiredSize.Width / 2 + headerSpacing;
+            var xCoordinate = pageWidth / 2 - block.DesiredSize.Width / 2 + headerSpacing;
             var yCoordinate = TopMargin / 2 - block.DesiredSize.Height / 2;
-            pageEditor.Position.Translate(xCoordiante, yCoordinate);
+            pageEditor.Position.Translate(xCoordinate, yCoordinate);
             pageEditor.DrawBlock(block);
         }
 
@@ -252,7 +252,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo
             return string.Empty;
         }
 
-        private string GetStaffNameWithCuttedFornameForHeader()
+        private string GetStaffNameWithCuttedForenameForHeader()
         {
             // Without a forename this falls back to the surname alone, e.g. "Miller" instead of
             // "Miller, A.".

@@ -156,7 +156,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.Ti
 						var tableCellsOfColumnDefinitions = new TableCellsOfColumnDefinitions(table, columnDefinitions);
 						rowGroup.Add(tableCellsOfColumnDefinitions);
 
-						WriteCellForDateBasedOnCalenderDay(tableCellsOfColumnDefinitions, day);
+						WriteCellForDateBasedOnCalendarDay(tableCellsOfColumnDefinitions, day);
 						WriteCellsForDayAndWeekSums(tableCellsOfColumnDefinitions, day, week, isLastDayOfWeek);
 					}
 
@@ -295,7 +295,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.Ti
 			}
 		}
 
-		private void WriteCellForDateBasedOnCalenderDay(TableCellsOfColumnDefinitions tableCellsOfColumnDefinitions, DayOfTimeBalanceListDto day)
+		private void WriteCellForDateBasedOnCalendarDay(TableCellsOfColumnDefinitions tableCellsOfColumnDefinitions, DayOfTimeBalanceListDto day)
 		{
 			CheckUtils.EnsureNotNull(tableCellsOfColumnDefinitions, day);
 

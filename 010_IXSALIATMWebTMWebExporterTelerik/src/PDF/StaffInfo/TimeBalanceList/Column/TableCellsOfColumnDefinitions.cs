@@ -101,7 +101,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF.StaffInfo.Ti
         /// </summary>
         public ColumnDefinition GetColumnDefinition(ColumnType columnType)
         {
-            return dictionary.Keys.FirstOrDefault(columnDefition => columnDefition.Type == columnType);
+            return dictionary.Keys.FirstOrDefault(columnDefinition => columnDefinition.Type == columnType);
         }
 
         public IEnumerable<TableCell> GetTableCells()
