@@ -86,18 +86,16 @@ public class TelerikTimeAccountListExporter : BaseEvaluationExporter, ITimeAccou
         {
             new()
             {
-                // Staff is cast to StaffInformationDto here and in the name column; a Staff of any
-                // other type throws InvalidCastException when the row is written.
                 ColumnType = ColumnType.TimeAccountList_StaffNumber,
                 Selector = dataTuple =>
-                    Eq3CellValueFactory.CreateIntegerCellValue(((StaffInformationDto)dataTuple.TimeAccountList.Staff).Number),
+                    Eq3CellValueFactory.CreateIntegerCellValue(dataTuple.TimeAccountList.Staff.Number),
                 Header = Properties.Resources.TimeAccountList_StaffNumber
             },
             new()
             {
                 ColumnType = ColumnType.TimeAccountList_StaffName,
                 Selector = dataTuple =>
-                    Eq3CellValueFactory.CreateTextCellValue(((StaffInformationDto)dataTuple.TimeAccountList.Staff).Surname + ", " +((StaffInformationDto)dataTuple.TimeAccountList.Staff).Forename),
+                    Eq3CellValueFactory.CreateTextCellValue(dataTuple.TimeAccountList.Staff.Surname + ", " +dataTuple.TimeAccountList.Staff.Forename),
                 Header = Properties.Resources.TimeAccountList_StaffName
             },
             new()

@@ -255,13 +255,12 @@ internal class DetailedTimeAccountCorrectionIntegrator
 			IEnumerable<string> source = from id in item.HolidayDefinitions
 				select holidayDefinitionsInMonth.First((HolidayDefinitionDto holidayDefinition) => holidayDefinition.Id == id) into holidayDefinitions
 				select holidayDefinitions.Name;
-			string[] item2 = new string[3]
+			list.Add(new string[3]
 			{
 				item.WorkingDay.ToString(),
 				FormatUtils.FormatTimeSpanToHourMinuteString(item.Value, true),
 				string.Join(", ", source)
-			};
-			list.Add(item2);
+			});
 		}
 		return list;
 	}
@@ -275,13 +274,12 @@ internal class DetailedTimeAccountCorrectionIntegrator
 		};
 		foreach (PremiumTimeAccountCorrectionDto item in allPremiumTimeAccountCorrections)
 		{
-			string[] item2 = new string[3]
+			list.Add(new string[3]
 			{
 				item.WorkingDay.ToString(),
 				FormatUtils.FormatTimeSpanToHourMinuteString(item.Value, true),
 				string.Join(", ", item.PremiumDefinition.ShortName)
-			};
-			list.Add(item2);
+			});
 		}
 		return list;
 	}
@@ -352,7 +350,7 @@ internal class DetailedTimeAccountCorrectionIntegrator
 	{
 		// Headings are two points larger than the data rows. For example, a configured size of 8
 		// gives 10-point bold headings.
-		return CreateBlock(cellText, isBold: true, (double)configuration.FontSizeOfTimeBalanceList + 2.0);
+		return CreateBlock(cellText, isBold: true, configuration.FontSizeOfTimeBalanceList + 2.0);
 	}
 
 	private Block CreateBlock(string text, bool isBold, double fontSize)
