@@ -20,13 +20,13 @@ namespace IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils.Json
             var date = (Date)value;
             writer.WriteStartObject();
             writer.WritePropertyName("Year");
-            serializer.Serialize(writer, (int) date.Year);
+            serializer.Serialize(writer, date.Year);
             writer.WritePropertyName("Month");
             // Month is written through the YearMonth cast, so its form depends on the serializer's
             // enum settings; ReadJson parses it with int.Parse and accepts only a numeric value.
             serializer.Serialize(writer, (YearMonth)date.Month);
             writer.WritePropertyName("Day");
-            serializer.Serialize(writer, (int)date.Day);
+            serializer.Serialize(writer, date.Day);
             writer.WriteEndObject();
         }
 
