@@ -90,9 +90,7 @@ namespace IXSALIA.TMWeb.Plus6Utils.Conversion
 		{
 			CheckUtils.EnsureNotNull(timeBooking);
 
-			// The cast needs every booking to be a CalculationTimeBookingDto at runtime; any other
-			// TimeBookingDto throws InvalidCastException here.
-			var bookingTypePlus6 = ConvertTMWebToPlus6SyncServiceBookingType(((CalculationTimeBookingDto)timeBooking).BookingType);
+			var bookingTypePlus6 = ConvertTMWebToPlus6SyncServiceBookingType(timeBooking.BookingType);
 			// Bookings without a Plus6 counterpart are skipped by returning null instead of being
 			// sent as Unknown.
 			if (bookingTypePlus6 == IXSALIA.TMWeb.Plus6Utils.SyncServiceModel.BookingTypePlus6SyncService.Unknown)
