@@ -115,10 +115,10 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
         public CalveMexIisConfigurator AddCalvemexWebApplicationPool()
         {
             var calveMexAppPool = serverManager.ApplicationPools
-                .SingleOrDefault(x => x.Name == "CalvemexAppPool");
+                .SingleOrDefault(x => x.Name == ConfigurationValues.AppPoolName);
             if (calveMexAppPool == null)
             {
-                calveMexAppPool = serverManager.ApplicationPools.Add("CalvemexAppPool");
+                calveMexAppPool = serverManager.ApplicationPools.Add(ConfigurationValues.AppPoolName);
             }
 
             calveMexAppPool.ManagedRuntimeVersion = "v4.0";
@@ -144,7 +144,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
         private void AddFrontend(Site site, string physicalPath)
         {
             var app = AddOrReplaceApplication(site, ConfigurationValues.FrontendPath, physicalPath);
-            app.ApplicationPoolName = "CalvemexAppPool";
+            app.ApplicationPoolName = ConfigurationValues.AppPoolName;
             ConfigureSite(site);
             CommitChanges();
             AddFrontendMimeTypes(app);
@@ -186,7 +186,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
             {
                 var site = AddSite(siteName, protocol, port, iisWwwRootPath, cert, certificateStore);
                 // New applications in the site default to the Calvemex pool.
-                site.ApplicationDefaults.ApplicationPoolName = "CalvemexAppPool";
+                site.ApplicationDefaults.ApplicationPoolName = ConfigurationValues.AppPoolName;
                 return site;
             }
 
@@ -291,7 +291,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
         private void AddBackend(Site site, string physicalPath, bool shouldBeCommitted)
         {
             var app = AddOrReplaceApplication(site, ConfigurationValues.BackendPath, physicalPath);
-            app.ApplicationPoolName = "CalvemexAppPool";
+            app.ApplicationPoolName = ConfigurationValues.AppPoolName;
             ConfigureSite(site);
             if (shouldBeCommitted)
             {
@@ -557,7 +557,7 @@ namespace IXSALIA.TMWeb.ConfigurationTool.IisConfiguration.Configuration
         {
             // Throws if the pool does not exist, so AddCalvemexWebApplicationPool must have run
             // first.
-            serverManager.ApplicationPools.First(appPool => appPool.Name == "CalvemexAppPool").Recycle();
+            serverManager.ApplicationPools.First(appPool => appPool.Name == ConfigurationValues.AppPoolName).Recycle();
             CommitChanges();
         }
 
