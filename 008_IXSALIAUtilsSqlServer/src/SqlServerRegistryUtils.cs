@@ -302,7 +302,7 @@ namespace IXSALIA.Utils.SqlServer
                 UIntPtr hKey;
                 i = SqlServerRegistryUtils.RegOpenKeyEx(HKEY_LOCAL_MACHINE, SqlServerRegistryUtils.SqlServerRegistryKey, 0,
                                           KEY_QUERY_VALUE | key, out hKey);
-                if (i == 0)
+                if (i == ERROR_NONE)
                 {   // open succeeded
                     try
                     {
@@ -438,7 +438,7 @@ namespace IXSALIA.Utils.SqlServer
                 int i;
                 UIntPtr hKey;
                 i = SqlServerRegistryUtils.RegOpenKeyEx(HKEY_LOCAL_MACHINE, registrySubkey, 0, KEY_QUERY_VALUE | wowKey, out hKey);
-                if (i == 0)
+                if (i == ERROR_NONE)
                 {   // open succeeded
                     try
                     {
@@ -525,7 +525,7 @@ namespace IXSALIA.Utils.SqlServer
                 int i;
                 UIntPtr hKey;
                 i = SqlServerRegistryUtils.RegOpenKeyEx(HKEY_LOCAL_MACHINE, registrySubkey, 0, KEY_SET_VALUE | wowKey, out hKey);
-                if (i == 0)
+                if (i == ERROR_NONE)
                 {
                     // Byte count includes the terminating character: a value of "1433" gives
                     // (4+1)*2 = 10 bytes with two-byte characters.
@@ -552,7 +552,7 @@ namespace IXSALIA.Utils.SqlServer
                 int i;
                 UIntPtr hKey;
                 i = SqlServerRegistryUtils.RegOpenKeyEx(HKEY_LOCAL_MACHINE, registrySubkey, 0, KEY_SET_VALUE | wowKey, out hKey);
-                if (i == 0)
+                if (i == ERROR_NONE)
                 {
                     // A DWORD is always 4 bytes.
                     return (RegSetValueEx(hKey, key, 0, REG_DWORD, ref value, 4) == ERROR_NONE);
