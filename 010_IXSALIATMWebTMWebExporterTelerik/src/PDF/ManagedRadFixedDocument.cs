@@ -24,10 +24,10 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.PDF
         /// CmToDip converts at 96 DIP per inch: 2.5 cm is 2.5 / 2.54 * 96 ≈ 94.49 DIP, and 1.5 cm ≈
         /// 56.69 DIP.
         /// </summary>
-        public static readonly double TopMargin = Convert.ToDouble(Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(2.5));
-        public static readonly double BottomMargin = Convert.ToDouble(Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(1.5));
-        public static readonly double LeftMargin = Convert.ToDouble(Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(2.0));
-        public static readonly double RightMargin = Convert.ToDouble(Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(1.5));
+        public static readonly double TopMargin = Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(2.5);
+        public static readonly double BottomMargin = Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(1.5);
+        public static readonly double LeftMargin = Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(2.0);
+        public static readonly double RightMargin = Telerik.Windows.Documents.Spreadsheet.Utilities.UnitHelper.CmToDip(1.5);
 
         private const PaperTypes paperType = PaperTypes.A4;
 
