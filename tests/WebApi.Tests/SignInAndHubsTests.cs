@@ -141,7 +141,7 @@ namespace WebApi.Tests
 			public Task InitiateFullSyncAsync(CancellationToken cancellationToken = default) => throw new NotSupportedException();
 		}
 
-		/// <summary>api/info/plus6-sync, asked by 004's client, answers from the sync manager: connected, no sync service connected, sync deactivated.</summary>
+		/// <summary>api/info/plus6-sync, asked by Plus6Utils' client, answers from the sync manager: connected, no sync service connected, sync deactivated.</summary>
 		[Theory]
 		[InlineData(ReasonForDisconnectedPlus6SyncServiceType.None)]
 		[InlineData(ReasonForDisconnectedPlus6SyncServiceType.Indeterminate)]
