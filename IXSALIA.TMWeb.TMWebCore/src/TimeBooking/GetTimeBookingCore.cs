@@ -255,7 +255,7 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
             }
 
             IDictionary<ITimeFrame, Date> timeRangesOfWorkingDays = new Dictionary<ITimeFrame, Date>();
-            foreach (Date workingDay in (IEnumerable<Date>) workingDays)
+            foreach (Date workingDay in workingDays)
             {
                 Date day = workingDay;
                 // SingleOrDefault throws if two definitions share a date. Missing or invalid
@@ -264,9 +264,9 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeBooking
                 if (definitionDto != null && definitionDto.IsValid)
                     timeRangesOfWorkingDays.Add(definitionDto.ValidityTimePeriod, workingDay);
             }
-            IDictionary<ITimeFrame, bool> dictionary = await timeBookingDataAccessor.AreTimeBookingsInIntervalsAvailableAsync(staffId, (IEnumerable<ITimeFrame>)timeRangesOfWorkingDays.Keys, cancellationToken);
+            IDictionary<ITimeFrame, bool> dictionary = await timeBookingDataAccessor.AreTimeBookingsInIntervalsAvailableAsync(staffId, timeRangesOfWorkingDays.Keys, cancellationToken);
             IDictionary<Date, bool?> resultTimeBookingAvailabilities = new Dictionary<Date, bool?>();
-            foreach (ITimeFrame key in (IEnumerable<ITimeFrame>) dictionary.Keys)
+            foreach (ITimeFrame key in dictionary.Keys)
             {
                 Date date;
                 // Keys come from the frames passed in, so the lookup normally succeeds. If the

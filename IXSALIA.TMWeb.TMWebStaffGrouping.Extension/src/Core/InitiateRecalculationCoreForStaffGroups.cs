@@ -39,10 +39,10 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
         IStaffGroupCore service = resolver.Resolve<IStaffGroupCore>();
         Dictionary<long, Date> firstAbsenceDayByStaffId = new Dictionary<long, Date>();
         Dictionary<long, IYearFrame> yearFrameByStaffId = new Dictionary<long, IYearFrame>();
-        foreach (GroupAbsenceChangedEvent absenceChangedEvent in (IEnumerable<GroupAbsenceChangedEvent>) value)
+        foreach (GroupAbsenceChangedEvent absenceChangedEvent in value)
         {
           GroupAbsenceDto dto = absenceChangedEvent.Dto;
-          foreach (long key in ((IEnumerable<StaffAssignmentDto>) ((IStaffGroupCoreBase) service).GetAllStaffAssignmentsOfStaffGroupForWorkingDays(dto.StaffGroupId, dto.DateFrame)).Select<StaffAssignmentDto, long>((Func<StaffAssignmentDto, long>) (x => x.StaffDto.Id)).Distinct<long>())
+          foreach (long key in service.GetAllStaffAssignmentsOfStaffGroupForWorkingDays(dto.StaffGroupId, dto.DateFrame).Select<StaffAssignmentDto, long>(x => x.StaffDto.Id).Distinct<long>())
           {
             // MaxValue seeds the minimum so the first absence always replaces it.
             if (!firstAbsenceDayByStaffId.ContainsKey(key))
@@ -52,7 +52,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
             firstAbsenceDayByStaffId[key] = ItensoDateUtils.Min(firstAbsenceDayByStaffId[key], dto.FirstDayOfAbsence);
             if (!yearFrameByStaffId.ContainsKey(key))
             {
-              yearFrameByStaffId[key] = (IYearFrame) new YearFrame(dto.FirstDayOfAbsence.Year, dto.LastDayOfAbsence.Year);
+              yearFrameByStaffId[key] = new YearFrame(dto.FirstDayOfAbsence.Year, dto.LastDayOfAbsence.Year);
             }
             else
             {
@@ -61,12 +61,12 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
               IYearFrame yearFrame = yearFrameByStaffId[key];
               Eq3Year firstYear = Eq3YearUtils.ToYear(Math.Min(yearFrame.FirstYear.Value, dto.FirstDayOfAbsence.Year));
               Eq3Year lastYear = Eq3YearUtils.ToYear(Math.Max(yearFrame.LastYear.Value, dto.LastDayOfAbsence.Year));
-              yearFrameByStaffId[key] = (IYearFrame) new YearFrame(firstYear, lastYear);
+              yearFrameByStaffId[key] = new YearFrame(firstYear, lastYear);
             }
           }
         }
-        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) firstAbsenceDayByStaffId);
-        ObserverForRecalculation.StartRecalculationOfLeaveInformation((IDictionary<long, IYearFrame>) yearFrameByStaffId);
+        ObserverForRecalculation.StartRecalculationOfTimeBalances(firstAbsenceDayByStaffId);
+        ObserverForRecalculation.StartRecalculationOfLeaveInformation(yearFrameByStaffId);
       }
     }
 
@@ -84,20 +84,20 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
     {
       using (DependencyResolving.GetResolver())
       {
-        IDictionary<long, Date> dictionary = (IDictionary<long, Date>) new Dictionary<long, Date>();
+        IDictionary<long, Date> dictionary = new Dictionary<long, Date>();
         // Several assignment changes for one staff collapse into one entry keyed by staff id.
-        foreach (IGrouping<long, StaffGroupStaffAssignmentChangedEvent> grouping in value.GroupBy<StaffGroupStaffAssignmentChangedEvent, long>((Func<StaffGroupStaffAssignmentChangedEvent, long>) (x => x.Dto.Staff.Id)))
+        foreach (IGrouping<long, StaffGroupStaffAssignmentChangedEvent> grouping in value.GroupBy<StaffGroupStaffAssignmentChangedEvent, long>(x => x.Dto.Staff.Id))
         {
           long key = grouping.Key;
           // The earliest assignment start date wins, so recalculation covers every changed
           // assignment.
-          DateTime time = grouping.Min<StaffGroupStaffAssignmentChangedEvent, DateTime>((Func<StaffGroupStaffAssignmentChangedEvent, DateTime>) (x => x.Dto.DateFrame.FirstDate.DateTime));
+          DateTime time = grouping.Min<StaffGroupStaffAssignmentChangedEvent, DateTime>(x => x.Dto.DateFrame.FirstDate.DateTime);
           dictionary[key] = ItensoDateUtils.ToItensoDate(time);
         }
         ObserverForRecalculation.StartRecalculationOfTimeBalances(dictionary);
         // Leave is recalculated from the year of that earliest date onward, not for a bounded
         // frame.
-        ObserverForRecalculation.StartRecalculationOfLeaveInformationStartingInYear(dictionary.ToDictionary<KeyValuePair<long, Date>, long, Eq3Year>((Func<KeyValuePair<long, Date>, long>) (kvp => kvp.Key), (Func<KeyValuePair<long, Date>, Eq3Year>) (kvp => Eq3YearUtils.ToYear(kvp.Value.Year))));
+        ObserverForRecalculation.StartRecalculationOfLeaveInformationStartingInYear(dictionary.ToDictionary<KeyValuePair<long, Date>, long, Eq3Year>(kvp => kvp.Key, kvp => Eq3YearUtils.ToYear(kvp.Value.Year)));
       }
     }
 
@@ -117,26 +117,26 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       // from throwing on an empty sequence.
       if (changedEvents == null || changedEvents.Empty<GroupMandatoryOvertimeChangedEvent>())
         return;
-      List<long> staffGroupIds = changedEvents.Select<GroupMandatoryOvertimeChangedEvent, long>((Func<GroupMandatoryOvertimeChangedEvent, long>) (changedEvent => changedEvent.Dto.StaffGroup.StaffGroupId)).Distinct<long>().ToList<long>();
-      Date firstDate = changedEvents.Min<GroupMandatoryOvertimeChangedEvent, Date>((Func<GroupMandatoryOvertimeChangedEvent, Date>) (changedEvent => changedEvent.Dto.WorkingDays.FirstDate));
-      Date lastDate = changedEvents.Max<GroupMandatoryOvertimeChangedEvent, Date>((Func<GroupMandatoryOvertimeChangedEvent, Date>) (changedEvent => changedEvent.Dto.WorkingDays.LastDate));
+      List<long> staffGroupIds = changedEvents.Select<GroupMandatoryOvertimeChangedEvent, long>(changedEvent => changedEvent.Dto.StaffGroup.StaffGroupId).Distinct<long>().ToList<long>();
+      Date firstDate = changedEvents.Min<GroupMandatoryOvertimeChangedEvent, Date>(changedEvent => changedEvent.Dto.WorkingDays.FirstDate);
+      Date lastDate = changedEvents.Max<GroupMandatoryOvertimeChangedEvent, Date>(changedEvent => changedEvent.Dto.WorkingDays.LastDate);
       // One frame spans from the earliest first working day to the latest last working day of all
       // events, so staff of a group are looked up over the union of ranges.
-      IDateFrame relevantWorkingDays = (IDateFrame) new DateFrame(firstDate, lastDate);
+      IDateFrame relevantWorkingDays = new DateFrame(firstDate, lastDate);
       using (IDependencyResolver resolver = DependencyResolving.GetResolver())
       {
         IStaffGroupCore service = resolver.Resolve<IStaffGroupCore>();
         List<long> affectedStaffIds = new List<long>();
         foreach (long staffGroupId in staffGroupIds)
         {
-          IEnumerable<long> assignedStaffIds = service.GetAssignedStaffOfStaffGroupInDateRange(staffGroupId, relevantWorkingDays).Values.SelectMany<IList<long>, long>((Func<IList<long>, IEnumerable<long>>) (assignedStaffOfDate => (IEnumerable<long>) assignedStaffOfDate)).Distinct<long>();
+          IEnumerable<long> assignedStaffIds = service.GetAssignedStaffOfStaffGroupInDateRange(staffGroupId, relevantWorkingDays).Values.SelectMany<IList<long>, long>(assignedStaffOfDate => assignedStaffOfDate).Distinct<long>();
           // A staff member in several groups is added more than once here; the Distinct below
           // removes the duplicates.
-          IListUtils.AddRange<long>((IList<long>) affectedStaffIds, assignedStaffIds);
+          IListUtils.AddRange<long>(affectedStaffIds, assignedStaffIds);
         }
         // Every affected staff member recalculates from the same date, the first day of the
         // combined frame. Leave information is not recalculated for overtime changes.
-        ObserverForRecalculation.StartRecalculationOfTimeBalances((IDictionary<long, Date>) affectedStaffIds.Distinct<long>().ToDictionary<long, long, Date>((Func<long, long>) (staffId => staffId), (Func<long, Date>) (staffId => relevantWorkingDays.FirstDate)));
+        ObserverForRecalculation.StartRecalculationOfTimeBalances(affectedStaffIds.Distinct<long>().ToDictionary<long, long, Date>(staffId => staffId, staffId => relevantWorkingDays.FirstDate));
       }
     }
   }

@@ -27,7 +27,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
     {
       // Work runs on a background task so the publisher is not blocked; exceptions thrown there do
       // not reach the caller of OnNext.
-      DefaultTaskScheduler.StartNewAsync((Func<Task>) (async () => await this.OnNextAsync(value, CancellationToken.None)), "observer pattern for group absences");
+      DefaultTaskScheduler.StartNewAsync(async () => await this.OnNextAsync(value, CancellationToken.None), "observer pattern for group absences");
     }
 
     private async Task OnNextAsync(
@@ -38,7 +38,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
         return;
       using (IDependencyResolver dependencyResolver = DependencyResolving.GetResolver())
       {
-        foreach (GroupAbsenceChangedEvent absenceChangedEvent in (IEnumerable<GroupAbsenceChangedEvent>) value)
+        foreach (GroupAbsenceChangedEvent absenceChangedEvent in value)
         {
           // The service is resolved inside the loop from the single resolver, which is disposed
           // only after all events are processed.

@@ -34,7 +34,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       long staffId,
       CancellationToken cancellationToken = default (CancellationToken))
     {
-      IList<PrepareSettingStaffActivityErrorType> errorTypes = (IList<PrepareSettingStaffActivityErrorType>) new List<PrepareSettingStaffActivityErrorType>();
+      IList<PrepareSettingStaffActivityErrorType> errorTypes = new List<PrepareSettingStaffActivityErrorType>();
       // The current working day comes from the staff's contract for the present moment, which may
       // differ from the calendar date.
       Date date = (await this.contractAnalysisCore.GetWorkingDayDefinitionOfTimestampAsync(staffId, DateTime.Now, cancellationToken)).Date;
@@ -46,7 +46,7 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       }
       catch (Exception ex)
       {
-        SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error((object) string.Format("cannot not assign no staff group to staff (staff id: {0})", (object) staffId), ex);
+        SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error(string.Format("cannot not assign no staff group to staff (staff id: {0})", staffId), ex);
         errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotCreateNoStaffGroupAssignment);
       }
       try
@@ -55,12 +55,12 @@ namespace IXSALIA.TMWeb.TMWebStaffGrouping.Extension.Core
       }
       catch (Exception ex)
       {
-        SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error((object) string.Format("cannot unassign staff as staff group leader or substitute (staff id: {0})", (object) staffId), ex);
+        SetStaffActivityPreparationCoreForStafGroupingDistributionModule.logger.Error(string.Format("cannot unassign staff as staff group leader or substitute (staff id: {0})", staffId), ex);
         errorTypes.Add(PrepareSettingStaffActivityErrorType.CannotUnassignAsStaffGroupLeaderOrSubstitute);
       }
       return new PreparationForSettingStaffActivityResultDto()
       {
-        ErrorTypes = (IEnumerable<PrepareSettingStaffActivityErrorType>) errorTypes
+        ErrorTypes = errorTypes
       };
     }
 
