@@ -2445,6 +2445,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
             DropForeignKey("dbo.TMEIban", "AccountProviderIdFk", "dbo.TMEAccountProvider");
             DropForeignKey("dbo.TMEReturn", "UserIdFk", "dbo.TMEUser");
             DropForeignKey("dbo.TMEReturn", "AccountIdFk", "dbo.TMEAccount");
+            DropForeignKey("dbo.TMEJob", "JobCategoryIdFk", "dbo.TMEJobCategory");
             DropIndex("dbo.TMFaceIdentificationResult", new[] { "PictureIdFk" });
             DropIndex("dbo.TMFacePictureExtractionResults", new[] { "FaceIdFk" });
             DropIndex("dbo.TMFacePictureExtractionResults", new[] { "PictureIdFk" });
