@@ -75,13 +75,13 @@ namespace IXSALIA.TMWeb.TMWebDatabaseAccessor
             {
                 var dailyWorkScheduleTemplateToRemove = await GetDailyWorkScheduleTemplateAsEntityAsync(dailyWorkScheduleTemplateId,
                     false, cancellationToken);
+                // The DTO is built before the children are removed, while the entity's loaded
+                // collections still hold them; removing a child also takes it out of its collection.
+                var dailyWorkScheduleTemplateToRemoveAsDto = dailyWorkScheduleTemplateToRemove.ToDto();
                 // Children are removed explicitly before the template itself, all saved together
                 // in one SaveChanges inside the transaction.
                 DeleteDependentEntitiesOfOfDailyWorkScheduleTemplate(dailyWorkScheduleTemplateToRemove);
 
-                // The DTO is built before Remove and SaveChanges, while the entity and its loaded
-                // collections still hold their data.
-                var dailyWorkScheduleTemplateToRemoveAsDto = dailyWorkScheduleTemplateToRemove.ToDto();
                 Entities.DailyWorkScheduleTemplates.Remove(dailyWorkScheduleTemplateToRemove);
                 await Entities.SaveChangesAsync(cancellationToken);
 

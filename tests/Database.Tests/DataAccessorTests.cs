@@ -13,6 +13,8 @@ using IXSALIA.TMWeb.TMWebModel.Absence;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.Dashboard;
 using IXSALIA.TMWeb.TMWebModel.Import;
+using IXSALIA.TMWeb.TMWebModel.Schedules.Day;
+using IXSALIA.TMWeb.TMWebModel.Schedules.Day.WorkingTimePeriod;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.Staff.MasterData;
 using IXSALIA.TMWeb.TMWebModel.TableConfiguration;
@@ -200,6 +202,18 @@ namespace Database.Tests
 
 			var balances = await Resolve<ITimeBalanceDataAccessor>().GetBalanceAsync(staffIds, new Date(2024, 4, 20));
 			Assert.Equal(new TimeSpan?[] { TimeSpan.FromHours(20), TimeSpan.FromHours(20) }, balances.Values);
+		}
+
+		[Fact]
+		public async Task DailyWorkScheduleTemplate_IsReturnedWithItsWorkingTimePeriodsWhenDeleted()
+		{
+			var templates = Resolve<IDailyWorkScheduleTemplateDataAccessor>();
+			var coreTime = new WorkingTimePeriodDefinitionDto(new Time(9), new Time(15));
+			var created = await templates.CreateDailyWorkScheduleTemplateAsync(new DailyWorkScheduleTemplateDto { Name = "Kernzeit", WorkingTimePeriods = new WorkingTimePeriodsConfigurationsDto(new[] { new WorkingTimePeriodsConfigurationDto { CoreTimePeriod = coreTime } }) });
+
+			var deleted = await templates.DeleteDailyWorkScheduleTemplateAsync(created.Id);
+
+			Assert.Equal(coreTime, deleted.WorkingTimePeriods.Single().CoreTimePeriod);
 		}
 
 		[Fact]
