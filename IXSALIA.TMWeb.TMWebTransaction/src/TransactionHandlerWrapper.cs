@@ -75,10 +75,10 @@ namespace IXSALIA.TMWeb.TMWebTransaction
 
             ResultT result;
 
+            StartTransaction();
+
             try
             {
-                StartTransaction();
-
                 result = funcDelegate();
             }
             catch

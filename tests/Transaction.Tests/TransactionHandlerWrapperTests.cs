@@ -16,10 +16,11 @@ namespace Transaction.Tests
 			public readonly List<string> Calls = new List<string>();
 			public bool IsActive;
 			public bool FailRollback;
+			public bool FailBegin;
 
 			public bool ShouldRollbackTransaction { get; set; }
 			public bool IsTransactionActive() => IsActive;
-			public ITMWebTransaction BeginTransaction(IsolationLevel isolationLevel) { Calls.Add("begin " + isolationLevel); return this; }
+			public ITMWebTransaction BeginTransaction(IsolationLevel isolationLevel) { if (FailBegin) throw new DataException("begin failed"); Calls.Add("begin " + isolationLevel); return this; }
 			public void Commit() => Calls.Add("commit");
 			public void Rollback() { Calls.Add("rollback"); if (FailRollback) throw new InvalidOperationException("rollback failed"); }
 			public void Dispose() => Calls.Add("dispose");
@@ -73,6 +74,14 @@ namespace Transaction.Tests
 			await Assert.ThrowsAsync<TimeoutException>(() => new TransactionHandlerWrapper(handler)
 				.ExecuteWithTransactionAsync(() => Task.FromException<int>(new TimeoutException())));
 			Assert.Equal("begin ReadCommitted,rollback", string.Join(",", handler.Calls));
+		}
+
+		[Fact]
+		public void Execute_FailedBeginSurfacesItsException()
+		{
+			var handler = new FakeHandler { FailBegin = true };
+
+			Assert.Throws<DataException>(() => new TransactionHandlerWrapper(handler).ExecuteWithTransaction(() => 42));
 		}
 
 		[Fact]
