@@ -22,10 +22,12 @@ using IXSALIA.TMWeb.TMWebEntityModel.Migrations;
 using IXSALIA.TMWeb.TMWebException.Shift;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
+using IXSALIA.TMWeb.TMWebModel.Schedules.Shift;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TimeBalance;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebShift.Extension;
+using IXSALIA.TMWeb.TMWebShift.Extension.Core;
 using IXSALIA.TMWeb.TMWebShift.Extension.Core.License;
 using IXSALIA.TMWeb.TMWebShift.Extension.Model.License;
 using IXSALIA.TMWeb.TMWebShift.Extension.WebApi.BindingModel.Schedule;
@@ -234,6 +236,15 @@ namespace Shift.Tests
 			var sequence = Enumerable.Range(1, items).Select(position => new EditShiftSequenceItemBindingModel { Position = position, DailyShiftScheduleId = position == 1 ? night.Id : earlyShiftId }).ToList();
 
 			await Assert.ThrowsAsync<ShiftSequenceDefinitionNotValidException>(() => controller.EditShiftSequenceDefinitionAsync(scheduleId, sequenceId, new PutShiftSequenceDefinitionBindingModel { Number = 1, Name = "Woche", SequenceDuration = 7, ShiftSequence = sequence }));
+		}
+
+		[Fact]
+		public void AnEmptySequenceIsNotValidForCalculation()
+		{
+			// the API stores no sequence without days, so the check is asked directly
+			var emptySequence = new CalculationShiftSequenceDefinitionDto { ShiftSequence = new long?[0] };
+
+			Assert.False(Resolve<IShiftConfigurationEvaluationCore>().IsShiftSequenceDefinitionValidForCalculation(emptySequence));
 		}
 
 		[Fact]

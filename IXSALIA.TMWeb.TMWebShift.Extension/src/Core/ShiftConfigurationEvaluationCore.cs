@@ -304,8 +304,8 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
         }
 
         /// <summary>
-        /// A sequence with any unset entry is invalid. An empty sequence passes here but makes the
-        /// index calculation throw.
+        /// A sequence with any unset entry is invalid, and so is an empty sequence, which would make
+        /// the index calculation throw.
         /// </summary>
         public bool IsShiftSequenceDefinitionValidForCalculation(CalculationShiftSequenceDefinitionDto shiftSequenceDefinition)
         {
@@ -314,7 +314,7 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
             var isShiftSequenceComplete = shiftSequenceDefinition
                 .ShiftSequence
                 .All(nullableDailyWorkSchedule => nullableDailyWorkSchedule.HasValue);
-            if (!isShiftSequenceComplete)
+            if (!isShiftSequenceComplete || shiftSequenceDefinition.ShiftSequence.Empty())
             {
                 return false;
             }
