@@ -20,6 +20,7 @@ using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEntityModel.Migrations;
 using IXSALIA.TMWeb.TMWebException.Shift;
+using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Shift;
@@ -245,6 +246,21 @@ namespace Shift.Tests
 			var emptySequence = new CalculationShiftSequenceDefinitionDto { ShiftSequence = new long?[0] };
 
 			Assert.False(Resolve<IShiftConfigurationEvaluationCore>().IsShiftSequenceDefinitionValidForCalculation(emptySequence));
+		}
+
+		[Fact]
+		public async Task WeekdayShiftWithoutWorkScheduleMarksTheDayInvalid()
+		{
+			var (scheduleId, groupId, _, _) = await CreateScheduleAsync(80);
+			var controller = Resolve<ShiftScheduleController>();
+			var withoutWork = await controller.CreateDailyShiftScheduleAsync(scheduleId, new PostDailyShiftScheduleBindingModel { Number = 2, Name = "Ohne", ShortName = "O", Color = Color.Gray, BookingTimeFrame = Frame(6, 14) });
+			await controller.SetSequenceDefinitionSettingsAsync(scheduleId, new SetShiftSequenceDefinitionSettingsBindingModel { Weekdays = new ShiftSequenceDefinitionWeekdaySettingsBindingModel { Tuesday = true, DailyShiftScheduleId = withoutWork.Id, IntersectionType = ShiftCalenderDayIntersectionTypeWebApi.Start } });
+			var staffId = await CreateShiftWorkerAsync(80, scheduleId);
+			await AssignAsync(staffId, scheduleId, groupId);
+
+			var tuesday = (await Resolve<IContractAnalysisCore>().GetWorkingDayDefinitionsAsync(new[] { staffId }, new DateFrame(Start.AddDays(1), Start.AddDays(1)))).Single();
+
+			Assert.Equal(WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule, tuesday.Validity);
 		}
 
 		[Fact]

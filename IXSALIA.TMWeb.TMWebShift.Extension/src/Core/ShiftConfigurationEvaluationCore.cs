@@ -243,6 +243,14 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     assignedDailyShiftSchedule = configurationOverview.DailyShiftSchedules.First(
                         x => x.Id == idOfAssignedDailyShiftSchedule);
 
+                    isValidAssignedDailyShiftSchedule = isDailyShiftScheduleValidByDailyShiftScheduleId[idOfAssignedDailyShiftSchedule.Value];
+
+                    if (!isValidAssignedDailyShiftSchedule)
+                    {
+                        currentConfiguration.WorkingDayValidity = WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule;
+                        continue;
+                    }
+
                     idOfAssignedDailyWorkSchedule = assignedDailyShiftSchedule.DailyWorkScheduleId.Value;
 
                     currentConfiguration.DailyWorkScheduleId = idOfAssignedDailyWorkSchedule;
