@@ -167,7 +167,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
                     ((MinimumDateBindingModel) parameters.WorkingDay).ToItensoDate(), cancellationToken);
 
             // Get workflow lifecycle and configuration for workflow task availability
-            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.DeleteTimeBookings, 0L, cancellationToken);
+            WorkflowTypeLifecycleDto lifecycle = await this.workflowTypeLifecycleCore.GetAsync(WorkflowType.SupplementTimeBookings, 0L, cancellationToken);
 
             // GetAsync task availability for each workflow
             foreach (SupplementTimeBookingsWorkflowDto dto in supplementTimeBookingsWorkflows)
