@@ -119,5 +119,18 @@ namespace Exporter.Tests
 				Assert.Equal($"9,Roe,Rick,{R.StaffInfoInformationType_InformativeEmailAddress}", lines[12]);
 			}
 		}
+
+		/// <summary>X2: an export result without error types still gives the report: summary only, no problems.</summary>
+		[Fact]
+		public void ExportResultWithoutErrorTypesIsWrittenAsCsv()
+		{
+			var exportResult = new ExportResultDto { Overall = OverallResultType.Successful, ErrorTypes = null, StaffInfo = new StaffInfoResultDto[0] };
+
+			using (Stream file = new TelerikExportResultFileGenerator().GenerateCsvFile(exportResult))
+			{
+				string[] lines = CsvLines(file).Select(line => line.TrimEnd(',')).ToArray();
+				Assert.Equal(new[] { R.ExportResultSummary, R.Successful }, lines.Skip(1).Take(2));
+			}
+		}
 	}
 }

@@ -70,7 +70,7 @@ namespace IXSALIA.TMWeb.TMWebExporter.TelerikDocumentProcessing.Result
             indexOfLastWrittenRow = SetProblemSummary(content, exportResult, indexOfLastWrittenRow + 2);
             // The error table is written only when the overall result reports problems, even if
             // single staff entries failed.
-            if (exportResult.ErrorTypes.Contains(OverallErrorType.StaffInfoExecutionFailed))
+            if (exportResult.ErrorTypes?.Contains(OverallErrorType.StaffInfoExecutionFailed) == true)
                 indexOfLastWrittenRow = AddErrorTable(content, exportResult, indexOfLastWrittenRow + 2);
 
             if (IsInformationNeeded(exportResult))
