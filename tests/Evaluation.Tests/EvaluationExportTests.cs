@@ -218,5 +218,18 @@ namespace Evaluation.Tests
 			Assert.True(Amount(OrientationType.Portrait, 8, false) > Amount(OrientationType.Portrait, 8, true));
 			Assert.True(Amount(OrientationType.Portrait, 8, false) > Amount(OrientationType.Portrait, 12, false));
 		}
+
+		/// <summary>Setting no configuration deletes the stored one, so the defaults are shown again.</summary>
+		[Fact]
+		public void StaffInfoDocumentConfigurationSetToNullIsDeleted()
+		{
+			var configuration = Resolve<IStaffInfoDocumentConfigurationCore>();
+			var stored = configuration.GetConfigurationForStaffInfoDocument();
+			stored.FontSizeOfTimeBalanceList = 10.5;
+			configuration.SetConfigurationForStaffInfoDocument(stored);
+
+			Assert.Null(configuration.SetConfigurationForStaffInfoDocument(null));
+			Assert.Equal(8, configuration.GetConfigurationForStaffInfoDocument().FontSizeOfTimeBalanceList);
+		}
 	}
 }

@@ -50,11 +50,11 @@ namespace IXSALIA.TMWeb.TMWebEvaluation.Extension.Core.Export.StaffData.Configur
 
         public ConfigurationForStaffInfoDocumentDto SetConfigurationForStaffInfoDocument(ConfigurationForStaffInfoDocumentDto configuration)
         {
-            CheckUtils.EnsureNotNull(configuration);
-
             // Validation runs before persisting and is given the exporter, so an invalid
-            // configuration never reaches the data accessor.
-            ConfigurationForStaffInfoDocumentValidation.Check(configuration, staffDataExporter);
+            // configuration never reaches the data accessor. A null configuration is not
+            // validated; the accessor deletes the stored one.
+            if (configuration != null)
+                ConfigurationForStaffInfoDocumentValidation.Check(configuration, staffDataExporter);
 
             // The value returned comes from the accessor rather than the argument, so callers
             // should use it as the stored state.
