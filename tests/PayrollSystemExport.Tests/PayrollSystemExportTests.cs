@@ -8,6 +8,7 @@ using System.Security.Claims;
 using System.Threading.Tasks;
 using Itenso.TimePeriod;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension;
+using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Calculation;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Configuration;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Interfaces.Export.Composition.Specific;
 using IXSALIA.TMWeb.PayrollSystemExport.Extension.Model.Configuration.Lodas;
@@ -42,9 +43,11 @@ using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEntityModel.Migrations;
 using IXSALIA.TMWeb.TMWebException.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebModel;
+using IXSALIA.TMWeb.TMWebModel.Calculation.WorkingDay;
 using IXSALIA.TMWeb.TMWebModel.Contract;
 using IXSALIA.TMWeb.TMWebModel.License;
 using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport;
+using IXSALIA.TMWeb.TMWebModel.PayrollSystemExport.WageType.Calculation.WageTypeComponent.DayCalculationResult;
 using IXSALIA.TMWeb.TMWebModel.Premium.Regulation;
 using IXSALIA.TMWeb.TMWebModel.Schedules.Week;
 using IXSALIA.TMWeb.TMWebModel.Staff;
@@ -266,6 +269,14 @@ namespace PayrollSystemExport.Tests
 			Assert.Equal(fixture.StaffId, staff.Id);
 			Assert.Equal(TimeSpan.FromHours(8 * fixture.WorkingDaysOfMonth), staff.MonthlyCapturingDefinition.TimeSpanWageTypeEvaluation.Single(x => x.Key == fixture.WageTypeId).Value);
 			await Assert.ThrowsAsync<PayrollSystemExportStartParametersNotValidException>(() => DependencyResolving.GetResolver().Resolve<ILexwareExportCompositionCore>().PerformExportCompositionAsync(new ExportStartParametersDto { PayrollSystemType = PayrollSystemType.Lexware, CalculationMonth = fixture.CalendarMonth.ToCalculationMonthDto(), Staff = new ExportStartParametersStaffSelectionDto { SelectionType = ExportStaffSelectionType.SingleStaff } }));
+		}
+
+		[Fact]
+		public void ValidDayWithoutHolidayEvaluationIsNoHoliday()
+		{
+			var day = new EvaluatedWorkingDayDto(new WorkingDayDefinitionDto(fixture.StaffId, new Date(fixture.Month)) { Validity = WorkingDayValidityType.Valid }) { Evaluation = new EvaluatedWorkingDayResultDto { HolidayEvaluation = null } };
+
+			Assert.Equal(0, DependencyResolving.GetResolver().Resolve<IWageTypeCalculationCore>().MapDayCalculationResultToDayEvaluation(day, DayCalculationResultType.IsHoliday));
 		}
 
 		[Fact]

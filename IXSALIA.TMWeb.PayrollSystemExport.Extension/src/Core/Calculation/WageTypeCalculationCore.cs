@@ -528,7 +528,7 @@ namespace IXSALIA.TMWeb.PayrollSystemExport.Extension.Core.Calculation
                     return evaluatedWorkingDay.Evaluation.HolidayEvaluation?.GetAppraisalInDays() ?? 0;
 
                 case DayCalculationResultType.IsHoliday:
-                    return evaluatedWorkingDay.Evaluation.HolidayEvaluation.IsAnyHoliday == false
+                    return evaluatedWorkingDay.Evaluation.HolidayEvaluation?.IsAnyHoliday != true
                         ? 0
                         : 1;
 
