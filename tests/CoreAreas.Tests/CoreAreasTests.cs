@@ -32,6 +32,7 @@ using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;
 using IXSALIA.TMWeb.TMWebModel.Information;
 using IXSALIA.TMWeb.TMWebModel.TestData;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
+using IXSALIA.TMWeb.TMWebModel.User.Role.Template;
 using IXSALIA.TMWeb.TMWebModel.UserDocument;
 using IXSALIA.TMWeb.TMWebUnityConfig;
 using Unity;
@@ -166,6 +167,12 @@ namespace CoreAreas.Tests
 			administrator.Predefined = false;
 
 			await Assert.ThrowsAsync<RoleIsNotChangeableException>(() => roles.EditRoleAsync(administrator));
+		}
+
+		[Fact]
+		public void SpecialStaffOfficerTemplateIsSpecialLikeTheAdministratorRole()
+		{
+			Assert.True(Resolve<IRoleTemplateCore>().GetRoleTemplates().Single(template => template.Type == RoleTemplateType.SpecialStaffOfficer).IsSpecial);
 		}
 
 		[Fact]

@@ -45,7 +45,7 @@ namespace IXSALIA.TMWeb.TMWebCore.Role
                     {
                         // The special staff officer template is limited to selected staff and
                         // takes its rights from the shared defaults.
-                        Type = RoleTemplateType.SpecialStaffOfficer, IsSpecial = false,
+                        Type = RoleTemplateType.SpecialStaffOfficer, IsSpecial = true,
                         UsableAccessRightType = StaffAccessRightType.StaffOfStaffGroups,
                         Rights = DefaultRightsForRoleProvider.GetDefaultUserRightsOfSpecialStaffOfficer()
                     },
