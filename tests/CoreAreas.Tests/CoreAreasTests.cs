@@ -14,6 +14,7 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.License;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.PayrollSystemExport;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Recovery;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Role;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.SystemDiagnosis;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Workflow;
@@ -30,6 +31,7 @@ using IXSALIA.TMWeb.TMWebModel.ChangeHistory.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.ConfigurationAnalysis;
 using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;
 using IXSALIA.TMWeb.TMWebModel.Information;
+using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.TestData;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Template;
@@ -65,6 +67,15 @@ namespace CoreAreas.Tests
 			}
 
 			return value;
+		}
+
+		/// <summary>Takes the first event it is told of.</summary>
+		private sealed class FirstEventObserver<T> : IObserver<T>
+		{
+			public TaskCompletionSource<T> Told { get; } = new TaskCompletionSource<T>();
+			public void OnNext(T value) => Told.TrySetResult(value);
+			public void OnError(Exception error) { }
+			public void OnCompleted() { }
 		}
 
 		[Fact]
@@ -173,6 +184,20 @@ namespace CoreAreas.Tests
 		public void SpecialStaffOfficerTemplateIsSpecialLikeTheAdministratorRole()
 		{
 			Assert.True(Resolve<IRoleTemplateCore>().GetRoleTemplates().Single(template => template.Type == RoleTemplateType.SpecialStaffOfficer).IsSpecial);
+		}
+
+		[Fact]
+		public async Task RefusedDeactivationIsNotToldToObservers()
+		{
+			var activity = Resolve<IStaffActivityCore>();
+			var observer = new FirstEventObserver<StaffChangedEvent>();
+			activity.Subscribe(observer);
+
+			// staff without a leaving date cannot be deactivated
+			Assert.False((await activity.SetStaffActivityAsync(fixture.StaffId, false)).WasSuccessful);
+
+			// observers are told on tasks of their own, which start at once
+			Assert.NotSame(observer.Told.Task, await Task.WhenAny(observer.Told.Task, Task.Delay(TimeSpan.FromSeconds(1))));
 		}
 
 		[Fact]

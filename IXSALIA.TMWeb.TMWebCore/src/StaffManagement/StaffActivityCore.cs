@@ -83,13 +83,16 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
                 return new SetStaffActivityResultDto();
             }
 
-            // Observers are informed even when the result carries errors and the transaction was
-            // rolled back.
+            // Observers are informed only when the change was written, not when the result
+            // carries errors and the transaction was rolled back.
             var result = await SetStaffActivityWithTransactionAsync(staffId, staffActivity, cancellationToken);
-            await informObserversAboutEditedStaffActivityAsync(
-                staffId,
-                staffActivity,
-                cancellationToken);
+            if (result.WasSuccessful)
+            {
+                await informObserversAboutEditedStaffActivityAsync(
+                    staffId,
+                    staffActivity,
+                    cancellationToken);
+            }
             return result;
         }
 
