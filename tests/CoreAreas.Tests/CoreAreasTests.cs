@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.TMWeb.TMWebCore.ChangeHistory;
@@ -18,6 +19,9 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.SystemDiagnosis;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Workflow;
+using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
+using IXSALIA.TMWeb.TMWebDataAccessorInterfaces.Leave;
+using IXSALIA.TMWeb.TMWebDatabaseAccessor;
 using IXSALIA.TMWeb.TMWebDependencyResolving;
 using IXSALIA.TMWeb.TMWebEntityModel;
 using IXSALIA.TMWeb.TMWebEntityModel.RecoveryManagement;
@@ -32,6 +36,7 @@ using IXSALIA.TMWeb.TMWebModel.ConfigurationAnalysis;
 using IXSALIA.TMWeb.TMWebModel.EvaluationParameter;
 using IXSALIA.TMWeb.TMWebModel.Information;
 using IXSALIA.TMWeb.TMWebModel.Staff;
+using IXSALIA.TMWeb.TMWebModel.Staff.Activity;
 using IXSALIA.TMWeb.TMWebModel.TestData;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Template;
@@ -76,6 +81,13 @@ namespace CoreAreas.Tests
 			public void OnNext(T value) => Told.TrySetResult(value);
 			public void OnError(Exception error) { }
 			public void OnCompleted() { }
+		}
+
+		/// <summary>The program's staff accessor, whose writing of a staff's activity fails.</summary>
+		private sealed class StaffDataAccessorFailingToSetActivity : StaffDataAccessor, IStaffDataAccessor
+		{
+			public StaffDataAccessorFailingToSetActivity(TMWebEntities entities, Lazy<ILeaveEntitlementDefinitionDataAccessor> leaveEntitlementDefinitions) : base(entities, leaveEntitlementDefinitions) { }
+			public new Task<StaffDto> SetStaffActivityAsync(long staffId, bool isActive, CancellationToken cancellationToken = default) => throw new InvalidOperationException();
 		}
 
 		[Fact]
@@ -198,6 +210,25 @@ namespace CoreAreas.Tests
 
 			// observers are told on tasks of their own, which start at once
 			Assert.NotSame(observer.Told.Task, await Task.WhenAny(observer.Told.Task, Task.Delay(TimeSpan.FromSeconds(1))));
+		}
+
+		[Fact]
+		public async Task DeactivationFailingToBeWrittenUndoesTheLinkRemovalsOfItsPreparation()
+		{
+			var staffCore = Resolve<IStaffCore>();
+			var staffId = (await staffCore.CreateStaffAsync(new CreateStaffDto { StaffNumber = 2, Forename = "Max", Surname = "Muster" })).Id;
+			var common = (await staffCore.GetStaffWithMasterDataAsync(staffId)).MasterData.Common;
+			common.LeavingDate = DateTime.Today.AddDays(-1).ToItensoDate();
+			await staffCore.EditCommonStaffMasterDataAsync(staffId, common);
+			var container = UnityConfig.DefaultContainer.CreateChildContainer();
+			container.RegisterType<IStaffDataAccessor, StaffDataAccessorFailingToSetActivity>();
+			using (var failing = new UnityDependencyResolver(container))
+			{
+				Assert.Equal(SetStaffActivityErrorType.InternalError, Assert.Single((await failing.Resolve<IStaffActivityCore>().SetStaffActivityAsync(staffId, false)).ErrorTypes));
+			}
+
+			// the no-contract assignment from today on, made by the preparation, is undone with the failed write
+			Assert.Empty((await Resolve<IContractCore>().GetContractAssignmentsOfStaffAsync(staffId)).ContractAssignments);
 		}
 
 		[Fact]

@@ -151,14 +151,15 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 
                         try
                         {
-                            // A failure here is only recorded in the result;
-                            // ShouldRollbackTransaction is not set on this path.
+                            // A failure here is recorded in the result and, as above, marks
+                            // the transaction for rollback.
                             await this.staffDataAccessor.SetStaffActivityAsync(staffId, staffActivity, cancellationToken);
                         }
                         catch (Exception ex)
                         {
                             logger.Error("cannot persist new staff activity", ex);
                             result.AddSetStaffActivityErrorType(SetStaffActivityErrorType.InternalError);
+                            this.ShouldRollbackTransaction = true;
                         }
 
                         return result;
