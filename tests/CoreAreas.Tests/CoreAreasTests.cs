@@ -232,6 +232,18 @@ namespace CoreAreas.Tests
 		}
 
 		[Fact]
+		public async Task StaffByIdsAreOnlyTheRequestedWhenAnUnknownIdMakesUpTheCountOfTheActiveStaff()
+		{
+			var staffCore = Resolve<IStaffCore>();
+			var activeIds = await staffCore.GetIdsOfStaffAsync();
+			var requestedIds = activeIds.Skip(1).ToList();
+
+			var staff = await staffCore.GetStaffAsync(requestedIds.Append(long.MaxValue));
+
+			Assert.Equal(requestedIds.OrderBy(id => id), staff.Select(s => s.Id).OrderBy(id => id));
+		}
+
+		[Fact]
 		public async Task DeletedBookingIsEnteredInTheChangeHistoryWithTheReasonAndUserOfItsContext()
 		{
 			// as Global.asax SubscribeObservers does

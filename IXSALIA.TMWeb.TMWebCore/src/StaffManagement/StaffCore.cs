@@ -83,7 +83,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 		}
 
 		/// <summary>
-		/// Duplicate ids are removed before counting, so passing {5, 5} counts as one requested
+		/// Duplicate ids are removed before comparing, so passing {5, 5} counts as one requested
 		/// staff.
 		/// </summary>
 		public async Task<IList<StaffDto>> GetStaffAsync(IEnumerable<long> staffIds, CancellationToken cancellationToken = default(CancellationToken))
@@ -92,10 +92,9 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 
 			// check if all available staff should be returned
 			IEnumerable<long> uniqueStaffIds = staffIds.Distinct().ToList();
-			// When the number of distinct ids equals the staff count, all active staff are loaded
-			// in one call instead of by id. An id that does not exist still counts toward the
-			// total, so with 3 staff the ids {1, 2, 99} also take this shortcut.
-			if (await GetStaffCountAsync(cancellationToken) == uniqueStaffIds.Count())
+			// When the distinct ids are exactly the ids of the active staff, all active staff are
+			// loaded in one call instead of by id. An unknown or inactive id leaves the shortcut.
+			if (new HashSet<long>(await GetIdsOfStaffAsync(true, cancellationToken)).SetEquals(uniqueStaffIds))
 			{
 				// all staff has to be returned
 				return (await GetStaffAsync(true, cancellationToken)).ToList();
