@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Itenso.TimePeriod;
 using IXSALIA.Library.Utils.ItensoTimePeriodLibraryUtils;
 using IXSALIA.TMWeb.TMWebCore.ChangeHistory;
 using IXSALIA.TMWeb.TMWebCore.TimeBooking;
@@ -17,6 +18,7 @@ using IXSALIA.TMWeb.TMWebCoreInterfaces.Recovery;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Role;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.StaffManagement;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.SystemDiagnosis;
+using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.TimeBooking;
 using IXSALIA.TMWeb.TMWebCoreInterfaces.Workflow;
 using IXSALIA.TMWeb.TMWebDataAccessorInterfaces;
@@ -38,6 +40,7 @@ using IXSALIA.TMWeb.TMWebModel.Information;
 using IXSALIA.TMWeb.TMWebModel.Staff;
 using IXSALIA.TMWeb.TMWebModel.Staff.Activity;
 using IXSALIA.TMWeb.TMWebModel.TestData;
+using IXSALIA.TMWeb.TMWebModel.TimeAccountCorrection;
 using IXSALIA.TMWeb.TMWebModel.TimeBooking;
 using IXSALIA.TMWeb.TMWebModel.User.Role.Template;
 using IXSALIA.TMWeb.TMWebModel.UserDocument;
@@ -241,6 +244,21 @@ namespace CoreAreas.Tests
 			var staff = await staffCore.GetStaffAsync(requestedIds.Append(long.MaxValue));
 
 			Assert.Equal(requestedIds.OrderBy(id => id), staff.Select(s => s.Id).OrderBy(id => id));
+		}
+
+		[Fact]
+		public async Task TimeAccountCorrectionsOfAMonthAreOnlyThoseOfThatMonth()
+		{
+			var corrections = Resolve<ITimeAccountCorrectionCore>();
+			var year = DateTime.Today.Year - 1;
+			foreach (var month in new[] { 3, 4 })
+			{
+				await corrections.CreateVariableTimeAccountCorrectionAsync(new VariableTimeAccountCorrectionDto { StaffId = fixture.StaffId, WorkingDay = new Date(year, month, 10), CreditedHours = TimeSpan.FromHours(month) });
+			}
+
+			var ofApril = await corrections.GetTimeAccountCorrectionsAsync(fixture.StaffId, year, YearMonth.April);
+
+			Assert.Equal(TimeSpan.FromHours(4), Assert.Single(ofApril.VariableTimeAccountCorrections).CreditedHours);
 		}
 
 		[Fact]

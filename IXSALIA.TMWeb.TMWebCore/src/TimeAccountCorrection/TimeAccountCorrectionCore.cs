@@ -613,19 +613,11 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
 
             if (yearMonthFilter)
             {
-                var januaryAsCalculationMonth = new CalculationMonthDto(year, YearMonth.January,
+                var monthAsCalculationMonth = new CalculationMonthDto(year, month!.Value,
                     MonthType.EvaluationMonth);
 
-                var decemberAsCalculationMonth = new CalculationMonthDto(year, YearMonth.December,
-                    MonthType.EvaluationMonth);
-
-                var januaryMonthDefinitions =
-                    await ContractAnalysisCore.GetMonthDefinitionsAsDictionaryAsync(januaryAsCalculationMonth,
-                        staffIds,
-                        cancellationToken);
-
-                var decemberMonthDefinitions =
-                    await ContractAnalysisCore.GetMonthDefinitionsAsDictionaryAsync(decemberAsCalculationMonth,
+                var monthDefinitions =
+                    await ContractAnalysisCore.GetMonthDefinitionsAsDictionaryAsync(monthAsCalculationMonth,
                         staffIds,
                         cancellationToken);
 
@@ -633,11 +625,10 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
 
                 foreach (var staffId in staffIds)
                 {
-                    var januaryMonthDefinition = januaryMonthDefinitions[staffId];
-                    var decemberMonthDefinition = decemberMonthDefinitions[staffId];
+                    var monthDefinition = monthDefinitions[staffId];
 
-                    var firstWorkingDay = januaryMonthDefinition.FirstDayOfMonth;
-                    var lastWorkingDay = decemberMonthDefinition.LastDayOfMonth;
+                    var firstWorkingDay = monthDefinition.FirstDayOfMonth;
+                    var lastWorkingDay = monthDefinition.LastDayOfMonth;
 
                     IDateFrame dates = new DateFrame(firstWorkingDay, lastWorkingDay);
 
