@@ -46,6 +46,7 @@ using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Absence.Custom;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.CustomWorkflowType;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.Settings;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Delete;
+using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Overview;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.BindingModel.TimeBooking.Supplement;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller;
 using IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking;
@@ -213,6 +214,18 @@ namespace Workflow.Tests
 			await controller.ConcludeWorkflowAsync(created.Id, new PerformWorkflowConclusionBindingModel { ResultType = WorkflowResultType.Rejected, Reason = "war da" });
 			var rejected = await controller.GetSingleAsync(created.Id);
 			Assert.Equal((WorkflowStateTypeWebApi.Concluded, WorkflowResultTypeWebApi.Rejected, "war da"), (rejected.State, rejected.ResultType.Value, rejected.ResultReason));
+		}
+
+		[Fact]
+		public async Task WorkingDayOverviewListsItsWorkflowsButNoTaskForAUserWithoutRights()
+		{
+			var day = new PostDateBindingModel { Year = fixture.BookedDay.Year, Month = fixture.BookedDay.Month, Day = fixture.BookedDay.Day };
+			var created = await Controller<SupplementTimeBookingWorkflowController>().CreateAsync(new CreateSupplementTimeBookingsWorkflowBindingModel { SupplementDate = day, TimeBookings = new[] { new TimeBookingOfWorkflowToSupplementBindingModel { Timestamp = new DateTimeOffset(fixture.BookedDay.DateTime.AddHours(13)), BookingType = SupplementedBookingTypeWebApi.Go } } });
+
+			var overview = await Controller<TimeBookingWorkflowController>().GetWorkflowOveriewForCompletingTimeBookingsOfWorkingDayAsync(new GetWorkflowOverviewForWorkingDayParametersBindingModel { StaffId = fixture.StaffId, WorkingDay = day });
+
+			Assert.Contains(overview.SupplementTimeBookingsWorkflow, workflow => workflow.Id == created.Id && !workflow.IsTaskAvailable);
+			Assert.False(overview.IsAnyTimeBookingWorkflowAvailable);
 		}
 
 		[Fact]

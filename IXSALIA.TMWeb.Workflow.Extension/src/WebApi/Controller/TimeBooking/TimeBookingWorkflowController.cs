@@ -106,7 +106,7 @@ namespace IXSALIA.TMWeb.Workflow.Extension.WebApi.Controller.TimeBooking
 
             return new WorkflowOveriewForCompletingTimeBookingsOfWorkingDayBindingModel()
             {
-                IsAnyTimeBookingWorkflowAvailable = workflowTaskAvailability.Any(),
+                IsAnyTimeBookingWorkflowAvailable = workflowTaskAvailability.Values.Any(isTaskAvailable => isTaskAvailable),
                 DeleteTimeBookingsWorkflows = deleteTimeBookingsWorkflows.Select(dto => 
                     new GetDeleteTimeBookingsWorkflowWithTaskFlagBindingModel(dto, workflowTaskAvailability[dto.Id])).ToList(),
                 SupplementTimeBookingsWorkflow = supplementTimeBookingsWorkflows.Select(dto =>
