@@ -248,19 +248,22 @@ namespace Shift.Tests
 			Assert.False(Resolve<IShiftConfigurationEvaluationCore>().IsShiftSequenceDefinitionValidForCalculation(emptySequence));
 		}
 
-		[Fact]
-		public async Task WeekdayShiftWithoutWorkScheduleMarksTheDayInvalid()
+		[Theory]
+		[InlineData(ShiftCalenderDayIntersectionTypeWebApi.Start, 80, WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule)]
+		[InlineData(ShiftCalenderDayIntersectionTypeWebApi.End, 81, WorkingDayValidityType.Valid)]
+		public async Task WeekdayShiftWithoutWorkScheduleMarksTheDayInvalidWhereItsIntersectionMatches(ShiftCalenderDayIntersectionTypeWebApi intersection, long number, WorkingDayValidityType validity)
 		{
-			var (scheduleId, groupId, _, _) = await CreateScheduleAsync(80);
+			// the early shift starts and ends on the flagged Tuesday, so only Start matches; End needs a start on another weekday
+			var (scheduleId, groupId, _, _) = await CreateScheduleAsync(number);
 			var controller = Resolve<ShiftScheduleController>();
 			var withoutWork = await controller.CreateDailyShiftScheduleAsync(scheduleId, new PostDailyShiftScheduleBindingModel { Number = 2, Name = "Ohne", ShortName = "O", Color = Color.Gray, BookingTimeFrame = Frame(6, 14) });
-			await controller.SetSequenceDefinitionSettingsAsync(scheduleId, new SetShiftSequenceDefinitionSettingsBindingModel { Weekdays = new ShiftSequenceDefinitionWeekdaySettingsBindingModel { Tuesday = true, DailyShiftScheduleId = withoutWork.Id, IntersectionType = ShiftCalenderDayIntersectionTypeWebApi.Start } });
-			var staffId = await CreateShiftWorkerAsync(80, scheduleId);
+			await controller.SetSequenceDefinitionSettingsAsync(scheduleId, new SetShiftSequenceDefinitionSettingsBindingModel { Weekdays = new ShiftSequenceDefinitionWeekdaySettingsBindingModel { Tuesday = true, DailyShiftScheduleId = withoutWork.Id, IntersectionType = intersection } });
+			var staffId = await CreateShiftWorkerAsync(number, scheduleId);
 			await AssignAsync(staffId, scheduleId, groupId);
 
 			var tuesday = (await Resolve<IContractAnalysisCore>().GetWorkingDayDefinitionsAsync(new[] { staffId }, new DateFrame(Start.AddDays(1), Start.AddDays(1)))).Single();
 
-			Assert.Equal(WorkingDayValidityType.InvalidAssignedShiftGroupForShiftSchedule, tuesday.Validity);
+			Assert.Equal(validity, tuesday.Validity);
 		}
 
 		[Fact]

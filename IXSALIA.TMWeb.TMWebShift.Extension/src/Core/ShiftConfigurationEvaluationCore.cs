@@ -454,11 +454,13 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                         case ShiftCalenderDayIntersectionType.StartOrEnd:
                             return holidaysSettings.DailyShiftScheduleId;
 
-                        // A match that does not qualify falls through to the next date, so the end
-                        // date is still checked.
+                        // A Start match on the end date does not qualify; a holiday on the start
+                        // date rules End out.
                         case ShiftCalenderDayIntersectionType.Start:
-                        case ShiftCalenderDayIntersectionType.End when isStartDate:
                             break;
+
+                        case ShiftCalenderDayIntersectionType.End when isStartDate:
+                            return null;
 
                         case ShiftCalenderDayIntersectionType.End:
                             return holidaysSettings.DailyShiftScheduleId;
@@ -507,15 +509,17 @@ namespace IXSALIA.TMWeb.TMWebShift.Extension.Core
                     {
                         // These cases follow the same rules as the holiday check: Start looks
                         // only at the weekday before midnight, and End matches only the
-                        // weekday after it. If start and end are on the same weekday, End
-                        // never matches.
+                        // weekday after it when the weekday before it is not flagged. If start
+                        // and end are on the same weekday, End never matches.
                         case ShiftCalenderDayIntersectionType.Start when beforeMidnight:
                         case ShiftCalenderDayIntersectionType.StartOrEnd:
                             return weekdaysSettings.DailyShiftScheduleId;
 
                         case ShiftCalenderDayIntersectionType.Start:
-                        case ShiftCalenderDayIntersectionType.End when beforeMidnight:
                             break;
+
+                        case ShiftCalenderDayIntersectionType.End when beforeMidnight:
+                            return null;
 
                         case ShiftCalenderDayIntersectionType.End:
                             return weekdaysSettings.DailyShiftScheduleId;
