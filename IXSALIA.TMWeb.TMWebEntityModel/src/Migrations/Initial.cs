@@ -1360,7 +1360,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
             // TimeFrameName is the only required string in this migration. An empty name is still
             // accepted, but null is not.
             CreateTable(
-                "dbo.TimeFrame",
+                "dbo.SchoolCalendarTimeFrame",
                 c => new
                     {
                         ID = c.Long(nullable: false, identity: true),
@@ -2407,7 +2407,7 @@ namespace IXSALIA.TMWeb.TMWebEntityModel.Migrations
             // Because there are no foreign keys between these tables, each drop succeeds on its
             // own. If keys are added later, the order matters.
             DropTable("dbo.Timeframegroup");
-            DropTable("dbo.TimeFrame");
+            DropTable("dbo.SchoolCalendarTimeFrame");
             DropTable("dbo.SchoolCalendarWeek");
             DropTable("dbo.SchoolCalendarHoliday");
             DropTable("dbo.SchoolCalendarDate");
