@@ -247,6 +247,21 @@ namespace CoreAreas.Tests
 		}
 
 		[Fact]
+		public async Task StaffWithoutUserIsDeletedByTheCombinedDeleteAndObserversAreTold()
+		{
+			var staffCore = Resolve<IStaffCore>();
+			var staffId = (await staffCore.CreateStaffAsync(new CreateStaffDto { StaffNumber = 3, Forename = "Lisa", Surname = "Muster" })).Id;
+			var observer = new FirstEventObserver<StaffChangedEvent>();
+			((IObservable<StaffChangedEvent>)staffCore).Subscribe(observer);
+
+			var result = await staffCore.DeleteStaffWithAssignedUserAsync(staffId);
+
+			Assert.Equal((DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedNoAssignedUser, true), (result.ResultType, result.WasSuccessful));
+			Assert.Same(observer.Told.Task, await Task.WhenAny(observer.Told.Task, Task.Delay(TimeSpan.FromSeconds(30))));
+			Assert.Equal((ChangedEventType.Deleted, staffId), (observer.Told.Task.Result.ChangedEvent, observer.Told.Task.Result.Dto.Id));
+		}
+
+		[Fact]
 		public async Task TimeAccountCorrectionsOfAMonthAreOnlyThoseOfThatMonth()
 		{
 			var corrections = Resolve<ITimeAccountCorrectionCore>();

@@ -126,7 +126,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 		}
 
 		/// <summary>
-		/// Used inside the combined delete so no Deleted event is raised for it.
+		/// Used inside the combined delete, which raises the Deleted event once its transaction is done.
 		/// </summary>
 		private Task<StaffDto> DeleteStaffWithoutInformingAsync(long staffId, CancellationToken cancellationToken = default(CancellationToken))
 		{
@@ -138,7 +138,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 			// Staff and user deletion share one ReadCommitted transaction; exceptions from either
 			// delete are caught and turned into a result type, so the caller inspects ResultType
 			// instead of catching.
-			return await GenerateTransactionHandlerWrapper(IsolationLevel.ReadCommitted).ExecuteWithTransactionAsync(async () => 
+			DeleteStaffWithAssignedUserResultDto result = await GenerateTransactionHandlerWrapper(IsolationLevel.ReadCommitted).ExecuteWithTransactionAsync(async () => 
 			{
 				// get staff
 				var staffToDelete = await GetStaffAsync(staffId, cancellationToken);
@@ -149,7 +149,7 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 				try
 				{
 					// A failure here is only logged; deletedStaff stays null and the result
-					// becomes StaffCannotBeDeletedWithAssignedUser.
+					// is one of the StaffCannotBeDeleted types.
 					deletedStaff = await DeleteStaffWithoutInformingAsync(staffId, cancellationToken);
 				}
 				catch (Exception e)
@@ -160,8 +160,6 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 
 				// delete assigned user
 				DeleteStaffWithAssignedUserResultType deleteStaffResultType;
-				// Staff that was deleted but had no linked user also lands in the else branch and
-				// is reported as StaffCannotBeDeletedWithAssignedUser.
 				if (deletedStaff != null && staffToDelete.UserId != null)
 				{
 					try
@@ -175,9 +173,15 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 						deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedButAssignedUserIsNotDeletable;
 					}
 				}
+				else if (deletedStaff != null)
+				{
+					deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffHasBeenDeletedNoAssignedUser;
+				}
 				else
 				{
-					deleteStaffResultType = DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedWithAssignedUser;
+					deleteStaffResultType = staffToDelete?.UserId != null
+						? DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedWithAssignedUser
+						: DeleteStaffWithAssignedUserResultType.StaffCannotBeDeletedNoAssignedUser;
 				}
 
 				return new DeleteStaffWithAssignedUserResultDto
@@ -186,6 +190,13 @@ namespace IXSALIA.TMWeb.TMWebCore.StaffManagement
 					ResultType = deleteStaffResultType
 				};
 			});
+
+			if (result.DeletedStaff != null)
+			{
+				InformObservers(ChangedEventType.Deleted, result.DeletedStaff);
+			}
+
+			return result;
 		}
 
 		/// <summary>
