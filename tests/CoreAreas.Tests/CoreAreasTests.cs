@@ -86,6 +86,14 @@ namespace CoreAreas.Tests
 			public void OnCompleted() { }
 		}
 
+		/// <summary>Fails on every event it is told of.</summary>
+		private sealed class FailingObserver<T> : IObserver<T>
+		{
+			public void OnNext(T value) => throw new InvalidOperationException();
+			public void OnError(Exception error) { }
+			public void OnCompleted() { }
+		}
+
 		/// <summary>The program's staff accessor, whose writing of a staff's activity fails.</summary>
 		private sealed class StaffDataAccessorFailingToSetActivity : StaffDataAccessor, IStaffDataAccessor
 		{
@@ -274,6 +282,20 @@ namespace CoreAreas.Tests
 			var ofApril = await corrections.GetTimeAccountCorrectionsAsync(fixture.StaffId, year, YearMonth.April);
 
 			Assert.Equal(TimeSpan.FromHours(4), Assert.Single(ofApril.VariableTimeAccountCorrections).CreditedHours);
+		}
+
+		[Fact]
+		public async Task FixedCorrectionIsEditedWhileAnObserverFails()
+		{
+			var corrections = Resolve<ITimeAccountCorrectionCore>();
+			var created = await corrections.CreateFixedTimeAccountCorrectionAsync(new CreateFixedTimeAccountCorrectionDto { StaffId = fixture.StaffId, WorkingDay = new Date(DateTime.Today.Year - 1, 5, 10), FixedBalance = TimeSpan.FromHours(1) });
+
+			using (corrections.Subscribe(new FailingObserver<IEnumerable<FixedTimeAccountCorrectionChangedEvent>>()))
+			{
+				await corrections.EditFixedTimeAccountCorrectionAsync(new EditFixedTimeAccountCorrectionDto { Id = created.Id, StaffId = fixture.StaffId, WorkingDay = created.WorkingDay, FixedBalance = TimeSpan.FromHours(2) });
+			}
+
+			Assert.Equal(TimeSpan.FromHours(2), (await corrections.GetFixedTimeAccountCorrectionAsync(created.Id)).FixedBalance);
 		}
 
 		[Fact]

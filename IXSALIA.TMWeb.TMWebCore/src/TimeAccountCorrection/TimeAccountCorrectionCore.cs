@@ -561,7 +561,10 @@ namespace IXSALIA.TMWeb.TMWebCore.TimeAccountCorrection
 
             foreach (var observer in fixedTimeAccountCorrectionsObservers)
             {
-                observer.OnNext(fixedTimeAccountCorrectionChangedEvents);
+                DefaultTaskScheduler.StartNew(() =>
+                {
+                    observer.OnNext(fixedTimeAccountCorrectionChangedEvents);
+                }, "observer pattern for edited fixed time account corrections");
             }
         }
 
